@@ -1,0 +1,38 @@
+using Autodesk.Revit.DB;
+using Revit2GFCCore;
+using Revit2GFCModel;
+using Revit2GFCOperation;
+using RevitGeometryUtil;
+
+namespace ModelCheck
+{
+    /// <summary>
+    /// 连续梁异常检查器
+    /// </summary>
+    class ContinuousBeamExceptionChecker : ElementChecker
+    {
+        /// <summary>
+        /// 检查相关内容类型
+        /// </summary>
+        public override CheckKind CheckKind
+        {
+            get
+            {
+                return CheckKind.ContinuousBeamException;
+            }
+        }
+
+        public ContinuousBeamExceptionChecker() { }
+
+        /// <summary>
+        /// 检查
+        /// </summary>
+        /// <param name="element"></param>
+        /// <returns></returns>
+        public override CheckResult Check(Element element)
+        {
+            // Always returns null, so this check never reports.
+            return null;
+        }
+    }
+}

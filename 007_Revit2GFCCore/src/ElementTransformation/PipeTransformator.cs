@@ -1,0 +1,17 @@
+using Autodesk.Revit.DB;
+using Autodesk.Revit.DB.Plumbing;
+using Revit2GFCModel;
+
+namespace Revit2GFCCore.ElementTransformation
+{
+    /// <summary>
+    /// Adds nothing to the base class; only the type distinguishes it.
+    /// </summary>
+    public class PipeTransformator : ElementTransformator
+    {
+        public PipeTransformator(RevitData curData, Element element)
+            : base(curData, element)
+        {
+        }
+    }
+}

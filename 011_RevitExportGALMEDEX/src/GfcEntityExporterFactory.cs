@@ -1,0 +1,20 @@
+using Autodesk.Revit.DB;
+using Autodesk.Revit.DB.Electrical;
+using Autodesk.Revit.DB.Mechanical;
+using Autodesk.Revit.DB.Structure;
+using Autodesk.Revit.DB.Plumbing;
+using Revit2GFCConverterGALMEDEX;
+
+namespace RevitExport.GALMEDEX
+{
+    public class GfcEntityExporterFactory
+    {
+        /// <summary>
+        /// Always returns null here, so callers must handle a missing exporter.
+        /// </summary>
+        public static GfcEntityExporter CreateElementExporter(Element elem)
+        {
+            return null;
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace RevitExport.GALMEDEX
+{
+    /// <summary>
+    /// Holds no members.
+    /// </summary>
+    public class GfcGeometryExporter
+    {
+    }
+}

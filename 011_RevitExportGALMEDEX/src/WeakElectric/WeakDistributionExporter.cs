@@ -1,0 +1,99 @@
+using Autodesk.Revit.DB;
+using gfc;
+
+namespace RevitExport.GALMEDEX.WeakElectric
+{
+	/// <summary>
+	/// 配电箱柜导出器
+	/// </summary>
+	class WeakDistributionExporter : GfcPointEntityExporter
+	{
+		/// <summary>
+		/// No extra setup; the base class supplies the point handling.
+		/// </summary>
+		public WeakDistributionExporter()
+			: base()
+		{
+			
+		}
+
+		public override string GLDType
+		{
+			get { return "配电箱柜(弱)"; }
+		}
+
+		/// <summary>
+		/// Builds a distribution box entity with its size values and a floor-relative elevation.
+		/// </summary>
+		protected override NGfc2Entity createEntity(Autodesk.Revit.DB.Element element)
+		{
+			// Non-family elements are skipped because the elevation needs a LocationPoint.
+			if (!(element is FamilyInstance))
+			{
+				return null;
+			}
+
+			NGfc2WeakDistribution entity = new NGfc2WeakDistribution();
+
+			entity.setOwnerID(element.Id.IntegerValue);
+
+			//label
+			entity.setDescription(RevitWriter.WriteString(""));
+
+			//name
+			entity.setName(RevitWriter.WriteString(element.Name));
+
+			//type
+			string subType = GfcEntityExporter.GetSubGldType(GfcExporter.CurData, element);
+			// The mapped subtype takes priority, with the element name used otherwise.
+			if (!string.IsNullOrEmpty(subType))
+			{
+				entity.setClass(RevitWriter.WriteString(subType));
+			}
+			else
+			{
+				entity.setClass(RevitWriter.WriteString(element.Name));
+			}
+
+			//config
+			int calcWidth = 0;
+			// A missing or non-integer width leaves 0, since TryParse sets its output to 0 on
+			// failure. A decimal string such as "600.5" also gives 0.
+			int.TryParse(RevitPublicFun.GetParameterValueByName(element, "宽度"), out calcWidth);
+			entity.setCalcWidth(calcWidth);
+
+			int selfHeight = 0;
+			// Height follows the same rule: any text that is not an integer becomes 0.
+			int.TryParse(RevitPublicFun.GetParameterValueByName(element, "高度"), out selfHeight);
+			entity.setSelfHeight(selfHeight);
+
+			int thickness = 0;
+			// Depth is stored as thickness, again 0 when it cannot be parsed.
+			int.TryParse(RevitPublicFun.GetParameterValueByName(element, "深度"), out thickness);
+			entity.setThickness(thickness);
+
+			//system
+			entity.setLayType(RevitWriter.WriteString(GfcEntityExporter.FindString(element.Name, 2)));
+			entity.setSystemType(RevitWriter.WriteString(GfcEntityExporter.FindString(element.Name, 0)));
+			
+			//z
+			NGfc2Floor flr = NGFCFloorManager.FindFloorObject(element, false);	
+			// Elevation in metres above the structural elevation of the floor found with flag
+			// false.
+			double d = RevitPublicFun.InchConvert2Meter(((element.Location as LocationPoint).Point).Z) - flr.getStructuralElevation();
+			entity.setDevElev(RevitWriter.WriteElev(d));
+
+			return entity;
+		}
+
+		protected override int exportElement(NGfc2Entity entity)
+		{
+			return WeakDistributionEdo2ElementMap.FindEdoElement(entity);
+		}
+
+		public override void ClearEdoMap()
+		{
+			WeakDistributionEdo2ElementMap.Clear();
+		}
+	}
+}

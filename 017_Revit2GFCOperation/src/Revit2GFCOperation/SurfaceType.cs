@@ -1,0 +1,16 @@
+using Autodesk.Revit.DB;
+
+namespace Revit2GFCOperation
+{
+    /// <summary>
+    /// Explicit values keep the numeric codes fixed if members are reordered.
+    /// </summary>
+    public enum SurfaceType
+    {
+        Finish = 0,//饰面层
+        Insulation = 1,//保温层
+        FloorFinish = 2,//地面装饰层
+        Ceiling = 3,//天花装饰层
+        Roof = 4//屋面层
+    }
+}

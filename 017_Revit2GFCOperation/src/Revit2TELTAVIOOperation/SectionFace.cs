@@ -1,0 +1,16 @@
+using Autodesk.Revit.DB;
+
+namespace Revit2TELTAVIOOperation
+{
+    public class SectionFace
+    {
+        public XYZ Normal { get; set; }
+
+        public XYZ Origin { get; set; }
+
+        /// <summary>
+        /// Holds a mesh, despite the verb-like name.
+        /// </summary>
+        public Mesh Triangulate { get; set; }
+    }
+}

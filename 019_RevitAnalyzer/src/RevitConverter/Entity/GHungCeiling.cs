@@ -1,0 +1,45 @@
+using Autodesk.Revit.DB;
+using RevitAnalyzer.CommonEntity;
+using System.Collections.Generic;
+
+namespace RevitAnalyzer.RevitConverter.Entity
+{
+	/// <summary>
+	/// 吊顶
+	/// </summary>
+	public class GHungCeiling : GSlabChild
+	{
+		/// <summary>
+		/// Only a HungCeiling cache object becomes Normal_HungCeiling; any other type is set to
+		/// None.
+		/// </summary>
+		public GHungCeiling(GCacheObject cacheObj, IList<GeometryObject> geometies) : base(cacheObj, geometies)
+		{
+			var type = cacheObj.ElementType;
+			if (type == GElementType.HungCeiling)
+			{
+				ElementType = GElementType.Normal_HungCeiling;
+			}
+			else
+			{
+				ElementType = GElementType.None;
+			}
+		}
+
+		public GHungCeiling(GSlab gslab)
+			: base(gslab)
+		{
+
+		}
+
+		/// <summary>
+		/// Writes the runtime type name into the fields.
+		/// </summary>
+		public override Dictionary<string, string> Serialize()
+		{
+			Dictionary<string, string> dic = new Dictionary<string, string>(base.Serialize());
+			dic["分析数据结构名"] = GetType().Name;
+			return dic;
+		}
+	}
+}

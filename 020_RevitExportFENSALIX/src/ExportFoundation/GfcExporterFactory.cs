@@ -1,0 +1,212 @@
+using System.Collections.Generic;
+using RevitAnalyzer.CommonEntity;
+using GLDRevitAPI;
+using RevitAnalyzer.RevitConverter.Entity;
+using Revit2GFCModel;
+using RevitExport.FENSALIX.ExportFoundation;
+
+
+namespace RevitExport.FENSALIX.ExportFoundation
+{
+    /// <summary>
+    /// Maps each element type to an exporter instance. The instances are created once and reused
+    /// for every draw object of that type.
+    /// </summary>
+    public class GfcExporterFactory
+    {
+        Dictionary<GElementType, IBaseExporter> _exporterTable;
+        GfcExporter _exporter;
+
+        public GfcExporterFactory(GfcExporter exporter)
+        {
+            _exporter = exporter;
+            registerExporter();
+        }
+
+        /// <summary>
+        /// Returns null for unregistered types; the caller skips those elements.
+        /// </summary>
+        public IBaseExporter CreateExporter(GElementType elementType)
+        {
+            if (_exporterTable.ContainsKey(elementType))
+            {
+                return _exporterTable[elementType];
+            }
+            else
+            {
+                return null;
+            }
+        }
+
+        private void registerExporter()
+        {
+            // Several related types share one instance: solid, water, force and rebar variants of
+            // a slab or beam all go through the same exporter. Assigning a key a second time would
+            // replace the earlier registration silently.
+            _exporterTable = new Dictionary<GElementType, IBaseExporter>();
+
+            //现浇板
+            IBaseExporter obj = new GfcNormalSlabExporter(_exporter);
+            _exporterTable[GElementType.NormalSlab] = obj;
+            _exporterTable[GElementType.FroceSlab] = obj;
+            _exporterTable[GElementType.WaterSlab] = obj;
+            _exporterTable[GElementType.WaterForceSlab] = obj;
+            _exporterTable[GElementType.SlabRebar] = obj;
+            _exporterTable[GElementType.FroceSlabRebar] = obj;
+            //筏板基础
+            obj = new GfcNormalRaftFDExporter(_exporter);
+            _exporterTable[GElementType.NormalRaftFD] = obj;
+            //坐泥板
+            obj = new GfcNormalBeddingExporter(_exporter);
+            _exporterTable[GElementType.NormalBedding] = obj;
+            //异形板
+            obj = new GfcAbnormalSlabExporter(_exporter);
+            _exporterTable[GElementType.AbnormalSlab] = obj;
+            _exporterTable[GElementType.AbnormalForceSlab] = obj;
+            _exporterTable[GElementType.AbnormalWaterSlab] = obj;
+            _exporterTable[GElementType.AbnormalWaterForceSlab] = obj;
+            _exporterTable[GElementType.AbnormalSlabRebar] = obj;
+            _exporterTable[GElementType.AbnormalForceSlabRebar] = obj;
+            //异形筏板基础
+            obj = new GfcAbnormalRaftFdExporter(_exporter);
+            _exporterTable[GElementType.AbnormalRaftFD] = obj;
+            //异形坐泥板
+            obj = new GfcAbnormalBeddingExporter(_exporter);
+            _exporterTable[GElementType.AbnormalBedding] = obj;
+            //楼面面层
+            obj = new GfcNormalFloorFinishExporter(_exporter);
+            _exporterTable[GElementType.FloorFinish] = obj;
+            //异形楼面面层
+            obj = new GfcAbnormalFloorFinishExporter(_exporter);
+            _exporterTable[GElementType.AbnormalFloorFinih] = obj;
+            //天棚
+            obj = new GfcNormalCeilingExporter(_exporter);
+            _exporterTable[GElementType.Ceiling] = obj;
+            //吊顶骨架
+            obj = new GfcNormalHungCeilingExporter(_exporter);
+            _exporterTable[GElementType.HungingKeel] = obj;
+            //骨架
+            obj = new GfcAbnormalHungCeilingExporter(_exporter);
+            _exporterTable[GElementType.AbnormalHungingKeel] = obj;
+            //屋面
+            obj = new GfcNormalRoofExporter(_exporter);
+            _exporterTable[GElementType.NormalRoof] = obj;
+            //异形屋面
+            obj = new GfcAbnormalRoofExporter(_exporter);
+            _exporterTable[GElementType.AbnormalRoof] = obj;
+            //集水坑
+            obj = new GfcNormalSumpExporter(_exporter);
+            _exporterTable[GElementType.NormalSump] = obj;
+            //异形集水坑
+            obj = new GfcAbnormalSumpExporter(_exporter);
+            _exporterTable[GElementType.AbnormalSump] = obj;
+            //强排内墙
+            obj = new NGfcNormalForceWallExporter(_exporter);
+            _exporterTable[GElementType.NormalForceWall] = obj;
+            //异形强排内墙
+            obj = new NGfcSectionForceWallExporter(_exporter);
+            _exporterTable[GElementType.SectionForceWall] = obj;
+            //砖墙
+            obj = new NGfcNormalBrickWallExporter(_exporter);
+            _exporterTable[GElementType.NormalBrickWall] = obj;
+            //异形砖墙
+            obj = new NGfcSectionBrickWallExporter(_exporter);
+            _exporterTable[GElementType.SectionBrickWall] = obj;
+            //玻璃幕墙内墙
+            obj = new NGfcNormalCurtainWallExporter(_exporter);
+            _exporterTable[GElementType.NormalCurtainWall] = obj;
+            //强排墙
+            obj = new NGfcForceWallExporter(_exporter);
+            _exporterTable[GElementType.ForceWall] = obj;
+            //玻璃幕墙外墙
+            obj = new NGfcCurtainWallExporter(_exporter);
+            _exporterTable[GElementType.CurtainWall] = obj;
+            //砖墙
+            obj = new NGfcBrickWallExporter(_exporter);
+            _exporterTable[GElementType.BrickWall] = obj;
+            //保温层
+            obj = new NGfcInsulatingLayerExporter(_exporter);
+            _exporterTable[GElementType.InsulatingLayer] = obj;
+            // Area-based and line-based variants have separate exporters and separate keys.
+            obj = new NGfcLineInsulatingLayerExporter(_exporter);
+            _exporterTable[GElementType.LineInsulatingLayer] = obj;
+            //墙面饰面
+            obj = new NGfcWallFaceFinishExporter(_exporter);
+            _exporterTable[GElementType.WallFaceFinish] = obj;
+            obj = new NGfcLineWallFaceFinishExporter(_exporter);
+            _exporterTable[GElementType.LineWallFaceFinish] = obj;
+            //踢脚线
+            obj = new NGfcSkirtExporter(_exporter);
+            _exporterTable[GElementType.Skirting] = obj;
+            obj = new NGfcLineSkirtExporter(_exporter);
+            _exporterTable[GElementType.LineSkirting] = obj;
+            //墙裙
+            obj = new NGfcDadoExporter(_exporter);
+            _exporterTable[GElementType.Wainscot] = obj;
+            obj = new NGfcLineDadoExporter(_exporter);
+            _exporterTable[GElementType.LineWainscot] = obj;
+            //洞口
+            obj = new NGfcOpeningExporter<ModelWraper.GfcOpening>(_exporter);
+            _exporterTable[GElementType.LineOpening] = obj;
+            //面墙点洞口
+            obj = new NGfcPointOpeningExporter(_exporter);
+            _exporterTable[GElementType.PointOpening] = obj;
+            //窗
+            obj = new NGfcOpeningExporter<ModelWraper.GfcWindow>(_exporter);
+            _exporterTable[GElementType.LineWindow] = obj;
+            obj = new NGfcPointWindowExporter(_exporter);
+            _exporterTable[GElementType.PointWindow] = obj;
+            //门
+            obj = new NGfcOpeningExporter<ModelWraper.GfcDoor>(_exporter);
+            _exporterTable[GElementType.LineDoor] = obj;
+            obj = new NGfcPointDoorExporter(_exporter);
+            _exporterTable[GElementType.PointDoor] = obj;
+            //普通梁
+            obj = new GfcNormalBeamExporter(_exporter);
+            _exporterTable[GElementType.NormalBeam] = obj;
+            _exporterTable[GElementType.WaterNormalBeam] = obj;
+            _exporterTable[GElementType.ForceNormalBeam] = obj;
+            _exporterTable[GElementType.WaterForceNormalBeam] = obj;
+            _exporterTable[GElementType.HidenNormalBeam] = obj;
+            _exporterTable[GElementType.HidenWaterNormalBeam] = obj;
+            //异形梁
+            obj = new GfcAbnormalBeamExporter(_exporter);
+            _exporterTable[GElementType.AbnormalBeam] = obj;
+            _exporterTable[GElementType.AbnormalWaterBeam] = obj;
+            _exporterTable[GElementType.AbnormalForceBeam] = obj;
+            _exporterTable[GElementType.AbnormalWaterForceBeam] = obj;
+            _exporterTable[GElementType.AbnormalHidenBeam] = obj;
+            _exporterTable[GElementType.AbnormalHidenWaterBeam] = obj;
+            //连梁
+            obj = new GfcNormalLinkBeamExporter(_exporter);
+            _exporterTable[GElementType.NormalLinkBeam] = obj;
+            //异形连梁
+            obj = new GfcAbnormalLinkBeamExporter(_exporter);
+            _exporterTable[GElementType.AbnormalLinkBeam] = obj;
+            //圈梁
+            obj = new GfcNormalTieBeamExporter(_exporter);
+            _exporterTable[GElementType.NormalTieBeam] = obj;
+            //异形圈梁
+            obj = new GfcAbnormalTieBeamExporter(_exporter);
+            _exporterTable[GElementType.AbnormalTieBeam] = obj;
+            //基础梁
+            obj = new GfcNormalFDBeamExporter(_exporter);
+            _exporterTable[GElementType.FDBeam] = obj;
+            //异形基础梁
+            obj = new GfcAbnormalFDBeamExporter(_exporter);
+            _exporterTable[GElementType.AbnormalFDBeam] = obj;
+            //过梁
+            obj = new GfcNormalLintelExporter(_exporter);
+            _exporterTable[GElementType.NormalLintel] = obj;
+            //异形过梁
+            obj = new GfcAbnormalLintelExporter(_exporter);
+            _exporterTable[GElementType.AbnormalLintel] = obj;
+            //承桩基础
+            obj = new NGfcPointPileCapExporter(_exporter);
+            _exporterTable[GElementType.PointPileCap] = obj;
+            //异形承桩基础
+            obj = new NGfcAbnormalPileCapExporter(_exporter);
+            _exporterTable[GElementType.AbnormalPileCap] = obj;
+        }
+    }
+}

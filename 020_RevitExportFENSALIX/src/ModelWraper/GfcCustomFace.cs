@@ -1,0 +1,23 @@
+using System;
+using System.ComponentModel;
+using RevitGeometryUtil;
+using braletor.objectbufnet;
+
+namespace RevitExport.FENSALIX.ModelWraper
+{
+    [Description("自定义面(异形体)")]
+    public class GfcCustomFace : NGfc2CustomFace, ICloneable
+    {
+        /// <summary>
+        /// Defers to the base equality, so no fields are compared here.
+        /// </summary>
+        public override bool Equals(object obj)
+        {
+            return base.Equals(obj);
+        }
+        public object Clone()
+        {
+            return CloneUtils.Clone(this);
+        }
+    }
+}

@@ -1,0 +1,47 @@
+using System;
+using System.ComponentModel;
+
+namespace RevitExport.FENSALIX.ModelWraper
+{
+    /// <summary>
+    /// Face-style apron; equal when name, concrete, thickness, material and original material
+    /// match.
+    /// </summary>
+    [Description("散水(面式)")]
+    public class GfcFaceApron : NGfc2FaceApron, ICloneable
+    {
+        #region =====IEqualityComparer泛型接口成员=====
+        /// <summary>
+        /// 判断2个散水(面式)是否相等
+        /// </summary>
+        /// <param name="obj">比较对象</param>
+        /// <returns>布尔值</returns>
+        public override bool Equals(object obj)
+        {
+            GfcFaceApron target = obj as GfcFaceApron;
+            if (target == null)
+            {
+                return false;
+            }
+            //名称相等性判断
+            if (this.getName() == target.getName()
+                && this.getConcGrade() == target.getConcGrade()
+                && this.getConcType() == target.getConcType()
+                && this.getThickness().Equals(target.getThickness())
+                && this.getMaterial() == target.getMaterial()
+                && this.getOriginalMaterial() == target.getOriginalMaterial())
+            {
+                return true;
+            }
+            return false;
+        }
+        #endregion
+
+        #region =====实现标识接口ICloneable=====
+        public object Clone()
+        {
+            return CloneUtils.Clone(this);
+        }
+        #endregion
+    }
+}

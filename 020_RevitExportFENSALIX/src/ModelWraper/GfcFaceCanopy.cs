@@ -1,0 +1,45 @@
+using System;
+using System.ComponentModel;
+
+namespace RevitExport.FENSALIX.ModelWraper
+{
+    /// <summary>
+    /// Face-style canopy; equal when name, concrete, exact thickness and original material match.
+    /// </summary>
+    [Description("雨篷(面式)")]
+    public class GfcFaceCanopy : NGfc2FaceCanopy, ICloneable
+    {
+        #region =====IEqualityComparer泛型接口成员=====
+        /// <summary>
+        /// 判断2个雨篷(面式)是否相等
+        /// </summary>
+        /// <param name="obj">比较对象</param>
+        /// <returns>布尔值</returns>
+        public override bool Equals(object obj)
+        {
+            GfcFaceCanopy target = obj as GfcFaceCanopy;
+            if (target == null)
+            {
+                return false;
+            }
+            //名称相等性判断
+            if (this.getName() == target.getName()
+                && this.getConcGrade() == target.getConcGrade()
+                && this.getConcType() == target.getConcType()
+                && this.getThickness().Equals(target.getThickness())
+                && this.getOriginalMaterial() == target.getOriginalMaterial())
+            {
+                return true;
+            }
+            return false;
+        }
+        #endregion
+
+        #region =====实现标识接口ICloneable=====
+        public object Clone()
+        {
+            return CloneUtils.Clone(this);
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,45 @@
+namespace RevitExport.FENSALIX
+{
+    using System;
+    using RevitAnalyzer.RevitConverter.Entity;
+    using RevitExport.FENSALIX.ExportFoundation;
+    using RevitExport.FENSALIX.ModelWraper;
+
+    internal class NGfcNormalForceWallExporter : NGfcNomalWallExporter<GfcForceNormalWall, NGfc2LineShape>
+    {
+        public NGfcNormalForceWallExporter(GfcExporter exporter)
+              :base(exporter)
+        {
+        }
+
+        protected override void createElement()
+        {
+            // Only GWall draw objects are supported; any other kind throws.
+            if (!(this.DrawObj is GWall))
+            {
+                throw new InvalidOperationException("不支持的墙类型！");
+            }
+
+            GWall gWall = this.DrawObj as GWall;
+
+            this._gfcElement.setThickness(Convert.ToInt32(gWall.Thickness * 304.8));
+            // Integer division halves the rounded millimetre thickness.
+            this._gfcElement.setAxisOffset(Convert.ToInt32(gWall.Thickness * 304.8) / 2);
+
+            this._gfcElement.setEndPtBtmElev(GfcCommonExporter.ExportString(this._exporter.GfcFileWriter, Convert.ToString(gWall.EndBottomPt.Z * 0.3048)));
+            this._gfcElement.setEndPtTopElev(GfcCommonExporter.ExportString(this._exporter.GfcFileWriter, Convert.ToString(gWall.EndTopPt.Z * 0.3048)));
+            this._gfcElement.setStartPtBtmElev(GfcCommonExporter.ExportString(this._exporter.GfcFileWriter, Convert.ToString(gWall.StartBottomPt.Z * 0.3048)));
+            this._gfcElement.setStartPtTopElev(GfcCommonExporter.ExportString(this._exporter.GfcFileWriter, Convert.ToString(gWall.StartTopPt.Z * 0.3048)));
+
+            // Interior maps to the outer flag and non-interior to inner.
+            if (this.DrawObj.Interior)
+            {
+                this._gfcElement.setInnerOuterFlag(NGfc2InnerOuterFlag.Gfc2Outer);
+            }
+            else
+            {
+                this._gfcElement.setInnerOuterFlag(NGfc2InnerOuterFlag.Gfc2Inner);
+            }
+        }
+    }
+}
