@@ -1,0 +1,6 @@
+namespace Autodesk.Revit.ApplicationServices
+{
+    public class Application
+    {
+    }
+}

@@ -1,0 +1,8 @@
+namespace Autodesk.Revit.Attributes
+{
+    public enum JournalingMode
+    {
+        NoCommandData,
+        UsingCommandData
+    }
+}

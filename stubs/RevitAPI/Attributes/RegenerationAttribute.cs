@@ -1,0 +1,6 @@
+namespace Autodesk.Revit.Attributes
+{
+    public class RegenerationAttribute : System.Attribute
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace Autodesk.Revit.Attributes
+{
+    public enum RegenerationOption
+    {
+        Manual
+    }
+}

@@ -1,0 +1,6 @@
+namespace Autodesk.Revit.DB.Architecture
+{
+    public class ContinuousRail : Autodesk.Revit.DB.Element
+    {
+    }
+}

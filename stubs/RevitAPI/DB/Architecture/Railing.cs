@@ -1,0 +1,6 @@
+namespace Autodesk.Revit.DB.Architecture
+{
+    public class Railing : Autodesk.Revit.DB.Element
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Autodesk.Revit.DB
+{
+    public class CurtainGrid : APIObject
+    {
+    }
+}

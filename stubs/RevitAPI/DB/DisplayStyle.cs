@@ -1,0 +1,10 @@
+namespace Autodesk.Revit.DB
+{
+    public enum DisplayStyle
+    {
+        FlatColors,
+        Realistic,
+        RealisticWithEdges,
+        Shading
+    }
+}

@@ -1,0 +1,6 @@
+namespace Autodesk.Revit.DB.Events
+{
+    public class FailuresProcessingEventArgs : System.EventArgs
+    {
+    }
+}

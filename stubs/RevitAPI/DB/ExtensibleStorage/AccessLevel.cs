@@ -1,0 +1,7 @@
+namespace Autodesk.Revit.DB.ExtensibleStorage
+{
+    public enum AccessLevel
+    {
+        Public
+    }
+}

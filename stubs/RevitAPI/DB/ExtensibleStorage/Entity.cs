@@ -1,0 +1,6 @@
+namespace Autodesk.Revit.DB.ExtensibleStorage
+{
+    public class Entity
+    {
+    }
+}

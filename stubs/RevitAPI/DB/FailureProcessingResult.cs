@@ -1,0 +1,8 @@
+namespace Autodesk.Revit.DB
+{
+    public enum FailureProcessingResult
+    {
+        Continue,
+        ProceedWithCommit
+    }
+}

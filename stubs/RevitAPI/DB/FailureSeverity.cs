@@ -1,0 +1,8 @@
+namespace Autodesk.Revit.DB
+{
+    public enum FailureSeverity
+    {
+        Error,
+        Warning
+    }
+}

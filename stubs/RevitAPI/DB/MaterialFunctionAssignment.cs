@@ -1,0 +1,9 @@
+namespace Autodesk.Revit.DB
+{
+    public enum MaterialFunctionAssignment
+    {
+        Insulation,
+        Membrane,
+        Structure
+    }
+}

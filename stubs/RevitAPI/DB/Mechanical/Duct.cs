@@ -1,0 +1,6 @@
+namespace Autodesk.Revit.DB.Mechanical
+{
+    public class Duct : Autodesk.Revit.DB.MEPCurve
+    {
+    }
+}

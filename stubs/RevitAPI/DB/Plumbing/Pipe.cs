@@ -1,0 +1,6 @@
+namespace Autodesk.Revit.DB.Plumbing
+{
+    public class Pipe : Autodesk.Revit.DB.MEPCurve
+    {
+    }
+}

@@ -1,0 +1,11 @@
+namespace Autodesk.Revit.DB
+{
+    public enum SetComparisonResult
+    {
+        Disjoint,
+        Equal,
+        Overlap,
+        Subset,
+        Superset
+    }
+}

@@ -1,0 +1,11 @@
+namespace Autodesk.Revit.DB
+{
+    public enum StorageType
+    {
+        None = 0,
+        Integer = 1,
+        Double = 2,
+        String = 3,
+        ElementId = 4
+    }
+}

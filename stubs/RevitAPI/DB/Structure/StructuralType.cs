@@ -1,0 +1,8 @@
+namespace Autodesk.Revit.DB.Structure
+{
+    public enum StructuralType
+    {
+        Beam,
+        Column
+    }
+}

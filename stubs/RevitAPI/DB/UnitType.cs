@@ -1,0 +1,7 @@
+namespace Autodesk.Revit.DB
+{
+    public enum UnitType
+    {
+        UT_Length
+    }
+}

@@ -1,0 +1,8 @@
+namespace Autodesk.Revit.DB
+{
+    public enum ViewDetailLevel
+    {
+        Coarse,
+        Fine
+    }
+}

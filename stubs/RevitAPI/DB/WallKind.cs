@@ -1,0 +1,9 @@
+namespace Autodesk.Revit.DB
+{
+    public enum WallKind
+    {
+        Basic,
+        Curtain,
+        Stacked
+    }
+}

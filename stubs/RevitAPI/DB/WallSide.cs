@@ -1,0 +1,7 @@
+namespace Autodesk.Revit.DB
+{
+    public enum WallSide
+    {
+        Exterior
+    }
+}

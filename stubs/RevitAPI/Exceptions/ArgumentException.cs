@@ -1,0 +1,6 @@
+namespace Autodesk.Revit.Exceptions
+{
+    public class ArgumentException : System.ArgumentException
+    {
+    }
+}

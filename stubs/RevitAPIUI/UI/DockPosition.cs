@@ -1,0 +1,7 @@
+namespace Autodesk.Revit.UI
+{
+    public enum DockPosition
+    {
+        Right
+    }
+}

@@ -1,0 +1,6 @@
+namespace Autodesk.Revit.UI.Events
+{
+    public class IdlingEventArgs : System.EventArgs
+    {
+    }
+}

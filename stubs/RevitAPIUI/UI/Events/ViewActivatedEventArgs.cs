@@ -1,0 +1,6 @@
+namespace Autodesk.Revit.UI.Events
+{
+    public class ViewActivatedEventArgs : System.EventArgs
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Autodesk.Revit.UI
+{
+    public class PulldownButton : RibbonButton
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Autodesk.Revit.UI
+{
+    public enum Result
+    {
+        Succeeded = 0,
+        Failed = -1,
+        Cancelled = 1
+    }
+}

@@ -1,0 +1,6 @@
+namespace Autodesk.Windows
+{
+    public class ComponentManager
+    {
+    }
+}
