@@ -1,6 +1,14 @@
+// Part of the stand-in for the host's API (Autodesk Revit): the base of the host's API objects.
+using System;
+
 namespace Autodesk.Revit.DB
 {
-    public class APIObject
+    public class APIObject : IDisposable
     {
+        public virtual bool IsReadOnly => false;
+
+        public void Dispose()
+        {
+        }
     }
 }

@@ -1,11 +1,16 @@
+// Part of the stand-in for the host's API (Autodesk Revit): how two geometries compare in an intersection; the values
+// are the host's flags.
 namespace Autodesk.Revit.DB
 {
     public enum SetComparisonResult
     {
-        Disjoint,
-        Equal,
-        Overlap,
-        Subset,
-        Superset
+        LeftEmpty = 2,
+        RightEmpty = 4,
+        BothEmpty = 8,
+        Subset = 16,
+        Superset = 32,
+        Overlap = 64,
+        Disjoint = 128,
+        Equal = 256
     }
 }

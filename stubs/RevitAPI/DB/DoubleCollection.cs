@@ -1,6 +1,0 @@
-namespace Autodesk.Revit.DB
-{
-    public class DoubleCollection
-    {
-    }
-}
