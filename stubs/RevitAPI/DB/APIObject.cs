@@ -5,8 +5,6 @@ namespace Autodesk.Revit.DB
 {
     public class APIObject : IDisposable
     {
-        public virtual bool IsReadOnly => false;
-
         public void Dispose()
         {
         }

@@ -8,12 +8,10 @@ namespace Autodesk.Revit.DB
             Min = XYZ.Zero;
             Max = XYZ.Zero;
             Transform = Transform.Identity;
-            Enabled = true;
         }
 
         public XYZ Min { get; set; }
         public XYZ Max { get; set; }
         public Transform Transform { get; set; }
-        public bool Enabled { get; set; }
     }
 }

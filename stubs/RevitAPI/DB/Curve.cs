@@ -35,8 +35,6 @@ namespace Autodesk.Revit.DB
 
         public bool IsCyclic => PeriodLength > 0;
 
-        public double Period => PeriodLength;
-
         public Reference Reference { get; internal set; }
 
         public XYZ GetEndPoint(int index)
@@ -67,7 +65,7 @@ namespace Autodesk.Revit.DB
             return (rawParameter - GetEndParameter(0)) / (GetEndParameter(1) - GetEndParameter(0));
         }
 
-        public double ComputeRawParameter(double normalizedParameter)
+        internal double ComputeRawParameter(double normalizedParameter)
         {
             double s = GetEndParameter(0);
             return s + normalizedParameter * (GetEndParameter(1) - s);

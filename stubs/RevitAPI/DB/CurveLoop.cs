@@ -22,8 +22,6 @@ namespace Autodesk.Revit.DB
 
         public void Append(Curve curve) => curves.Add(curve);
 
-        public int NumberOfCurves() => curves.Count;
-
         public IEnumerator<Curve> GetEnumerator() => curves.GetEnumerator();
 
         IEnumerator IEnumerable.GetEnumerator() => curves.GetEnumerator();

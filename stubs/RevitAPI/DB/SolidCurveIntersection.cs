@@ -13,7 +13,5 @@ namespace Autodesk.Revit.DB
         }
 
         public int SegmentCount => segments.Count;
-
-        public Curve GetCurveSegment(int index) => segments[index].Clone();
     }
 }

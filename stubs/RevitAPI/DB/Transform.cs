@@ -50,8 +50,6 @@ namespace Autodesk.Revit.DB
             return t;
         }
 
-        public XYZ get_Basis(int index) => index == 0 ? BasisX : index == 1 ? BasisY : index == 2 ? BasisZ : throw new ArgumentOutOfRangeException(nameof(index));
-
         public void set_Basis(int index, XYZ value)
         {
             if (index == 0) BasisX = value;
@@ -74,7 +72,7 @@ namespace Autodesk.Revit.DB
 
         public static Transform operator *(Transform left, Transform right) => left.Multiply(right);
 
-        public double Determinant => BasisX.TripleProduct(BasisY, BasisZ);
+        internal double Determinant => BasisX.TripleProduct(BasisY, BasisZ);
 
         public Transform Inverse
         {
@@ -92,9 +90,6 @@ namespace Autodesk.Revit.DB
                 return inv;
             }
         }
-
-        /// <summary>The uniform scale of the basis (1 for a rigid transform).</summary>
-        public double Scale => BasisX.GetLength();
 
         public bool AlmostEqual(Transform right)
         {

@@ -31,20 +31,19 @@ namespace Autodesk.Revit.DB
         public XYZ Add(XYZ source) => new XYZ(X + source.X, Y + source.Y, Z + source.Z);
         public XYZ Subtract(XYZ source) => new XYZ(X - source.X, Y - source.Y, Z - source.Z);
         public XYZ Multiply(double value) => new XYZ(X * value, Y * value, Z * value);
-        public XYZ Divide(double value) => new XYZ(X / value, Y / value, Z / value);
+        internal XYZ Divide(double value) => new XYZ(X / value, Y / value, Z / value);
         public XYZ Negate() => new XYZ(-X, -Y, -Z);
         public double GetLength() => Math.Sqrt(X * X + Y * Y + Z * Z);
         public double DistanceTo(XYZ source) => Subtract(source).GetLength();
         public double DotProduct(XYZ source) => X * source.X + Y * source.Y + Z * source.Z;
         public bool IsZeroLength() => GetLength() < 1e-9;
-        public bool IsUnitLength() => Math.Abs(GetLength() - 1) < 1e-9;
 
         public XYZ CrossProduct(XYZ source)
         {
             return new XYZ(Y * source.Z - Z * source.Y, Z * source.X - X * source.Z, X * source.Y - Y * source.X);
         }
 
-        public double TripleProduct(XYZ middle, XYZ right) => DotProduct(middle.CrossProduct(right));
+        internal double TripleProduct(XYZ middle, XYZ right) => DotProduct(middle.CrossProduct(right));
 
         /// <summary>The unit vector; a zero vector stays zero.</summary>
         public XYZ Normalize()
