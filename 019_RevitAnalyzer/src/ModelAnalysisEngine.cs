@@ -82,7 +82,7 @@ namespace RevitAnalyzer
                             // Only the first mapped element type is used; NULL means the element
                             // is not analysed.
                             GElementType eType = typeConvertor.ToElementType(data.GetGLDType(e)).First();
-                            if (eType != GElementType.NULL)
+                            if (eType != GElementType.None)
                             {
                                 GCacheObject tmp = new GCacheObject(typeConvertor.ToElementType(data.GetGLDType(e)).First());
                                 tmp.RvtEle = e;
@@ -231,7 +231,7 @@ namespace RevitAnalyzer
             foreach (Element e in eleCollector)
             {
                 GElementType eType = typeConvertor.ToElementType(data.GetGLDType(e)).First();
-                if (eType != GElementType.NULL)
+                if (eType != GElementType.None)
                 {
                     GCacheObject tmp = new GCacheObject(eType);
                     tmp.RvtEle = e;

@@ -60,9 +60,9 @@ namespace RevitAnalyzer.RevitConverter
             // 保温层
             converterTable[GElementType.InsulatingLayer] = new GInsulatingLayerConverter();
             // 踢脚
-            converterTable[GElementType.Dado] = new GDadoConverter();
+            converterTable[GElementType.Wainscot] = new GDadoConverter();
             // 裙脚
-            converterTable[GElementType.Skirt] = new GSkirtConverter();
+            converterTable[GElementType.Skirting] = new GSkirtConverter();
             // 屋面装修
             GConverter roofConverter = new GRoofConverter();
             converterTable[GElementType.Roof] = roofConverter;

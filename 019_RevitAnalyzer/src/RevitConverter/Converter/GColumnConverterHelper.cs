@@ -141,13 +141,13 @@ namespace RevitAnalyzer.RevitConverter.Converter
                 curves.Add(cur);
             }
             var isRect = GeometryUtil.IsRect(curves);
-            double radius;
-            var isCircle = GeometryUtil.IsCircle(curves, out radius);
+            double radius = 0;
+            var isCircle = GeometryUtil.IsCircle(curves, ref radius);
             GSectionProfile profile = null;
             if (isRect)
             {
-                double width, height, ag;
-                GeometryUtil.GetRectSection(curves, out width, out height, out ag);
+                double width = 0, height = 0, ag = 0;
+                GeometryUtil.GetRectSection(curves, ref width, ref height, ref ag);
                 profile = new GRectSectionProfile()
                 {
                     Width = width,
@@ -209,8 +209,9 @@ namespace RevitAnalyzer.RevitConverter.Converter
         /// <param name="transform"></param>
         /// <param name="docId"></param>
         /// <returns></returns>
-        public static bool IsAbnormality(Element element, Transform transform, GElementType elementType, int docId, ref NormalColumnData data)
+        public static bool IsAbnormality(Element element, Transform transform, GElementType elementType, int docId, out NormalColumnData data)
         {
+            data = null;
 
             var solids = getGeometryObjects(element, transform);
             // TakeWhile stops at the first solid with zero volume or no faces, so any valid solids

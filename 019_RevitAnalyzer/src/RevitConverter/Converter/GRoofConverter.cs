@@ -24,7 +24,7 @@ namespace RevitAnalyzer.RevitConverter.Converter
                 if (converterSlab != null)
                 {
                     var converterRoof = new GRoof(converterSlab);
-                    converterRoof.ElementType = GElementType.Normal_Roof;
+                    converterRoof.ElementType = GElementType.NormalRoof;
                     converterRoof.DecorateName = tag.Name;
                     converterRoofs.Add(converterRoof);
                 }

@@ -131,7 +131,7 @@ namespace RevitAnalyzer.RevitConverter.Converter
                 {
                     switch (foundObj.ElementType)
                     {
-                        case GElementType.Normal_RaftFD:
+                        case GElementType.NormalRaftFD:
                             if (curConverterObj.Origin.DocId == -1)
                             {
                                 //rvt模型文件
@@ -148,7 +148,7 @@ namespace RevitAnalyzer.RevitConverter.Converter
                                 }
                             }
                             break;
-                        case GElementType.Normal_PileCap:
+                        case GElementType.PointPileCap:
                             if (curConverterObj.Origin.DocId == -1)
                             {
                                 //rvt模型文件

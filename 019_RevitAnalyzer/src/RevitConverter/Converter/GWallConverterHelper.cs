@@ -400,6 +400,64 @@ namespace RevitAnalyzer.RevitConverter.Converter {
 
             return layers;
         }
+
+        /// <summary>
+        /// Builds a wall from a regular side-face outline (see NormalProfile). The curves that are
+        /// not vertical lines are the bottom (lower) and top (higher) edges; their ends give the
+        /// corner points, ordered along the element's location curve. With split the location is
+        /// that curve cut to the outline, at the bottom heights. An arc standing in the wall plane
+        /// is the arch of the wall.
+        /// </summary>
+        public static T CreateNormalWall<T>(IList<Curve> profile, CommonEntity.GCacheObject obj, IList<GeometryObject> geometries, bool split)
+            where T : GWallBase, new()
+        {
+            T wall = new T();
+            wall.SetOrigin(obj);
+            wall.Geometries.AddRange(geometries);
+            Wall rvtWall = obj.RvtEle as Wall;
+            wall.Thickness = rvtWall.Width;
+            var edges = profile.Where(e => !(e is Line && (e as Line).Direction.CrossProduct(XYZ.BasisZ).IsAlmostEqualTo(XYZ.Zero)))
+                .OrderBy(e => e.Evaluate(0.5, true).Z).ToList();
+            Curve bottom = edges.First();
+            Curve top = edges.Last();
+            Curve location = (rvtWall.Location as LocationCurve).Curve.CreateTransformed(obj.Transform);
+            XYZ bottomStart = bottom.GetEndPoint(0), bottomEnd = bottom.GetEndPoint(1);
+            if (location.Project(bottomStart).Parameter > location.Project(bottomEnd).Parameter)
+            {
+                bottomStart = bottom.GetEndPoint(1);
+                bottomEnd = bottom.GetEndPoint(0);
+            }
+            XYZ topStart = top.GetEndPoint(0), topEnd = top.GetEndPoint(1);
+            if (new XYZ(topStart.X - bottomStart.X, topStart.Y - bottomStart.Y, 0).GetLength() >
+                new XYZ(topEnd.X - bottomStart.X, topEnd.Y - bottomStart.Y, 0).GetLength())
+            {
+                topStart = top.GetEndPoint(1);
+                topEnd = top.GetEndPoint(0);
+            }
+            wall.StartBottomPt = bottomStart;
+            wall.EndBottomPt = bottomEnd;
+            wall.StartTopPt = topStart;
+            wall.EndTopPt = topEnd;
+            if (split)
+            {
+                XYZ start = location.Project(bottomStart).XYZPoint;
+                XYZ end = location.Project(bottomEnd).XYZPoint;
+                start = new XYZ(start.X, start.Y, bottomStart.Z);
+                end = new XYZ(end.X, end.Y, bottomEnd.Z);
+                if (location is Arc)
+                {
+                    XYZ mid = location.Project(bottom.Evaluate(0.5, true)).XYZPoint;
+                    location = Arc.Create(start, end, new XYZ(mid.X, mid.Y, start.Z));
+                }
+                else
+                {
+                    location = Line.CreateBound(start, end);
+                }
+            }
+            wall.Location = location;
+            wall.ArcInfo = edges.OfType<Arc>().FirstOrDefault(e => !e.Normal.CrossProduct(XYZ.BasisZ).IsAlmostEqualTo(XYZ.Zero));
+            return wall;
+        }
         #endregion
     }
 }

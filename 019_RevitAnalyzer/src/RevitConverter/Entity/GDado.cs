@@ -10,17 +10,17 @@ using RevitAnalyzer.Utility;
 namespace RevitAnalyzer.RevitConverter.Entity
 {
     /// <summary>
-    /// Dado object; always carries the Normal_Dado element type, including when it is restored from
+    /// Dado object; always carries the LineWainscot element type, including when it is restored from
     /// data.
     /// </summary>
     public class GDado : GDrawObject
     {
         public GDado(CommonEntity.GCacheObject cacheObj, IList<GeometryObject> geometies) : base(cacheObj, geometies)
         {
-            this.ElementType = CommonEntity.GElementType.Normal_Dado;
+            this.ElementType = CommonEntity.GElementType.LineWainscot;
         }
         public GDado() {
-            this.ElementType = CommonEntity.GElementType.Normal_Dado;
+            this.ElementType = CommonEntity.GElementType.LineWainscot;
         }
         /// <summary>
         /// 轴线偏移

@@ -19,11 +19,11 @@ namespace RevitAnalyzer.RevitConverter.Entity
             switch (rtype)
             {
                 case GElementType.ForceWall:
-                    this.ElementType = GElementType.Section_ForceWall;
+                    this.ElementType = GElementType.SectionForceWall;
                     break;
 
                 case GElementType.BrickWall:
-                    this.ElementType = GElementType.Section_BrickWall;
+                    this.ElementType = GElementType.SectionBrickWall;
                     break;
 
                 default:

@@ -11,11 +11,11 @@ namespace RevitAnalyzer.RevitConverter.Entity
 	{
 		public GSkirt(GCacheObject cacheObj, IList<GeometryObject> geometies) : base(cacheObj, geometies)
 		{
-			this.ElementType = GElementType.Normal_Skirt;
+			this.ElementType = GElementType.LineSkirting;
 		}
 		public GSkirt ()
 		{
-			this.ElementType = GElementType.Normal_Skirt;
+			this.ElementType = GElementType.LineSkirting;
 		}
 	}
 }

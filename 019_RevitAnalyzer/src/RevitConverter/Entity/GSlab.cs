@@ -44,10 +44,10 @@ public class GSlab : GDrawObject
                 ElementType = GElementType.Normal_AirSlab;
                 break;
             case GElementType.RaftFD:
-                ElementType = GElementType.Normal_RaftFD;
+                ElementType = GElementType.NormalRaftFD;
                 break;
             case GElementType.Bedding:
-                ElementType = GElementType.Normal_Bedding;
+                ElementType = GElementType.NormalBedding;
                 break;
             default:
                 ElementType = GElementType.None;
@@ -283,7 +283,7 @@ public class GSlabChild : GSlab
 public class GRoof:GSlabChild
 {
     /// <summary>
-    /// Only a cache object of type Roof becomes Normal_Roof. Because the base constructor runs
+    /// Only a cache object of type Roof becomes NormalRoof. Because the base constructor runs
     /// first, its slab mapping is overridden here.
     /// </summary>
     public GRoof(GCacheObject cacheObj, IList<GeometryObject> geometies)
@@ -293,7 +293,7 @@ public class GRoof:GSlabChild
         GElementType type = cacheObj.ElementType;
         if (type == GElementType.Roof)
         {
-            ElementType = GElementType.Normal_Roof;
+            ElementType = GElementType.NormalRoof;
         }
         else
         {

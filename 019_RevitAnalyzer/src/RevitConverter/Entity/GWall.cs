@@ -7,7 +7,7 @@ namespace RevitAnalyzer.RevitConverter.Entity
     public class GWall : GWallBase
     {
         /// <summary>
-        /// The wall category from the cache object is mapped to its Normal_ variant. Any other
+        /// The wall category from the cache object is mapped to its Normal variant. Any other
         /// category gives None.
         /// </summary>
         public GWall(GCacheObject cacheObj, IList<GeometryObject> geometies) : base(cacheObj, geometies)
@@ -15,13 +15,13 @@ namespace RevitAnalyzer.RevitConverter.Entity
             switch (cacheObj.ElementType)
             {
                 case GElementType.BrickWall:
-                    ElementType = GElementType.Normal_BrickWall;
+                    ElementType = GElementType.NormalBrickWall;
                     break;
                 case GElementType.ForceWall:
-                    ElementType = GElementType.Normal_ForceWall;
+                    ElementType = GElementType.NormalForceWall;
                     break;
                 case GElementType.CurtainWall:
-                    ElementType = GElementType.Normal_CurtainWall;
+                    ElementType = GElementType.NormalCurtainWall;
                     break;
                 default:
                     ElementType = GElementType.None;
@@ -41,13 +41,13 @@ namespace RevitAnalyzer.RevitConverter.Entity
             switch (obj.ElementType)
             {
                 case GElementType.BrickWall:
-                    ElementType = GElementType.Normal_BrickWall;
+                    ElementType = GElementType.NormalBrickWall;
                     break;
                 case GElementType.ForceWall:
-                    ElementType = GElementType.Normal_ForceWall;
+                    ElementType = GElementType.NormalForceWall;
                     break;
                 case GElementType.CurtainWall:
-                    ElementType = GElementType.Normal_CurtainWall;
+                    ElementType = GElementType.NormalCurtainWall;
                     break;
                 default:
                     ElementType = GElementType.None;

@@ -28,9 +28,9 @@ namespace RevitAnalyzer.RevitConverter.Entity
         /// </summary>
         public GWallFinish(CommonEntity.GCacheObject cacheObj, IList<GeometryObject> geometies) : base(cacheObj, geometies)
         {
-            this.ElementType = CommonEntity.GElementType.Normal_WallFaceFinish;
+            this.ElementType = CommonEntity.GElementType.LineWallFaceFinish;
         }
-        public GWallFinish() { this.ElementType = CommonEntity.GElementType.Normal_WallFaceFinish; }
+        public GWallFinish() { this.ElementType = CommonEntity.GElementType.LineWallFaceFinish; }
         /// <summary>
         /// 名称
         /// </summary>
