@@ -139,6 +139,47 @@ namespace Revit2GFCOperation
         }
 
         /// <summary>
+        /// 获取面上的最低点和最高点（按边的离散点的Z值）
+        /// </summary>
+        public static void GetFaceExtremePt(Face face, ref XYZ minPt, ref XYZ maxPt)
+        {
+            GetFaceExtremePt(new List<Face>() { face }, ref minPt, ref maxPt);
+        }
+
+        /// <summary>
+        /// 获取多个面上的最低点和最高点；没有点时不改动传入的值
+        /// </summary>
+        public static void GetFaceExtremePt(IEnumerable<Face> faces, ref XYZ minPt, ref XYZ maxPt)
+        {
+            List<XYZ> list = new List<XYZ>();
+            foreach (Face face in faces)
+            {
+                foreach (EdgeArray edgeArray in face.EdgeLoops)
+                {
+                    foreach (Edge edge in edgeArray)
+                    {
+                        list.AddRange(edge.AsCurve().Tessellate());
+                    }
+                }
+            }
+            if (list.Count > 0)
+            {
+                minPt = list.OrderBy(x => x.Z).First();
+                maxPt = list.OrderByDescending(x => x.Z).First();
+            }
+        }
+
+        /// <summary>
+        /// 获取板顶面的最高点（bTop）或底面的最低点；找不到面时返回null
+        /// </summary>
+        public static XYZ GetSlabFacePoint(Element elem, bool bTop = true)
+        {
+            XYZ minPt = null, maxPt = null;
+            GetFaceExtremePt(bTop ? GetTopFaces(elem) : GetBottomFaces(elem), ref minPt, ref maxPt);
+            return bTop ? maxPt : minPt;
+        }
+
+        /// <summary>
         /// 获得几何实体的最小高度
         /// </summary>
         public static double GetFaceMinElev(Face face, Transform trForm = null)
@@ -794,6 +835,25 @@ namespace Revit2GFCOperation
             transform.BasisX = xyz4.Normalize();
             transform.BasisY = xyz6.Normalize();
             transform.BasisZ = xyz5.Normalize();
+            return transform;
+        }
+
+        /// <summary>
+        /// 弧形板弦所在矩形的坐标系：原点xyz1，X轴沿弦xyz1→xyz2，Z轴为矩形法向并朝上，Y = Z × X
+        /// </summary>
+        public static Transform CreateArcTransformByXyzs(XYZ xyz1, XYZ xyz2, XYZ xyz3)
+        {
+            XYZ xDir = (xyz2 - xyz1).Normalize();
+            XYZ zDir = xDir.CrossProduct(xyz3 - xyz1).Normalize();
+            if (zDir.Z < 0)
+            {
+                zDir = zDir.Negate();
+            }
+            Transform transform = Transform.Identity;
+            transform.Origin = xyz1;
+            transform.BasisX = xDir;
+            transform.BasisY = zDir.CrossProduct(xDir);
+            transform.BasisZ = zDir;
             return transform;
         }
 

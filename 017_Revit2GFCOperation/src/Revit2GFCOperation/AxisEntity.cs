@@ -37,12 +37,6 @@ namespace Revit2GFCOperation
         eOther = 3
     }
 
-    public struct AxisGene
-    {
-        public Grid paralleGrid;
-        public Grid intersectGrid;
-    }
-
     public struct AxisDataItem
     {
         public String axisName;

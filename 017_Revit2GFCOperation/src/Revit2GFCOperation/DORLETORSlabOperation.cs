@@ -26,10 +26,10 @@ namespace Revit2GFCOperation
             SurfaceInfo SurfaceInfoBack = new SurfaceInfo();
             // The back face is always labelled a ceiling; the front face style depends on whether
             // the element is a floor or a roof.
-            SurfaceInfoBack.Style = SurfaceType.Ceiling;
+            SurfaceInfoBack.Style = SurfaceType.eCeiling;
             if (elem is Floor)
             {
-                SurfaceInfoFront.Style = SurfaceType.FloorFinish;
+                SurfaceInfoFront.Style = SurfaceType.eFloorFinish;
                 cout = ((elem as Floor).FloorType as HostObjAttributes).GetCompoundStructure();
             }
 
@@ -289,6 +289,25 @@ namespace Revit2GFCOperation
         #endregion
 
         #region 异形误判
+        /// <summary>
+        /// 板厚：顶面最高点与底面最低点的高差（bFaceSlab时减去内外面层）；取不到顶面或底面时返回-1
+        /// </summary>
+        public static double GetSlabTickness(Element element, bool bFaceSlab)
+        {
+            XYZ ptTop = FaceUtils.GetSlabFacePoint(element);
+            XYZ ptBottom = FaceUtils.GetSlabFacePoint(element, false);
+            if (ptTop == null || ptBottom == null)
+            {
+                return -1;
+            }
+            double thickness = ptTop.Z - ptBottom.Z;
+            if (bFaceSlab)
+            {
+                thickness -= FaceUtils.GetExteriorLayersThickness(element) + FaceUtils.GetInteriorLayersThickness(element);
+            }
+            return thickness;
+        }
+
         /// <summary>
         /// 判断板是否误判为异形
         /// </summary>

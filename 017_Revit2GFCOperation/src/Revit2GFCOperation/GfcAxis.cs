@@ -113,7 +113,7 @@ namespace Revit2GFCOperation
         {
             var nCount = 0;
             // Any array type other than these two counts as zero.
-            if (gridArrayType == GridArrayType.eParallel)
+            if (gridArrayType == GridArrayType.eParalle)
             {
                 nCount = ParallelGrids.Count();
             }
@@ -133,7 +133,7 @@ namespace Revit2GFCOperation
         public Grid GetAt(int nIndex, GridArrayType gridArrayType)
         {
             // An out-of-range index or an unrecognized array type gives null.
-            if (gridArrayType == GridArrayType.eParallel && nIndex >= 0 && nIndex < ParallelGrids.Count())
+            if (gridArrayType == GridArrayType.eParalle && nIndex >= 0 && nIndex < ParallelGrids.Count())
             {
                 return ParallelGrids[nIndex];
             }
@@ -152,7 +152,7 @@ namespace Revit2GFCOperation
         /// <param name="gridArrayType"></param>
         public void Insert(Grid grid, int nIndex, GridArrayType gridArrayType)
         {
-            if (gridArrayType == GridArrayType.eParallel)
+            if (gridArrayType == GridArrayType.eParalle)
             {
                 // An index equal to Count appends to the end. Any other index outside 0 to Count
                 // throws from List.Insert. Duplicates are not checked here.
@@ -185,7 +185,7 @@ namespace Revit2GFCOperation
         /// <param name="gridArrayType"></param>
         public void Push_Back(Grid grid, GridArrayType gridArrayType)
         {
-            if (gridArrayType == GridArrayType.eParallel)
+            if (gridArrayType == GridArrayType.eParalle)
             {
                 // Unlike Insert, this skips a grid whose Id is already present, so each family
                 // holds at most one entry per element Id from this path.
@@ -212,7 +212,7 @@ namespace Revit2GFCOperation
         /// <returns></returns>
         public bool RemoveGrid(Grid oGrid, GridArrayType gridArrayType)
         {
-            if (gridArrayType == GridArrayType.eParallel)
+            if (gridArrayType == GridArrayType.eParalle)
             {
                 // Removal matches the grid by reference equality on the list, not by Id, and takes
                 // out only the first occurrence.
@@ -240,7 +240,7 @@ namespace Revit2GFCOperation
         /// <param name="gridArrayType"></param>
         public void ClearAt(int nIndex, GridArrayType gridArrayType)
         {
-            if (gridArrayType == GridArrayType.eParallel)
+            if (gridArrayType == GridArrayType.eParalle)
             {
                 // An index out of range is ignored without raising an error.
                 if (nIndex >= 0 && nIndex < ParallelGrids.Count())
@@ -263,7 +263,7 @@ namespace Revit2GFCOperation
         /// <param name="gridArrayType"></param>
         public void Clear(GridArrayType gridArrayType)
         {
-            if (gridArrayType == GridArrayType.eParallel)
+            if (gridArrayType == GridArrayType.eParalle)
             {
                 ParallelGrids.Clear();
             }

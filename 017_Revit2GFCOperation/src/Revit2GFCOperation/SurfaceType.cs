@@ -9,8 +9,8 @@ namespace Revit2GFCOperation
     {
         Finish = 0,//饰面层
         Insulation = 1,//保温层
-        FloorFinish = 2,//地面装饰层
-        Ceiling = 3,//天花装饰层
+        eFloorFinish = 2,//地面装饰层
+        eCeiling = 3,//天花装饰层
         Roof = 4//屋面层
     }
 }

@@ -982,7 +982,7 @@ namespace Revit2GFCOperation
                 if (IsTiltWall(faces, topActualCurves, bottomActualCurves, sideFaces[0]))
                 {
                     var wallExtend = new WallExtend();
-                    wallExtend.SectionType = SectionTypes.Tilt;
+                    wallExtend.SectionType = (int)WallSectionType.TiltWall;
                     wallExtend.Wall = element;
                     wallExtend.ActualCurve = bottomActualCurves[0];
 
@@ -1004,7 +1004,7 @@ namespace Revit2GFCOperation
                     foreach (var curve in bottomActualCurves)
                     {
                         var wallExtend = new WallExtend();
-                        wallExtend.SectionType = SectionTypes.Bevel;
+                        wallExtend.SectionType = (int)WallSectionType.AbnormitySectionWall;
                         wallExtend.Wall = element;
                         var decorateFace = sideFaces[0];
                         wallExtend.SeFace = new SectionFace();

@@ -1,6 +1,6 @@
 using Autodesk.Revit.DB;
 
-namespace Revit2TELTAVIOOperation
+namespace Revit2GFCOperation
 {
     public class SectionFace
     {

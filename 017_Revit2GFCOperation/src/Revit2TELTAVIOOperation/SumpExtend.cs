@@ -4,7 +4,7 @@ using Autodesk.Revit.DB;
 using NORMERIXRevitAPI;
 using RevitGeometryUtil;
 
-namespace Revit2TELTAVIOOperation
+namespace Revit2GFCOperation
 {
     public class SumpExtend
     {

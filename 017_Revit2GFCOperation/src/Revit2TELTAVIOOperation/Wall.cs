@@ -5,7 +5,7 @@ using NORMERIXRevitAPI;
 using Autodesk.Revit.DB;
 using RevitGeometryUtil;
 
-namespace Revit2TELTAVIOOperation
+namespace Revit2GFCOperation
 {
     /// <summary>
     /// A bounding-box node of one side-face loop. Parent points to the box that encloses it.

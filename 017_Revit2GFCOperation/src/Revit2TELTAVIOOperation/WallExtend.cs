@@ -5,7 +5,7 @@ using Autodesk.Revit.DB;
 using NORMERIXRevitAPI;
 using RevitGeometryUtil;
 
-namespace Revit2TELTAVIOOperation
+namespace Revit2GFCOperation
 {
     public class WallExtend
     {
