@@ -8,6 +8,14 @@ namespace Revit2GFCOperation
         eParalle,//平行于轴网
         eIntersection//相交于轴网
     }
+    /// <summary>
+    /// GfcAxis.GetAxisByType的轴线方向：0水平轴线，1垂直轴线
+    /// </summary>
+    public static class GridDirectType
+    {
+        public const int eHORIZONTAL = 0;
+        public const int eVERTICAL = 1;
+    }
     public enum AxisType
     {
         eNone,

@@ -7,7 +7,6 @@ using GLDRevitAPI;
 
 using Autodesk.AutoCAD.Geometry;
 
-using Revit.SDK.Samples.ExportImportGeometry.CS;
 using Revit2GFCCore;
 
 using Autodesk.Revit.DB;

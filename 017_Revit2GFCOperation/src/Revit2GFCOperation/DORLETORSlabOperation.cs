@@ -3,7 +3,6 @@ using System.Linq;
 using System.Collections.Generic;
 using Autodesk.Revit.DB;
 using Revit2GFCModel;
-using Revit2GFCModel.SubObject;
 using Revit2GFCCore;
 
 namespace Revit2GFCOperation

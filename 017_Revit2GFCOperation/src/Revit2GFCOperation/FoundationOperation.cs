@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 
 using Autodesk.Revit.DB;
-using Revit2GFC.ModelLib;
 using GLDRevitAPI;
 using RevitGeometryUtil;
 

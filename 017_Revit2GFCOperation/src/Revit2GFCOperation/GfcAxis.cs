@@ -4,9 +4,6 @@ using System.Linq;
 using Autodesk.AutoCAD.Geometry;
 using Autodesk.Revit.DB;
 using GLDRevitAPI;
-using Revit2GFCModel.AxisEntitySpace;
-using Revit2GFCModel.GFCSpace;
-using Revit2GFCUtil;
 using RevitGeometryUtil;
 
 namespace Revit2GFCOperation

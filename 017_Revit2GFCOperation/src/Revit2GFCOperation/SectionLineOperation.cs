@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
-using Revit2GFCCommon;
 using GLDRevitAPI;
 using Revit2GFCModel;
 using RevitGeometryUtil;
@@ -92,7 +91,7 @@ namespace Revit2GFCOperation
                 }
                 else
                 {
-                    PlanarFace topFace = edoProperty.bTop ? FaceUtils.GetMaxTopFace(planarFaces) : FaceUtils.GetMinBottomFace(planarFaces);
+                    Face topFace = edoProperty.bTop ? FaceUtils.GetMaxTopFace(planarFaces) : FaceUtils.GetMinBottomFace(planarFaces);
                     if (topFace == null)
                     {
                         return true;

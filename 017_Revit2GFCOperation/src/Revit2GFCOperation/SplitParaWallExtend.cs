@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Autodesk.Revit.DB;
 using RevitGeometryUtil;
-using Revit2GFC.Core;
 
 namespace Revit2GFCOperation
 {

@@ -453,7 +453,7 @@ namespace Revit2GFCOperation
                         {
                             // A non-wall parent counts only when it has one of the two wall types
                             // above and its planar faces lie within the element's type width.
-                            string type = elemData.GetNORMERIXType(parentElem);
+                            string type = elemData.GetGLDType(parentElem);
                             if (typeWall.Contains(type) && GetFamilyInstanceHostWall(elem, parentElem))
                             {
                                 parent1.Add(parentElem);
@@ -490,7 +490,7 @@ namespace Revit2GFCOperation
 
                                 if (dOverlayLength > 100 / 304.8) //重叠墙厚
                                 {
-                                    string sType = elemData.GetNORMERIXType(elem);
+                                    string sType = elemData.GetGLDType(elem);
                                     // The two elem types named here skip the vertical overlap
                                     // test. Any plan overlap of more than 100 mm is enough for
                                     // them.
@@ -960,8 +960,8 @@ namespace Revit2GFCOperation
                     return true;
                 }
 
-                var topFace = faces.GetMaxTopFace();
-                var bottomFace = faces.GetMinBottomFace();
+                var topFace = FaceUtils.GetMaxTopFace(faces);
+                var bottomFace = FaceUtils.GetMinBottomFace(faces);
                 if (topFace == null || bottomFace == null)
                 {
                     return true;
