@@ -5,7 +5,7 @@ using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 
-using NORMERIXRevitAPI;
+using GLDRevitAPI;
 using Revit2GFCModel;
 
 namespace ModelCheck

@@ -1,5 +1,5 @@
 using Autodesk.Revit.DB;
-using NORMERIXRevitAPI;
+using GLDRevitAPI;
 using RevitGeometryUtil;
 using System.Collections.Generic;
 using System.Linq;

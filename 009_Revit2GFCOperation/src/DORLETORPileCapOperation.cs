@@ -1,5 +1,5 @@
 using Autodesk.Revit.DB;
-using NORMERIXRevitAPI;
+using GLDRevitAPI;
 using RevitGeometryUtil;
 using Revit2GFCModel;
 using System;

@@ -5,7 +5,7 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using Autodesk.Revit.DB;
 using RevitGeometryUtil;
-using NORMERIXRevitAPI;
+using GLDRevitAPI;
 
 namespace Revit2GFCOperation
 {

@@ -1,4 +1,3 @@
-using NORMERIXRevitAPI;
 using NORMERIXRevitAPI.GQI;
 using RevitGeometryUtil;
 using RevitGeometryUtil.GQI;

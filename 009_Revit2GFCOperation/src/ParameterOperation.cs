@@ -1,5 +1,5 @@
 using System;
-using NORMERIXRevitAPI;
+using GLDRevitAPI;
 using Autodesk.Revit.DB;
 
 namespace Revit2GFCOperation

@@ -1,4 +1,4 @@
-using NORMERIXRevitAPI;
+using GLDRevitAPI;
 using Autodesk.Revit.DB;
 using RevitGeometryUtil;
 using System;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
 using RevitGeometryUtil;
-using NORMERIXRevitAPI;
+using GLDRevitAPI;
 namespace RevitExport.GALMEDEX
 {
     /*

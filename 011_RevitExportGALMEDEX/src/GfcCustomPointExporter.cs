@@ -8,7 +8,6 @@ using System.Windows;
 
 using Revit2GFCModel;
 using Revit2GFCWriterGQI;
-using NORMERIXRevitAPI;
 using RevitGeometryUtil;
 
 

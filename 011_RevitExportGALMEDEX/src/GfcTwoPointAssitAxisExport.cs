@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Autodesk.Revit.DB;
 using RevitGeometryUtil;
 using Revit2GFCModel;
-using NORMERIXRevitAPI;
 
 namespace RevitExport.GALMEDEX
 {

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using Autodesk.Revit.DB;
 using RevitGeometryUtil;
 using Revit2GFCModel;
-using NORMERIXRevitAPI;
+using GLDRevitAPI;
 using Autodesk.Revit.DB.Structure;
 using System.Linq;
 

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 using Autodesk.Revit.DB;
 using Autodesk.Revit.ApplicationServices;
-using NORMERIXRevitAPI;
+using GLDRevitAPI;
 
 namespace RevitGeometryUtil
 {

@@ -1,6 +1,6 @@
 using AcGe = Autodesk.AutoCAD.Geometry;
 using Autodesk.Revit.DB;
-using NORMERIXRevitAPI;
+using GLDRevitAPI;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,8 +1,11 @@
+using System.Linq;
+using Autodesk.Revit.DB;
+
 namespace RevitGeometryUtil
 {
     /// <summary>
-    /// Converts between internal values and display units named by string; a string not listed
-    /// falls to a ratio of 1, so misspelled unit names pass through unchanged instead of failing.
+    /// Converts between internal values and display units; a unit the ratio table does not list
+    /// falls to a ratio of 1, so its values pass through unchanged instead of failing.
     /// </summary>
     public static class UnitConverter
     {
@@ -14,10 +17,11 @@ namespace RevitGeometryUtil
 
         /// <summary>
         /// Internal value to display unit: multiplies by the unit's ratio, with temperatures
-        /// handled as offsets. Example: 1.0 with the default "Millimeters" gives 304.8.
+        /// handled as offsets. Example: 1.0 with the default DUT_MILLIMETERS gives 304.8.
         /// </summary>
-        public static double CovertFromAPI(double value, string to = "Millimeters")
+        public static double CovertFromAPI(double value, DisplayUnitType unit = DisplayUnitType.DUT_MILLIMETERS)
         {
+            string to = UnitName(unit);
             switch (to)
             {
                 // Treats the input as Kelvin: scale by 1.8 to Rankine, then shift. Example: 273.15
@@ -40,8 +44,9 @@ namespace RevitGeometryUtil
         /// Inverse of CovertFromAPI: divides by the ratio, and undoes the temperature offset before
         /// scaling, so a round trip returns the input up to rounding.
         /// </summary>
-        public static double CovertToAPI(double value, string from = "Millimeters")
+        public static double CovertToAPI(double value, DisplayUnitType unit = DisplayUnitType.DUT_MILLIMETERS)
         {
+            string from = UnitName(unit);
             switch (from)
             {
                 // Offset is added back before dividing by 1.8. Example: (32 + 459.67) / 1.8 =
@@ -55,6 +60,14 @@ namespace RevitGeometryUtil
                     // default.
                     return value /= ImperialDutRatio(from);
             }
+        }
+
+        /// <summary>
+        /// The unit's name as the ratio table spells it: DUT_CUBIC_METERS gives "CubicMeters".
+        /// </summary>
+        static string UnitName(DisplayUnitType unit)
+        {
+            return string.Concat(unit.ToString().Substring(4).Split('_').Select(w => w.Substring(0, 1) + w.Substring(1).ToLower()));
         }
 
         /// <summary>

@@ -1,5 +1,4 @@
 using Autodesk.Revit.DB;
-using NORMERIXRevitAPI.API.Geo;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -4,7 +4,6 @@ using Autodesk.Revit.DB.Structure;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using NORMERIXRevitAPI.API.Geo;
 
 namespace RevitGeometryUtil
 {

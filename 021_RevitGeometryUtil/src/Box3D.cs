@@ -1,4 +1,3 @@
-using NORMERIXRevitAPI.API.Geo;
 
 namespace RevitGeometryUtil
 {

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using NORMERIXRevitAPI.API.Geo;
 
 namespace RevitGeometryUtil
 {

@@ -1,6 +1,5 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
-using NORMERIXRevitAPI.API.Geo;
 using System;
 
 namespace RevitGeometryUtil

@@ -2,7 +2,7 @@ using Autodesk.Revit.DB;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using NORMERIXRevitAPI;
+using GLDRevitAPI;
 
 namespace RevitGeometryUtil
 {

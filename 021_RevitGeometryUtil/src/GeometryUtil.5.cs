@@ -1,6 +1,6 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.Exceptions;
-using NORMERIXRevitAPI;
+using GLDRevitAPI;
 using System;
 using System.Collections.Generic;
 using System.Linq;

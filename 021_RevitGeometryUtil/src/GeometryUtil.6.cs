@@ -1,4 +1,4 @@
-using NORMERIXRevitAPI;
+using GLDRevitAPI;
 using System;
 using System.Collections.Generic;
 

@@ -334,7 +334,7 @@ namespace RevitGeometryUtil
             {
                 // This is the group's own list, not a copy; the walk never adds to it, so the
                 // fixed sz holds.
-                List<int> lst = planarInfo.TriangleList;
+                IList<int> lst = planarInfo.TriangleList;
                 HashSet<int> visited = new HashSet<int>();
                 for (int idx = 0, sz = lst.Count; idx < sz; ++idx)
                 {

@@ -3,7 +3,7 @@ using Autodesk.Revit.DB;
 
 namespace RevitGeometryUtil
 {
-    public class MathUtil
+    public static class MathUtil
     {
         public const double Eps = 1e-6;
         public const double DoorElevEps = 0.001;
@@ -145,7 +145,7 @@ namespace RevitGeometryUtil
         /// <param name="d1">first number</param>
         /// <param name="d2">second number</param>
         /// <param name="dEps">precision</param>
-        public static bool IsAlmostEqual(double d1, double d2, double dEps = Eps)
+        public static bool IsAlmostEqual(this double d1, double d2, double dEps = Eps)
         {
             // The tolerance is relative, scaled by the sum of magnitudes. For 1000 and 1000.001,
             // dTemp is about 2000 and the allowed difference is about 0.002, so they count as

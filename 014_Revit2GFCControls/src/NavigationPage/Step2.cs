@@ -1714,7 +1714,7 @@ namespace Revit2GFCControls.NavigationPage
                     ViewFamilyType viewFamilyType = viewFamilyTypes.First();
                     // The parameter is set to InvalidElementId before CreateIsometric runs, so the
                     // view is created with it cleared.
-                    Parameter templateParameter = NORMERIXRevitAPI.MultiVersionFunctions.GetElementParameter(viewFamilyType, "查看应用到新视图的样板");
+                    Parameter templateParameter = GLDRevitAPI.MultiVersionFunctions.GetElementParameter(viewFamilyType, "查看应用到新视图的样板");
                     templateParameter.Set(ElementId.InvalidElementId);
                     View3D view3D = View3D.CreateIsometric(doc, viewFamilyType.Id);
                     if (view3D != null)
@@ -1781,7 +1781,7 @@ namespace Revit2GFCControls.NavigationPage
                     Category category = settings.Categories.get_Item(builtInCategory);
                     try
                     {
-                        NORMERIXRevitAPI.MultiVersionFunctions.SetVisibility(view, category, false);
+                        GLDRevitAPI.MultiVersionFunctions.SetVisibility(view, category, false);
                     }
                     catch (Exception)
                     {

@@ -6,7 +6,7 @@ using Autodesk.Revit.DB;
 using RevitGeometryUtil;
 using Revit2GFCModel;
 using Revit2GFCCore;
-using NORMERIXRevitAPI;
+using GLDRevitAPI;
 
 namespace Revit2GFCOperation
 {

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
-using NORMERIXRevitAPI;
+using GLDRevitAPI;
 using RevitGeometryUtil;
 
 namespace Revit2TELTAVIOOperation

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using NORMERIXRevitAPI;
 using Autodesk.Revit.DB;
 using RevitGeometryUtil;
 

@@ -348,7 +348,7 @@ namespace RevitAnalyzer.Utility
                         {
                             // Item 2 holds the center and item 3 the normal, so the arguments are
                             // passed in swapped order.
-                            var plane = NORMERIXRevitAPI.MultiVersionFunctions.CreatePlane(DeserializePoint(values[3]), DeserializePoint(values[2]));
+                            var plane = GLDRevitAPI.MultiVersionFunctions.CreatePlane(DeserializePoint(values[3]), DeserializePoint(values[2]));
 
                             // The full angle range of 0 to 2π rebuilds the closed circle.
                             arc = Arc.Create(plane, GSerializer.DeserializDouble(values[4]), 0, 2 * Math.PI);

@@ -16,7 +16,7 @@ using System.Windows.Forms;
 using Revit2GFCControls.DocumentChanged;
 using Revit2GFCCore;
 using Revit2GFCModel;
-using NORMERIXRevitAPI;
+using GLDRevitAPI;
 
 namespace Revit2GFCControls.ModelCheckReport.ViewModels
 {

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using Autodesk.Revit.DB;
 using RevitAnalyzer.RevitConverter.Entity;
-using NORMERIXRevitAPI;
+using GLDRevitAPI;
 using RevitGeometryUtil;
 using System.Linq;
 using RevitAnalyzer.CommonEntity;
