@@ -130,7 +130,7 @@ namespace Revit2GFCCore
         /// Resolution order is category, then symbol keywords, then family keywords, then trade; a
         /// missing match at each step falls back rather than failing.
         /// </summary>
-        public static string GetGLDType(string category, string family, string symbol, params string[] additionals)
+        public static string GetNORMERIXType(string category, string family, string symbol, params string[] additionals)
         {
             HashSet<string> types = GetGLDTypeByCategory(category, additionals);
             if (types == null || types.Count < 1)

@@ -15,7 +15,6 @@ using Autodesk.Revit.DB.Plumbing;
 
 using Revit2GFCModel;
 using Revit2GFCModel.Floor;
-using RevitPreviewControl;
 
 using Revit2GFCCore.ElementTransformation;
 
@@ -354,7 +353,7 @@ namespace Revit2GFCCore
                     foreach (Element itemA in eleHashSet)
                     {
                         string sNormerixType = itemData.ElementTransData[tag].NormerixType;
-                        string normerixTypeName = ElementTransformator.GetSimpleNormerixTypeName(sNormerixType);
+                        string normerixTypeName = ElementTransformator.GetSimpleGldTypeName(sNormerixType);
                         if (ElementTransformator.NoProfessionElements.Contains(normerixTypeName))
                         {
                             HashSet<MEPCurve> ductSet = new HashSet<MEPCurve>(ElementComparer.Comparer);
@@ -439,7 +438,7 @@ namespace Revit2GFCCore
             {
                 myadd = curData.AdditionalTable[symbol].ToArray();
             }
-            return KeywordUtil.GetNORMERIXTypeByCategory(category, myadd);
+            return KeywordUtil.GetGLDTypeByCategory(category, myadd);
         }
 
         /// <summary>
@@ -933,7 +932,7 @@ namespace Revit2GFCCore
                 List<Element> allElements = new List<Element>();
                 foreach (var item in listData)
                 {
-                    allElements.AddRange(item.FilterElementByNORMERIXType_All(strParent));
+                    allElements.AddRange(item.FilterElementByGLDType_All(strParent));
                 }
 
                 //当一个构件host到另一个构件上时，构件会被判断成同时在两层

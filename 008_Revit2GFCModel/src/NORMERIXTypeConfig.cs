@@ -21,31 +21,4 @@ namespace Revit2GFCModel
             return obj.GetHashCode();
         }
     }
-    /// <summary>
-    /// Category-level configuration. Two configs are equal when their CategoryName values match,
-    /// ignoring case.
-    /// </summary>
-    public class NORMERIXTypeConfig
-    {
-        HashSet<string> normerixTypes = new HashSet<string>();
-        public string CategoryName { get; set; }
-        public string Default { get; set; }
-        public HashSet<string> NORMERIXTypes
-        {
-            get
-            {
-                return normerixTypes;
-            }
-        }
-        public override bool Equals(object obj)
-        {
-            if (!(obj is NORMERIXTypeConfig)) return false;
-            NORMERIXTypeConfig tmp = obj as NORMERIXTypeConfig;
-            // This uses a culture-aware comparison that ignores case, unlike the ordinal
-            // comparison in the element config.
-            if (string.Compare(CategoryName, tmp.CategoryName, true) == 0) return true;
-            return false;
-        }
-
-    }
 }

@@ -4,25 +4,6 @@ using System.Collections.Generic;
 namespace Revit2GFCModel
 {
     /// <summary>
-    /// Matches on Name ignoring case, but hashing uses object identity, so hashed lookups do not
-    /// find name-equal instances.
-    /// </summary>
-    public class QCElementDetailComparer : IEqualityComparer<QCElementDetail>
-    {
-        public static QCElementDetailComparer Comparer = new QCElementDetailComparer();
-
-        public bool Equals(QCElementDetail lhsData, QCElementDetail rhsData)
-        {
-            if (lhsData.Equals(rhsData)) return true;
-            return false;
-        }
-
-        public int GetHashCode(QCElementDetail obj)
-        {
-            return obj.GetHashCode();
-        }
-    }
-    /// <summary>
     /// Identity is Name only, compared ordinally ignoring case. The keys in Tag are compared with
     /// FamilyTagComparer.
     /// </summary>

@@ -417,9 +417,9 @@ namespace Revit2GFCModel
             {
                 return 0;
             }
-            if (curData.GLDTypeTable.ContainsKey(tag))
+            if (curData.NORMERIXTypeTable.ContainsKey(tag))
             {
-                gldType = curData.GLDTypeTable[tag];
+                gldType = curData.NORMERIXTypeTable[tag];
             }
             if (string.IsNullOrEmpty(gldType))
             {

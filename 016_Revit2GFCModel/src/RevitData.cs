@@ -60,7 +60,7 @@ namespace Revit2GFCModel
             get { return visibilityData; }
         }
 
-        public Dictionary<FamilyTag, string> GLDTypeTableStorage
+        public Dictionary<FamilyTag, string> NORMERIXTypeTableStorage
         {
             get { return gldTypeTableStorage; }
         }
@@ -105,7 +105,7 @@ namespace Revit2GFCModel
             get { return symbolTable; }
         }
 
-        public Dictionary<FamilyTag, string> GLDTypeTable
+        public Dictionary<FamilyTag, string> NORMERIXTypeTable
         {
             get { return gldTypeTable; }
         }
@@ -450,9 +450,9 @@ namespace Revit2GFCModel
                     if (oet.Key.AlmostEqual(item.Key))
                     {
                         // Matching transfer data is copied, not shared. Only the copy's
-                        // GldCategory is set, taken from the new key's SystemTypeName.
+                        // NormerixCategory is set, taken from the new key's SystemTypeName.
                         ElementTransInfo det = new ElementTransInfo(elementTransData[oet.Key]);
-                        det.GldCategory = item.Key.SystemTypeName;
+                        det.NormerixCategory = item.Key.SystemTypeName;
                         newEt[item.Key] = det;
                         dropTag.Add(oet.Key);
                     }
@@ -483,7 +483,7 @@ namespace Revit2GFCModel
         }
 
         /// <summary>
-        /// A null element and a type with no entry in GLDTypeTable both give the empty string, so
+        /// A null element and a type with no entry in NORMERIXTypeTable both give the empty string, so
         /// the caller cannot tell them apart.
         /// </summary>
         public string GetGLDType(Element element)
@@ -493,9 +493,9 @@ namespace Revit2GFCModel
             else
             {
                 FamilyTag elementType = RevitModel.ElementType(element);
-                if (GLDTypeTable.ContainsKey(elementType))
+                if (NORMERIXTypeTable.ContainsKey(elementType))
                 {
-                    return GLDTypeTable[elementType];
+                    return NORMERIXTypeTable[elementType];
                 }
                 else
                     return string.Empty;

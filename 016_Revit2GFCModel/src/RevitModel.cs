@@ -5,7 +5,6 @@ using System.Web.Script.Serialization;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Plumbing;
 using GLDRevitAPI;
-using Revit2GFCModel.TypeTable;
 using Revit2GFCModel.DataStorager;
 
 namespace Revit2GFCModel

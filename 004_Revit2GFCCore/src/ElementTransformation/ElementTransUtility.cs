@@ -64,7 +64,7 @@ namespace Revit2GFCCore.ElementTransformation
                     HashSet<Element> tagSet = new HashSet<Element>(ElementComparer.Comparer);
                     tagSet.Add(item);
                     curData.SymbolTable[newTag] = tagSet;
-                    curData.GLDTypeTable[newTag] = newInfo.GldType;
+                    curData.NORMERIXTypeTable[newTag] = newInfo.NormerixType;
                     curData.ElementTransData[newTag] = newInfo;
                 }
             }
@@ -116,9 +116,9 @@ namespace Revit2GFCCore.ElementTransformation
                             }                           
                         }
                         curData.SymbolTable.Remove(item.Key);
-                        if(curData.GLDTypeTable.ContainsKey(item.Key))
+                        if(curData.NORMERIXTypeTable.ContainsKey(item.Key))
                         {
-                            curData.GLDTypeTable.Remove(item.Key);
+                            curData.NORMERIXTypeTable.Remove(item.Key);
                         }
                         if(curData.ElementTransData.ContainsKey(item.Key))
                         {
@@ -561,7 +561,7 @@ namespace Revit2GFCCore.ElementTransformation
         /// Only wall-face and floor-face types can change. gldType is left untouched when the
         /// element is not above the model's reference value.
         /// </summary>
-        public static void ReAssignGldType(Element curEle, string symbolName, string familyName, ref string gldType)
+        public static void ReAssignNormerixType(Element curEle, string symbolName, string familyName, ref string gldType)
         {
             if(gldType.CompareTo(WallFaceName) == 0)
             {

@@ -347,7 +347,7 @@ namespace Revit2GFCCore.ElementTransformation
                 // name-based fallbacks below run instead.
                 if (CurData.ElementTransData.ContainsKey(elementType))
                 {
-                    matchProfession = CurData.ElementTransData[elementType].GldCategory;
+                    matchProfession = CurData.ElementTransData[elementType].NormerixCategory;
                 }
 
                 if (!string.IsNullOrEmpty(matchProfession))

@@ -473,8 +473,8 @@ namespace Revit2GFCModel.Floor
             Dictionary<string, List<ElementSetNode>> toWriteObject =
                 floorSettingInfoTable.Keys.ToDictionary(id => id.ToString(), id => floorSettingInfoTable[id]);
             string elementSetInfo = serializer.Serialize(toWriteObject);
-            StoragerManager.GetInstance(doc).SetFloorSetInfo(elementSetInfo);
-            StoragerManager.GetInstance(doc).SetFloorType(floorType);
+            RevitModel.Current().DocStorager.SetFloorSetInfo(elementSetInfo);
+            RevitModel.Current().DocStorager.SetFloorType(floorType);
         }
 
         public void UpdateCurSelectState(List<RFloor> listRFloors)
@@ -502,7 +502,7 @@ namespace Revit2GFCModel.Floor
                 JavaScriptSerializer serializer = new JavaScriptSerializer();
                 string elementSetInfo = string.Empty;
 
-                Dictionary<string, bool> result = StoragerManager.GetInstance(doc).GetChooseRFloor();
+                Dictionary<string, bool> result = RevitModel.Current().DocStorager.GetChooseRFloor();
                 // When no saved selection exists, the default selection rule applies instead.
                 if (result == null)
                 {
@@ -520,8 +520,8 @@ namespace Revit2GFCModel.Floor
                     }
                 }
 
-                elementSetInfo = StoragerManager.GetInstance(doc).GetFloorSetInfo();
-                CurFloorType = StoragerManager.GetInstance(doc).GetFloorType();
+                elementSetInfo = RevitModel.Current().DocStorager.GetFloorSetInfo();
+                CurFloorType = RevitModel.Current().DocStorager.GetFloorType();
                 if (!string.IsNullOrEmpty(elementSetInfo))
                 {
                     var dicFloorSetInfo = serializer.Deserialize<Dictionary<string, List<ElementSetNode>>>(elementSetInfo);

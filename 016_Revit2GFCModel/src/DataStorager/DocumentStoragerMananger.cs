@@ -485,7 +485,7 @@ namespace Revit2GFCModel.DataStorager
             {
                 Dictionary<string, string> dt = new Dictionary<string, string>();
 
-                foreach (var kv in elementData.GLDTypeTable)
+                foreach (var kv in elementData.NORMERIXTypeTable)
                 {
                     dt[_json.Serialize(kv.Key)] = kv.Value;
                 }
@@ -1572,7 +1572,7 @@ namespace Revit2GFCModel.DataStorager
             return null;
         }
 
-        public void SetGLDTypeTable()
+        public void SetNORMERIXTypeTable()
         {
             Dictionary<string, string> data = ReadUniversalExtendData();
 
@@ -1588,7 +1588,7 @@ namespace Revit2GFCModel.DataStorager
             {
                 Dictionary<string, string> dt = new Dictionary<string, string>();
 
-                foreach (var kv in elementData.GLDTypeTable)
+                foreach (var kv in elementData.NORMERIXTypeTable)
                 {
                     dt[_json.Serialize(kv.Key)] = kv.Value;
                 }
@@ -1603,7 +1603,7 @@ namespace Revit2GFCModel.DataStorager
             }
         }
 
-        public Dictionary<int, Dictionary<FamilyTag, string>> GetGLDTypeTable()
+        public Dictionary<int, Dictionary<FamilyTag, string>> GetNORMERIXTypeTable()
         {
             Dictionary<string, string> data = ReadUniversalExtendData();
 

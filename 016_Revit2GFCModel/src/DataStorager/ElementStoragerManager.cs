@@ -163,7 +163,7 @@ namespace Revit2GFCModel.DataStorager
             SchemaNameGuidPair = new Dictionary<string, string>();
             switch (dataType)
             {
-                case StoreDataType.eConverterDataType:
+                case StoreDataType.ModelAnalysisData:
                     {
                         StoredMainSchemaName = "模型转化数据";
 
@@ -185,7 +185,7 @@ namespace Revit2GFCModel.DataStorager
 
                         break;
                     }
-                case StoreDataType.eMoniterDataType:
+                case StoreDataType.MonitorAnalysisData:
                     {
                         StoredMainSchemaName = "模型监控数据";
 
@@ -207,7 +207,7 @@ namespace Revit2GFCModel.DataStorager
 
                         break;
                     }
-                case StoreDataType.eLinkModelDataType:
+                case StoreDataType.LinkMonitorData:
                     {
                         StoredMainSchemaName = "链接模型监控数据";
 

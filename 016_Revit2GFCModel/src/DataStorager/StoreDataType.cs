@@ -9,8 +9,8 @@ namespace Revit2GFCModel.DataStorager
     /// </summary>
     public enum StoreDataType
     {
-        eConverterDataType,
-        eMoniterDataType,
-        eLinkModelDataType
+        ModelAnalysisData,
+        MonitorAnalysisData,
+        LinkMonitorData
     }
 }
