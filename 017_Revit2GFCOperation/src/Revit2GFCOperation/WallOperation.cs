@@ -6,7 +6,7 @@ using Autodesk.Revit.DB;
 using RevitGeometryUtil;
 using Revit2GFCModel;
 using Revit2GFCCore;
-using NORMERIXRevitAPI;
+using GLDRevitAPI;
 
 namespace Revit2GFCOperation
 {
@@ -453,7 +453,7 @@ namespace Revit2GFCOperation
                         {
                             // A non-wall parent counts only when it has one of the two wall types
                             // above and its planar faces lie within the element's type width.
-                            string type = elemData.GetNORMERIXType(parentElem);
+                            string type = elemData.GetGLDType(parentElem);
                             if (typeWall.Contains(type) && GetFamilyInstanceHostWall(elem, parentElem))
                             {
                                 parent1.Add(parentElem);
@@ -490,7 +490,7 @@ namespace Revit2GFCOperation
 
                                 if (dOverlayLength > 100 / 304.8) //重叠墙厚
                                 {
-                                    string sType = elemData.GetNORMERIXType(elem);
+                                    string sType = elemData.GetGLDType(elem);
                                     // The two elem types named here skip the vertical overlap
                                     // test. Any plan overlap of more than 100 mm is enough for
                                     // them.
@@ -960,8 +960,8 @@ namespace Revit2GFCOperation
                     return true;
                 }
 
-                var topFace = faces.GetMaxTopFace();
-                var bottomFace = faces.GetMinBottomFace();
+                var topFace = FaceUtils.GetMaxTopFace(faces);
+                var bottomFace = FaceUtils.GetMinBottomFace(faces);
                 if (topFace == null || bottomFace == null)
                 {
                     return true;
@@ -982,7 +982,7 @@ namespace Revit2GFCOperation
                 if (IsTiltWall(faces, topActualCurves, bottomActualCurves, sideFaces[0]))
                 {
                     var wallExtend = new WallExtend();
-                    wallExtend.SectionType = SectionTypes.Tilt;
+                    wallExtend.SectionType = (int)WallSectionType.TiltWall;
                     wallExtend.Wall = element;
                     wallExtend.ActualCurve = bottomActualCurves[0];
 
@@ -1004,7 +1004,7 @@ namespace Revit2GFCOperation
                     foreach (var curve in bottomActualCurves)
                     {
                         var wallExtend = new WallExtend();
-                        wallExtend.SectionType = SectionTypes.Bevel;
+                        wallExtend.SectionType = (int)WallSectionType.AbnormitySectionWall;
                         wallExtend.Wall = element;
                         var decorateFace = sideFaces[0];
                         wallExtend.SeFace = new SectionFace();

@@ -1,10 +1,10 @@
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
-using NORMERIXRevitAPI;
+using GLDRevitAPI;
 using RevitGeometryUtil;
 
-namespace Revit2TELTAVIOOperation
+namespace Revit2GFCOperation
 {
     public class SumpExtend
     {
