@@ -1,7 +1,6 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Events;
 using Revit2GFCModel;
-using Revit2GLD;
 using RevitAnalyzer.CommonEntity;
 using RevitAnalyzer.PreProcess;
 using RevitAnalyzer.RevitConverter;
@@ -9,7 +8,6 @@ using RevitAnalyzer.RevitConverter.Entity;
 using RevitAnalyzer.RevitMonitor;
 using RevitAnalyzer.RevitMonitor.Entity;
 using RevitAnalyzer.RevitMonitor.Monitor;
-using RevitAnalyzer.RevitShareParameter;
 using RevitGeometryUtil;
 using System;
 using System.Collections.Generic;

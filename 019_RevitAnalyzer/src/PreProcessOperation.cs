@@ -172,7 +172,7 @@ namespace RevitAnalyzer
                 {
                     // First() throws if the convertor yields no type; that exception reaches the
                     // outer catch, which rolls back and skips every later element.
-                    GElementType elementType = convertor.ToElementType(currentData.GetNORMERIXType(floorEle)).First();
+                    GElementType elementType = convertor.ToElementType(currentData.GetGLDType(floorEle)).First();
                     if (IsNewFramework(elementType))
                     {
                         recoveryElements.Add(floorEle);
@@ -225,7 +225,7 @@ namespace RevitAnalyzer
                         {
                         }
                     }
-                    GElementType elementType = convertor.ToElementType(currentData.GetNORMERIXType(assemi)).First();
+                    GElementType elementType = convertor.ToElementType(currentData.GetGLDType(assemi)).First();
                     if (IsNewFramework(elementType))
                     {
                         recoveryElements.Add(assemi);
@@ -266,12 +266,12 @@ namespace RevitAnalyzer
 
                     foreach (Element unSelect in unSelectElement)
                     {
-                        GElementType elementType = convertor.ToElementType(currentData.GetNORMERIXType(unSelect)).First();
+                        GElementType elementType = convertor.ToElementType(currentData.GetGLDType(unSelect)).First();
                         if (IsNewFramework(elementType))
                         {
                             // An element missing from geoDic is still cached, with no geometry
                             // assigned.
-                            GCacheObject cacheObj = new GCacheObject(convertor.ToElementType(currentData.GetNORMERIXType(unSelect)).First());                      
+                            GCacheObject cacheObj = new GCacheObject(convertor.ToElementType(currentData.GetGLDType(unSelect)).First());                      
                             if (geoDic.ContainsKey(unSelect.Id.IntegerValue))
                             {
                                 cacheObj.Geometry = geoDic[unSelect.Id.IntegerValue];
@@ -296,7 +296,7 @@ namespace RevitAnalyzer
             //链接模式
             if (revitData.Document.IsLinked)
             {
-                IList<Element> curElements = revitData.FilterElementByNORMERIXType(normerixTypes);
+                IList<Element> curElements = revitData.FilterElementByGLDType(normerixTypes);
                 foreach (Element element in curElements)
                 {
                     //过滤掉在当前文档不存在的构件
@@ -344,7 +344,7 @@ namespace RevitAnalyzer
                 // only the selected ones.
                 eleCollector.WherePasses(new LogicalOrFilter(eleFilters)).WhereElementIsNotElementType();
 
-                IList<Element> curDeleteElements = revitData.FilterElementByNORMERIXType(new string[] { "门", "窗", "墙洞", "集水坑" });
+                IList<Element> curDeleteElements = revitData.FilterElementByGLDType(new string[] { "门", "窗", "墙洞", "集水坑" });
 
                 List<Element> deletes = new List<Element>();
                 foreach (var item in curDeleteElements)
@@ -427,7 +427,7 @@ namespace RevitAnalyzer
                 Element MatelType = eleCollectorMatel.OfClass(typeof(Material)).FirstOrDefault();
 
                 //墙
-                IEnumerable<Wall> walls = revitData.FilterElementByNORMERIXType(normerixTypes).OfType<Wall>();
+                IEnumerable<Wall> walls = revitData.FilterElementByGLDType(normerixTypes).OfType<Wall>();
                 IEnumerable<Wall> walls1 = walls.Where(e => revitData.ExistInDocument(e));
                 IEnumerable<Wall> curCurtainWalls = walls1.Where(e => e.WallType.Kind == WallKind.Curtain);
                 List<Wall> curCurtainWallList = curCurtainWalls.ToList();
@@ -491,7 +491,7 @@ namespace RevitAnalyzer
                 }
 #endregion
 
-                IList<Element> curWallElements = revitData.FilterElementByNORMERIXType(normerixTypes);
+                IList<Element> curWallElements = revitData.FilterElementByGLDType(normerixTypes);
 
                 foreach (Element ele in curWallElements)
                 {
@@ -559,7 +559,7 @@ namespace RevitAnalyzer
         /// </summary>
         public static void SumpPreProcess(RevitData revitData)
         {
-            IList<Element> curElements = revitData.FilterElementByNORMERIXType(new string[] { "筏板基础", "桩承台" });
+            IList<Element> curElements = revitData.FilterElementByGLDType(new string[] { "筏板基础", "桩承台" });
             foreach (Element element in curElements)
             {
                 SumpExtend sumpExtend = new SumpExtend();

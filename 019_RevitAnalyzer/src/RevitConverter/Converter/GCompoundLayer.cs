@@ -1,7 +1,6 @@
 using System;
 using Autodesk.Revit.DB;
 using Revit2GFCModel;
-using Revit2GFCOperation.Strategy;
 
 namespace RevitAnalyzer.RevitConverter.Converter {
     /// <summary>

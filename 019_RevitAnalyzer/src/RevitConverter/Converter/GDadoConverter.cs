@@ -3,7 +3,6 @@ using GLDRevitAPI;
 using Revit2GFCOperation;
 using RevitAnalyzer.CommonEntity;
 using RevitAnalyzer.RevitConverter.Entity;
-using RevitAnalyzer.Utils;
 using RevitGeometryUtil;
 using System;
 using System.Collections.Generic;

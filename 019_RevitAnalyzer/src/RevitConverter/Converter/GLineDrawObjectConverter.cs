@@ -1,14 +1,7 @@
 using Autodesk.Revit.DB;
 using GLDRevitAPI;
 using Revit2GFCCore;
-using Revit2GFCCore.Element;
-using Revit2GFCCore.ExpandRevitElement;
-using Revit2GFCCore.ExpandRevitElement.Family;
 using Revit2GFCModel;
-using Revit2GFCModel.Element;
-using Revit2GFCModel.Element.Structure;
-using Revit2GFCModel.ExpandExterior;
-using Revit2GFCModel.WallSplitter;
 using Revit2GFCOperation;
 using RevitAnalyzer.CommonEntity;
 using RevitAnalyzer.RevitConverter.Entity;

@@ -1,8 +1,5 @@
 using Autodesk.Revit.DB;
-using GLDRevitAPI.OperationUtil;
 using Revit2GFCCore;
-using Revit2GFCCore.ExpandRevitElement;
-using Revit2GFCModel.ExpandExterior;
 using RevitAnalyzer.CommonEntity;
 using RevitAnalyzer.RevitConverter.Entity;
 using RevitGeometryUtil;

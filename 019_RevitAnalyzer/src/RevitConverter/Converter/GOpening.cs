@@ -2,7 +2,6 @@ using Autodesk.Revit.DB;
 using RevitAnalyzer.CommonEntity;
 using RevitAnalyzer.RevitConverter.Entity;
 using RevitGeometryUtil;
-using RevitAnalyzer.RevitConverter.Converter.Extension;
 using Autodesk.Revit.DB.Structure;
 using System;
 using System.Linq;

@@ -5,7 +5,6 @@ using Autodesk.Revit.DB;
 using RevitAnalyzer.CommonEntity;
 using RevitAnalyzer.RevitConverter.Entity;
 using Revit2GFCOperation;
-using Revit2GFCOperation.RevitOperation;
 using RevitGeometryUtil;
 using GLDRevitAPI;
 

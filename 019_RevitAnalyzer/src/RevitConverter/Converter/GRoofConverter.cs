@@ -1,10 +1,8 @@
-using RevitAnalyzer.GeometryHandle.ElementInfoCache;
 using RevitAnalyzer.RevitConverter.Entity;
 using RevitAnalyzer.CommonEntity;
 using System.Collections.Generic;
 using System.Linq;
 using System;
-using RevitAnalyzer.RevitConverter.OpeningAnalysis;
 
 namespace RevitAnalyzer.RevitConverter.Converter
 {

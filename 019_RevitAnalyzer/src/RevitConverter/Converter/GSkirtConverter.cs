@@ -1,10 +1,8 @@
 using Autodesk.Revit.DB;
 using GLDRevitAPI;
 using RevitAnalyzer.CommonEntity;
-using RevitAnalyzer.GeometryHandle.ElementInfoCache;
 using RevitAnalyzer.RevitConverter.Entity;
 using RevitGeometryUtil;
-using RevitGeometryUtil.ElementInfo;
 using Revit2GFCModel;
 using System.Collections.Generic;
 

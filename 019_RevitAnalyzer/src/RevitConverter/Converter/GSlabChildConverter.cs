@@ -5,8 +5,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
 using Revit2GFCCore;
-using Revit2GFCCore.Common;
-using Revit2GFCModel.Data;
 using Revit2GFCModel;
 
 namespace RevitAnalyzer.RevitConverter.Converter

@@ -7,9 +7,7 @@ using System.Linq;
 using RevitAnalyzer.RevitConverter.Entity;
 using RevitGeometryUtil;
 using RevitAnalyzer.CommonEntity;
-using RevitAnalyzer.RevitConverter.OpeningAnalysis;
 using Revit2GFCOperation;
-using RevitGeometryUtil.ElementInfo;
 
 namespace RevitAnalyzer.RevitConverter.Converter
 {
@@ -334,14 +332,14 @@ namespace RevitAnalyzer.RevitConverter.Converter
                         // must run the opposite way.
                         if (bBottom)
                         {
-                            if (!topInCurve.IsDirectionSame(curve))
+                            if (!GeometryUtil.IsDirectionSame(topInCurve, curve))
                             {
                                 continue;
                             }
                         }
                         else
                         {
-                            if (topInCurve.IsDirectionSame(curve))
+                            if (GeometryUtil.IsDirectionSame(topInCurve, curve))
                             {
                                 continue;
                             }

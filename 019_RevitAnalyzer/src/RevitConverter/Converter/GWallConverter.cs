@@ -50,7 +50,7 @@ namespace RevitAnalyzer.RevitConverter.Converter
             }
             else
             {
-                var loops = GeometryUtil.CombainLoop(profile.EdgeLoops.First().ToCurves());
+                var loops = GeometryUtil.CombainLoop(CurveUtils.ToCurves(profile.EdgeLoops.First()));
                 if (GWallConverterHelper.NormalProfile(loops))
                 {
                     var wall = GWallConverterHelper.CreateNormalWall<GWall>(loops, profile.Origin, shapes, true);
@@ -103,7 +103,7 @@ namespace RevitAnalyzer.RevitConverter.Converter
                     IList<IList<Curve>> splitedCurves = new List<IList<Curve>>();
                     foreach (var splited_curve_loop in splited_curves)
                     {
-                        splitedCurves.Add(splited_curve_loop.ToCurves());
+                        splitedCurves.Add(CurveUtils.ToCurves(splited_curve_loop));
                     }
                     //根据面积计算开洞最恰当的段墙  
                     for (int j = 1; j < profile.EdgeLoops.Count; j++)
@@ -209,7 +209,7 @@ namespace RevitAnalyzer.RevitConverter.Converter
                     continue;
                 }
                 var inner = inputs[j];
-                var inner_edge = inner.ToCurves();
+                var inner_edge = CurveUtils.ToCurves(inner);
                 HashSet<XYZ> xyzs = new HashSet<XYZ>(SplitXYZComparer.Comparer);
                 foreach (var xyz_s in inner_edge.Select(e => e.Tessellate()).ToList())
                 {
@@ -427,7 +427,7 @@ namespace RevitAnalyzer.RevitConverter.Converter
                     }
                     var bai = baifaces.FirstOrDefault();
                     var bai_loop = bai.EdgeLoops[0];
-                    var curveloop = GeometryUtil.CombainLoop(bai_loop.ToCurves());
+                    var curveloop = GeometryUtil.CombainLoop(CurveUtils.ToCurves(bai_loop));
                     if (GWallConverterHelper.NormalProfile(curveloop))
                     {
                         var gwall = GWallConverterHelper.CreateNormalWall<GWall>(curveloop, obj, shapes, true);
@@ -629,8 +629,8 @@ namespace RevitAnalyzer.RevitConverter.Converter
             }
             var solid = solids.First();
             var faces = solid.Faces.Cast<Face>().ToList();
-            var topFace = faces.GetMaxTopFace();
-            var bottomFace = faces.GetMinBottomFace();
+            var topFace = FaceUtils.GetMaxTopFace(faces);
+            var bottomFace = FaceUtils.GetMinBottomFace(faces);
             if (topFace == null || bottomFace == null || topFace.EdgeLoops.Size > 1 || bottomFace.EdgeLoops.Size > 1)
             {
                 results.Add(new GDrawObject(obj, geometrys));
@@ -728,8 +728,8 @@ namespace RevitAnalyzer.RevitConverter.Converter
                 {
                     GWall wall = new GWall(obj, geometrys);
                     wall.Location = bottomEdges[0];
-                    XYZ topC = topEdges[0].GetCurveCenter();
-                    XYZ bottomC = bottomEdges[0].GetCurveCenter();
+                    XYZ topC = CurveUtils.GetCurveCenter(topEdges[0]);
+                    XYZ bottomC = CurveUtils.GetCurveCenter(bottomEdges[0]);
                     wall.Thickness = WallOperation.GetTiltWallThickness(topC, bottomC, pfs[0]);
                     wall.Tilt = WallOperation.GetTiltWallTilt(topC, bottomC, wall.Location);
                     wall.StartBottomPt = bottomEdges[0].GetEndPoint(0);
@@ -817,7 +817,7 @@ namespace RevitAnalyzer.RevitConverter.Converter
                         axis_offset = maxxv22 / 2;
                     }
 
-                    profileCurves = profileCurves.ConnectLoop();
+                    profileCurves = CurveUtils.ConnectLoop(profileCurves);
                     //统一为逆时针
                     if (ClockWise(profileCurves) > 0)
                     {

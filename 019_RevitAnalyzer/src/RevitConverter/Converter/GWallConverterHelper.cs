@@ -7,7 +7,6 @@ using System.Drawing.Drawing2D;
 using Autodesk.Revit.DB;
 using RevitGeometryUtil;
 using Revit2GFCModel;
-using Revit2GFCOperation.Operator.Component;
 
 using RevitAnalyzer.RevitConverter.Entity;
 using GLDRevitAPI;

@@ -1,7 +1,5 @@
 using GLDRevitAPI;
-using Revit2GFCCore.ExpandRevitElement;
 using Revit2GFCModel;
-using Revit2GFCModel.ExpandExterior;
 using Revit2GFCOperation;
 using RevitAnalyzer.CommonEntity;
 using RevitAnalyzer.RevitConverter.Entity;
@@ -152,7 +150,7 @@ namespace RevitAnalyzer.RevitConverter.Converter
                                 // The piece must run the same way as the host; when reversed,
                                 // start and end corners are swapped to stay consistent with the
                                 // location.
-                                if (!reCurve.IsDirectionSame(parentCurve))
+                                if (!GeometryUtil.IsDirectionSame(reCurve, parentCurve))
                                 {
                                     reCurve = reCurve.ReverseCurve();
                                     XYZ bottomStart = wall.StartBottomPt;
@@ -197,7 +195,7 @@ namespace RevitAnalyzer.RevitConverter.Converter
                                 wall.EndTopPt = new XYZ(end.X, end.Y, maxZ);
                                 wall.Name = obj.RvtEle.Name;
                                 Curve reCurve = WallOperation.TransformCurve(overlap, gap, (double)parentWidth / 2);
-                                if (!reCurve.IsDirectionSame(parentCurve))
+                                if (!GeometryUtil.IsDirectionSame(reCurve, parentCurve))
                                 {
                                     reCurve = reCurve.ReverseCurve();
                                 }
@@ -311,7 +309,7 @@ namespace RevitAnalyzer.RevitConverter.Converter
                         wall.EndTopPt = new XYZ(end.X, end.Y, maxZ);
                         wall.Name = obj.RvtEle.Name;
                         Curve reCurve = WallOperation.TransformCurve(parentCurve, vector, (double)parentWidth / 2);
-                        if (!reCurve.IsDirectionSame(parentCurve))
+                        if (!GeometryUtil.IsDirectionSame(reCurve, parentCurve))
                         {
                             reCurve = reCurve.ReverseCurve();
                         }

@@ -1,14 +1,11 @@
 using Autodesk.Revit.DB;
 using RevitAnalyzer.CommonEntity;
-using RevitAnalyzer.GeometryHandle.ElementInfoCache;
 using RevitAnalyzer.RevitConverter.Entity;
 using RevitGeometryUtil;
-using RevitGeometryUtil.ElementInfo;
 using System;
 using System.Collections.Generic;
 using GLDRevitAPI;
 using Revit2GFCOperation;
-using RevitAnalyzer.RevitConverter.OpeningAnalysis;
 
 namespace RevitAnalyzer.RevitConverter.Converter
 {

@@ -1,8 +1,6 @@
 using System;
 using Autodesk.Revit.DB;
 using RevitAnalyzer.RevitConverter.Entity;
-using Revit2GFCModel.Data;
-using Revit2GFCCore.Common;
 using RevitAnalyzer.CommonEntity;
 
 namespace RevitAnalyzer.RevitConverter.Converter

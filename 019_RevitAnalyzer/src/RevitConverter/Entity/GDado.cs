@@ -1,7 +1,6 @@
 using Autodesk.Revit.DB;
 using RevitGeometryUtil;
 using Revit2GFCModel;
-using RevitAnalyzer.DlgViews.VariableLibrary.Construction;
 using System;
 using System.Collections.Generic;
 using System.Web;

@@ -2,7 +2,6 @@ using Autodesk.Revit.DB;
 using RevitAnalyzer.CommonEntity;
 using RevitGeometryUtil;
 using Revit2GFCModel;
-using RevitAnalyzer.DlgViews.VariableLibrary.Construction;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using RevitGeometryUtil;
 using Autodesk.Revit.DB;
 using RevitAnalyzer.Utility;
-using SectionOverlapAnalyzer;
-using RevitAnalyzer.RevitConverter.SectionOperator;
 using System.Reflection;
 
 namespace RevitAnalyzer.RevitConverter.Entity

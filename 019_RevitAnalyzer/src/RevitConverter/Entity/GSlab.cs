@@ -1,8 +1,6 @@
 namespace RevitAnalyzer.RevitConverter.Entity
 {
     using RevitAnalyzer.CommonEntity;
-    using RevitAnalyzer.RevitOperator;
-    using RevitAnalyzer.RevitConverter.SlabOperator;
     using RevitAnalyzer.Utility;
     using RevitGeometryUtil;
     using System;

@@ -3,7 +3,6 @@ namespace RevitAnalyzer.RevitConverter.Entity
     using Autodesk.Revit.DB;
     using RevitGeometryUtil;
     using Revit2GFCModel;
-    using RevitAnalyzer.DlgViews.VariableLibrary.Construction;
     using System.Collections.Generic;
     using System.Web;
     using RevitAnalyzer.Utility;

@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using RevitAnalyzer.RevitConverter.SectionOperator;
-using RevitAnalyzer.RevitOperator;
 
 
 namespace RevitAnalyzer.RevitConverter.Entity

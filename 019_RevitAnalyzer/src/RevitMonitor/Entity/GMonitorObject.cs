@@ -9,7 +9,6 @@ using Revit2GFCCore.ElementTransformation;
 using Revit2GFCModel;
 using RevitAnalyzer.RevitConverter;
 using RevitAnalyzer.CommonEntity;
-using Revit2GFCOperation.Helper;
 using RevitAnalyzer.Utility;
 
 namespace RevitAnalyzer.RevitMonitor.Entity
