@@ -236,7 +236,7 @@ namespace RevitGeometryUtil
             {
                 Autodesk.AutoCAD.Geometry.CircularArc3d cadArc = cadCurve as Autodesk.AutoCAD.Geometry.CircularArc3d;
 
-                Autodesk.Revit.DB.Plane plane = new Autodesk.Revit.DB.Plane(ToRvtPoint3d(cadArc.Center), ToRvtVector3d(cadArc.Normal));
+                Autodesk.Revit.DB.Plane plane = new Autodesk.Revit.DB.Plane(ToRvtVector3d(cadArc.Normal), ToRvtPoint3d(cadArc.Center));
                 // Start and end angles are passed as they are, in the plane built from the centre
                 // and normal.
                 rvtCurve = Autodesk.Revit.DB.Arc.Create(plane, cadArc.Radius, cadArc.StartAngle, cadArc.EndAngle);

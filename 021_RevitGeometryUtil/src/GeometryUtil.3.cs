@@ -189,7 +189,7 @@ namespace RevitGeometryUtil
                         break;
                     }
 
-                    if (!MathUtil.IsAlmostEqual(dRadius, cy.get_Radius(0).X))
+                    if (!MathUtil.IsAlmostEqual(dRadius, cy.get_Radius(0).GetLength()))
                     {
                         allCircle = false;
                         break;
