@@ -1,6 +1,36 @@
+// Part of the stand-in for the host's API (Autodesk Revit).
+using System;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.DB.Events;
+
 namespace Autodesk.Revit.ApplicationServices
 {
+    /// <summary>The host session. OpenDocumentFile opens a model file (format in ModelFile.cs).</summary>
     public class Application
     {
+        internal static readonly Application Current = new Application();
+
+        private Application()
+        {
+        }
+
+        public event EventHandler<FailuresProcessingEventArgs> FailuresProcessing
+        {
+            add { HostEvents.FailuresProcessing += value; }
+            remove { HostEvents.FailuresProcessing -= value; }
+        }
+
+        public event EventHandler<DocumentChangedEventArgs> DocumentChanged
+        {
+            add { HostEvents.DocumentChanged += value; }
+            remove { HostEvents.DocumentChanged -= value; }
+        }
+
+        public Document OpenDocumentFile(string modelPathName)
+        {
+            Document doc = ModelFile.Load(modelPathName);
+            HostEvents.RaiseDocumentOpened(new DocumentOpenedEventArgs(doc));
+            return doc;
+        }
     }
 }

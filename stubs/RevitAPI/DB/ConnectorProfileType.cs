@@ -1,8 +1,10 @@
+// Part of the stand-in for the host's API (Autodesk Revit).
 namespace Autodesk.Revit.DB
 {
     public enum ConnectorProfileType
     {
-        Rectangular,
-        Round
+        Round = 0,
+        Rectangular = 1,
+        Oval = 2
     }
 }

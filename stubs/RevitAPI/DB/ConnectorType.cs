@@ -1,7 +1,9 @@
+// Part of the stand-in for the host's API (Autodesk Revit).
 namespace Autodesk.Revit.DB
 {
     public enum ConnectorType
     {
+        End,
         Logical,
         Reference
     }

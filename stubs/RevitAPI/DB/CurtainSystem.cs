@@ -1,6 +1,12 @@
+// Part of the stand-in for the host's API (Autodesk Revit).
 namespace Autodesk.Revit.DB
 {
-    public class CurtainSystem : Element
+    public class CurtainSystem : HostObject
     {
+        internal CurtainSystem()
+        {
+        }
+
+        public CurtainGridSet CurtainGrids => new CurtainGridSet(new CurtainGrid(this));
     }
 }

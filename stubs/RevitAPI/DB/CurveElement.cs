@@ -1,6 +1,12 @@
+// Part of the stand-in for the host's API (Autodesk Revit).
 namespace Autodesk.Revit.DB
 {
     public class CurveElement : Element
     {
+        internal CurveElement()
+        {
+        }
+
+        public Curve GeometryCurve => (location as LocationCurve)?.Curve;
     }
 }

@@ -1,6 +1,7 @@
+// Part of the stand-in for the host's API (Autodesk Revit).
 namespace Autodesk.Revit.DB
 {
-    public class ElementQuickFilter : ElementFilter
+    public abstract class ElementQuickFilter : ElementFilter
     {
     }
 }

@@ -1,6 +1,7 @@
+// Part of the stand-in for the host's API (Autodesk Revit).
 namespace Autodesk.Revit.DB
 {
-    public class ElementSlowFilter : ElementFilter
+    public abstract class ElementSlowFilter : ElementFilter
     {
     }
 }

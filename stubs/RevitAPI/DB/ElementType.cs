@@ -1,6 +1,24 @@
+// Part of the stand-in for the host's API (Autodesk Revit).
 namespace Autodesk.Revit.DB
 {
     public class ElementType : Element
     {
+        internal ElementType()
+        {
+        }
+
+        public System.Drawing.Bitmap GetPreviewImage(System.Drawing.Size size)
+        {
+            return new System.Drawing.Bitmap(size.Width, size.Height);
+        }
+
+        /// <summary>A copy of the type under a new name and id.</summary>
+        public virtual ElementType Duplicate(string name)
+        {
+            ElementType copy = (ElementType)Snapshot();
+            copy.name = name;
+            copy.entities.Clear();
+            return doc.AddElement(copy);
+        }
     }
 }

@@ -1,6 +1,12 @@
+// Part of the stand-in for the host's API (Autodesk Revit).
 namespace Autodesk.Revit.DB
 {
     public class Extrusion : GenericForm
     {
+        internal Extrusion()
+        {
+        }
+
+        public Sketch Sketch => ShapeSketch();
     }
 }

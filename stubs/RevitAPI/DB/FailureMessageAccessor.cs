@@ -1,6 +1,18 @@
+// Part of the stand-in for the host's API (Autodesk Revit).
 namespace Autodesk.Revit.DB
 {
     public class FailureMessageAccessor
     {
+        private readonly FailureSeverity severity;
+
+        internal FailureMessageAccessor(FailureSeverity severity)
+        {
+            this.severity = severity;
+        }
+
+        public FailureSeverity GetSeverity()
+        {
+            return severity;
+        }
     }
 }

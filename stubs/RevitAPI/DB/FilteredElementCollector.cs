@@ -1,6 +1,124 @@
+// Part of the stand-in for the host's API (Autodesk Revit).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+
 namespace Autodesk.Revit.DB
 {
-    public class FilteredElementCollector
+    /// <summary>
+    /// Collects the document's elements (or those of a set of ids, or those shown in a view) in id
+    /// order; each Of/Where call narrows the set and returns the collector itself.
+    /// </summary>
+    public class FilteredElementCollector : IEnumerable<Element>
     {
+        private readonly Document document;
+        private List<Element> items;
+
+        public FilteredElementCollector(Document document)
+        {
+            this.document = document;
+            items = document.elements.Values.ToList();
+        }
+
+        public FilteredElementCollector(Document document, ICollection<ElementId> elementIds)
+        {
+            this.document = document;
+            items = elementIds.Select(document.GetElement).Where(e => e != null).Distinct().OrderBy(e => e.id).ToList();
+        }
+
+        /// <summary>The elements shown in the view: model elements with a category, not hidden in it.</summary>
+        public FilteredElementCollector(Document document, ElementId viewId)
+        {
+            this.document = document;
+            View view = (View)document.GetElement(viewId);
+            items = document.elements.Values.Where(e => e.categoryId != -1 && !(e is ElementType) && !view.hidden.Contains(e.Id)).ToList();
+        }
+
+        public FilteredElementCollector OfClass(Type type)
+        {
+            return WherePasses(new ElementClassFilter(type));
+        }
+
+        public FilteredElementCollector OfCategory(BuiltInCategory category)
+        {
+            return WherePasses(new ElementCategoryFilter(category));
+        }
+
+        public FilteredElementCollector OfCategoryId(ElementId categoryId)
+        {
+            return WherePasses(new ElementCategoryFilter(categoryId));
+        }
+
+        public FilteredElementCollector WherePasses(ElementFilter filter)
+        {
+            items = items.Where(filter.Passes).ToList();
+            return this;
+        }
+
+        public FilteredElementCollector WhereElementIsNotElementType()
+        {
+            items = items.Where(e => !(e is ElementType)).ToList();
+            return this;
+        }
+
+        public FilteredElementCollector WhereElementIsElementType()
+        {
+            items = items.Where(e => e is ElementType).ToList();
+            return this;
+        }
+
+        public FilteredElementCollector UnionWith(FilteredElementCollector other)
+        {
+            items = items.Union(other.items).OrderBy(e => e.id).ToList();
+            return this;
+        }
+
+        public FilteredElementCollector IntersectWith(FilteredElementCollector other)
+        {
+            items = items.Intersect(other.items).ToList();
+            return this;
+        }
+
+        public FilteredElementCollector Excluding(ICollection<ElementId> idsToExclude)
+        {
+            items = items.Where(e => !idsToExclude.Contains(e.Id)).ToList();
+            return this;
+        }
+
+        public int GetElementCount()
+        {
+            return items.Count;
+        }
+
+        public IList<Element> ToElements()
+        {
+            return new List<Element>(items);
+        }
+
+        public ICollection<ElementId> ToElementIds()
+        {
+            return items.Select(e => e.Id).ToList();
+        }
+
+        public Element FirstElement()
+        {
+            return items.FirstOrDefault();
+        }
+
+        public ElementId FirstElementId()
+        {
+            return items.FirstOrDefault()?.Id ?? ElementId.InvalidElementId;
+        }
+
+        public IEnumerator<Element> GetEnumerator()
+        {
+            return items.GetEnumerator();
+        }
+
+        IEnumerator IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
+        }
     }
 }

@@ -1,6 +1,14 @@
+// Part of the stand-in for the host's API (Autodesk Revit).
 namespace Autodesk.Revit.DB
 {
     public class Floor : CeilingAndFloor
     {
+        internal Floor()
+        {
+        }
+
+        public FloorType FloorType => doc.GetElement(typeId) as FloorType;
+
+        public SlabShapeEditor SlabShapeEditor => new SlabShapeEditor();
     }
 }

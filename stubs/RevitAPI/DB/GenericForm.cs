@@ -1,6 +1,36 @@
+// Part of the stand-in for the host's API (Autodesk Revit).
+using System.Collections.Generic;
+
 namespace Autodesk.Revit.DB
 {
+    /// <summary>A form of a family document. The model file's "solid": false makes it a void.</summary>
     public class GenericForm : Element
     {
+        internal bool isSolid = true;
+
+        internal GenericForm()
+        {
+        }
+
+        public bool IsSolid => isSolid;
+
+        /// <summary>The shape's loops as a sketch on the plane of the first loop.</summary>
+        internal Sketch ShapeSketch()
+        {
+            CurveArrArray profile = new CurveArrArray();
+            foreach (List<XYZ> loop in shape.Loops)
+            {
+                CurveArray curves = new CurveArray();
+                for (int i = 0; i < loop.Count; i++)
+                {
+                    curves.Append(Line.CreateBound(loop[i], loop[(i + 1) % loop.Count]));
+                }
+                profile.Append(curves);
+            }
+            List<XYZ> first = shape.Loops[0];
+            XYZ x = (first[1] - first[0]).Normalize();
+            XYZ y = shape.Direction.CrossProduct(x).Normalize();
+            return new Sketch(profile, new Plane(x, y, first[0]));
+        }
     }
 }

@@ -1,6 +1,14 @@
+// Part of the stand-in for the host's API (Autodesk Revit).
 namespace Autodesk.Revit.DB
 {
     public class Level : Element
     {
+        internal double elevation;
+
+        internal Level()
+        {
+        }
+
+        public double Elevation => elevation;
     }
 }

@@ -1,6 +1,10 @@
+// Part of the stand-in for the host's API (Autodesk Revit).
 namespace Autodesk.Revit.DB
 {
     public class MEPSystem : Element
     {
+        internal MEPSystem()
+        {
+        }
     }
 }

@@ -1,6 +1,14 @@
+// Part of the stand-in for the host's API (Autodesk Revit).
 namespace Autodesk.Revit.DB
 {
     public class Options
     {
+        public ViewDetailLevel DetailLevel { get; set; }
+
+        public bool IncludeNonVisibleObjects { get; set; }
+
+        public bool ComputeReferences { get; set; }
+
+        public View View { get; set; }
     }
 }

@@ -1,6 +1,10 @@
+// Part of the stand-in for the host's API (Autodesk Revit).
 namespace Autodesk.Revit.DB.Architecture
 {
-    public class ContinuousRail : Autodesk.Revit.DB.Element
+    public class ContinuousRail : Element
     {
+        internal ContinuousRail()
+        {
+        }
     }
 }

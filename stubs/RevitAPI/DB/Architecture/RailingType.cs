@@ -1,6 +1,14 @@
+// Part of the stand-in for the host's API (Autodesk Revit).
 namespace Autodesk.Revit.DB.Architecture
 {
-    public class RailingType : Autodesk.Revit.DB.ElementType
+    public class RailingType : ElementType
     {
+        internal double topRailHeight;
+
+        internal RailingType()
+        {
+        }
+
+        public double TopRailHeight => topRailHeight;
     }
 }

@@ -1,6 +1,10 @@
+// Part of the stand-in for the host's API (Autodesk Revit).
 namespace Autodesk.Revit.DB.Architecture
 {
-    public class TopRail : Autodesk.Revit.DB.Element
+    public class TopRail : ContinuousRail
     {
+        internal TopRail()
+        {
+        }
     }
 }

@@ -1,6 +1,60 @@
+// Part of the stand-in for the host's API (Autodesk Revit).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
 namespace Autodesk.Revit.DB.Events
 {
-    public class DocumentChangedEventArgs : System.EventArgs
+    public class DocumentChangedEventArgs : EventArgs
     {
+        private readonly Document document;
+        private readonly string transactionName;
+        private readonly ICollection<ElementId> added;
+        private readonly ICollection<ElementId> deleted;
+        private readonly ICollection<ElementId> modified;
+
+        internal DocumentChangedEventArgs(Document document, string transactionName, ICollection<ElementId> added, ICollection<ElementId> deleted, ICollection<ElementId> modified)
+        {
+            this.document = document;
+            this.transactionName = transactionName;
+            this.added = added;
+            this.deleted = deleted;
+            this.modified = modified;
+        }
+
+        public Document GetDocument()
+        {
+            return document;
+        }
+
+        public ICollection<string> GetTransactionNames()
+        {
+            return new List<string> { transactionName };
+        }
+
+        public ICollection<ElementId> GetAddedElementIds()
+        {
+            return new List<ElementId>(added);
+        }
+
+        public ICollection<ElementId> GetAddedElementIds(ElementFilter filter)
+        {
+            return added.Where(id => filter.Passes(document.GetElement(id))).ToList();
+        }
+
+        public ICollection<ElementId> GetDeletedElementIds()
+        {
+            return new List<ElementId>(deleted);
+        }
+
+        public ICollection<ElementId> GetModifiedElementIds()
+        {
+            return new List<ElementId>(modified);
+        }
+
+        public ICollection<ElementId> GetModifiedElementIds(ElementFilter filter)
+        {
+            return modified.Where(id => filter.Passes(document.GetElement(id))).ToList();
+        }
     }
 }

@@ -1,6 +1,13 @@
+// Part of the stand-in for the host's API (Autodesk Revit).
 namespace Autodesk.Revit.DB.Events
 {
     public class DocumentSavingEventArgs : System.EventArgs
     {
+        internal DocumentSavingEventArgs(Document document)
+        {
+            Document = document;
+        }
+
+        public Document Document { get; }
     }
 }

@@ -1,7 +1,10 @@
+// Part of the stand-in for the host's API (Autodesk Revit).
 namespace Autodesk.Revit.DB.ExtensibleStorage
 {
     public enum AccessLevel
     {
-        Public
+        Public = 1,
+        Vendor = 2,
+        Application = 3
     }
 }

@@ -1,6 +1,10 @@
+// Part of the stand-in for the host's API (Autodesk Revit).
 namespace Autodesk.Revit.DB.Mechanical
 {
-    public class Duct : Autodesk.Revit.DB.MEPCurve
+    public class Duct : MEPCurve
     {
+        internal Duct()
+        {
+        }
     }
 }

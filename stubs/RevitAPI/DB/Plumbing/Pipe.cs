@@ -1,6 +1,12 @@
+// Part of the stand-in for the host's API (Autodesk Revit).
 namespace Autodesk.Revit.DB.Plumbing
 {
-    public class Pipe : Autodesk.Revit.DB.MEPCurve
+    public class Pipe : MEPCurve
     {
+        internal Pipe()
+        {
+        }
+
+        public PipeType PipeType => doc.GetElement(typeId) as PipeType;
     }
 }

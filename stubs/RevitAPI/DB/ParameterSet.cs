@@ -1,0 +1,24 @@
+// Part of the stand-in for the host's API (Autodesk Revit).
+using System.Collections;
+using System.Collections.Generic;
+
+namespace Autodesk.Revit.DB
+{
+    public class ParameterSet : IEnumerable
+    {
+        private readonly List<Parameter> items = new List<Parameter>();
+
+        public int Size => items.Count;
+
+        public bool Insert(Parameter item)
+        {
+            items.Add(item);
+            return true;
+        }
+
+        public IEnumerator GetEnumerator()
+        {
+            return items.GetEnumerator();
+        }
+    }
+}
