@@ -1,6 +1,5 @@
 using Autodesk.Revit.DB;
 using System.Collections.Generic;
-using NIBIMPLAT.Entity;
 
 
 using RevitAnalyzer.RevitConverter.Entity;

@@ -2,16 +2,10 @@ using System;
 using System.Collections.Generic;
 using Autodesk.Revit.DB;
 using braletor.objectbufnet;
-using braletor.objectbufnet.file;
-using NGfc2Model;
 using RevitExport.FENSALIX.ModelWraper;
 using Revit2GFCControls;
 using Revit2GFCModel;
-using Revit2GFCModel.Columns;
-using Revit2GFCModel.ExportReport;
 using Revit2GFCModel.Floor;
-using Revit2GFCModel.HandlerData.Annotation;
-using Revit2GFCModel.Walls;
 using Revit2GFCOperation;
 namespace RevitExport.FENSALIX
 {

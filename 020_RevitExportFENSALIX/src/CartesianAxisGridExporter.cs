@@ -15,11 +15,9 @@ namespace RevitExport.FENSALIX
     using Autodesk.Revit.DB.Plumbing;
     using Autodesk.AutoCAD.Geometry;
     using Revit2GFCCore;
-    using Revit2GFCCore.Model.Floor;
     using Revit2GFCModel;
     using Revit2GFCModel.Floor;
     using Revit2GFCControls;
-    using Model.Wraper;
     using Revit2GFCOperation;
     using XYZ = Autodesk.Revit.DB.XYZ;
 

@@ -1,7 +1,6 @@
 using Autodesk.Revit.DB;
 using System.Collections.Generic;
 using System.Linq;
-using NIBIMPLAT.Entity;
 using RevitGeometryUtil;
 
 using Revit2GFCOperation;

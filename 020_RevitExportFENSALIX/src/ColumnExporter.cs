@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Autodesk.Revit.DB;
-using GFC.Model;
-using GFC.Revit.Support;
 using Revit2GFCModel;
 using Revit2GFCControls;
 

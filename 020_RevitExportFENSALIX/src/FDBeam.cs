@@ -1,12 +1,8 @@
 using Autodesk.Revit.DB;
-using NIBIMPLAT.Entity;
 using Revit2GFCModel.Floor;
 using Revit2GFCOperation;
 using RevitAnalyzer.RevitConverter.Entity;
-using RevitAnalyzer.RevitConverter.Entity.Foundation;
-using RevitAnalyzer.RevitConverter.Geometry.Solid;
 using RevitExport.FENSALIX.ExportFoundation;
-using RevitExport.FENSALIX.Foundation;
 using RevitGeometryUtil;
 using System;
 using System.Collections.Generic;

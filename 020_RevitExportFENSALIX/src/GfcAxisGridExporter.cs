@@ -1,5 +1,4 @@
 using Autodesk.Revit.DB;
-using HYGFC.GfcModel;
 using RevitExport.FENSALIX.ModelWraper;
 using Revit2GFCControls.NavigationPage;
 using Revit2GFCModel;

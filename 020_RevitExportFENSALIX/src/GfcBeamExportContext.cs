@@ -1,16 +1,13 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
-using GFC.Revit.Support;
 using Revit2GFCCore;
 using Revit2GFCModel;
 using Revit2GFCModel.Floor;
-using Revit2GFCModel.Wall;
 using Revit2GFCOperation;
 using Revit2GFCControls;
 using RevitExport.FENSALIX.ExportFoundation;
 using RevitExport.FENSALIX.ModelWraper;
 using RevitExport.FENSALIX.Beam;
-using RevitExport.FENSALIX.Stair;
 
 namespace RevitExport.FENSALIX
 {

@@ -14,7 +14,6 @@ namespace RevitExport.FENSALIX
     using NGfc2CoordinateType = global::NGfc2CoordinateType;
     using braletor.objectbufnet;
     using RevitAnalyzer.CommonEntity;
-    using RevitExport.Utility;
     using RevitGeometryUtil;
 
     public class GfcBeamExporter : GfcEntityExporter<GfcBeam, NGfc2SolidShape>

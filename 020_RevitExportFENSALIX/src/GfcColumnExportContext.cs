@@ -1,6 +1,5 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
-using GFC.Revit.Support;
 using Revit2GFCCore;
 using Revit2GFCModel;
 using Revit2GFCModel.Floor;

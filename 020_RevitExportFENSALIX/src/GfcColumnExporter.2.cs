@@ -3,12 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 using ZenbeZa;
 using braletor.objectbufnet;
-using NGfc2Model;
 using RevitExport.FENSALIX.ModelWraper;
 using Revit2GFCModel.Floor;
 using Revit2GFCOperation;
-using Revit2GFCModel.ExportReport;
-using BrepGeometry;
 using Revit2GFCControls;
 using Autodesk.Revit.DB;
 

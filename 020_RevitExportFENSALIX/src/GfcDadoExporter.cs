@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using RevitExport.FENSALIX.ModelWraper;
 using Revit2GFCOperation;
-using NGfc2;
 using Autodesk.Revit.DB;
 using Revit2GFCModel.Floor;
 

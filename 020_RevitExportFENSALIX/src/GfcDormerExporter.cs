@@ -1,6 +1,5 @@
 using Autodesk.Revit.DB;
 using braletor.objectbufnet;
-using GMP.Utility;
 using Revit2GFCModel.Floor;
 using RevitGeometryUtil;
 using RevitExport.FENSALIX.ModelWraper;

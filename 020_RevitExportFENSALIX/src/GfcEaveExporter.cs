@@ -1,7 +1,6 @@
 using braletor.objectbufnet;
 using RevitExport.FENSALIX.ExportFoundation;
 using RevitExport.FENSALIX.ModelWraper;
-using RevitExport.Lib;
 using System.Collections.Generic;
 using Autodesk.Revit.DB;
 using RevitExport.FENSALIX.Other;

@@ -2,7 +2,6 @@ using Autodesk.Revit.DB;
 using braletor.objectbufnet;
 using RevitExport.FENSALIX.ExportFoundation;
 using RevitExport.FENSALIX.ModelWraper;
-using RevitExport.Lib;
 using Revit2GFCModel.Floor;
 
 namespace RevitExport.FENSALIX {

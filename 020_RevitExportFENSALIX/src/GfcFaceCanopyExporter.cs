@@ -2,8 +2,6 @@ using Autodesk.Revit.DB;
 using braletor.objectbufnet;
 using RevitExport.FENSALIX.ExportFoundation;
 using RevitExport.FENSALIX.ModelWraper;
-using RevitExport.Lib;
-using RevitExport.Lib.Convert;
 using Revit2GFCModel.Floor;
 using Revit2GFCOperation;
 

@@ -1,12 +1,10 @@
 using System;
 using RevitExport.FENSALIX.ModelWraper;
 using Revit2GFCOperation;
-using NGfc2;
 using Autodesk.Revit.DB;
 using Revit2GFCModel.Floor;
 using RevitAnalyzer.RevitConverter.Entity;
 using RevitGeometryUtil;
-using Revit2GFCModel.Layer;
 using Revit2GFCControls;
 namespace RevitExport.FENSALIX
 {

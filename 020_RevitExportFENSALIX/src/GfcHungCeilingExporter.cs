@@ -1,10 +1,8 @@
 using System.Collections.Generic;
 using RevitExport.FENSALIX.ModelWraper;
 using Revit2GFCOperation;
-using NGfc2;
 using Autodesk.Revit.DB;
 using Revit2GFCModel.Floor;
-using Revit2GFCModel.Layer;
 
 
 namespace RevitExport.FENSALIX

@@ -1,6 +1,5 @@
 using braletor.objectbufnet;
 using RevitExport.FENSALIX.ModelWraper;
-using RevitExport.Lib;
 using Revit2GFCOperation;
 using System;
 using Autodesk.Revit.DB;

@@ -1,5 +1,4 @@
 using Autodesk.Revit.DB;
-using BraletorGFC;
 using Revit2GFCCore;
 using Revit2GFCModel;
 using Revit2GFCWriter;

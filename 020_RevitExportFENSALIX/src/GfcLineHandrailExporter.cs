@@ -1,8 +1,6 @@
 using braletor.objectbufnet;
 using RevitExport.FENSALIX.ExportFoundation;
 using RevitExport.FENSALIX.ModelWraper;
-using RevitExport.Lib;
-using RevitExport.Lib.Convert;
 using System;
 using System.Collections.Generic;
 using System.Linq;

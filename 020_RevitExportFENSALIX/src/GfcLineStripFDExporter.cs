@@ -6,7 +6,6 @@ using Revit2GFCModel;
 using Revit2GFCModel.Floor;
 using Revit2GFCOperation;
 using Revit2GFCWriter;
-using BraletorGFC;
 using braletor.objectbufnet;
 using RevitExport.FENSALIX.ModelWraper;
 using System;

@@ -1,23 +1,18 @@
 using System.Collections.Generic;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
-using IFC2Gfc.SDAI;
-using GFC.Revit.Support;
 using Revit2GFCCore;
 using Revit2GFCModel;
 using Revit2GFCModel.Floor;
-using Revit2GFCModel.Wall;
 using Revit2GFCOperation;
 using Revit2GFCControls;
 using RevitExport.FENSALIX.Beam;
-using RevitExport.FENSALIX.Geometry;
 using RevitExport.FENSALIX.ModelWraper;
 using RevitExport.FENSALIX.ExportFoundation;
 using RevitAnalyzer.CommonEntity;
 using RevitAnalyzer.RevitConverter.Converter;
 using RevitAnalyzer.RevitConverter.Entity;
 using RevitGeometryUtil;
-using RevitExport.FENSALIX.UniteResult;
 
 namespace RevitExport.FENSALIX
 {

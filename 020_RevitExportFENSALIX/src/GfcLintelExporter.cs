@@ -1,10 +1,8 @@
 using System.Collections.Generic;
 using Autodesk.Revit.DB;
-using Revit2GFCWriter.RevitGeoUtility;
 using RevitGeometryUtil;
 using braletor.objectbufnet;
 using Revit2GFCModel.Floor;
-using GMP.Utility;
 using RevitExport.FENSALIX.ModelWraper;
 using RevitExport.FENSALIX.ExportFoundation;
 

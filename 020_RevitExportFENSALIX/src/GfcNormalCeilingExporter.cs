@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using RevitExport.FENSALIX.ModelWraper;
-using NGfc2;
 using RevitAnalyzer.RevitConverter.Entity;
 using RevitGeometryUtil;
 using Revit2GFCModel.Floor;

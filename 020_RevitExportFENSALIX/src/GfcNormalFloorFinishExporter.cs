@@ -1,6 +1,5 @@
 using System;
 using RevitExport.FENSALIX.ModelWraper;
-using NGfc2;
 using RevitAnalyzer.RevitConverter.Entity;
 using RevitGeometryUtil;
 using Revit2GFCModel.Floor;

@@ -1,7 +1,4 @@
-using braletor.gfc.ifc;
 using braletor.objectbufnet;
-using NewExport.CacheMgmt;
-using NewExport.Common;
 using Revit2GFCCore;
 using Revit2GFCModel;
 using Revit2GFCModel.Floor;

@@ -1,16 +1,11 @@
 using System.Collections.Generic;
 using Autodesk.Revit.DB;
-using BrepGeometry;
 using ZenbeZa;
-using ZenbeZa.Base;
 using ZenbeZa.Structure;
 using GLDRevitAPI;
 using braletor.objectbufnet;
-using NGfc2Model;
 using RevitExport.FENSALIX.ModelWraper;
 using Revit2GFCModel;
-using Revit2GFCModel.Columns;
-using Revit2GFCModel.ExportReport;
 using Revit2GFCModel.Floor;
 using Revit2GFCOperation;
 using RevitGeometryUtil;

@@ -1,6 +1,5 @@
 using Autodesk.Revit.DB;
 using RevitExport.FENSALIX.ModelWraper;
-using braletor.gfc.ifc;
 using Floor = Revit2GFCModel.Floor.GFloor;
 using Revit2GFCCore;
 

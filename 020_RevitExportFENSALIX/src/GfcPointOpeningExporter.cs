@@ -5,7 +5,6 @@ using Revit2GFCCore;
 using RevitExport.FENSALIX.ModelWraper;
 using RevitGeometryUtil;
 using Autodesk.Revit.DB;
-using braletor.gfc.ifc;
 using Revit2GFCModel;
 
 namespace RevitExport.FENSALIX

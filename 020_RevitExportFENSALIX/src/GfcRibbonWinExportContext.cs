@@ -1,4 +1,3 @@
-using braletor.gfc.ifc;
 using braletor.objectbufnet;
 using Revit2GFCCore;
 using Revit2GFCModel;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using NGfc2;
 using Autodesk.Revit.DB;
 using Revit2GFCModel.Floor;
 

@@ -1,24 +1,13 @@
 using System.Collections.Generic;
 using Autodesk.Revit.DB;
 using ZenbeZa;
-using ZenbeZa.Floor;
 using braletor.objectbufnet;
-using NGfc2Model;
 using RevitExport.FENSALIX.ModelWraper;
 using Revit2GFCModel.Floor;
-using Revit2GFCModel.Columns;
 using Revit2GFCOperation;
 using Revit2GFCControls;
-using HYGFC.GfcModel;
 using Revit2GFCModel;
-using BrepGeometry;
-using Revit2GFCModel.Structural;
 using RevitGeometryUtil;
-using Dynamo;
-using Revit2GFCModel.Beams;
-using Revit2GFCModel.Walls;
-using Revit2GFCModel.PublicComponent;
-using Revit2GFCOperation.WallOperation;
 
 namespace RevitExport.FENSALIX
 {

@@ -1,4 +1,3 @@
-using Revit2GFCModel.RevitElementRecord;
 using Autodesk.Revit.DB;
 
 using RevitExport.FENSALIX;

@@ -7,7 +7,6 @@ using RevitAnalyzer.CommonEntity;
 using RevitAnalyzer.RevitConverter.Entity;
 using RevitExport.FENSALIX.ExportFoundation;
 using RevitExport.FENSALIX.ModelWraper;
-using braletor.gfc.ifc;
 using Revit2GFCCore;
 using RevitGeometryUtil;
 using System;

@@ -5,7 +5,6 @@ using RevitAnalyzer.CommonEntity;
 using RevitAnalyzer.RevitConverter.Entity;
 using RevitExport.FENSALIX.ExportFoundation;
 using RevitExport.FENSALIX.ModelWraper;
-using braletor.gfc.ifc;
 using Floor = Revit2GFCModel.Floor.GFloor;
 using Revit2GFCCore;
 using RevitGeometryUtil;

@@ -1,8 +1,6 @@
 using Autodesk.Revit.DB;
 using ZenbeZa;
-using ZenbeZa.Floor;
 using braletor.objectbufnet;
-using NGfc2Model;
 using RevitGeometryUtil;
 using RevitExport.FENSALIX.ModelWraper;
 using Revit2GFCControls;

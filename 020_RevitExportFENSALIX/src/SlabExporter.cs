@@ -1,18 +1,13 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
-using GLD.ZenbeZa.Geometry;
 using RevitGeometryUtil;
 using Revit2GFCControls;
 using Revit2GFCModel;
-using RevitAnalyzer.RevitCore.Element;
 using RevitAnalyzer.RevitConverter.Entity;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Revit2GFCWriter;
-using GLD.ZenbeZa;
-using RevitGeometryUtil.Geometry;
-using RevitAnalyzer.RevitCore.Material;
 
 namespace RevitExport.FENSALIX
 {

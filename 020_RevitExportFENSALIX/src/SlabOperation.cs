@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
 using braletor.objectbufnet;
-using Revit2GFCModel.BaseOperation;
-using Revit2GFCModel.TypeOperation;
 using Revit2GFCOperation;
 using Revit2GFCWriter;
 using RevitAnalyzer.CommonEntity;

@@ -5,7 +5,6 @@ using RevitAnalyzer.RevitConverter.Entity;
 using RevitGeometryUtil;
 using System.Linq;
 using GLDRevitAPI;
-using Revit2GFCControls.ErrorChecking;
 using Revit2GFCCore;
 using Revit2GFCModel;
 using Revit2GFCModel.Floor;

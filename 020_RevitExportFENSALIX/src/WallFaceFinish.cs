@@ -2,12 +2,10 @@ using Autodesk.Revit.DB;
 using System.Collections.Generic;
 using System;
 
-using NIBIMPLAT.Entity;
 using braletor.objectbufnet;
 using GLDRevitAPI;
 using RevitGeometryUtil;
 using RevitAnalyzer.RevitConverter.Entity;
-using RevitAnalyzer.RevitConverter.Entity.Wall;
 using RevitExport.FENSALIX.ExportFoundation;
 
 namespace RevitExport.FENSALIX

@@ -5,7 +5,6 @@ using Revit2GFCModel;
 using RevitAnalyzer;
 using RevitAnalyzer.RevitConverter.Entity;
 using RevitAnalyzer.CommonEntity;
-using Revit2GFCModel.RevitElementRecord;
 using System.Reflection;
 
 

@@ -14,7 +14,6 @@ using RevitAnalyzer.RevitConverter.Entity;
 using System.IO;
 using System.Reflection;
 using ModelCheck;
-using Revit2GFCControls.ExportReport;
 
 namespace RevitExport.FENSALIX.ExportFoundation
 {

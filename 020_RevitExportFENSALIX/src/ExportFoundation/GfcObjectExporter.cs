@@ -9,15 +9,11 @@ using Autodesk.Revit.UI;
 using System.Linq;
 using Revit2GFCControls;
 using Revit2GFCOperation;
-using Revit2GFCOperation.Update;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
-using RevitAnalyzer.RevitConverter.Reader;
 using RevitAnalyzer.RevitConverter.Entity;
-using RevitAnalyzer.RevitConverter.Entity.LinearShape;
 using RevitGeometryUtil;
 using Autodesk.Revit.DB.Architecture;
-using GLDRevitAPI.Analyzer.Reader;
 using RevitExport.FENSALIX.ModelWraper;
 
 namespace RevitExport.FENSALIX.ExportFoundation

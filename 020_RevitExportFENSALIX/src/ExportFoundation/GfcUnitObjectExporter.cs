@@ -1,6 +1,4 @@
 using GLDRevitAPI;
-using NGfc2;
-using RevitAnalyzer._AreaMgr.Entity.Element;
 using RevitAnalyzer.RevitConverter.Entity;
 using RevitExport.FENSALIX.ModelWraper;
 using Revit2GFCControls;

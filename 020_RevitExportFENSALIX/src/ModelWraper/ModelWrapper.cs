@@ -1,13 +1,9 @@
 using System;
 using System.ComponentModel;
 using Autodesk.Revit.DB;
-using Revit2GFCModel.Floor.ScheduleLevel;
-using NGfc2Model;
-using NGfc2Model.SimpleGeometry;
 using Revit2GFCModel;
 using System.Windows.Forms;
 using RevitGeometryUtil;
-using Revit2GFCModel.ModelAdapter;
 using Revit2GFCModel.Floor;
 using Revit2GFCControls;
 
