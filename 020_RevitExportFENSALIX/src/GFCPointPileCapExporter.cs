@@ -293,7 +293,7 @@ namespace RevitExport.FENSALIX
             switch (GfcPileCapExportContext.FoundationType)
             {
                 #region
-                case (int)FoundationType.Polygon4:
+                case (int)FoundationType.FT_Rectangle:
                     // Walks the rows backwards, so units come out in reverse order from
                     // FoundationDatas.
                     for (int i = GfcPileCapExportContext.FoundationDatas.Count - 1; i >= 0; i--)
@@ -363,7 +363,7 @@ namespace RevitExport.FENSALIX
                     }
                     break;
                 #endregion
-                case (int)FoundationType.Parametric:
+                case (int)FoundationType.FT_Prism:
                     for (int i = 0; i < GfcPileCapExportContext.FoundationDatas.Count; i++)
                     {
                         List<double> foundData = GfcPileCapExportContext.FoundationDatas[i];
@@ -493,7 +493,7 @@ namespace RevitExport.FENSALIX
             Int32 indx = -1;
             // The unit template is fetched by floor and unit id and cloned, so each placement
             // writes its own entity and leaves the template as it was.
-            if(GfcPileCapExportContext.FoundationType == (int)FoundationType.Parametric)
+            if(GfcPileCapExportContext.FoundationType == (int)FoundationType.FT_Prism)
             {
                 GfcParametricPileCapUnit unit = RelationshipCenter.GetInstance()
                     .GetGfcEntById<GfcParametricPileCapUnit>(m_Floor.Id, unitElemID);
@@ -541,7 +541,7 @@ namespace RevitExport.FENSALIX
                 shape.setAngle(0.0);
                 // Non-Polygon4 units take the full cap height in millimetres. Polygon4 units take
                 // their own stored height, and get none if their id was never recorded.
-                if (GfcPileCapExportContext.FoundationType != (int)FoundationType.Polygon4)
+                if (GfcPileCapExportContext.FoundationType != (int)FoundationType.FT_Rectangle)
                 {
                     shape.setHeight(m_Height);
                 }

@@ -62,19 +62,19 @@ namespace RevitExport.FENSALIX
                 return UnitConverter.CovertFromAPI(lintel.AxisOffset);
             }
 
-            double xyDistance = CurveUtils.CalParallerCurveXYDistance(lintel.HostCurve, lintel.ActualCurve) * Tools.FeetToMillimetre;// 单位：mm
+            double xyDistance = CurveUtils.CalParallerCurveXYDistance(lintel.HostCurve, lintel.ActualCurve) * MathUtil.LinearScale;// 单位：mm
             if (GeometryUtil.ptOnLeft(lintel.HostCurve, lintel.ActualCurve))
             {
                 // The wall-side term gives the distance from the wall face to the lintel line.
                 // Subtracting (AxisOffset minus half the section width) turns it into a
                 // centre-axis offset. Example: a 200 mm wall, 30 mm distance, AxisOffset 150 and
                 // width 200 give 100 + 30 - (150 - 100) = 80 mm.
-                axisOffset = lintel.HostWallThickness * Tools.FeetToMillimetre / 2 + xyDistance 
+                axisOffset = lintel.HostWallThickness * MathUtil.LinearScale / 2 + xyDistance 
                     - (UnitConverter.CovertFromAPI(lintel.AxisOffset) - UnitConverter.CovertFromAPI(lintel.SectionWidth)/2);
             }
             else
             {
-                axisOffset = lintel.HostWallThickness * Tools.FeetToMillimetre / 2 - xyDistance 
+                axisOffset = lintel.HostWallThickness * MathUtil.LinearScale / 2 - xyDistance 
                     - (UnitConverter.CovertFromAPI(lintel.AxisOffset) - UnitConverter.CovertFromAPI(lintel.SectionWidth) / 2);
             }
             return axisOffset;
@@ -134,7 +134,7 @@ namespace RevitExport.FENSALIX
 
                 this._gfcElement.setSection(this.GetSection(lintel.Profile));
                 // HostWidth is in feet here and is converted to mm before the call.
-                DORLETORBeamOperation.GetLintelInWallInfo(lintel.HostWidth * Tools.FeetToMillimetre, lintel.HostInsertPt, lintel.ActualCurve,
+                DORLETORBeamOperation.GetLintelInWallInfo(lintel.HostWidth * MathUtil.LinearScale, lintel.HostInsertPt, lintel.ActualCurve,
                     ref startPtLenInWall, ref endPtLenInWall);
                 this._gfcElement.setStartPtLenInWall(startPtLenInWall);
                 this._gfcElement.setEndPtLenInWall(endPtLenInWall);

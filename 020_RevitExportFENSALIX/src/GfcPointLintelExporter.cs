@@ -88,7 +88,7 @@ namespace RevitExport.FENSALIX
 
             // The curve distance comes back in feet and is converted to mm so it matches the wall
             // thickness.
-            double xyDistance = CurveUtils.CalParallerCurveXYDistance(m_HostCurve, m_ActualCurve) * Tools.FeetToMillimetre;// 单位：mm
+            double xyDistance = CurveUtils.CalParallerCurveXYDistance(m_HostCurve, m_ActualCurve) * MathUtil.LinearScale;// 单位：mm
             if (GeometryUtil.ptOnLeft(m_HostCurve, m_ActualCurve))
             {
                 // The offset is measured from one wall face: a 200 mm wall with the lintel 30 mm

@@ -101,6 +101,14 @@ namespace RevitExport.FENSALIX
             return g_shipCenter;
         }
 
+        /// <summary>
+        /// The entity written under this id on the floor (see GfcEntityExporter.getUnitId).
+        /// </summary>
+        public T GetGfcEntById<T>(int floorId, int gfcId) where T : NGfc2Entity
+        {
+            return FloorElementMap[floorId][gfcId] as T;
+        }
+
         public void BuildParent2ChildMap(List<Revit2GFCModel.RevitData> listData, GfcModelExporter modelExporter)
         {
             try

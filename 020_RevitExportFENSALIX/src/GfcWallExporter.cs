@@ -429,11 +429,11 @@ namespace RevitExport.FENSALIX
         /// </summary>
         protected override bool IsAbnormitySolid()
         {
-            if (this.WallExporter.FindWallExtend(this.m_Element) != null)
+            if (WallExporter.FindWallExtend(this.m_Element) != null)
                 return false;
             else
             {
-                var splitExtends = this.WallExporter.FindSplitWallExtend(this.m_Element);
+                var splitExtends = WallExporter.FindSplitWallExtend(this.m_Element);
                 if (splitExtends != null && splitExtends.Count > 0)
                     return false;
                 return true;

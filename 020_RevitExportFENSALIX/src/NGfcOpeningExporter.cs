@@ -87,12 +87,12 @@ namespace RevitExport.FENSALIX
                 // cuts the wall.
                 XYZ hostInsertPt = moldOpening.Location - xDir * (wall.Width + dExtra) / 2;
 
-                double dHeight = (wall.Width + dExtra) * Tools.FeetToMillimetre;//把墙厚从英尺转换为毫米
+                double dHeight = (wall.Width + dExtra) * MathUtil.LinearScale;//把墙厚从英尺转换为毫米
 
                 // The axes are ordered yDir, zDir, xDir so that the profile lies in the wall plane
                 // and the extrusion runs along xDir, through the wall thickness.
                 int coord = GfcGeometryExporter.ExportCoordinates3d(_exporter.GfcFileWriter, yDir, zDir, xDir,
-                    hostInsertPt * Tools.FeetToMillimetre);
+                    hostInsertPt * MathUtil.LinearScale);
 
                 shape.setBody(GfcGeometryExporter.ExportExtrudedBody(_exporter.GfcFileWriter, coord, dHeight,
                    GfcGeometryExporter.ExportPolygon(_exporter.GfcFileWriter, moldOpening.Profile.Edges)));

@@ -115,7 +115,7 @@ namespace RevitExport.FENSALIX
                 case "砌体墙":
                     // Non-parallelogram sections use the abnormity exporters and the rest use the
                     // normal ones.
-                    if (temp.SectionType == AbnormityType.NonParallelogram)
+                    if (temp.SectionType == (int)WallSectionType.AbnormitySectionWall)
                     {
                         GfcBrickAbnormityWallExporter abnormityExporter = new GfcBrickAbnormityWallExporter(m_ModelExporter);
                         abnormityExporter.Extend = temp;
@@ -130,7 +130,7 @@ namespace RevitExport.FENSALIX
 
                     break;
                 case "剪力墙":
-                    if (temp.SectionType == AbnormityType.NonParallelogram)
+                    if (temp.SectionType == (int)WallSectionType.AbnormitySectionWall)
                     {
                         GfcForceAbnormityWallExporter abnormityExporter = new GfcForceAbnormityWallExporter(m_ModelExporter);
                         abnormityExporter.Extend = temp;
@@ -148,7 +148,7 @@ namespace RevitExport.FENSALIX
                     {
                         // The abnormity curtain-wall exporter receives no Extend and works from
                         // the element alone.
-                        if (temp.SectionType == AbnormityType.NonParallelogram)
+                        if (temp.SectionType == (int)WallSectionType.AbnormitySectionWall)
                         {
                             GfcCurtainWallExporter abnormityExporter =
                                 new GfcCurtainWallExporter(m_ModelExporter);
