@@ -30,7 +30,7 @@ namespace GLDRevitAPI
         /// </summary>
         public static Parameter GetElementParameter(this Element element, string name)
         {
-            return element.LookupParameter(name);
+            return element.get_Parameter(name);
         }
 
         public static IList<CurveLoop> GetLoopsList(this Face face)
