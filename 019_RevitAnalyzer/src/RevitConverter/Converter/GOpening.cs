@@ -526,6 +526,20 @@ namespace RevitAnalyzer.RevitConverter.Converter
         }
 
         /// <summary>
+        /// An opening drawn in the family: its rectangle as convertOpening reads it, inserted at the
+        /// bottom centre of its box in family coordinates and placed into the model by the
+        /// instance's total transform.
+        /// </summary>
+        protected T convert<T>(Opening opening, FamilyInstance instance) where T : GOpening, new()
+        {
+            var ret = convertOpening<T>(opening);
+            ret.Profile.InsertPt = ret.Location;
+            ret.Location = instance.GetTotalTransform().OfPoint(ret.Location);
+            ret.LocationType = LocationType.Location;
+            return ret;
+        }
+
+        /// <summary>
         /// Builds the profile from the extrusion's first sketch loop, relative to the loop's bottom
         /// centre. The Location is that centre placed into the model by the instance's total
         /// transform.

@@ -326,7 +326,7 @@ namespace RevitAnalyzer.RevitConverter.Converter
                 var outTemp = 0.0;
                 foreach (Curve curve in outCurves)
                 {
-                    if (topInCurve.IsParallel(curve))
+                    if (GeometryUtil.IsParallel(topInCurve, curve))
                     {
                         // For the bottom the matching curve must run the same way; for the top it
                         // must run the opposite way.
@@ -427,7 +427,7 @@ namespace RevitAnalyzer.RevitConverter.Converter
                 var allPlanFaces = faces.Where(face => face is PlanarFace).Cast<PlanarFace>().ToList();
                 // Faces count as horizontal when their normal lies within 0.0523598... rad (3
                 // degrees) of Z.
-                var planeFaces = allPlanFaces.Where(face => GLDRevitAPI.MultiVersionFunctions.GetPlanceFaceNormal(face).IsParallel(XYZ.BasisZ, 0.05235987755982988)).ToList();
+                var planeFaces = allPlanFaces.Where(face => GeometryUtil.IsParallel(GLDRevitAPI.MultiVersionFunctions.GetPlanceFaceNormal(face), XYZ.BasisZ, 0.05235987755982988)).ToList();
                 if (planeFaces.Count != 3)
                 {
                     return true;
@@ -449,7 +449,7 @@ namespace RevitAnalyzer.RevitConverter.Converter
                     return true;
                 }
 
-                if (!bottomFace.IsRect() || !wallFace.IsRect())
+                if (!GeometryUtil.IsRect(bottomFace) || !GeometryUtil.IsRect(wallFace))
                 {
                     return true;
                 }
@@ -463,7 +463,7 @@ namespace RevitAnalyzer.RevitConverter.Converter
                 CurveArray topOutCurves = new CurveArray();
                 CurveArray topInCurves = new CurveArray();
                 GetTopLoops(topLoops, ref topOutCurves, ref topInCurves);
-                if (!topOutCurves.IsRect() || !topInCurves.IsRect())
+                if (!GeometryUtil.IsRect(topOutCurves) || !GeometryUtil.IsRect(topInCurves))
                 {
                     return true;
                 }

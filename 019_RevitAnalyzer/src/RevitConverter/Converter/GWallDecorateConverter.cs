@@ -66,13 +66,13 @@ namespace RevitAnalyzer.RevitConverter.Converter
                     }
                     else
                         continue;
-                    double xydist = curveLeft.CalParallerCurveXYDistance(curveRight);
+                    double xydist = CurveUtils.CalParallerCurveXYDistance(curveLeft, curveRight);
                     // The candidate is rejected when the plan distance between the curves exceeds
                     // half the two widths together, with a 0.001 tolerance. For example, widths
                     // 0.05 and 0.8 allow at most 0.425.
                     if ((xydist - (wall.Width + width) / 2d > 0.001))
                         continue;
-                    double overLength = curveLeft.CalCurveOverlayLength(curveRight);
+                    double overLength = CurveUtils.CalCurveOverlayLength(curveLeft, curveRight);
                     // Revit lengths are in feet, so 100 / 304.8 is 100 mm. Touching only at a
                     // corner or a short stretch does not count.
                     if (overLength > 100 / 304.8)
@@ -177,7 +177,7 @@ namespace RevitAnalyzer.RevitConverter.Converter
             // Only the plan corners of the box are used, so the resulting line lies at z = 0.
             XYZ stPt = new XYZ(outline.MinimumPoint.X, outline.MinimumPoint.Y, 0);
             XYZ dPt = new XYZ(outline.MaximumPoint.X, outline.MaximumPoint.Y, 0);
-            Curve curveTmp = cv.GetXYPlaneCurve();
+            Curve curveTmp = CurveUtils.GetXYPlaneCurve(cv);
             Line lineTmp = Line.CreateUnbound(curveTmp.GetEndPoint(0), (curveTmp as Line).Direction);
             // Both corners are projected onto the infinite line, so the result spans the box along
             // the line's direction. For example, a line along X with a box from (0,0) to (10,5)
