@@ -1,0 +1,126 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Autodesk.Revit.DB;
+using Revit2GFCCore;
+using Revit2GFCModel;
+using RevitAnalyzer;
+using RevitAnalyzer.CommonEntity;
+using RevitAnalyzer.DataStorage;
+using RevitAnalyzer.RevitMonitor;
+using RevitAnalyzer.RevitConverter.Entity;
+using Xunit;
+
+namespace Revit2GFC.Tests
+{
+    /// <summary>
+    /// The model analysis the export and the model check run after project setup: RevitController
+    /// collects the elements, ModelAnalysisEngine.Analysis converts them into GDatabase, and
+    /// GDatabaseStorage stores the results in the document. Models/AnalyzerModel.json holds a wall,
+    /// a slab, a beam, a column and a door hosted by the wall. Columns are not analysed (the element
+    /// type convertor maps no column kind; the export writes them from the elements).
+    /// </summary>
+    public class AnalyzerTests
+    {
+        private static readonly string TestDir = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ".."));
+
+        /// <summary>Opens a copy of the model file, so that saving leaves the tracked file as it is.</summary>
+        private static Document OpenCopy(string path)
+        {
+            var app = (Autodesk.Revit.ApplicationServices.Application)typeof(Autodesk.Revit.ApplicationServices.Application)
+                .GetField("Current", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+            return app.OpenDocumentFile(path);
+        }
+
+        /// <summary>
+        /// What the export command does after sign-in and its dialog with everything chosen. The
+        /// monitor cache is cleared as activating another document's view clears it.
+        /// </summary>
+        private static void Analyse(Document doc)
+        {
+            GMonitorDatabase.Instance().Clear();
+            Global.Current().Init(Path.Combine(TestDir, "..", "..", "install"));
+            RevitController.Start(doc, false);
+            foreach (RevitData data in RevitModel.Current().RevitDataCollection)
+            {
+                data.SelectElement.Clear();
+                data.SelectElement.AddRange(data.Elements);
+            }
+            new ModelAnalysisEngine(null).Analysis();
+        }
+
+        private static string CopyOfModel()
+        {
+            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json");
+            File.Copy(Path.Combine(TestDir, "Models", "AnalyzerModel.json"), path);
+            return path;
+        }
+
+        private static void AssertSameBox(BoundingBoxXYZ expected, Outline actual)
+        {
+            Assert.True(expected.Min.IsAlmostEqualTo(actual.MinimumPoint, 1e-6), expected.Min + " " + actual.MinimumPoint);
+            Assert.True(expected.Max.IsAlmostEqualTo(actual.MaximumPoint, 1e-6), expected.Max + " " + actual.MaximumPoint);
+        }
+
+        [Fact]
+        public void Analysis_GivesEachAnalysedElementOneDrawObjectOfItsKind_WithTheElementsOutline()
+        {
+            string path = CopyOfModel();
+            Document doc = OpenCopy(path);
+
+            Analyse(doc);
+
+            var expected = new Dictionary<int, GElementType>
+            {
+                { 100, GElementType.NormalForceWall },
+                { 101, GElementType.Normal_FlatSlab },
+                { 102, GElementType.Normal_LCBeam },
+                { 104, GElementType.LineDoor },
+            };
+            List<GDrawObject> drawn = GDatabase.Instance().DrawObjects;
+            Assert.Equal(expected.Count, drawn.Count);
+            foreach (var pair in expected)
+            {
+                GDrawObject obj = Assert.Single(drawn, o => o.Origin.RvtEle.Id.IntegerValue == pair.Key);
+                Assert.Equal(pair.Value, obj.ElementType);
+                AssertSameBox(doc.GetElement(new ElementId(pair.Key)).get_BoundingBox(null), obj.GetOutline());
+            }
+            Assert.Equal("框架柱", RevitModel.Current().CurRevitData.GetGLDType(doc.GetElement(new ElementId(103))));
+            Assert.DoesNotContain(drawn, o => o.Origin.RvtEle.Id.IntegerValue == 103);
+            GDrawObject door = drawn.Single(o => o.ElementType == GElementType.LineDoor);
+            Assert.Equal(drawn.Single(o => o.ElementType == GElementType.NormalForceWall).UniqueId, door.Parent);
+            File.Delete(path);
+        }
+
+        [Fact]
+        public void StoredResults_AreReadBackAfterTheModelFileIsReloaded()
+        {
+            string path = CopyOfModel();
+            Document doc = OpenCopy(path);
+            Analyse(doc);
+            Dictionary<int, GDrawObject> first = GDatabase.Instance().DrawObjects.ToDictionary(o => o.Origin.RvtEle.Id.IntegerValue);
+
+            GDatabaseStorage.UnifyWriteExtensiveData();
+            doc.Save();
+            doc.Close(false);
+
+            Document reloaded = OpenCopy(path);
+            RevitController.Start(reloaded, false);
+            foreach (var pair in first)
+            {
+                var cacheObj = new GCacheObject(GDatabase.Instance().OriginObjects.Single(o => o.RvtEle.Id.IntegerValue == pair.Key).ElementType);
+                cacheObj.RvtEle = reloaded.GetElement(new ElementId(pair.Key));
+                cacheObj.Transform = Transform.Identity;
+                cacheObj.DocId = -1;
+                GDrawObject read = Assert.Single(SharedDataOperator.ReadConverterObject(cacheObj));
+                Assert.Equal(pair.Value.GetType(), read.GetType());
+                Assert.Equal(pair.Value.ElementType, read.ElementType);
+                Assert.Equal(pair.Value.Parent, read.Parent);
+                Assert.NotNull(SharedDataOperator.ReadMonitorObject(cacheObj));
+            }
+            File.Delete(path);
+        }
+    }
+}
