@@ -1,11 +1,19 @@
 // Part of the stand-in for the host's API (Autodesk Revit).
 using System;
+using System.Runtime.CompilerServices;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Events;
 
+[assembly: InternalsVisibleTo("RevitAPIUI")]
+[assembly: InternalsVisibleTo("RevitHost")]
+[assembly: InternalsVisibleTo("Revit2GFC.Tests")]
+
 namespace Autodesk.Revit.ApplicationServices
 {
-    /// <summary>The host session. OpenDocumentFile opens a model file (format in ModelFile.cs).</summary>
+    /// <summary>
+    /// The host session. OpenDocumentFile opens a model file (format in ModelFile.cs). The host
+    /// example and the tests reach the session through Application.Current.
+    /// </summary>
     public class Application
     {
         internal static readonly Application Current = new Application();

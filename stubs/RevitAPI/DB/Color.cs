@@ -3,7 +3,7 @@ namespace Autodesk.Revit.DB
 {
     public class Color
     {
-        public const byte InvalidColorValue = 255;
+        public static Color InvalidColorValue => new Color();
 
         private readonly bool valid;
 

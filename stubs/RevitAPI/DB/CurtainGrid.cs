@@ -19,6 +19,13 @@ namespace Autodesk.Revit.DB
             return host.doc.elements.Values.OfType<Panel>().Where(p => p.hostId.IntegerValue == host.id).Select(p => p.Id).ToList();
         }
 
+        /// <summary>One cell per panel, bounded by the loops of the panel's shape.</summary>
+        public ICollection<CurtainCell> GetCurtainCells()
+        {
+            return host.doc.elements.Values.OfType<Panel>().Where(p => p.hostId.IntegerValue == host.id && p.shape != null)
+                .Select(p => new CurtainCell(p.ShapeLoops())).ToList();
+        }
+
         public ICollection<ElementId> GetMullionIds()
         {
             return host.doc.elements.Values.OfType<Mullion>().Where(m => m.hostId.IntegerValue == host.id).Select(m => m.Id).ToList();

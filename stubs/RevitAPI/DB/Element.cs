@@ -78,6 +78,13 @@ namespace Autodesk.Revit.DB
             return typeId;
         }
 
+        public ElementId ChangeTypeId(ElementId typeId)
+        {
+            Changing();
+            this.typeId = typeId;
+            return Id;
+        }
+
         public Parameter get_Parameter(BuiltInParameter parameterId)
         {
             if (parameters.TryGetValue(parameterId.ToString(), out Parameter p)) return p;
@@ -163,6 +170,22 @@ namespace Autodesk.Revit.DB
                 edge.Reference = new Reference(this, edge);
             }
             return solid;
+        }
+
+        /// <summary>The loops of the element's shape as curve arrays.</summary>
+        internal CurveArrArray ShapeLoops()
+        {
+            CurveArrArray profile = new CurveArrArray();
+            foreach (List<XYZ> loop in shape.Loops)
+            {
+                CurveArray curves = new CurveArray();
+                for (int i = 0; i < loop.Count; i++)
+                {
+                    curves.Append(Line.CreateBound(loop[i], loop[(i + 1) % loop.Count]));
+                }
+                profile.Append(curves);
+            }
+            return profile;
         }
 
         public GeometryObject GetGeometryObjectFromReference(Reference reference)

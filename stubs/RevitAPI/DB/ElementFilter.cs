@@ -3,11 +3,6 @@ namespace Autodesk.Revit.DB
 {
     public abstract class ElementFilter
     {
-        public bool PassesFilter(Element element)
-        {
-            return Passes(element);
-        }
-
         internal abstract bool Passes(Element element);
     }
 }

@@ -12,25 +12,21 @@ namespace Autodesk.Revit.DB
     /// </summary>
     public class FilteredElementCollector : IEnumerable<Element>
     {
-        private readonly Document document;
         private List<Element> items;
 
         public FilteredElementCollector(Document document)
         {
-            this.document = document;
             items = document.elements.Values.ToList();
         }
 
         public FilteredElementCollector(Document document, ICollection<ElementId> elementIds)
         {
-            this.document = document;
             items = elementIds.Select(document.GetElement).Where(e => e != null).Distinct().OrderBy(e => e.id).ToList();
         }
 
         /// <summary>The elements shown in the view: model elements with a category, not hidden in it.</summary>
         public FilteredElementCollector(Document document, ElementId viewId)
         {
-            this.document = document;
             View view = (View)document.GetElement(viewId);
             items = document.elements.Values.Where(e => e.categoryId != -1 && !(e is ElementType) && !view.hidden.Contains(e.Id)).ToList();
         }
@@ -74,23 +70,6 @@ namespace Autodesk.Revit.DB
             return this;
         }
 
-        public FilteredElementCollector IntersectWith(FilteredElementCollector other)
-        {
-            items = items.Intersect(other.items).ToList();
-            return this;
-        }
-
-        public FilteredElementCollector Excluding(ICollection<ElementId> idsToExclude)
-        {
-            items = items.Where(e => !idsToExclude.Contains(e.Id)).ToList();
-            return this;
-        }
-
-        public int GetElementCount()
-        {
-            return items.Count;
-        }
-
         public IList<Element> ToElements()
         {
             return new List<Element>(items);
@@ -104,11 +83,6 @@ namespace Autodesk.Revit.DB
         public Element FirstElement()
         {
             return items.FirstOrDefault();
-        }
-
-        public ElementId FirstElementId()
-        {
-            return items.FirstOrDefault()?.Id ?? ElementId.InvalidElementId;
         }
 
         public IEnumerator<Element> GetEnumerator()

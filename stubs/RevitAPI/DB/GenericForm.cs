@@ -17,16 +17,7 @@ namespace Autodesk.Revit.DB
         /// <summary>The shape's loops as a sketch on the plane of the first loop.</summary>
         internal Sketch ShapeSketch()
         {
-            CurveArrArray profile = new CurveArrArray();
-            foreach (List<XYZ> loop in shape.Loops)
-            {
-                CurveArray curves = new CurveArray();
-                for (int i = 0; i < loop.Count; i++)
-                {
-                    curves.Append(Line.CreateBound(loop[i], loop[(i + 1) % loop.Count]));
-                }
-                profile.Append(curves);
-            }
+            CurveArrArray profile = ShapeLoops();
             List<XYZ> first = shape.Loops[0];
             XYZ x = (first[1] - first[0]).Normalize();
             XYZ y = shape.Direction.CrossProduct(x).Normalize();

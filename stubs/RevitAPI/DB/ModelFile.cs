@@ -19,15 +19,15 @@
 //   "connectors": [{"id": 0, "origin": p, "direction": p, "shape": "Round"|"Rectangular",
 //   "radius": r, "width": w, "height": h, "type": "End"|"Logical", "connectedTo": [[elementId,
 //   connectorId], ...]}] (joins are kept both ways).
-// Keys of some classes: Level "elevation"; WallType "kind"; wall, floor and roof types "layers":
+// Keys of some classes: Level "elevation"; Wall "members" (of a stacked wall); WallType "kind"; wall, floor and roof types "layers":
 //   [{"function": "Structure", "width": w, "material": id}] (exterior first) and "core": [first,
 //   last]; FamilySymbol "family" (id); Family "inPlace", "document" (the family document: a model
 //   of its own, plus "familyTypes": [names]); FamilyInstance "mirrored", "handFlipped",
 //   "canFlipHand", "structuralType" ("Beam"|"Column"), "structuralMaterial", "subComponents";
 //   MultiSegmentGrid "grids"; Opening "rect": [min, max] or "boundary": [p, ...]; RoofBase
-//   "curtain"; Railing "path": [{"line": ...} | {"arc": ...}]; RailingType "topRailHeight";
+//   "curtain"; Railing and TopRail "path": [{"line": ...} | {"arc": ...}]; RailingType "topRailHeight";
 //   GenericForm "solid"; WallSweep "hosts", "sweep": {"type": "Sweep", "fixed", "profile",
-//   "offset", "side"}; MEPCurve "system" (id of an MEPSystem); View "hidden", "template";
+//   "offset", "side"}; MEPCurve "system" (id of an MEPSystem); View "hidden", "template", "level";
 //   ViewFamilyType "viewFamily"; FillPatternElement "solidFill"; RevitLinkInstance "link" (a model
 //   file, relative to this one) with "point" and "rotation".
 // A parameter is keyed by its BuiltInParameter name or by its own name. Its value gives its
@@ -110,6 +110,14 @@ namespace Autodesk.Revit.DB
                 }
             }
             doc.nextId = next;
+            foreach (Element e in doc.elements.Values)
+            {
+                foreach (ElementId other in e.joined.ToList())
+                {
+                    Element o = doc.GetElement(other);
+                    if (o != null && !o.joined.Contains(e.Id)) o.joined.Add(e.Id);
+                }
+            }
             foreach (Connector c in doc.elements.Values.SelectMany(e => e.connectors).ToList())
             {
                 foreach (var to in c.connectedTo.ToList())
@@ -183,6 +191,9 @@ namespace Autodesk.Revit.DB
                     grid.curve = curve;
                     grid.location = null;
                     break;
+                case Wall wall:
+                    wall.stackedMembers = Ids(r, "members");
+                    break;
                 case MultiSegmentGrid multi:
                     multi.gridIds = Ids(r, "grids");
                     break;
@@ -227,6 +238,9 @@ namespace Autodesk.Revit.DB
                     break;
                 case Railing railing:
                     railing.path = List(r, "path").Cast<Dictionary<string, object>>().Select(ReadCurve).ToList();
+                    break;
+                case ContinuousRail rail:
+                    rail.path = List(r, "path").Cast<Dictionary<string, object>>().Select(ReadCurve).ToList();
                     break;
                 case RailingType railingType:
                     railingType.topRailHeight = Num(r, "topRailHeight") ?? 0.0;

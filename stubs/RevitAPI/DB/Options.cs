@@ -6,9 +6,5 @@ namespace Autodesk.Revit.DB
         public ViewDetailLevel DetailLevel { get; set; }
 
         public bool IncludeNonVisibleObjects { get; set; }
-
-        public bool ComputeReferences { get; set; }
-
-        public View View { get; set; }
     }
 }

@@ -38,8 +38,6 @@ namespace Autodesk.Revit.DB
 
         public bool HasValue => value != null;
 
-        public bool IsReadOnly => readOnly;
-
         internal object Value => value;
 
         internal string Display => display;

@@ -21,13 +21,6 @@ namespace Autodesk.Revit.DB
             return status;
         }
 
-        public TransactionStatus Commit()
-        {
-            document.CloseScope(scope, false);
-            status = TransactionStatus.Committed;
-            return status;
-        }
-
         public TransactionStatus RollBack()
         {
             document.CloseScope(scope, true);

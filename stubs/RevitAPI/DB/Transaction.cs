@@ -57,7 +57,7 @@ namespace Autodesk.Revit.DB
             var modified = done.Before.Keys.Where(id => document.elements.ContainsKey(id) && done.Elements.ContainsKey(id)).Select(id => new ElementId(id)).ToList();
             if (added.Count + deleted.Count + modified.Count > 0)
             {
-                HostEvents.RaiseDocumentChanged(new DocumentChangedEventArgs(document, name, added, deleted, modified));
+                HostEvents.RaiseDocumentChanged(new DocumentChangedEventArgs(document, added, deleted, modified));
             }
             return status;
         }
@@ -77,11 +77,6 @@ namespace Autodesk.Revit.DB
         public bool HasStarted()
         {
             return status != TransactionStatus.Uninitialized;
-        }
-
-        public string GetName()
-        {
-            return name;
         }
 
         public FailureHandlingOptions GetFailureHandlingOptions()

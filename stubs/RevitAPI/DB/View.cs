@@ -19,6 +19,8 @@ namespace Autodesk.Revit.DB
 
         public bool IsTemplate => isTemplate;
 
+        public Level GenLevel => doc.GetElement(levelId) as Level;
+
         public string ViewName
         {
             get { return Name; }

@@ -1,3 +1,4 @@
+// Part of the stand-in for the host's API (Autodesk Revit).
 namespace Autodesk.Revit.DB
 {
     public enum ViewDetailLevel

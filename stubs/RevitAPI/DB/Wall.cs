@@ -6,6 +6,7 @@ namespace Autodesk.Revit.DB
     public class Wall : HostObject
     {
         internal List<ElementId> stackedMembers = new List<ElementId>();
+        internal bool[] joinDisallowed = new bool[2];
 
         internal Wall()
         {
@@ -27,6 +28,12 @@ namespace Autodesk.Revit.DB
         }
 
         public CurtainGrid CurtainGrid => WallType?.Kind == WallKind.Curtain ? new CurtainGrid(this) : null;
+
+        internal override void CopyState()
+        {
+            base.CopyState();
+            joinDisallowed = (bool[])joinDisallowed.Clone();
+        }
 
         public IList<ElementId> GetStackedWallMemberIds()
         {

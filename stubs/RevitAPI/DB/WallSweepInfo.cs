@@ -8,7 +8,7 @@ namespace Autodesk.Revit.DB
             WallSweepType = wallSweepType;
         }
 
-        public WallSweepType WallSweepType { get; }
+        internal WallSweepType WallSweepType { get; }
 
         public bool IsFixed { get; set; }
 
@@ -17,7 +17,5 @@ namespace Autodesk.Revit.DB
         public double WallOffset { get; set; }
 
         public WallSide WallSide { get; set; }
-
-        public double Distance { get; set; }
     }
 }

@@ -1,5 +1,7 @@
+// Part of the stand-in for the host's API (Autodesk Revit).
 namespace Autodesk.Revit.UI
 {
+    [System.Flags]
     public enum TaskDialogCommonButtons
     {
         None = 0,

@@ -1,3 +1,4 @@
+// Part of the stand-in for the host's API (Autodesk Revit).
 namespace Autodesk.Revit.UI
 {
     public enum TaskDialogResult
@@ -5,7 +6,9 @@ namespace Autodesk.Revit.UI
         None = 0,
         Ok = 1,
         Cancel = 2,
+        Retry = 4,
         Yes = 6,
-        No = 7
+        No = 7,
+        Close = 8
     }
 }

@@ -1,6 +1,42 @@
+// Part of the stand-in for the host's API (Autodesk Revit).
+using System.Collections.Generic;
+using System.Linq;
+using Autodesk.Revit.DB;
+
 namespace Autodesk.Revit.UI
 {
     public class UIDocument
     {
+        public UIDocument(Document document)
+        {
+            Document = document;
+        }
+
+        public Document Document { get; }
+
+        public Selection.Selection Selection => new Selection.Selection();
+
+        /// <summary>Setting it opens the view, makes it active and raises ViewActivated.</summary>
+        public View ActiveView
+        {
+            get { return Document.ActiveView; }
+            set { UISession.Activate(value); }
+        }
+
+        public View ActiveGraphicalView => Document.ActiveView;
+
+        public IList<UIView> GetOpenUIViews()
+        {
+            UISession.OpenViews.TryGetValue(Document, out List<ElementId> open);
+            return (open ?? new List<ElementId>()).Where(id => Document.GetElement(id) != null).Select(id => new UIView(Document, id)).ToList();
+        }
+
+        public void RefreshActiveView()
+        {
+        }
+
+        public void ShowElements(ICollection<ElementId> elementIds)
+        {
+        }
     }
 }

@@ -8,15 +8,13 @@ namespace Autodesk.Revit.DB.Events
     public class DocumentChangedEventArgs : EventArgs
     {
         private readonly Document document;
-        private readonly string transactionName;
         private readonly ICollection<ElementId> added;
         private readonly ICollection<ElementId> deleted;
         private readonly ICollection<ElementId> modified;
 
-        internal DocumentChangedEventArgs(Document document, string transactionName, ICollection<ElementId> added, ICollection<ElementId> deleted, ICollection<ElementId> modified)
+        internal DocumentChangedEventArgs(Document document, ICollection<ElementId> added, ICollection<ElementId> deleted, ICollection<ElementId> modified)
         {
             this.document = document;
-            this.transactionName = transactionName;
             this.added = added;
             this.deleted = deleted;
             this.modified = modified;
@@ -25,11 +23,6 @@ namespace Autodesk.Revit.DB.Events
         public Document GetDocument()
         {
             return document;
-        }
-
-        public ICollection<string> GetTransactionNames()
-        {
-            return new List<string> { transactionName };
         }
 
         public ICollection<ElementId> GetAddedElementIds()

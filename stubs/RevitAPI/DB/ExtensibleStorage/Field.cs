@@ -18,11 +18,11 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
 
         public ContainerType ContainerType { get; }
 
-        public Type KeyType { get; }
+        internal Type KeyType { get; }
 
         public Type ValueType { get; }
 
-        public Guid SubSchemaGUID { get; internal set; }
+        internal Guid SubSchemaGUID { get; set; }
 
         internal UnitType? Unit { get; set; }
     }

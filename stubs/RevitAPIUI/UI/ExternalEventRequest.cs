@@ -1,0 +1,11 @@
+// Part of the stand-in for the host's API (Autodesk Revit).
+namespace Autodesk.Revit.UI
+{
+    public enum ExternalEventRequest
+    {
+        Accepted = 0,
+        Pending = 1,
+        Denied = 2,
+        TimedOut = 3
+    }
+}
