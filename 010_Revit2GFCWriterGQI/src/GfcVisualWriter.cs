@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using libxl;
 using braletor.objectbufnet;
-using GfcClasses;
 namespace Revit2GFCWriterGQI
 {
     public class GfcVisualWriter

@@ -32,6 +32,16 @@ namespace braletor.objectbufnet
             return (braletor.objectbuf.Entity*)m_pEntity;
         }
 
+        protected virtual unsafe void Dispose(bool s)
+        {
+            // Only an owned native entity is deleted, and only once.
+            if (s && m_bOwner && m_pEntity != null)
+            {
+                Module1.delete(m_pEntity);
+                m_pEntity = null;
+            }
+        }
+
         public void Dispose()
         {
             Dispose(true);

@@ -46,6 +46,14 @@ namespace braletor.objectbufnet
             }
         }
 
+        public unsafe bool open(string sFileName, bool bIsBinary, string sFileSchema, string sProductCode)
+        {
+            fixed (char* pFileName = sFileName, pFileSchema = sFileSchema, pProductCode = sProductCode)
+            {
+                return Module1.zo(m_pWriter, pFileName, bIsBinary, pFileSchema, pProductCode);
+            }
+        }
+
         public unsafe void close()
         {
             Module1.zp(m_pWriter);
