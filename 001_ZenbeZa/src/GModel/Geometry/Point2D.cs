@@ -1,0 +1,36 @@
+namespace ZenbeZa.GModel.Geometry
+{
+    /// <summary>
+    /// 2D point with double coordinates; equal when both coordinates are.
+    /// </summary>
+    public struct Point2D
+    {
+        public Point2D(double x, double y)
+            : this()
+        {
+            X = x;
+            Y = y;
+        }
+
+        public double X { get; set; }
+
+        public double Y { get; set; }
+    }
+
+    /// <summary>
+    /// 3D point with double coordinates
+    /// </summary>
+    public struct Point3D
+    {
+        public Point3D(double x, double y, double z)
+        {
+            m_x = x;
+            m_y = y;
+            m_z = z;
+        }
+
+        internal double m_x;
+        internal double m_y;
+        internal double m_z;
+    }
+}
