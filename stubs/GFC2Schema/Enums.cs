@@ -6,7 +6,7 @@ public enum NGfc2ArcType
     GFC_ARC_CLOCKWISE_CONVEX,
     GFC_ARC_COUNTERCLOCKWISE_CONVEX,
     GFC_ARC_CLOCKWISE_CONCAVE,
-    GFC_ARC_COUNTERCLOCKWISE_CONCAVE,
+    GFC_ARC_COUNTERCLOCKWISE_CONCAVE
 }
 
 public enum NGfc2AseismicGrade
@@ -18,7 +18,7 @@ public enum NGfc2AxisNoPosEnum
     NGFC2UNDEFINED,
     NGFC2BOTH,
     NGFC2LEFTUP,
-    NGFC2RIGHTDOWN,
+    NGFC2RIGHTDOWN
 }
 
 public enum NGfc2BeamType
@@ -28,7 +28,7 @@ public enum NGfc2BeamType
     C_etEdoGrbBeam,
     C_etEdoTrapBeam,
     C_etEdoPrebtBeamComps,
-    C_etSpclBeam,
+    C_etSpclBeam
 }
 
 public enum NGfc2ColumnType
@@ -36,7 +36,7 @@ public enum NGfc2ColumnType
     EN_COLUMNTYPE_COLUMN,
     EN_COLUMNTYPE_SIDE,
     EN_COLUMNTYPE_HIDDEN,
-    EN_COLUMNTYPE_STIRRUP,
+    EN_COLUMNTYPE_STIRRUP
 }
 
 public enum NGfc2CoordinateType
@@ -45,18 +45,18 @@ public enum NGfc2CoordinateType
 
 public enum NGfc2HandRailType
 {
-    HANDRAIL_NORMAL,
+    HANDRAIL_NORMAL
 }
 
 public enum NGfc2InnerOuterFlag
 {
     NGfc2InnerOuterFlag_Inner,
-    NGfc2InnerOuterFlag_Outter,
+    NGfc2InnerOuterFlag_Outter
 }
 
 public enum NGfc2LintelPosition
 {
-    GfcLintelPositionEnum_left,
+    GfcLintelPositionEnum_left
 }
 
 public enum NGfc2ProtectedIntensity
@@ -76,7 +76,7 @@ public enum NGfc2SlabType
     kFlat,
     kArch,
     kCantilever,
-    kAirCondition,
+    kAirCondition
 }
 
 public enum NGfc2StructureType
