@@ -104,17 +104,24 @@ namespace System.Windows.Forms
             {
                 return;
             }
+            // Down only while the last row is not wholly shown.
+            if (dy > 0 && base.Items[base.Items.Count - 1].Bounds.Bottom <= ClientSize.Height)
+            {
+                return;
+            }
             int rowHeight = Math.Max(1, TopItem.Bounds.Height);
             int rows = Math.Max(1, Math.Abs(dy) / rowHeight) * Math.Sign(dy);
             int top = Math.Min(Math.Max(TopItem.Index + rows, 0), base.Items.Count - 1);
-            TopItem = base.Items[top];
+            if (top != TopItem.Index)
+            {
+                TopItem = base.Items[top];
+            }
         }
 
         // Lays the rows out again from the tree: each item in comparer order, followed by its
         // children when it is expanded.
         internal void RefreshRows()
         {
-            ListViewItem top = TopItem;
             List<ListViewItem> rows = new List<ListViewItem>();
             AddRows(Items, 0, rows);
             m_updating = true;
@@ -123,10 +130,6 @@ namespace System.Windows.Forms
             {
                 base.Items.Clear();
                 base.Items.AddRange(rows.ToArray());
-                if (top != null && top.ListView == this)
-                {
-                    TopItem = top;
-                }
             }
             finally
             {
