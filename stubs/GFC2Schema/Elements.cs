@@ -1117,19 +1117,19 @@ public class NGfc2FaceHungCeiling : NGfc2Entity
 
 public class NGfc2FaceRaftFD : NGfc2Entity
 {
-    private double? m_BottomElev;
+    private int? m_BottomElev;
     private int? m_ConcGrade;
     private int? m_ConcType;
     private int? m_OriginalMaterial;
     private double? m_Thickness;
     private int? m_TopElev;
 
-    public void setBottomElev(double value)
+    public void setBottomElev(int value)
     {
         m_BottomElev = value;
     }
 
-    public double getBottomElev()
+    public int getBottomElev()
     {
         return m_BottomElev.GetValueOrDefault();
     }
@@ -3437,7 +3437,7 @@ public class NGfc2Opening : NGfc2Entity
 
 public class NGfc2ParametricColumnBase : NGfc2Entity
 {
-    private double? m_BottomElev;
+    private int? m_BottomElev;
     private int? m_ColumnBaseType;
     private int? m_ConcGrade;
     private int? m_ConcType;
@@ -3450,12 +3450,12 @@ public class NGfc2ParametricColumnBase : NGfc2Entity
     private int? m_SectionWidth2;
     private int? m_TopElev;
 
-    public void setBottomElev(double value)
+    public void setBottomElev(int value)
     {
         m_BottomElev = value;
     }
 
-    public double getBottomElev()
+    public int getBottomElev()
     {
         return m_BottomElev.GetValueOrDefault();
     }
@@ -4125,7 +4125,7 @@ public class NGfc2PileCapUnit : NGfc2Entity
 
 public class NGfc2PointColumn : NGfc2Entity
 {
-    private double? m_BottomElev;
+    private int? m_BottomElev;
     private NGfc2ColumnType? m_ColumnType;
     private int? m_ConcGrade;
     private int? m_ConcType;
@@ -4133,12 +4133,12 @@ public class NGfc2PointColumn : NGfc2Entity
     private int? m_Section;
     private int? m_TopElev;
 
-    public void setBottomElev(double value)
+    public void setBottomElev(int value)
     {
         m_BottomElev = value;
     }
 
-    public double getBottomElev()
+    public int getBottomElev()
     {
         return m_BottomElev.GetValueOrDefault();
     }
@@ -4325,16 +4325,16 @@ public class NGfc2PointDoor : NGfc2Entity
 
 public class NGfc2PointIsolatedFD : NGfc2Entity
 {
-    private double? m_BottomElev;
+    private int? m_BottomElev;
     private int? m_TopElev;
     private List<int> m_Units = new List<int>();
 
-    public void setBottomElev(double value)
+    public void setBottomElev(int value)
     {
         m_BottomElev = value;
     }
 
-    public double getBottomElev()
+    public int getBottomElev()
     {
         return m_BottomElev.GetValueOrDefault();
     }
@@ -4613,16 +4613,16 @@ public class NGfc2PointOpening : NGfc2Entity
 
 public class NGfc2PointPileCap : NGfc2Entity
 {
-    private double? m_BottomElev;
+    private int? m_BottomElev;
     private int? m_TopElev;
     private List<int> m_Units = new List<int>();
 
-    public void setBottomElev(double value)
+    public void setBottomElev(int value)
     {
         m_BottomElev = value;
     }
 
-    public double getBottomElev()
+    public int getBottomElev()
     {
         return m_BottomElev.GetValueOrDefault();
     }
