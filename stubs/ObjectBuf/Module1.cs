@@ -182,8 +182,13 @@ internal static unsafe class Module1
             else if (method.Name.StartsWith("get") && method.Name.EndsWith("Count"))
             {
                 string name = method.Name.Substring(3, method.Name.Length - 8);
-                int count = (int)method.Invoke(entity, null);
                 MethodInfo item = type.GetMethod("get" + name, new Type[] { typeof(int) });
+                if (item == null)
+                {
+                    // A plain attribute whose name ends in Count; its hasX reports it.
+                    continue;
+                }
+                int count = (int)method.Invoke(entity, null);
                 List<string> items = new List<string>();
                 for (int i = 0; i < count; i++)
                 {
