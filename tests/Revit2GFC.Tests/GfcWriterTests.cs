@@ -46,10 +46,12 @@ namespace Revit2GFC.Tests
         {
             string path = NewFile();
             GfcWriter writer = new GfcWriter();
-            Assert.Throws<InvalidOperationException>(() => writer.WriteEntity(new NGfc2Floor()));
+            Exception before = Assert.Throws<InvalidOperationException>(() => writer.WriteEntity(new NGfc2Floor()));
             writer.Open(path, false, "GFC2X0", "P1");
             writer.Close();
-            Assert.Throws<InvalidOperationException>(() => writer.WriteEntity(new NGfc2Floor()));
+            Exception after = Assert.Throws<InvalidOperationException>(() => writer.WriteEntity(new NGfc2Floor()));
+            Assert.Equal("Writer处于非打开状态,禁止写入!", before.Message);
+            Assert.Equal(before.Message, after.Message);
             File.Delete(path);
         }
 
