@@ -131,7 +131,7 @@ namespace Revit2GFCOperation
                 {
                     olArry.Append(crv.CreateTransformed(originTr.Inverse));
                 }
-                outlinTrans.Add(olArry.CombainLoop());
+                outlinTrans.Add(GeometryUtil.CombainLoop(olArry));
             }
             foreach (var olCurve in outlinTrans)
             {
@@ -280,7 +280,7 @@ namespace Revit2GFCOperation
                 foreach (var child in loop.Children)
                 {
                     SplitOpening op = new SplitOpening();
-                    op.OutLine = child.Edges.ConnectLoop();
+                    op.OutLine = CurveUtils.ConnectLoop(child.Edges);
                     CurveArray trOutLine = new CurveArray();
                     foreach (Curve item in op.OutLine)
                     {
@@ -427,7 +427,7 @@ namespace Revit2GFCOperation
                         {
                             faceEdgesArray.Append(crv.AsCurve());
                         }
-                        faceEdgesArray = faceEdgesArray.CombainLoop();
+                        faceEdgesArray = GeometryUtil.CombainLoop(faceEdgesArray);
                         
                         HashSet<XYZ> faceEdgePts = new HashSet<XYZ>(SplitXYZComparer.Comparer);
                         foreach(Curve crv in faceEdgesArray)

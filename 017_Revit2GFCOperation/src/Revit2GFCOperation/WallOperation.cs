@@ -986,8 +986,8 @@ namespace Revit2GFCOperation
                     wallExtend.Wall = element;
                     wallExtend.ActualCurve = bottomActualCurves[0];
 
-                    var xyzTopCenter = topActualCurves[0].GetCurveCenter();
-                    var xyzBottomCenter = bottomActualCurves[0].GetCurveCenter();
+                    var xyzTopCenter = CurveUtils.GetCurveCenter(topActualCurves[0]);
+                    var xyzBottomCenter = CurveUtils.GetCurveCenter(bottomActualCurves[0]);
 
                     wallExtend.PtStBottom = bottomActualCurves[0].GetEndPoint(0);
                     wallExtend.PtStTop = topActualCurves[0].GetEndPoint(0);
@@ -1045,7 +1045,7 @@ namespace Revit2GFCOperation
                 XYZ normal = (ptEnd1 - ptEnd0).Normalize();
                 // For a line, the orientation is its direction turned clockwise by 90 degrees. For
                 // an arc, it points from the centre to the first end point.
-                result = normal.CreateRotationClockwise(Math.PI/2);
+                result = GeometryUtil.CreateRotationClockwise(normal, Math.PI/2);
             }
             return result.Normalize();
         }
@@ -1066,7 +1066,7 @@ namespace Revit2GFCOperation
             // face's bottom edge gives the thickness measured perpendicular to the slope. Example:
             // height 3, slant length 5 and an edge of 1 give a thickness of 0.6.
             double m = height / edgeLength;
-            var curve = face.GetBottomCurve();
+            var curve = GeometryUtil.GetBottomCurve(face);
             double length = curve.Length;
             dThickness = (length *  m);
             return dThickness;
@@ -1092,7 +1092,7 @@ namespace Revit2GFCOperation
             XYZ endPoint0 = curve.GetEndPoint(0);
             XYZ endPoint1 = curve.GetEndPoint(1);
             XYZ direction = (endPoint1 - endPoint0).Normalize();
-            XYZ normal = direction.CreateRotationClockwise(Math.PI/2);
+            XYZ normal = GeometryUtil.CreateRotationClockwise(direction, Math.PI/2);
             XYZ ptWallTop = new XYZ(xyzTopCenter.X, xyzTopCenter.Y, 0);
             XYZ ptWallBottom = new XYZ(xyzBottomCenter.X, xyzBottomCenter.Y, 0);
             XYZ xyzInc = ptWallTop - ptWallBottom;
@@ -1144,7 +1144,7 @@ namespace Revit2GFCOperation
 
             // The side face's top and bottom edges must be the same length, which means the
             // thickness is constant up the slope.
-            if (!face.GetTopCurve().Length.IsAlmostEqual(face.GetBottomCurve().Length))
+            if (!GeometryUtil.GetTopCurve(face).Length.IsAlmostEqual(GeometryUtil.GetBottomCurve(face).Length))
             {
                 return false;
             }
@@ -1174,7 +1174,7 @@ namespace Revit2GFCOperation
             var lines = curves.Where((Curve curve) => curve is Line).Cast<Line>().ToList();
             // Only edges within 3 degrees (PI / 60) of vertical are used. Exactly two are
             // required, one for each end of the decorated face.
-            lines = lines.Where((Line line) => line.Direction.IsParallel(XYZ.BasisZ, Math.PI / 60)).ToList();
+            lines = lines.Where((Line line) => GeometryUtil.IsParallel(line.Direction, XYZ.BasisZ, Math.PI / 60)).ToList();
             if (lines.Count != 2)
             {
                 return;
@@ -1215,9 +1215,9 @@ namespace Revit2GFCOperation
             foreach (var curve in curveLoops[0])
             {
                 curves.Add(curve);
-                if (curve is Arc && (curve as Arc).Normal.IsParallel(XYZ.BasisZ, Math.PI / 60))
+                if (curve is Arc && GeometryUtil.IsParallel((curve as Arc).Normal, XYZ.BasisZ, Math.PI / 60))
                 {
-                    pts.Add(curve.GetCurveCenter());
+                    pts.Add(CurveUtils.GetCurveCenter(curve));
                 }
             }
 
@@ -1230,13 +1230,13 @@ namespace Revit2GFCOperation
             XYZ ptOnFace2 = null;
             if (isTop)
             {
-                ptOnFace1 = sideFace1.GetTopEdgeCenter();
-                ptOnFace2 = sideFace2.GetTopEdgeCenter();
+                ptOnFace1 = GeometryUtil.GetTopEdgeCenter(sideFace1);
+                ptOnFace2 = GeometryUtil.GetTopEdgeCenter(sideFace2);
             }
             else
             {
-                ptOnFace1 = sideFace1.GetBottomEdgeCenter();
-                ptOnFace2 = sideFace2.GetBottomEdgeCenter();
+                ptOnFace1 = GeometryUtil.GetBottomEdgeCenter(sideFace1);
+                ptOnFace2 = GeometryUtil.GetBottomEdgeCenter(sideFace2);
             }
             if (ptOnFace1 == null || ptOnFace2 == null)
             {
@@ -1252,7 +1252,7 @@ namespace Revit2GFCOperation
                     Arc arc = Arc.Create(ptOnFace1, ptOnFace2, (pts[0] + pts[1]) / 2);
                     result.Add(arc);
                 }
-                else if(sideFace1.GetPlanceFaceNormal().IsParallel(sideFace2.GetPlanceFaceNormal(), Math.PI / 60) && !sideFace1.GetPlanceFaceNormal().IsAlmostEqualTo(sideFace2.GetPlanceFaceNormal()))
+                else if(GeometryUtil.IsParallel(sideFace1.GetPlanceFaceNormal(), sideFace2.GetPlanceFaceNormal(), Math.PI / 60) && !sideFace1.GetPlanceFaceNormal().IsAlmostEqualTo(sideFace2.GetPlanceFaceNormal()))
                 {
                     Line line = Line.CreateBound(ptOnFace1, ptOnFace2);
                     result.Add(line);

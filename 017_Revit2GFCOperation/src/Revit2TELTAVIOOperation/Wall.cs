@@ -69,7 +69,7 @@ namespace Revit2GFCOperation
                     }
                     ex.Edges = edges;
                     //重新创建 Outline
-                    var box = edges.CalCurvesBoundingBox();
+                    var box = CurveUtils.CalCurvesBoundingBox(edges);
                     ex.Outline = new Outline(box.Min, box.Max);
                     outlineExes.Add(ex);
                 }
@@ -101,7 +101,7 @@ namespace Revit2GFCOperation
             {
                 var extend = new WallExtend();
                 extend.Wall = wall;
-                extend.Loop = parent.Edges.CombainLoop();
+                extend.Loop = GeometryUtil.CombainLoop(parent.Edges);
                 if (!extend.CalVertextInfo())
                 {
                     extends.Clear();

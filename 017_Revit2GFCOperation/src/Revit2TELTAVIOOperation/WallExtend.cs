@@ -240,7 +240,7 @@ namespace Revit2GFCOperation
                 curves.Where(curve => curve is Arc).Cast<Arc>().ToList();
             // A single arc whose normal is perpendicular to Z lies in a vertical plane. This shape
             // is treated as a tilted or arched section.
-            if (arcs.Count==1&&arcs[0].Normal.IsPerpendicular(XYZ.BasisZ))
+            if (arcs.Count==1&&GeometryUtil.IsPerpendicular(arcs[0].Normal, XYZ.BasisZ))
             {
                 isInclined = true;
             }
@@ -258,7 +258,7 @@ namespace Revit2GFCOperation
                 }
                 // Keeps lines within 0.0524 radians (3 degrees) of vertical. The shape must still
                 // have exactly two such sides.
-                lines = lines.Where(line => line.Direction.IsParallel(XYZ.BasisZ,0.05235987755982988)).ToList();
+                lines = lines.Where(line => GeometryUtil.IsParallel(line.Direction, XYZ.BasisZ,0.05235987755982988)).ToList();
                 if (lines.Count!=2)
                 {
                     return false;
@@ -291,7 +291,7 @@ namespace Revit2GFCOperation
                 // Outside the tilted case, every arc must be horizontal.
                 if (Loop.Cast<Curve>()
                     .Where(curve => curve.GetType()==typeof(Arc))
-                    .Any(curve => !((curve as Arc).IsHorizontalArc())))
+                    .Any(curve => !GeometryUtil.IsHorizontalArc(curve as Arc)))
                 {
                     return false;
                 }
