@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using Autodesk.Revit.DB;
 using Revit2GFCCore;
 using Revit2GFCModel;
@@ -26,12 +25,9 @@ namespace Revit2GFC.Tests
     {
         private static readonly string TestDir = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ".."));
 
-        /// <summary>Opens a copy of the model file, so that saving leaves the tracked file as it is.</summary>
-        private static Document OpenCopy(string path)
+        private static Document Open(string path)
         {
-            var app = (Autodesk.Revit.ApplicationServices.Application)typeof(Autodesk.Revit.ApplicationServices.Application)
-                .GetField("Current", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
-            return app.OpenDocumentFile(path);
+            return Autodesk.Revit.ApplicationServices.Application.Current.OpenDocumentFile(path);
         }
 
         /// <summary>
@@ -51,6 +47,7 @@ namespace Revit2GFC.Tests
             new ModelAnalysisEngine(null).Analysis();
         }
 
+        /// <summary>A copy of the model file, so that saving leaves the tracked file as it is.</summary>
         private static string CopyOfModel()
         {
             string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json");
@@ -68,7 +65,7 @@ namespace Revit2GFC.Tests
         public void Analysis_GivesEachAnalysedElementOneDrawObjectOfItsKind_WithTheElementsOutline()
         {
             string path = CopyOfModel();
-            Document doc = OpenCopy(path);
+            Document doc = Open(path);
 
             Analyse(doc);
 
@@ -98,7 +95,7 @@ namespace Revit2GFC.Tests
         public void StoredResults_AreReadBackAfterTheModelFileIsReloaded()
         {
             string path = CopyOfModel();
-            Document doc = OpenCopy(path);
+            Document doc = Open(path);
             Analyse(doc);
             Dictionary<int, GDrawObject> first = GDatabase.Instance().DrawObjects.ToDictionary(o => o.Origin.RvtEle.Id.IntegerValue);
 
@@ -106,7 +103,7 @@ namespace Revit2GFC.Tests
             doc.Save();
             doc.Close(false);
 
-            Document reloaded = OpenCopy(path);
+            Document reloaded = Open(path);
             RevitController.Start(reloaded, false);
             foreach (var pair in first)
             {
