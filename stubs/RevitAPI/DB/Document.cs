@@ -18,6 +18,7 @@ namespace Autodesk.Revit.DB
         internal int nextId = 1;
         internal readonly List<ChangeScope> scopes = new List<ChangeScope>();
         internal Transaction openTransaction;
+        internal bool readOnly;
         internal Dictionary<string, object> fileRoot;
         internal string path;
         internal string title;
@@ -68,7 +69,7 @@ namespace Autodesk.Revit.DB
             return GetElement(reference.ElementId);
         }
 
-        /// <summary>Deletes the element and the elements hosted by it; returns all deleted ids.</summary>
+        /// <summary>Deletes the element, with the elements hosted by it and those of its type; returns all deleted ids.</summary>
         public ICollection<ElementId> Delete(ElementId elementId)
         {
             return Delete(new List<ElementId> { elementId });
@@ -84,7 +85,7 @@ namespace Autodesk.Revit.DB
                 ElementId id = queue.Dequeue();
                 if (!elements.Remove(id.IntegerValue)) continue;
                 deleted.Add(id);
-                foreach (Element e in elements.Values.Where(e => e.hostId == id)) queue.Enqueue(e.Id);
+                foreach (Element e in elements.Values.Where(e => e.hostId == id || e.typeId == id)) queue.Enqueue(e.Id);
             }
             return deleted;
         }

@@ -319,6 +319,7 @@ namespace Autodesk.Revit.DB
         public static void Save(Document doc, string path)
         {
             var root = new Dictionary<string, object>(doc.fileRoot ?? new Dictionary<string, object>());
+            root["title"] = doc.title;
             var sections = Sections.ToDictionary(s => s, s => new List<object>());
             foreach (Element e in doc.elements.Values)
             {

@@ -31,6 +31,10 @@ namespace Autodesk.Revit.DB
 
         public TransactionStatus Start()
         {
+            if (document.readOnly)
+            {
+                throw new Autodesk.Revit.Exceptions.InvalidOperationException("The document is read-only while DocumentChanged is handled.");
+            }
             if (document.openTransaction != null)
             {
                 throw new Autodesk.Revit.Exceptions.InvalidOperationException("Another transaction is already open in the document.");
@@ -57,7 +61,15 @@ namespace Autodesk.Revit.DB
             var modified = done.Before.Keys.Where(id => document.elements.ContainsKey(id) && done.Elements.ContainsKey(id)).Select(id => new ElementId(id)).ToList();
             if (added.Count + deleted.Count + modified.Count > 0)
             {
-                HostEvents.RaiseDocumentChanged(new DocumentChangedEventArgs(document, added, deleted, modified));
+                document.readOnly = true;
+                try
+                {
+                    HostEvents.RaiseDocumentChanged(new DocumentChangedEventArgs(document, added, deleted, modified));
+                }
+                finally
+                {
+                    document.readOnly = false;
+                }
             }
             return status;
         }

@@ -16,11 +16,18 @@ namespace Autodesk.Revit.UI
 
         public Selection.Selection Selection => new Selection.Selection();
 
-        /// <summary>Setting it opens the view, makes it active and raises ViewActivated.</summary>
+        /// <summary>Setting it opens the view, makes it active and raises ViewActivated; not while a transaction is open.</summary>
         public View ActiveView
         {
             get { return Document.ActiveView; }
-            set { UISession.Activate(value); }
+            set
+            {
+                if (Document.openTransaction != null)
+                {
+                    throw new Autodesk.Revit.Exceptions.InvalidOperationException("The active view cannot be changed while a transaction is open.");
+                }
+                UISession.Activate(value);
+            }
         }
 
         public View ActiveGraphicalView => Document.ActiveView;
