@@ -11,7 +11,6 @@ namespace RevitExport.FENSALIX
     using Autodesk.Revit.DB.Structure;
     using Autodesk.Revit.DB.Architecture;
     using Autodesk.Revit.DB.Mechanical;
-    using Autodesk.Revit.DB.Electrical;
     using Autodesk.Revit.DB.Plumbing;
     using Autodesk.AutoCAD.Geometry;
     using Revit2GFCCore;

@@ -355,19 +355,19 @@ namespace RevitExport.FENSALIX
         public static NGfc2AxisNoPosEnum GetGridNoPos(Grid grid)
         {
             GridType type = (GridType)(grid.Document.GetElement(grid.GetTypeId()));
-            NGfc2AxisNoPosEnum gridNoPos = NGfc2AxisNoPosEnum.GFC_2ANP_BOTH;
+            NGfc2AxisNoPosEnum gridNoPos = NGfc2AxisNoPosEnum.NGFC2BOTH;
             // Left and right bubble flags map to end 0 and end 1; a missing parameter would throw.
             bool bEnd0 = (type.get_Parameter(BuiltInParameter.SPLINE_GRID_USE_LEFT).AsInteger() == 1);
             bool bEnd1 = (type.get_Parameter(BuiltInParameter.SPLINE_GRID_USE_RIGHT).AsInteger() == 1);
 
             if (bEnd0 && bEnd1)
-                gridNoPos = NGfc2AxisNoPosEnum.GFC_2ANP_BOTH;
+                gridNoPos = NGfc2AxisNoPosEnum.NGFC2BOTH;
             else if (bEnd0)
-                gridNoPos = NGfc2AxisNoPosEnum.GFC_2ANP_END0;
+                gridNoPos = NGfc2AxisNoPosEnum.NGFC2LEFTUP;
             else if (bEnd1)
-                gridNoPos = NGfc2AxisNoPosEnum.GFC_2ANP_END1;
+                gridNoPos = NGfc2AxisNoPosEnum.NGFC2RIGHTDOWN;
             else
-                gridNoPos = NGfc2AxisNoPosEnum.GFC_2ANP_NONE;
+                gridNoPos = NGfc2AxisNoPosEnum.NGFC2UNDEFINED;
 
             return gridNoPos;
         }

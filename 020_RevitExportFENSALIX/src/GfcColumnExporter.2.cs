@@ -4,6 +4,7 @@ using System.Linq;
 using ZenbeZa;
 using braletor.objectbufnet;
 using RevitExport.FENSALIX.ModelWraper;
+using Revit2GFCModel;
 using Revit2GFCModel.Floor;
 using Revit2GFCOperation;
 using Revit2GFCControls;

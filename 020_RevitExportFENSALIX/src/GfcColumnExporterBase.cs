@@ -194,7 +194,7 @@ namespace RevitExport.FENSALIX
             XYZ inclinedPT = null;
             if (isBaseOnCurve)
             {
-                section = GfcGeometryExporter.ExportPointSection(m_ModelExporter.Writer, element, out inclinedPT, false, extrusionDir, false, isBaseOnCurve);
+                section = GfcGeometryExporter.ExportPointSection(m_ModelExporter.Writer, element, ref inclinedPT, false, extrusionDir, false, isBaseOnCurve);
                 // A missing inclined insertion point is replaced by the origin.
                 m_InclinedInsertPt = inclinedPT ?? XYZ.Zero;
             }
@@ -210,7 +210,7 @@ namespace RevitExport.FENSALIX
                 }
                 else
                 {
-                    section = GfcGeometryExporter.ExportPointSection(m_ModelExporter.Writer, element, out inclinedPT, false, null, false, false);
+                    section = GfcGeometryExporter.ExportPointSection(m_ModelExporter.Writer, element, ref inclinedPT, false, null, false, false);
                     BuildingExporter.PointEleSectionInfos[familyTag] = new KeyValuePair<int, XYZ>(section, inclinedPT);
                 }
 

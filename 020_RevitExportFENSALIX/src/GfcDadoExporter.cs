@@ -3,6 +3,7 @@ using RevitExport.FENSALIX.ModelWraper;
 using Revit2GFCOperation;
 using Autodesk.Revit.DB;
 using Revit2GFCModel.Floor;
+using RevitExport.FENSALIX.ExportFoundation;
 
 
 namespace RevitExport.FENSALIX

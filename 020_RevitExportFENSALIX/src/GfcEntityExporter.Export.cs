@@ -29,6 +29,22 @@ namespace RevitExport.FENSALIX
         }
 
         /// <summary>
+        /// Unit-based exporters write the units of the element here; returns their ids.
+        /// </summary>
+        protected virtual List<int> exportUnitElements(Element element, GFloor gFloor)
+        {
+            return new List<int>();
+        }
+
+        /// <summary>
+        /// Unit-based exporters write the placed copy of a unit here; returns its id.
+        /// </summary>
+        protected virtual int exportUnitEdo(Element element, GFloor gFloor, int unitElemID, Transform transform)
+        {
+            return -1;
+        }
+
+        /// <summary>
         /// Starts a new entity for the element, with its type name and material.
         /// </summary>
         protected virtual void initialize(Element element)

@@ -80,7 +80,7 @@ namespace RevitExport.FENSALIX
             surfaces.AddRange(SlabOperation.GetFloorSurfaceInfo(element, true));
             foreach (SurfaceInfo info in surfaces)
             {
-                if (info.Style == SurfaceType.Floor)
+                if (info.Style == SurfaceType.eFloorFinish)
                 {
                     var obj = new GfcFaceFloorFinishExporter(m_ModelExporter, this);
                     obj.SetFloor(m_Floor, null);
@@ -94,7 +94,7 @@ namespace RevitExport.FENSALIX
                     obj.SetFace(m_Face);
                     obj.Export(element);
                 }
-                else if (info.Style == SurfaceType.Ceiling)
+                else if (info.Style == SurfaceType.eCeiling)
                 {
                     var obj = new GfcCeilingExporter(m_ModelExporter, this);
                     obj.SetFloor(m_Floor, null);

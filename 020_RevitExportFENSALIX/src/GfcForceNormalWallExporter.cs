@@ -98,12 +98,12 @@ namespace RevitExport.FENSALIX
                 // inner with OutFlag true.
                 if (wallFunc == 0 || wallFunc == 5)
                 {
-                    m_GfcElement.setInnerOuterFlag(NGfc2InnerOuterFlag.Gfc2Outer);
+                    m_GfcElement.setInnerOuterFlag(NGfc2InnerOuterFlag.NGfc2InnerOuterFlag_Outter);
                     this.OutFlag = false;
                 }
                 else
                 {
-                    m_GfcElement.setInnerOuterFlag(NGfc2InnerOuterFlag.Gfc2Inner);
+                    m_GfcElement.setInnerOuterFlag(NGfc2InnerOuterFlag.NGfc2InnerOuterFlag_Inner);
                     this.OutFlag = true;
                 }
             }

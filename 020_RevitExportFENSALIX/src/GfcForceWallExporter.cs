@@ -53,11 +53,11 @@ namespace RevitExport.FENSALIX
                 int wallFunc = wall.WallType.get_Parameter(BuiltInParameter.FUNCTION_PARAM).AsInteger();
                 if (wallFunc == 0 || wallFunc == 5)
                 {
-                    m_GfcElement.setInnerOuterFlag(NGfc2InnerOuterFlag.Gfc2Outer);
+                    m_GfcElement.setInnerOuterFlag(NGfc2InnerOuterFlag.NGfc2InnerOuterFlag_Outter);
                 }
                 else
                 {
-                    m_GfcElement.setInnerOuterFlag(NGfc2InnerOuterFlag.Gfc2Inner);
+                    m_GfcElement.setInnerOuterFlag(NGfc2InnerOuterFlag.NGfc2InnerOuterFlag_Inner);
                 }
             }
         }

@@ -67,14 +67,14 @@ namespace RevitExport.FENSALIX
                 // Function values 0 and 5 map to the outer flag; every other value maps to inner.
                 if (wallFunc == 0 || wallFunc == 5)
                 {
-                    m_GfcElement.setInnerOuterFlag(NGfc2InnerOuterFlag.Gfc2Outer);
+                    m_GfcElement.setInnerOuterFlag(NGfc2InnerOuterFlag.NGfc2InnerOuterFlag_Outter);
                     // OutFlag is set opposite to the written flag: false for outer walls and true
                     // for inner ones.
                     this.OutFlag = false;
                 }
                 else
                 {
-                    m_GfcElement.setInnerOuterFlag(NGfc2InnerOuterFlag.Gfc2Inner);
+                    m_GfcElement.setInnerOuterFlag(NGfc2InnerOuterFlag.NGfc2InnerOuterFlag_Inner);
                     this.OutFlag = true;
                 }
             }

@@ -3,6 +3,7 @@ using Revit2GFCCore;
 using Revit2GFCModel;
 using Revit2GFCWriter;
 using System;
+using RevitExport.FENSALIX.ModelWraper;
 
 namespace RevitExport.FENSALIX
 {

@@ -32,7 +32,7 @@ namespace RevitExport.FENSALIX
             // on a storey at 3.0 m is exported as 0.2 at that end.
             double startElev = 0, endElev = 0;
             // Both ends are written separately so a sloped link beam keeps its slope.
-            bool hasElevInfo = DORLETORBeamOperation.GetElevation(m_ActualCurve, out startElev, out endElev);
+            bool hasElevInfo = DORLETORBeamOperation.GetElevation(m_ActualCurve, ref startElev, ref endElev);
             if (hasElevInfo)
             {
                 m_GfcElement.setStartPtTopElev(GfcCommonExporter.ExportElev(m_ModelExporter.Writer,
@@ -62,7 +62,7 @@ namespace RevitExport.FENSALIX
                 int len = 0;
                 int width = 0;
                 // Elements without a haunch add no beam spans.
-                if (!DORLETORBeamOperation.IsBeamHaunching(element, out len, out width))
+                if (!DORLETORBeamOperation.IsBeamHaunching(element, ref len, ref width))
                 {
                     return;
                 }

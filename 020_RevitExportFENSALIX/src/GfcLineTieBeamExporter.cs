@@ -29,7 +29,7 @@ namespace RevitExport.FENSALIX
         {
             // Same storey-relative elevation rule as the link beam baseline export.
             double startElev = 0, endElev = 0;
-            bool hasElevInfo = DORLETORBeamOperation.GetElevation(m_ActualCurve, out startElev, out endElev);
+            bool hasElevInfo = DORLETORBeamOperation.GetElevation(m_ActualCurve, ref startElev, ref endElev);
             if (hasElevInfo)
             {
                 m_GfcElement.setStartPtTopElev(GfcCommonExporter.ExportElev(m_ModelExporter.Writer,

@@ -94,7 +94,7 @@ namespace RevitExport.FENSALIX
                 //缓存清理
                 GColumnConverterHelper.Instance().Clear();
                 //更新楼层列表
-                List<GFloor> lstFloor = NavigationPage.Utility.GetSavedFloors();
+                List<GFloor> lstFloor = Revit2GFCControls.NavigationPage.Utility.GetSavedFloors();
                 // Both floor managers get the same saved floor list, so element export and floor
                 // lookup agree on floors.
                 GFloorManager.Instance().GFloors.Clear();

@@ -64,7 +64,7 @@ namespace RevitExport.FENSALIX
                     // The shared decorate info is overwritten for each surface before its exporter
                     // reads it, so one export call must finish before the next surface is set.
                     m_WallDecorateInfo.SurfaceInfo = surfaceInfo;
-                    if (surfaceInfo.Style == SurfaceType.WallSurface)
+                    if (surfaceInfo.Style == SurfaceType.Finish)
                     {
                         ExportWallFaceFinish(element);
                     }
@@ -325,7 +325,7 @@ namespace RevitExport.FENSALIX
                 .CrossProduct(outCurve1.GetEndPoint(1) - outCurve1.GetEndPoint(0)).Normalize();
 
             //3维线换算到2维
-            var box = preLoop.CalCurvesBoundingBox();
+            var box = RevitGeometryUtil.CurveUtils.CalCurvesBoundingBox(preLoop);
             var curMin = new XYZ(box.Min.X, box.Min.Y, 0);
             var curMax = new XYZ(box.Max.X, box.Max.Y, 0);
             Line curCurve = Line.CreateBound(curMin, curMax);
@@ -371,7 +371,7 @@ namespace RevitExport.FENSALIX
                                 }
                             }
 
-                            var bounding = curves.CalCurvesBoundingBox();
+                            var bounding = RevitGeometryUtil.CurveUtils.CalCurvesBoundingBox(curves);
                             var min = new XYZ(bounding.Min.X, bounding.Min.Y, 0);
                             var max = new XYZ(bounding.Max.X, bounding.Max.Y, 0);
                             Line curve = Line.CreateBound(min, max);
@@ -414,7 +414,7 @@ namespace RevitExport.FENSALIX
                         curves.Add(data.Transform.OfPoint(vertice));
                     }
 
-                    var bounding = curves.CalCurvesBoundingBox();
+                    var bounding = RevitGeometryUtil.CurveUtils.CalCurvesBoundingBox(curves);
                     var min = new XYZ(bounding.Min.X, bounding.Min.Y, 0);
                     var max = new XYZ(bounding.Max.X, bounding.Max.Y, 0);
                     Line curve = Line.CreateBound(min, max);
@@ -478,7 +478,7 @@ namespace RevitExport.FENSALIX
             }
 
             //3维线换算到2维
-            var box = preLoop.CalCurvesBoundingBox();
+            var box = RevitGeometryUtil.CurveUtils.CalCurvesBoundingBox(preLoop);
             var curMin = new XYZ(box.Min.X, box.Min.Y, 0);
             var curMax = new XYZ(box.Max.X, box.Max.Y, 0);
             Line curCurve = Line.CreateBound(curMin, curMax);

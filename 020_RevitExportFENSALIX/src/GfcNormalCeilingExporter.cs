@@ -22,7 +22,7 @@ namespace RevitExport.FENSALIX
                 string errorMsg = "";
                 if (_curData.UniqueID != -1)
                 {
-                    errorMsg = "链接模型:" + NavigationPage.Utility.GetProjectName(_curDoc) + ":RevitID:" + _curElement.Id.IntegerValue + "图元无主体";
+                    errorMsg = "链接模型:" + Revit2GFCControls.NavigationPage.Utility.GetProjectName(_curDoc) + ":RevitID:" + _curElement.Id.IntegerValue + "图元无主体";
                 }
                 else
                 {

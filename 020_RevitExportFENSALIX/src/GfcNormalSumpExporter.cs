@@ -57,7 +57,7 @@ namespace RevitExport.FENSALIX
 			{
 				curveArray.Append(item);
 			}
-			GeometryUtil.IsRect(curveArray, out Width, out Height);
+			GeometryUtil.IsRect(curveArray, ref Width, ref Height);
 			RevitExport.FENSALIX.ModelWraper.GfcRectangleSection gfcRectangleSection = new RevitExport.FENSALIX.ModelWraper.GfcRectangleSection();
 			gfcRectangleSection.setHeight(Height);
 			gfcRectangleSection.setWidth(Width);

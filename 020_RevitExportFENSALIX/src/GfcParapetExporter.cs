@@ -61,7 +61,7 @@ namespace RevitExport.FENSALIX
             double endElevation = 0;
             // Bottom elevations are taken from the actual baseline and stored relative to the
             // floor; without a baseline the element cannot be placed, so export stops.
-            bool success = DORLETORBeamOperation.GetElevation(m_ActualCurve, out startElevation, out endElevation);
+            bool success = DORLETORBeamOperation.GetElevation(m_ActualCurve, ref startElevation, ref endElevation);
             if (success)
             {
                 m_GfcElement.setStartPtBottomElev(GfcCommonExporter.ExportElev(m_ModelExporter.Writer, startElevation - m_Floor.Elevation, "层底标高"));

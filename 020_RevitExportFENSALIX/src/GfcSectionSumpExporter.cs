@@ -28,7 +28,7 @@ namespace RevitExport.FENSALIX
 			int Height = 0;
 			// The sump section is written as a rectangle taken from the section curves; equal
 			// rectangles reuse the cached id.
-			GeometryUtil.IsRect(param.SumpSection, out Width, out Height);
+			GeometryUtil.IsRect(param.SumpSection, ref Width, ref Height);
 			RevitExport.FENSALIX.ModelWraper.GfcRectangleSection gfcRectangleSection = new RevitExport.FENSALIX.ModelWraper.GfcRectangleSection();
 			gfcRectangleSection.setHeight(Height);
 			gfcRectangleSection.setWidth(Width);

@@ -28,7 +28,7 @@ namespace RevitExport.FENSALIX
 
         protected override bool IsAbnormitySolid()
         {
-            return FoundationOperation.IsSumpAbnormality(m_Element,out m_SumpParam);
+            return FoundationOperation.IsSumpAbnormality(m_Element,ref m_SumpParam);
         }
     }
 }

@@ -69,7 +69,7 @@ namespace RevitExport.FENSALIX
             // Position is written last, after name, points and axis number are already set.
             if (!bSetPos)
             {
-                m_GfcElement.setAxisNoPos(NGfc2AxisNoPosEnum.NGFC2_AXISNOPOS_NULL);
+                m_GfcElement.setAxisNoPos(NGfc2AxisNoPosEnum.NGFC2UNDEFINED);
                 return;
             }
             m_GfcElement.setAxisNoPos(ExportUtils.GetGridNoPos(grid));

@@ -49,7 +49,7 @@ namespace RevitExport.FENSALIX
             // With bSetPos false the axis number position is exported as null.
             if (!bSetPos)
             {
-                m_GfcElement.setAxisNoPos(NGfc2AxisNoPosEnum.NGFC2_AXISNOPOS_NULL);
+                m_GfcElement.setAxisNoPos(NGfc2AxisNoPosEnum.NGFC2UNDEFINED);
                 return;
             }
             

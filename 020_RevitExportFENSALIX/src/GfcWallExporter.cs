@@ -128,12 +128,12 @@ namespace RevitExport.FENSALIX
                 int wallFunction = wallType.get_Parameter(BuiltInParameter.FUNCTION_PARAM).AsInteger();
                 if (wallFunction == 0 || wallFunction == 5)
                 {
-                    m_GfcElement.setInnerOuterFlag(NGfc2InnerOuterFlag.gfcEFTypeInner);
+                    m_GfcElement.setInnerOuterFlag(NGfc2InnerOuterFlag.NGfc2InnerOuterFlag_Inner);
                     OutFlag = false;
                 }
                 else
                 {
-                    m_GfcElement.setInnerOuterFlag(NGfc2InnerOuterFlag.gfcEFTypeOuter);
+                    m_GfcElement.setInnerOuterFlag(NGfc2InnerOuterFlag.NGfc2InnerOuterFlag_Outter);
                     OutFlag = true;
                 }
             }
@@ -160,9 +160,9 @@ namespace RevitExport.FENSALIX
             _gfcElement.setStartPtTopElev(GfcCommonExporter.ExportString(_exporter.GfcFileWriter, Convert.ToString(normalWall.StartTopPt.Z * 0.3048)));
             // Interior walls get the inner flag and all other walls the outer flag.
             if (normalWall.Interior)
-                _gfcElement.setInnerOuterFlag(NGfc2InnerOuterFlag.gfcEFTypeInner);
+                _gfcElement.setInnerOuterFlag(NGfc2InnerOuterFlag.NGfc2InnerOuterFlag_Inner);
             else
-                _gfcElement.setInnerOuterFlag(NGfc2InnerOuterFlag.gfcEFTypeOuter);
+                _gfcElement.setInnerOuterFlag(NGfc2InnerOuterFlag.NGfc2InnerOuterFlag_Outter);
         }
     }
 
@@ -363,11 +363,11 @@ namespace RevitExport.FENSALIX
                 int wallFunction = wall.WallType.get_Parameter(BuiltInParameter.FUNCTION_PARAM).AsInteger();
                 if (wallFunction == 0 || wallFunction == 5)
                 {
-                    m_GfcElement.setInnerOuterFlag(NGfc2InnerOuterFlag.gfcEFTypeInner);
+                    m_GfcElement.setInnerOuterFlag(NGfc2InnerOuterFlag.NGfc2InnerOuterFlag_Inner);
                 }
                 else
                 {
-                    m_GfcElement.setInnerOuterFlag(NGfc2InnerOuterFlag.gfcEFTypeOuter);
+                    m_GfcElement.setInnerOuterFlag(NGfc2InnerOuterFlag.NGfc2InnerOuterFlag_Outter);
                 }
             }
 
@@ -403,11 +403,11 @@ namespace RevitExport.FENSALIX
                 int wallFunction = wall.WallType.get_Parameter(BuiltInParameter.FUNCTION_PARAM).AsInteger();
                 if (wallFunction == 0 || wallFunction == 5)
                 {
-                    _gfcElement.setInnerOuterFlag(NGfc2InnerOuterFlag.gfcEFTypeInner);
+                    _gfcElement.setInnerOuterFlag(NGfc2InnerOuterFlag.NGfc2InnerOuterFlag_Inner);
                 }
                 else
                 {
-                    _gfcElement.setInnerOuterFlag(NGfc2InnerOuterFlag.gfcEFTypeOuter);
+                    _gfcElement.setInnerOuterFlag(NGfc2InnerOuterFlag.NGfc2InnerOuterFlag_Outter);
                 }
             }
         }
@@ -484,11 +484,11 @@ namespace RevitExport.FENSALIX
                 int wallFunction = wall.WallType.get_Parameter(BuiltInParameter.FUNCTION_PARAM).AsInteger();
                 if (wallFunction == 0 || wallFunction == 5)
                 {
-                    m_GfcElement.setInnerOuterFlag(NGfc2InnerOuterFlag.gfcEFTypeInner);
+                    m_GfcElement.setInnerOuterFlag(NGfc2InnerOuterFlag.NGfc2InnerOuterFlag_Inner);
                 }
                 else
                 {
-                    m_GfcElement.setInnerOuterFlag(NGfc2InnerOuterFlag.gfcEFTypeOuter);
+                    m_GfcElement.setInnerOuterFlag(NGfc2InnerOuterFlag.NGfc2InnerOuterFlag_Outter);
                 }
             }
 
@@ -605,11 +605,11 @@ namespace RevitExport.FENSALIX
                 int wallFunction = wall.WallType.get_Parameter(BuiltInParameter.FUNCTION_PARAM).AsInteger();
                 if (wallFunction == 0 || wallFunction == 5)
                 {
-                    _gfcElement.setInnerOuterFlag(NGfc2InnerOuterFlag.gfcEFTypeInner);
+                    _gfcElement.setInnerOuterFlag(NGfc2InnerOuterFlag.NGfc2InnerOuterFlag_Inner);
                 }
                 else
                 {
-                    _gfcElement.setInnerOuterFlag(NGfc2InnerOuterFlag.gfcEFTypeOuter);
+                    _gfcElement.setInnerOuterFlag(NGfc2InnerOuterFlag.NGfc2InnerOuterFlag_Outter);
                 }
             }
         }

@@ -59,11 +59,11 @@ namespace RevitExport.FENSALIX
                 int wallFunc = wall.WallType.get_Parameter(BuiltInParameter.FUNCTION_PARAM).AsInteger();
                 if (wallFunc == 0 || wallFunc == 5)
                 {
-                    this._gfcElement.setInnerOuterFlag(NGfc2InnerOuterFlag.Gfc2Outer);
+                    this._gfcElement.setInnerOuterFlag(NGfc2InnerOuterFlag.NGfc2InnerOuterFlag_Outter);
                 }
                 else
                 {
-                    this._gfcElement.setInnerOuterFlag(NGfc2InnerOuterFlag.Gfc2Inner);
+                    this._gfcElement.setInnerOuterFlag(NGfc2InnerOuterFlag.NGfc2InnerOuterFlag_Inner);
                 }
             }
         }

@@ -48,13 +48,13 @@ namespace RevitExport.FENSALIX
 
             // An interior draw object is written with the outer flag and a non-interior one with
             // the inner flag.
-            if (this.DrawObj.Interior)
+            if (((RevitAnalyzer.RevitConverter.Entity.GWall)this.DrawObj).Interior)
             {
-                this._gfcElement.setInnerOuterFlag(NGfc2InnerOuterFlag.Gfc2Outer);
+                this._gfcElement.setInnerOuterFlag(NGfc2InnerOuterFlag.NGfc2InnerOuterFlag_Outter);
             }
             else
             {
-                this._gfcElement.setInnerOuterFlag(NGfc2InnerOuterFlag.Gfc2Inner);
+                this._gfcElement.setInnerOuterFlag(NGfc2InnerOuterFlag.NGfc2InnerOuterFlag_Inner);
             }
         }
     }

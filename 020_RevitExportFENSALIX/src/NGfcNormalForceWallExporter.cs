@@ -32,13 +32,13 @@ namespace RevitExport.FENSALIX
             this._gfcElement.setStartPtTopElev(GfcCommonExporter.ExportString(this._exporter.GfcFileWriter, Convert.ToString(gWall.StartTopPt.Z * 0.3048)));
 
             // Interior maps to the outer flag and non-interior to inner.
-            if (this.DrawObj.Interior)
+            if (((RevitAnalyzer.RevitConverter.Entity.GWall)this.DrawObj).Interior)
             {
-                this._gfcElement.setInnerOuterFlag(NGfc2InnerOuterFlag.Gfc2Outer);
+                this._gfcElement.setInnerOuterFlag(NGfc2InnerOuterFlag.NGfc2InnerOuterFlag_Outter);
             }
             else
             {
-                this._gfcElement.setInnerOuterFlag(NGfc2InnerOuterFlag.Gfc2Inner);
+                this._gfcElement.setInnerOuterFlag(NGfc2InnerOuterFlag.NGfc2InnerOuterFlag_Inner);
             }
         }
     }

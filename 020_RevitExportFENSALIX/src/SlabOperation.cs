@@ -513,12 +513,12 @@ namespace RevitExport.FENSALIX
             CompoundStructure cs = null;
             var si0 = new SurfaceInfo();
             var si1 = new SurfaceInfo();
-            si1.Style = SurfaceType.Interior;
+            si1.Style = SurfaceType.eCeiling;
             // If the element is neither a Floor nor a RoofBase, the compound structure stays null
             // and an empty list is returned.
             if (elem is Floor)
             {
-                si0.Style = SurfaceType.Floor;
+                si0.Style = SurfaceType.eFloorFinish;
                 cs = (elem as Floor).FloorType.GetCompoundStructure();
             }
 

@@ -276,7 +276,7 @@ namespace RevitExport.FENSALIX
                     // Unlike the rectangle branch, m_Width here is in mm, rounded to an integer.
                     m_Width = Convert.ToInt32(sectionInfo.PolyWidth(false) * 304.8);
                     m_PolyId = GetPoly(sectionInfo, transform);
-                    if (sectionInfo.SectionType == SectionType.Rect)
+                    if (sectionInfo.SectionType == Revit2GFCOperation.SectionType.eRect)
                     {
                         RectSection rectSection = sectionInfo as RectSection;
                         gSection = new GfcRectangleSection();
@@ -360,7 +360,7 @@ namespace RevitExport.FENSALIX
         private int GetPoly(PolySection sectionInfo, Transform transform)
         {
             NGfc2Polygon polygon = null;
-            if (sectionInfo.SectionType == SectionType.Abnormity)
+            if (sectionInfo.SectionType == Revit2GFCOperation.SectionType.ePoly)
             {
                 polygon = new NGfc2CommonPolygon();
                 NGfc2CoedgeList coedgeList = new NGfc2CoedgeList();

@@ -273,7 +273,7 @@ namespace RevitExport.FENSALIX.ExportFoundation
         {
             foreach (GfcExportException ex in ExportReportUtil.Exceptions)
             {
-                ExportReportUtil.AddResult(new CheckResult() { Content = ex.Content, GLDType = ex.GLDType, CanLocation=ex.IsCanLocation,Descript=ex.Descript, CurElement = new CheckObject(ex.ElementId, -1, ex.GLDType) });
+                ExportReportUtil.AddResult(new CheckResult() { Content = ex.Content, GLDType = ex.NORMERIXType, CanLocation=ex.IsCanLocation,Descript=ex.Descript, CurElement = new CheckObject(ex.ElementId, -1, ex.NORMERIXType) });
             }
         }
 

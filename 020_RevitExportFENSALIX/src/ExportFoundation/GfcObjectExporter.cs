@@ -56,7 +56,10 @@ namespace RevitExport.FENSALIX.ExportFoundation
         /// 创建Gfc实体集合
         /// </summary>
         /// <returns></returns>
-        protected abstract List<TGfcShape> createShape();
+        protected virtual List<TGfcShape> createShape()
+        {
+            return new List<TGfcShape>();
+        }
         #endregion
 
         #region 虚方法
@@ -117,7 +120,7 @@ namespace RevitExport.FENSALIX.ExportFoundation
         protected string getExportMaterialDesc()
         {
             var conc = getConcGradeDesc(DrawObj.Origin.RvtEle);
-            var material = ElementTransformation.ElementTransUtility.GetMaterial(DrawObj.Origin.RvtEle);
+            var material = Revit2GFCCore.ElementTransformation.ElementTransUtility.GetMaterial(DrawObj.Origin.RvtEle);
             var spec = RevitController.ElementType(DrawObj.Origin.RvtEle).Name;
             // The result is "grade/type name/material"; an empty grade still leaves the leading
             // slash, for example "/300x600/concrete".
@@ -248,7 +251,7 @@ namespace RevitExport.FENSALIX.ExportFoundation
                     var ele = DrawObj.Origin.RvtEle;
 
                     if (ele.Document.IsLinked)
-                        exceptionHead = "链接模型:" + NavigationPage.Utility.GetProjectName(ele.Document) + ":RevitID:" +
+                        exceptionHead = "链接模型:" + Revit2GFCControls.NavigationPage.Utility.GetProjectName(ele.Document) + ":RevitID:" +
                                         ele.Id.IntegerValue + exceptionTail;
                     else
                         exceptionHead = "主模型:RevitID:" + ele.Id.IntegerValue + exceptionTail;
@@ -307,7 +310,7 @@ namespace RevitExport.FENSALIX.ExportFoundation
                     var exceptionTail = "图形不合法";
 
                     if (element.Document.IsLinked)
-                        exceptionHead = "链接模型:" + NavigationPage.Utility.GetProjectName(element.Document) + ":RevitID:" +
+                        exceptionHead = "链接模型:" + Revit2GFCControls.NavigationPage.Utility.GetProjectName(element.Document) + ":RevitID:" +
                                         element.Id.IntegerValue + exceptionTail;
                     else
                         exceptionHead = "主模型:RevitID:" + element.Id.IntegerValue + exceptionTail;
@@ -356,7 +359,7 @@ namespace RevitExport.FENSALIX.ExportFoundation
                     var exceptionTail = "图形不合法";
 
                     if (element.Document.IsLinked)
-                        exceptionHead = "链接模型:" + NavigationPage.Utility.GetProjectName(element.Document) + ":RevitID:" + element.Id.IntegerValue + exceptionTail;
+                        exceptionHead = "链接模型:" + Revit2GFCControls.NavigationPage.Utility.GetProjectName(element.Document) + ":RevitID:" + element.Id.IntegerValue + exceptionTail;
                     else
                         exceptionHead = "主模型:RevitID:" + element.Id.IntegerValue + exceptionTail;
 
