@@ -39,12 +39,12 @@ namespace RevitExport.FENSALIX
         {
             base.createElement();
             double topElev = UnitConverter.CovertFromAPI(_curGSlab.BottomFaceMinElev, DisplayUnitType.DUT_MILLIMETERS) / 1000;
-            // Single and profile slabs use the highest top face; other shapes keep the lowest
+            // Flat and oblique roofs use the highest top face; other shapes keep the lowest
             // bottom face as their top elevation.
             switch (_curGSlab.GeoType)
             {
-                case SlabGeoType.Single:
-                case SlabGeoType.Profile:
+                case SlabGeoType.eFlatSlab:
+                case SlabGeoType.eObliqueSlab:
                     topElev = UnitConverter.CovertFromAPI(_curGSlab.TopFaceMaxElev, DisplayUnitType.DUT_MILLIMETERS) / 1000;
                     break;
             }

@@ -35,11 +35,11 @@ namespace RevitExport.FENSALIX
             _topElev = UnitConverter.CovertFromAPI(_curGSlab.TopFaceMaxElev, DisplayUnitType.DUT_MILLIMETERS)/1000;
             // Flat and oblique slabs take the minimum top elevation; other geometry types keep the
             // maximum.
-            if (_curGSlab.GeoType == SlabGeoType.eSgt_Flat)
+            if (_curGSlab.GeoType == SlabGeoType.eFlatSlab)
             {
                 _topElev = UnitConverter.CovertFromAPI(_curGSlab.TopFaceMinElev, DisplayUnitType.DUT_MILLIMETERS)/1000;
             }
-            else if (_curGSlab.GeoType == SlabGeoType.eSgt_Oblique)
+            else if (_curGSlab.GeoType == SlabGeoType.eObliqueSlab)
             {
                 _topElev = UnitConverter.CovertFromAPI(_curGSlab.TopFaceMinElev, DisplayUnitType.DUT_MILLIMETERS) / 1000;
             }
@@ -51,7 +51,7 @@ namespace RevitExport.FENSALIX
             List<CurveLoop> loops = new List<CurveLoop>();
             switch (_curGSlab.GeoType)
             {
-                case SlabGeoType.eSgt_Arc:
+                case SlabGeoType.eArcSlab:
                     GArcSlabExtraInfo arcInfo = _curGSlab.ExtraInfo as GArcSlabExtraInfo;
                     // Arc slabs carry extra face info; -1 means none was written and the field is
                     // left unset.
@@ -76,7 +76,7 @@ namespace RevitExport.FENSALIX
                     shape.setPoly(GfcGeometryExporter.ExportCommonPolygon(_exporter.GfcFileWriter,
                         loops, Transform.Identity));
                     break;
-                case SlabGeoType.eSgt_Cone:
+                case SlabGeoType.eConeSlab:
                     GConeSlabExtraInfo coneInfo = _curGSlab.ExtraInfo as GConeSlabExtraInfo;
                     int coneGeoInfoId = SlabOperation.GetFaceConeInfo(_exporter.GfcFileWriter, coneInfo, Transform.Identity);
                     if (-1 != coneGeoInfoId)
@@ -87,14 +87,14 @@ namespace RevitExport.FENSALIX
                     loops.AddRange(_curGSlab.CurveLoops);
                     shape.setPoly(GfcGeometryExporter.ExportCommonPolygon(_exporter.GfcFileWriter, loops, Transform.Identity));
                     break;
-                case SlabGeoType.eSgt_Flat:
+                case SlabGeoType.eFlatSlab:
                     loops.Clear();
                     loops.AddRange(_curGSlab.CurveLoops);
                     shape.setPoly(GfcGeometryExporter.ExportCommonPolygon(_exporter.GfcFileWriter, loops, Transform.Identity));
                     break;
                 // Oblique slabs use ObliqueMatrix with no null check, so it must be set for this
                 // geometry type.
-                case SlabGeoType.eSgt_Oblique:
+                case SlabGeoType.eObliqueSlab:
                     int localCoordId2 = GfcGeometryExporter.ExportCoordinates3d(_exporter.GfcFileWriter,
                                    _curGSlab.ObliqueMatrix.BasisX,
                                    _curGSlab.ObliqueMatrix.BasisY,

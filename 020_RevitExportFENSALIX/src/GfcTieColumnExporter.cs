@@ -122,7 +122,7 @@ namespace RevitExport.FENSALIX
             //是否异形几何
             if (GColumnConverterHelper.IsAbnormality(m_Element,
                                                      m_ModelExporter.CurData.Transform,
-                                                     GElementType.GET_Constructcolumn,
+                                                     GElementType.TieColumn,
                                                      m_ModelExporter.CurData.UniqueID, out columnData))
             {
                 return true;

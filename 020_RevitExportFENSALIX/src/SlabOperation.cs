@@ -22,29 +22,29 @@ namespace RevitExport.FENSALIX
             NGfc2SlabType gfcSlabType = NGfc2SlabType.NOTDEFINED;
             switch (elementType)
             {
-                case GElementType.ArcSlab:
-                case GElementType.ArcSlabType:
-                    gfcSlabType = NGfc2SlabType.CHAMFER;
+                case GElementType.BeamSlab:
+                case GElementType.Normal_BeamSlab:
+                    gfcSlabType = NGfc2SlabType.kBeam;
                     break;
-                case GElementType.ConeSlab:
-                case GElementType.ConeSlabType:
-                    gfcSlabType = NGfc2SlabType.ARCHED;
+                case GElementType.NoBeamSlab:
+                case GElementType.Normal_NoBeamSlab:
+                    gfcSlabType = NGfc2SlabType.kNoBeam;
                     break;
-                case GElementType.Floor:
-                case GElementType.FloorType:
-                    gfcSlabType = NGfc2SlabType.EXTERNER;
+                case GElementType.FlatSlab:
+                case GElementType.Normal_FlatSlab:
+                    gfcSlabType = NGfc2SlabType.kFlat;
                     break;
-                case GElementType.ObliqueSlab:
-                case GElementType.ObliqueSlabType:
-                    gfcSlabType = NGfc2SlabType.NONEQUILIBRIUM;
+                case GElementType.ArchSlab:
+                case GElementType.Normal_ArchSlab:
+                    gfcSlabType = NGfc2SlabType.kArch;
                     break;
-                case GElementType.RoofBase:
-                case GElementType.RoofBaseType:
-                    gfcSlabType = NGfc2SlabType.NOTDEFINED;
+                case GElementType.CantileverSlab:
+                case GElementType.Normal_CantileverSlab:
+                    gfcSlabType = NGfc2SlabType.kCantilever;
                     break;
-                case GElementType.RoofFlat:
-                case GElementType.RoofFlatType:
-                    gfcSlabType = NGfc2SlabType.BASESLAB;
+                case GElementType.AirSlab:
+                case GElementType.Normal_AirSlab:
+                    gfcSlabType = NGfc2SlabType.kAirCondition;
                     break;
             }
 

@@ -30,30 +30,30 @@ namespace RevitExport.FENSALIX.Beam
         {
             switch (elementType)
             {
-                case GElementType.EdoGrbBeam:
+                case GElementType.Normal_WMBeam:
                     return NGfc2BeamType.C_etEdoGrbBeam;
-                case GElementType.EdoPrebt:
+                case GElementType.Normal_KZBeam:
                     return NGfc2BeamType.C_etEdoPrebtBeamComps;
-                case GElementType.EdoTrap:
+                case GElementType.Normal_FKJBeam:
                     return NGfc2BeamType.C_etEdoTrapBeam;
-                case GElementType.EdoNer:
+                case GElementType.Normal_JZBeam:
                     return NGfc2BeamType.C_etEdoNerBeam;
-                case GElementType.EdoNerKey:
+                case GElementType.Normal_LCBeam:
                     return NGfc2BeamType.C_etEdoNerKeyBeam;
-                case GElementType.Rebar_BraceSpcl:
+                case GElementType.Normal_FDLXBeam:
                     return NGfc2BeamType.C_etSpclBeam;
 
-                case GElementType.Beam_EdoGrbBeam:
+                case GElementType.WMBeam:
                     return NGfc2BeamType.C_etEdoGrbBeam;
-                case GElementType.Beam_EdoPrebtBeam:
+                case GElementType.KZBeam:
                     return NGfc2BeamType.C_etEdoPrebtBeamComps;
-                case GElementType.Beam_EdoTrapBeam:
+                case GElementType.FKJBeam:
                     return NGfc2BeamType.C_etEdoTrapBeam;
-                case GElementType.Beam_EdoNerBeam:
+                case GElementType.JZBeam:
                     return NGfc2BeamType.C_etEdoNerBeam;
-                case GElementType.Beam_EdoNerKeyBeam:
+                case GElementType.LCBeam:
                     return NGfc2BeamType.C_etEdoNerKeyBeam;
-                case GElementType.Rebar_Beam_BraceSpcl:
+                case GElementType.FDLXBeam:
                     return NGfc2BeamType.C_etSpclBeam;
 
                 default:

@@ -40,19 +40,19 @@ namespace RevitExport.FENSALIX.ExportFoundation
 
         private void registerExporter()
         {
-            // Several related types share one instance: solid, water, force and rebar variants of
-            // a slab or beam all go through the same exporter. Assigning a key a second time would
+            // Several related types share one instance: the kinds of a normal or an irregular
+            // slab or beam all go through the same exporter. Assigning a key a second time would
             // replace the earlier registration silently.
             _exporterTable = new Dictionary<GElementType, IBaseExporter>();
 
             //现浇板
             IBaseExporter obj = new GfcNormalSlabExporter(_exporter);
-            _exporterTable[GElementType.NormalSlab] = obj;
-            _exporterTable[GElementType.FroceSlab] = obj;
-            _exporterTable[GElementType.WaterSlab] = obj;
-            _exporterTable[GElementType.WaterForceSlab] = obj;
-            _exporterTable[GElementType.SlabRebar] = obj;
-            _exporterTable[GElementType.FroceSlabRebar] = obj;
+            _exporterTable[GElementType.Normal_BeamSlab] = obj;
+            _exporterTable[GElementType.Normal_NoBeamSlab] = obj;
+            _exporterTable[GElementType.Normal_FlatSlab] = obj;
+            _exporterTable[GElementType.Normal_ArchSlab] = obj;
+            _exporterTable[GElementType.Normal_CantileverSlab] = obj;
+            _exporterTable[GElementType.Normal_AirSlab] = obj;
             //筏板基础
             obj = new GfcNormalRaftFDExporter(_exporter);
             _exporterTable[GElementType.NormalRaftFD] = obj;
@@ -61,45 +61,45 @@ namespace RevitExport.FENSALIX.ExportFoundation
             _exporterTable[GElementType.NormalBedding] = obj;
             //异形板
             obj = new GfcAbnormalSlabExporter(_exporter);
-            _exporterTable[GElementType.AbnormalSlab] = obj;
-            _exporterTable[GElementType.AbnormalForceSlab] = obj;
-            _exporterTable[GElementType.AbnormalWaterSlab] = obj;
-            _exporterTable[GElementType.AbnormalWaterForceSlab] = obj;
-            _exporterTable[GElementType.AbnormalSlabRebar] = obj;
-            _exporterTable[GElementType.AbnormalForceSlabRebar] = obj;
+            _exporterTable[GElementType.BeamSlab] = obj;
+            _exporterTable[GElementType.NoBeamSlab] = obj;
+            _exporterTable[GElementType.FlatSlab] = obj;
+            _exporterTable[GElementType.ArchSlab] = obj;
+            _exporterTable[GElementType.CantileverSlab] = obj;
+            _exporterTable[GElementType.AirSlab] = obj;
             //异形筏板基础
             obj = new GfcAbnormalRaftFdExporter(_exporter);
-            _exporterTable[GElementType.AbnormalRaftFD] = obj;
+            _exporterTable[GElementType.RaftFD] = obj;
             //异形坐泥板
             obj = new GfcAbnormalBeddingExporter(_exporter);
-            _exporterTable[GElementType.AbnormalBedding] = obj;
+            _exporterTable[GElementType.Bedding] = obj;
             //楼面面层
             obj = new GfcNormalFloorFinishExporter(_exporter);
-            _exporterTable[GElementType.FloorFinish] = obj;
+            _exporterTable[GElementType.Normal_FloorFinish] = obj;
             //异形楼面面层
             obj = new GfcAbnormalFloorFinishExporter(_exporter);
-            _exporterTable[GElementType.AbnormalFloorFinih] = obj;
+            _exporterTable[GElementType.FloorFinish] = obj;
             //天棚
             obj = new GfcNormalCeilingExporter(_exporter);
-            _exporterTable[GElementType.Ceiling] = obj;
+            _exporterTable[GElementType.Normal_Ceiling] = obj;
             //吊顶骨架
             obj = new GfcNormalHungCeilingExporter(_exporter);
             _exporterTable[GElementType.HungingKeel] = obj;
             //骨架
             obj = new GfcAbnormalHungCeilingExporter(_exporter);
-            _exporterTable[GElementType.AbnormalHungingKeel] = obj;
+            _exporterTable[GElementType.HungCeiling] = obj;
             //屋面
             obj = new GfcNormalRoofExporter(_exporter);
             _exporterTable[GElementType.NormalRoof] = obj;
             //异形屋面
             obj = new GfcAbnormalRoofExporter(_exporter);
-            _exporterTable[GElementType.AbnormalRoof] = obj;
+            _exporterTable[GElementType.Roof] = obj;
             //集水坑
             obj = new GfcNormalSumpExporter(_exporter);
             _exporterTable[GElementType.NormalSump] = obj;
             //异形集水坑
             obj = new GfcAbnormalSumpExporter(_exporter);
-            _exporterTable[GElementType.AbnormalSump] = obj;
+            _exporterTable[GElementType.Sump] = obj;
             //强排内墙
             obj = new NGfcNormalForceWallExporter(_exporter);
             _exporterTable[GElementType.NormalForceWall] = obj;
@@ -150,63 +150,63 @@ namespace RevitExport.FENSALIX.ExportFoundation
             _exporterTable[GElementType.LineOpening] = obj;
             //面墙点洞口
             obj = new NGfcPointOpeningExporter(_exporter);
-            _exporterTable[GElementType.PointOpening] = obj;
+            _exporterTable[GElementType.Openning] = obj;
             //窗
             obj = new NGfcOpeningExporter<ModelWraper.GfcWindow>(_exporter);
             _exporterTable[GElementType.LineWindow] = obj;
             obj = new NGfcPointWindowExporter(_exporter);
-            _exporterTable[GElementType.PointWindow] = obj;
+            _exporterTable[GElementType.Window] = obj;
             //门
             obj = new NGfcOpeningExporter<ModelWraper.GfcDoor>(_exporter);
             _exporterTable[GElementType.LineDoor] = obj;
             obj = new NGfcPointDoorExporter(_exporter);
-            _exporterTable[GElementType.PointDoor] = obj;
+            _exporterTable[GElementType.Door] = obj;
             //普通梁
             obj = new GfcNormalBeamExporter(_exporter);
-            _exporterTable[GElementType.NormalBeam] = obj;
-            _exporterTable[GElementType.WaterNormalBeam] = obj;
-            _exporterTable[GElementType.ForceNormalBeam] = obj;
-            _exporterTable[GElementType.WaterForceNormalBeam] = obj;
-            _exporterTable[GElementType.HidenNormalBeam] = obj;
-            _exporterTable[GElementType.HidenWaterNormalBeam] = obj;
+            _exporterTable[GElementType.Normal_WMBeam] = obj;
+            _exporterTable[GElementType.Normal_KZBeam] = obj;
+            _exporterTable[GElementType.Normal_FKJBeam] = obj;
+            _exporterTable[GElementType.Normal_JZBeam] = obj;
+            _exporterTable[GElementType.Normal_LCBeam] = obj;
+            _exporterTable[GElementType.Normal_FDLXBeam] = obj;
             //异形梁
             obj = new GfcAbnormalBeamExporter(_exporter);
-            _exporterTable[GElementType.AbnormalBeam] = obj;
-            _exporterTable[GElementType.AbnormalWaterBeam] = obj;
-            _exporterTable[GElementType.AbnormalForceBeam] = obj;
-            _exporterTable[GElementType.AbnormalWaterForceBeam] = obj;
-            _exporterTable[GElementType.AbnormalHidenBeam] = obj;
-            _exporterTable[GElementType.AbnormalHidenWaterBeam] = obj;
+            _exporterTable[GElementType.WMBeam] = obj;
+            _exporterTable[GElementType.KZBeam] = obj;
+            _exporterTable[GElementType.FKJBeam] = obj;
+            _exporterTable[GElementType.JZBeam] = obj;
+            _exporterTable[GElementType.LCBeam] = obj;
+            _exporterTable[GElementType.FDLXBeam] = obj;
             //连梁
             obj = new GfcNormalLinkBeamExporter(_exporter);
             _exporterTable[GElementType.NormalLinkBeam] = obj;
             //异形连梁
             obj = new GfcAbnormalLinkBeamExporter(_exporter);
-            _exporterTable[GElementType.AbnormalLinkBeam] = obj;
+            _exporterTable[GElementType.LinkBeam] = obj;
             //圈梁
             obj = new GfcNormalTieBeamExporter(_exporter);
             _exporterTable[GElementType.NormalTieBeam] = obj;
             //异形圈梁
             obj = new GfcAbnormalTieBeamExporter(_exporter);
-            _exporterTable[GElementType.AbnormalTieBeam] = obj;
+            _exporterTable[GElementType.TieBeam] = obj;
             //基础梁
             obj = new GfcNormalFDBeamExporter(_exporter);
-            _exporterTable[GElementType.FDBeam] = obj;
+            _exporterTable[GElementType.Normal_FDBeam] = obj;
             //异形基础梁
             obj = new GfcAbnormalFDBeamExporter(_exporter);
-            _exporterTable[GElementType.AbnormalFDBeam] = obj;
+            _exporterTable[GElementType.FDBeam] = obj;
             //过梁
             obj = new GfcNormalLintelExporter(_exporter);
             _exporterTable[GElementType.NormalLintel] = obj;
             //异形过梁
             obj = new GfcAbnormalLintelExporter(_exporter);
-            _exporterTable[GElementType.AbnormalLintel] = obj;
+            _exporterTable[GElementType.Lintel] = obj;
             //承桩基础
             obj = new NGfcPointPileCapExporter(_exporter);
             _exporterTable[GElementType.PointPileCap] = obj;
             //异形承桩基础
             obj = new NGfcAbnormalPileCapExporter(_exporter);
-            _exporterTable[GElementType.AbnormalPileCap] = obj;
+            _exporterTable[GElementType.PileCap] = obj;
         }
     }
 }
