@@ -5,8 +5,8 @@ using Revit2GFCModel.Floor;
 namespace RevitExport.FENSALIX
 {
     /// <summary>
-    /// Writes the floors, bottom to top, and aggregates them under the building. Each GFloor then
-    /// carries its id in the file.
+    /// Writes the floors in the order of the floor list (top down) and aggregates them under the
+    /// building. Each GFloor then carries its id in the file.
     /// </summary>
     public class FloorExporter
     {
@@ -31,8 +31,8 @@ namespace RevitExport.FENSALIX
             int index = floors.FindIndex(floor => floor.FirstFloor);
             for (int j = 0; j < floors.Count; ++j)
             {
-                // Same numbering as GfcExporter: the roof (last) 0, the first floor 1, those below
-                // it index - j + 1, those above it -(j - index).
+                // Floor numbers as GfcExporter gives them: the lowest floor (last) 0, the first
+                // floor 1, those above it 2, 3 ..., those below it -1, -2 ...
                 int startId = 1;
                 if (j == floors.Count - 1)
                 {
