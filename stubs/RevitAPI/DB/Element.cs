@@ -40,7 +40,7 @@ namespace Autodesk.Revit.DB
 
         public Document Document => doc;
 
-        public virtual string Name
+        public string Name
         {
             get
             {

@@ -10,29 +10,31 @@
 //   "schemas"     ExtensibleStorage schemas, written by Save
 // A record describes one element; every key is optional except "class" in "types"/"elements":
 //   "id" (default: the next free id), "uniqueId", "class" (the API class name: Wall, Floor,
-//   FamilyInstance, Pipe, WallType, FamilySymbol, View3D, ...; levels, grids, materials, families
-//   default to Level, Grid, Material, Family), "name", "category" ("OST_Walls"), "type", "level",
-//   "host" (element ids), "parameters" (below), "entities" (written by Save),
-//   location: "line": [p0, p1] | "arc": {"start": p, "end": p, "mid": p} | "point": p + "rotation",
-//   "extrusion": {"loops": [[p, p, ...], ...], "direction": [0, 0, 1], "depth": d} (closed polygons,
-//   in model coordinates, also for family instances), "joined": [ids], "cutBy": [ids],
-//   "connectors": [{"id": 0, "origin": p, "direction": p, "shape": "Round"|"Rectangular",
-//   "radius": r, "width": w, "height": h, "type": "End"|"Logical", "connectedTo": [[elementId,
-//   connectorId], ...]}] (joins are kept both ways).
-// Keys of some classes: Level "elevation"; Wall "members" (of a stacked wall); WallType "kind"; wall, floor and roof types "layers":
-//   [{"function": "Structure", "width": w, "material": id}] (exterior first) and "core": [first,
-//   last]; FamilySymbol "family" (id); Family "inPlace", "document" (the family document: a model
-//   of its own, plus "familyTypes": [names]); FamilyInstance "mirrored", "handFlipped",
-//   "canFlipHand", "structuralType" ("Beam"|"Column"), "structuralMaterial", "subComponents";
-//   MultiSegmentGrid "grids"; Opening "rect": [min, max] or "boundary": [p, ...]; RoofBase
-//   "curtain"; Railing and TopRail "path": [{"line": ...} | {"arc": ...}]; RailingType "topRailHeight";
-//   GenericForm "solid"; WallSweep "hosts", "sweep": {"type": "Sweep", "fixed", "profile",
-//   "offset", "side"}; MEPCurve "system" (id of an MEPSystem); View "hidden", "template", "level";
-//   ViewFamilyType "viewFamily"; FillPatternElement "solidFill"; RevitLinkInstance "link" (a model
-//   file, relative to this one) with "point" and "rotation".
-// A parameter is keyed by its BuiltInParameter name or by its own name. Its value gives its
-// storage type: 1.0 a double, 1 an integer, "text" a string, {"id": 5} an element id; the form
-// {"value": 1, "display": "是"} also gives the text the host shows for it (AsValueString).
+//   FamilyInstance, Pipe, WallType, FamilySymbol, View3D, ...; levels, grids, materials and
+//   families default to Level, Grid, Material, Family), "name", "category" ("OST_Walls"; default:
+//   its type's), "type", "level", "host" (element ids), "parameters" (below), "entities" (written
+//   by Save), location: "line": [p0, p1] | "arc": {"start": p, "end": p, "mid": p} | "point": p
+//   with "rotation", "extrusion": {"loops": [[p, p, ...], ...], "direction": [0, 0, 1], "depth": d}
+//   (closed polygons, in model coordinates, also for family instances), "joined": [ids] (kept both
+//   ways), "cutBy": [ids], "connectors": [{"id": 0, "origin": p, "direction": p, "shape":
+//   "Round"|"Rectangular", "radius": r, "width": w, "height": h, "type": "End"|"Logical",
+//   "connectedTo": [[elementId, connectorId], ...]}] (kept both ways).
+// Keys of some classes: Level "elevation"; Wall "members" (of a stacked wall); WallType "kind";
+//   wall, floor and roof types "layers": [{"function": "Structure", "width": w, "material": id}]
+//   (exterior first) and "core": [first, last]; FamilySymbol "family" (id); Family "inPlace",
+//   "document" (the family document: a model of its own, plus "familyTypes": [names]);
+//   FamilyInstance "mirrored", "handFlipped", "canFlipHand", "structuralType" ("Beam"|"Column"),
+//   "structuralMaterial", "subComponents"; MultiSegmentGrid "grids"; Opening "rect": [min, max] or
+//   "boundary": [p, ...]; RoofBase "curtain"; Railing and TopRail "path": [{"line": ...} |
+//   {"arc": ...}]; RailingType "topRailHeight"; GenericForm "solid"; WallSweep "hosts", "sweep":
+//   {"type": "Sweep", "fixed", "profile", "offset", "side"}; MEPCurve "system" (id of an
+//   MEPSystem); View "hidden", "template", "level"; ViewFamilyType "viewFamily";
+//   FillPatternElement "solidFill"; RevitLinkInstance "link" (a model file, relative to this one)
+//   with "point" and "rotation".
+// A parameter is keyed by its BuiltInParameter name (or by the number the code casts, such as
+// "-1140202"), or by its own name. Its value gives its storage type: 1.0 a double, 1 an integer,
+// "text" a string, {"id": 5} an element id; the form {"value": 1, "display": "是"} also gives the
+// text the host shows for it (AsValueString).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -112,6 +114,7 @@ namespace Autodesk.Revit.DB
             doc.nextId = next;
             foreach (Element e in doc.elements.Values)
             {
+                if (e.categoryId == -1) e.categoryId = doc.GetElement(e.typeId)?.categoryId ?? -1;
                 foreach (ElementId other in e.joined.ToList())
                 {
                     Element o = doc.GetElement(other);
