@@ -49,7 +49,7 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
             {
                 foreach (Element e in doc.elements.Values.Where(e => e.entities.ContainsKey(schema.GUID)))
                 {
-                    e.Changing();
+                    if (doc.openTransaction != null) e.Changing();
                     e.entities.Remove(schema.GUID);
                 }
             }
