@@ -541,18 +541,18 @@ namespace Revit2GFCOperation
                 {
                     continue;
                 }
-                // A result of Subset means the two curves touch at one point. Superset, Overlap
+                // A result of Overlap means the two curves cross at one point. Superset, Subset
                 // and Disjoint mean coincident curves or no crossing, and none of those counts.
                 SetComparisonResult intersectionTmp = gridTmp.Curve.Intersect(gridSubTmp.Curve);
 
                 if (intersectionTmp == SetComparisonResult.Superset ||
-                    intersectionTmp == SetComparisonResult.Overlap ||
+                    intersectionTmp == SetComparisonResult.Subset ||
                     intersectionTmp == SetComparisonResult.Disjoint)
                 {
                     continue;
                 }
 
-                if (intersectionTmp == SetComparisonResult.Subset)
+                if (intersectionTmp == SetComparisonResult.Overlap)
                 {
                     axisTmp.Push_Back(gridSubTmp, GridArrayType.eIntersection);
                 }
@@ -637,7 +637,7 @@ namespace Revit2GFCOperation
                     center.IsAlmostEqualTo(endPoint, 0.001))   //对圆心进行比较的域值
                 {
                     SetComparisonResult result = lineTmp.Curve.Intersect(arcGrid.Curve);
-                    if (SetComparisonResult.Subset == result)
+                    if (SetComparisonResult.Overlap == result)
                     {
                         axis.Push_Back(lineTmp, GridArrayType.eIntersection);
                     }
@@ -730,7 +730,7 @@ namespace Revit2GFCOperation
 
                     SetComparisonResult result = oGridI.Curve.Intersect(oGridJ.Curve);
 
-                    if (result == SetComparisonResult.Subset)
+                    if (result == SetComparisonResult.Overlap)
                     {
                         outIsInt = true;
                         break;
@@ -819,7 +819,7 @@ namespace Revit2GFCOperation
                         Grid gridM = lstGm[j];
                         IntersectionResultArray result = new IntersectionResultArray();
                         SetComparisonResult compare = gridB.Curve.Intersect(gridM.Curve, out result);
-                        if (compare != SetComparisonResult.Subset)
+                        if (compare != SetComparisonResult.Overlap)
                         {
                             lstGb.Remove(gridB);
                             break;
@@ -850,7 +850,7 @@ namespace Revit2GFCOperation
                         {
                             IntersectionResultArray result = new IntersectionResultArray();
                             SetComparisonResult compare = gridB.Curve.Intersect(lineM2, out result);
-                            if (compare != SetComparisonResult.Subset)
+                            if (compare != SetComparisonResult.Overlap)
                             {
                                 flag = false;
                                 break;
@@ -878,7 +878,7 @@ namespace Revit2GFCOperation
                         {
                             IntersectionResultArray result = new IntersectionResultArray();
                             SetComparisonResult compare = gridM.Curve.Intersect(lineB, out result);
-                            if (compare != SetComparisonResult.Subset)
+                            if (compare != SetComparisonResult.Overlap)
                             {
                                 flag = false;
                                 break;
