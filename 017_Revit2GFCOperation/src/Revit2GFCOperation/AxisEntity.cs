@@ -9,12 +9,12 @@ namespace Revit2GFCOperation
         eIntersection//相交于轴网
     }
     /// <summary>
-    /// GfcAxis.GetAxisByType的轴线方向：0水平轴线，1垂直轴线
+    /// GfcAxis.GetAxisByType的两组轴线：eVERTICAL为0组（沿X的轴线，取偏角），eHORIZONTAL为1组
     /// </summary>
     public static class GridDirectType
     {
-        public const int eHORIZONTAL = 0;
-        public const int eVERTICAL = 1;
+        public const int eVERTICAL = 0;
+        public const int eHORIZONTAL = 1;
     }
     public enum AxisType
     {
