@@ -1,0 +1,57 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Autodesk.Revit.DB;
+using Revit2GFCOperation;
+using Xunit;
+
+namespace Revit2GFC.Tests
+{
+    /// <summary>
+    /// The wall operations the analysis runs on a wall (PreProcessOperation, the wall converters):
+    /// WallExtendUtils.BeNomal cuts the wall's side face into WallExtends with their corners, and
+    /// WallOperation.GetSurfaceInfo gives the finish outside the core on one side with its location.
+    /// Models/Wall.json holds a straight wall 20 ft long and 10 ft high along X: its exterior side
+    /// (its Orientation, +Y) has a 20 mm finish, then a 200 mm core and a 15 mm interior finish.
+    /// </summary>
+    public class WallOperationTests
+    {
+        private static readonly string TestDir = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ".."));
+
+        private static void AssertPoint(XYZ expected, XYZ actual)
+        {
+            Assert.True(expected.IsAlmostEqualTo(actual, 1e-6), expected + " " + actual);
+        }
+
+        [Fact]
+        public void ExtrudedWall_IsNormal_WithItsCornersAndTheFinishOnEachSide()
+        {
+            Document doc = Autodesk.Revit.ApplicationServices.Application.Current.OpenDocumentFile(Path.Combine(TestDir, "Models", "Wall.json"));
+            Element wall = doc.GetElement(new ElementId(1001));
+
+            IList<WallExtend> extends = null;
+            Assert.True(WallExtendUtils.BeNomal(wall, ref extends));
+            WallExtend extend = Assert.Single(extends);
+            double half = 0.385498687664;
+            AssertPoint(new XYZ(0, -half, 0), extend.PtStBottom);
+            AssertPoint(new XYZ(0, -half, 10), extend.PtStTop);
+            AssertPoint(new XYZ(20, -half, 0), extend.PtEndBottom);
+            AssertPoint(new XYZ(20, -half, 10), extend.PtEndTop);
+            Assert.Equal((int)WallSectionType.NormalWall, extend.SectionType);
+
+            // The core's centre lies 2.5 mm inside the wall's centre line; each surface lies half
+            // the core (100 mm) out from it.
+            SurfaceInfo outside = Assert.Single(WallOperation.GetSurfaceInfo(wall, extend));
+            Assert.Equal(SurfaceType.Finish, outside.Style);
+            Assert.Equal("水泥砂浆", outside.Name);
+            Assert.Equal(20.0, outside.Thickness * 304.8, 6);
+            AssertPoint(new XYZ(0, 97.5 / 304.8, 0), outside.Location.GetEndPoint(0));
+            AssertPoint(new XYZ(20, 97.5 / 304.8, 0), outside.Location.GetEndPoint(1));
+
+            SurfaceInfo inside = Assert.Single(WallOperation.GetSurfaceInfo(wall, extend, true));
+            Assert.Equal("石膏", inside.Name);
+            Assert.Equal(15.0, inside.Thickness * 304.8, 6);
+            AssertPoint(new XYZ(0, -102.5 / 304.8, 0), inside.Location.GetEndPoint(0));
+        }
+    }
+}
