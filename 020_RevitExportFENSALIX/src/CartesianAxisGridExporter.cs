@@ -49,6 +49,18 @@ namespace RevitExport.FENSALIX
 
         private GfcModelExporter _modelExporter;
 
+        /// <summary>
+        /// The grid is written whole by Export(RevitData), not element by element.
+        /// </summary>
+        protected override void createElement(Element element, GFloor gFloor)
+        {
+        }
+
+        protected override List<NGfc2PointShape2d> createShape(Element element, Transform transform)
+        {
+            return new List<NGfc2PointShape2d>();
+        }
+
         public void Export(RevitData data)
         {
             try

@@ -14,6 +14,10 @@ namespace RevitExport.FENSALIX
     {
         public GfcDadoExporter(GfcModelExporter exporter) : base(exporter, null) { }
 
+        protected override void createElement(Element element, GFloor gFloor)
+        {
+        }
+
         protected override List<NGfc2SolidShape> createShape(Element element, Transform transform)
         {
             return createSolidShape(element, transform,false);

@@ -122,6 +122,16 @@ namespace RevitExport.FENSALIX
         protected override void createElement(Element element, GFloor gFloor)
         {
         }
+
+        /// <summary>
+        /// One line shape along the actual curve.
+        /// </summary>
+        protected override List<TGfcShape> createShape(Element element, Transform transform)
+        {
+            TGfcShape shape = (TGfcShape)Activator.CreateInstance(typeof(TGfcShape));
+            invokeMethod(shape, "setLine", GfcGeometryExporter.ExportCurve2d(m_ModelExporter.Writer, m_ActualCurve, transform));
+            return new List<TGfcShape> { shape };
+        }
         #endregion
         #region 方法
         /// <summary>
@@ -283,6 +293,16 @@ namespace RevitExport.FENSALIX
         #region 必要的虚方法
         protected override void createElement()
         {
+        }
+
+        /// <summary>
+        /// One line shape along the analysed actual curve.
+        /// </summary>
+        protected override List<TGfcShape> createShape()
+        {
+            TGfcShape shape = (TGfcShape)Activator.CreateInstance(typeof(TGfcShape));
+            InvokeMethod(shape, "setLine", GfcGeometryExporter.ExportCurve2d(_exporter.GfcFileWriter, _curLineElement.ActualCurve));
+            return new List<TGfcShape> { shape };
         }
         #endregion
     }

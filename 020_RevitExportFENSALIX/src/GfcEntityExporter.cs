@@ -39,14 +39,8 @@ namespace RevitExport.FENSALIX
             m_HostElement = element;
         }
 
-        protected virtual void createElement(Element element, GFloor gFloor)
-        {
-        }
-
-        protected virtual List<TGfcShape> createShape(Element element, Transform transform)
-        {
-            return new List<TGfcShape>();
-        }
+        protected abstract void createElement(Element element, GFloor gFloor);
+        protected abstract List<TGfcShape> createShape(Element element, Transform transform);
 
         /// <summary>
         /// 返回数据的自定义属性名称，用于统计报表

@@ -18,7 +18,7 @@ using RevitGeometryUtil;
 
 namespace RevitExport.FENSALIX
 {
-    public class GfcNomalWallExporter<TGfcElement, TGfcShape> : GfcEntityExporter<TGfcElement, TGfcShape>
+    public abstract class GfcNomalWallExporter<TGfcElement, TGfcShape> : GfcEntityExporter<TGfcElement, TGfcShape>
         where TGfcElement : NGfc2Entity, ICloneable
         where TGfcShape : NGfc2Shape
     {
@@ -45,6 +45,27 @@ namespace RevitExport.FENSALIX
         }
 
         protected List<int> children = new List<int>();
+
+        /// <summary>
+        /// One line shape along the extend's actual curve; keeps the curve and the corner
+        /// elevations for the finishes finalize writes.
+        /// </summary>
+        protected override List<TGfcShape> createShape(Element element, Transform transform)
+        {
+            m_WallDecorateInfo = new WallDecorateInfo();
+            m_WallDecorateInfo.HostCurve = Extend.ActualCurve;
+            m_WallDecorateInfo.Wall = element;
+            if (Extend.PtEndBottom != null && Extend.PtEndTop != null && Extend.PtStTop != null && Extend.PtStBottom != null)
+            {
+                m_WallDecorateInfo.BottomEndId = GfcCommonExporter.ExportElev(m_ModelExporter.Writer, Extend.PtEndBottom.Z * 0.3048 - m_Floor.Elevation, "层底标高");
+                m_WallDecorateInfo.BottomStId = GfcCommonExporter.ExportElev(m_ModelExporter.Writer, Extend.PtStBottom.Z * 0.3048 - m_Floor.Elevation, "层底标高");
+                m_WallDecorateInfo.TopEndId = GfcCommonExporter.ExportElev(m_ModelExporter.Writer, Extend.PtEndTop.Z * 0.3048 - m_Floor.Elevation, "层底标高");
+                m_WallDecorateInfo.TopStId = GfcCommonExporter.ExportElev(m_ModelExporter.Writer, Extend.PtStTop.Z * 0.3048 - m_Floor.Elevation, "层底标高");
+            }
+            TGfcShape shape = (TGfcShape)Activator.CreateInstance(typeof(TGfcShape));
+            invokeMethod(shape, "setLine", GfcGeometryExporter.ExportCurve2d(m_ModelExporter.Writer, Extend.ActualCurve, transform));
+            return new List<TGfcShape> { shape };
+        }
         
         protected override void finalize(Element element)
         {

@@ -9,7 +9,7 @@ namespace RevitExport.FENSALIX
     /// Base for element types exported as a solid shape; the shape comes from createSolidShape with
     /// its last flag false.
     /// </summary>
-    public class GfcSolidShapeExporterBase<TGfcElement> : GfcEntityExporter<TGfcElement, NGfc2SolidShape>
+    public abstract class GfcSolidShapeExporterBase<TGfcElement> : GfcEntityExporter<TGfcElement, NGfc2SolidShape>
         where TGfcElement : NGfc2Entity, System.ICloneable
     {
         protected double m_angel;

@@ -170,7 +170,7 @@ namespace RevitExport.FENSALIX
     /// Base exporter for walls exported as solids, optionally from split pieces, with their doors,
     /// windows and openings nested beneath them.
     /// </summary>
-    public class GfcAbnormityWallExporter<TGfcElement> : GfcEntityExporter<TGfcElement, NGfc2SolidShape> where TGfcElement : NGfc2Entity, ICloneable
+    public abstract class GfcAbnormityWallExporter<TGfcElement> : GfcEntityExporter<TGfcElement, NGfc2SolidShape> where TGfcElement : NGfc2Entity, ICloneable
     {
         /// <summary>
         /// Ids of the door, window and opening entities exported for this wall, collected by

@@ -35,6 +35,16 @@ namespace RevitExport.FENSALIX
         protected override void createElement()
         {
         }
+
+        /// <summary>
+        /// One line shape along the wall's location curve.
+        /// </summary>
+        protected override System.Collections.Generic.List<TGfcShape> createShape()
+        {
+            TGfcShape shape = (TGfcShape)Activator.CreateInstance(typeof(TGfcShape));
+            InvokeMethod(shape, "setLine", GfcGeometryExporter.ExportCurve2d(_exporter.GfcFileWriter, ((GWallBase)DrawObj).Location));
+            return new System.Collections.Generic.List<TGfcShape> { shape };
+        }
         #endregion
     }
 }

@@ -36,6 +36,18 @@ namespace RevitExport.FENSALIX
             m_InsertPt2D.X = 0;
             m_InsertPt2D.Y = 0;
         }
+        /// <summary>
+        /// The grid is written whole by Export(RevitData), not element by element.
+        /// </summary>
+        protected override void createElement(Element element, GFloor gFloor)
+        {
+        }
+
+        protected override List<NGfc2PointShape2d> createShape(Element element, Transform transform)
+        {
+            return new List<NGfc2PointShape2d>();
+        }
+
         public void Export(RevitData data)
         {
             try

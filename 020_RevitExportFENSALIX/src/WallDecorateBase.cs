@@ -67,6 +67,22 @@ namespace RevitExport.FENSALIX
             GetGfcWallSweepInfo(element, m_HostWall, ref m_Height, ref m_Thickness, ref m_Curve, ref m_StElev, ref m_EndElev, ref m_BLeft);
         }
 
+        /// <summary>
+        /// Doors, windows and openings placed on a point: the shape at the insert point GetSection
+        /// found, turned as the element is.
+        /// </summary>
+        protected override List<TGfcShape> createShape(Element element, Transform transform)
+        {
+            TGfcShape shape = (TGfcShape)Activator.CreateInstance(typeof(TGfcShape));
+            invokeMethod(shape, "setInsertPt", GfcGeometryExporter.ExportVector2d(m_ModelExporter.Writer, m_InsertPt));
+            invokeMethod(shape, "setLocalCoordinate", m_ModelExporter.GetCoordinateId());
+            if (element.Location is LocationPoint)
+            {
+                invokeMethod(shape, "setAngle", (element.Location as LocationPoint).Rotation);
+            }
+            return new List<TGfcShape> { shape };
+        }
+
         protected  List<NGfc2SolidShape> createSolidShape(Element element, Transform transform)
         {
             // Hosts that are not walls take the overload with the opening flag off, not the

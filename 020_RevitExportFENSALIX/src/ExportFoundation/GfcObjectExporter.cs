@@ -56,10 +56,7 @@ namespace RevitExport.FENSALIX.ExportFoundation
         /// 创建Gfc实体集合
         /// </summary>
         /// <returns></returns>
-        protected virtual List<TGfcShape> createShape()
-        {
-            return new List<TGfcShape>();
-        }
+        protected abstract List<TGfcShape> createShape();
         #endregion
 
         #region 虚方法
