@@ -616,7 +616,7 @@ namespace Revit2GFCControls
                     bool bCate = false;
                     // The category is looked up only for the first key with a given base name.
                     // Later keys reuse the entry already created.
-                    string category = Utility.GetGldCategory(gldName, ref bCate);
+                    string category = Utility.GetNormerixCategory(gldName, ref bCate);
                     ExportCountInfo info2 = new ExportCountInfo();
                     info2.Category = category;
                     info2.Name = gldName;

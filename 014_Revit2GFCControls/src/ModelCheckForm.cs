@@ -139,7 +139,7 @@ namespace Revit2GFCControls
             HashSet<QCElementInfo> infos = new HashSet<QCElementInfo>(QCElementInfoComparer.Comparer);
 
             HashSet<FamilyTag> set = new HashSet<FamilyTag>(FamilyTagComparer.Comparer);
-            foreach (KeyValuePair<FamilyTag, string> p in data.GLDTypeTable)
+            foreach (KeyValuePair<FamilyTag, string> p in data.NORMERIXTypeTable)
             {
                 if (data.DetailSymbolTable.ContainsKey(p.Key))
                 {
@@ -159,8 +159,8 @@ namespace Revit2GFCControls
                 string type = string.Empty;
                 if (data.ElementTransData.ContainsKey(tag))
                 {
-                    category = data.ElementTransData[tag].GldCategory;
-                    type = data.ElementTransData[tag].GldType;
+                    category = data.ElementTransData[tag].NormerixCategory;
+                    type = data.ElementTransData[tag].NormerixType;
                 }
 
                 // Tags missing a category or a type are left out of the tree.
@@ -524,7 +524,7 @@ namespace Revit2GFCControls
                     }
                 }
             }
-            RevitModel.Current().DocStorager.SetGLDTypeTable();
+            RevitModel.Current().DocStorager.SetNORMERIXTypeTable();
             // IgnorePrevious is true when the "check ignored items" box is unchecked.
             this.ignore = !cbIgnore.Checked;
             this.Close();

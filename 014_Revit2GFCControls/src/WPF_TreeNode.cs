@@ -8,9 +8,9 @@ namespace Revit2GFCControls
 {
     public class WPF_TreeNode : INotifyPropertyChanged
     {
-        public AfterChecked CheckedEvent;
+        public AfterCheckedEvent CheckedEvent;
 
-        public AfterChecked UnCheckedEvent;
+        public AfterCheckedEvent UnCheckedEvent;
 
         public event PropertyChangedEventHandler PropertyChanged;
 

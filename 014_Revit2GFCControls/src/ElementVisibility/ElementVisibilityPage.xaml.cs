@@ -14,6 +14,7 @@ namespace Revit2GFCControls.ElementVisibility {
     using TreeNode = System.Windows.Forms.TreeNode;
     using TreeViewEventArgs = System.Windows.Forms.TreeViewEventArgs;
     using TreeViewAction = System.Windows.Forms.TreeViewAction;
+    using CheckState = System.Windows.Forms.CheckState;
     using Revit2GFCControls.ElementVisibility;
     using Revit2GFCModel;
     using Revit2GFCCore;

@@ -1441,11 +1441,11 @@ namespace Revit2GFCControls.NavigationPage
             {
                 foreach (KeywordConfig config in pair.Value)
                 {
-                    if (config.NORMERIXType.CompareTo("剪力墙") == 0)
+                    if (config.GLDType.CompareTo("剪力墙") == 0)
                     {
                         shearWallKeywords.AddRange(config.Keywords);
                     }
-                    else if (config.NORMERIXType.CompareTo("砌体墙") == 0)
+                    else if (config.GLDType.CompareTo("砌体墙") == 0)
                     {
                         masonryWallKeywords.AddRange(config.Keywords);
                     }

@@ -127,7 +127,7 @@ namespace Revit2GFCControls.NavigationPage
                             if (revitdata.ElementTransData.ContainsKey(tag) &&
                                 elements.Count > 0)
                             {
-                                string GldType = revitdata.ElementTransData[tag].GldType;
+                                string GldType = revitdata.ElementTransData[tag].NormerixType;
                                 string SimpleGldType = ElementTransformator.GetSimpleGldTypeName(GldType);
                                 if (ElementTransformator.NoProfessionElements.Contains(SimpleGldType))
                                 {
@@ -150,7 +150,7 @@ namespace Revit2GFCControls.NavigationPage
                                         // stays as it was.
                                         if (revitdata.ElementTransData.ContainsKey(associatedTag))
                                         {
-                                            info.GldCategory = revitdata.ElementTransData[associatedTag].GldCategory;
+                                            info.NormerixCategory = revitdata.ElementTransData[associatedTag].NormerixCategory;
                                             // Writing the info back keeps the change even if
                                             // ElementTransInfo is a value type.
                                             revitdata.ElementTransData[tag] = info;

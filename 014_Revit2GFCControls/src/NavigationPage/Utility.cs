@@ -17,7 +17,7 @@ namespace Revit2GFCControls.NavigationPage
             // only once.
             HashSet<Element> set = new HashSet<Element>(ElementComparer.Comparer);
             //复制剩余项，用于特殊构件处理
-            foreach (var pair in curData.GLDTypeTable)
+            foreach (var pair in curData.NORMERIXTypeTable)
             {
                 // A type whose mapped category is null or empty counts as unmapped, and all its
                 // elements are collected; types missing from SymbolTable add nothing.
@@ -35,7 +35,7 @@ namespace Revit2GFCControls.NavigationPage
             return set;
         }
 
-        public static string GetGldCategory(string gldType, ref bool hasMaterial)
+        public static string GetNormerixCategory(string gldType, ref bool hasMaterial)
         {
             string category = "";
 
@@ -124,7 +124,7 @@ namespace Revit2GFCControls.NavigationPage
                         {
                             // 基础类构件（基础梁、承台梁、垫层除外）取基础一项
                             bool hasMat = false;
-                            string tempType = GetGldCategory(gldType, ref hasMat);
+                            string tempType = GetNormerixCategory(gldType, ref hasMat);
                             if (string.Compare(tempType, "基础", StringComparison.OrdinalIgnoreCase) == 0 
                                 && string.Compare(gldType, "基础梁", StringComparison.OrdinalIgnoreCase) != 0
                                 && string.Compare(gldType, "承台梁", StringComparison.OrdinalIgnoreCase) != 0

@@ -874,7 +874,7 @@ namespace Revit2GFCControls.Public
 			this.m_levelRerverseSelectBtn = new System.Windows.Forms.Button();
 			this.m_levelUnSelectAllBtn = new System.Windows.Forms.Button();
 			this.m_levelSelectAllBtn = new System.Windows.Forms.Button();
-			this.m_levelTree = new Revit2GFCControls.Public.TreeViewEx();
+			this.m_levelTree = new Revit2GFCControls.TreeViewEx();
 			this.panel2 = new System.Windows.Forms.Panel();
 			this.m_cancelBtn = new System.Windows.Forms.Button();
 			this.m_exportBtn = new System.Windows.Forms.Button();
@@ -882,7 +882,7 @@ namespace Revit2GFCControls.Public
 			this.m_elementRerverseSelectBtn = new System.Windows.Forms.Button();
 			this.m_elementUnSelectAllBtn = new System.Windows.Forms.Button();
 			this.m_elementSelectAllBtn = new System.Windows.Forms.Button();
-			this.m_elementTree = new Revit2GFCControls.Public.TreeViewEx();
+			this.m_elementTree = new Revit2GFCControls.TreeViewEx();
 			this.panel1.SuspendLayout();
 			this.groupBox1.SuspendLayout();
 			this.panel2.SuspendLayout();

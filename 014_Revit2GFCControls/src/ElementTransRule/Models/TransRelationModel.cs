@@ -89,25 +89,25 @@ namespace Revit2GFCControls.ElementTransRule.Models
 
     }
 
-    public class NORMERIXTypeItem :NotificationObject
+    public class GLDTypeItem :NotificationObject
     {
-        private string normerixTypeName;
+        private string gldTypeName;
         
         /// <summary>
         /// Each item owns its own pair instances; constructors and Clone copy pairs rather than
         /// share them.
         /// </summary>
         private ObservableCollection<TransPair> pairs;
-        public string NORMERIXTypeName
+        public string GLDTypeName
         {
             set
             {
-                this.normerixTypeName = value;
-                this.RaisePropertyChanged("NORMERIXTypeName");
+                this.gldTypeName = value;
+                this.RaisePropertyChanged("GLDTypeName");
             }
             get
             {
-                return normerixTypeName;
+                return gldTypeName;
             }
         }
         public ObservableCollection<TransPair> Pairs
@@ -122,18 +122,18 @@ namespace Revit2GFCControls.ElementTransRule.Models
                 return pairs;
             }
         }
-        public NORMERIXTypeItem()
+        public GLDTypeItem()
         {
-            normerixTypeName = "";
+            gldTypeName = "";
             pairs = new ObservableCollection<TransPair>();
         }      
         /// <summary>
         /// The given pairs are cloned one by one, so later edits to iPairs or its elements do not
         /// reach this item. A null iPairs throws.
         /// </summary>
-        public NORMERIXTypeItem(string name, ObservableCollection<TransPair> iPairs)
+        public GLDTypeItem(string name, ObservableCollection<TransPair> iPairs)
         {
-            normerixTypeName = name;
+            gldTypeName = name;
             pairs = new ObservableCollection<TransPair>();
             foreach (TransPair tPair in iPairs)
             {
@@ -146,10 +146,10 @@ namespace Revit2GFCControls.ElementTransRule.Models
         /// Deep copy: the new item gets new TransPair objects, so editing the copy leaves the
         /// original rules untouched.
         /// </summary>
-        public NORMERIXTypeItem Clone()
+        public GLDTypeItem Clone()
         {
-            NORMERIXTypeItem iItem = new NORMERIXTypeItem();
-            iItem.NORMERIXTypeName = normerixTypeName;
+            GLDTypeItem iItem = new GLDTypeItem();
+            iItem.GLDTypeName = gldTypeName;
             foreach (TransPair tPair in pairs)
             {
                 TransPair iPair = tPair.Clone();
@@ -163,7 +163,7 @@ namespace Revit2GFCControls.ElementTransRule.Models
     {
         private string professionName;
         private string systemKeyword;
-        private ObservableCollection<NORMERIXTypeItem> normerixItems;
+        private ObservableCollection<GLDTypeItem> gldItems;
         public string ProfessionName
         {
             set
@@ -188,35 +188,35 @@ namespace Revit2GFCControls.ElementTransRule.Models
                 return systemKeyword;
             }
         }
-        public ObservableCollection<NORMERIXTypeItem> NormerixItems
+        public ObservableCollection<GLDTypeItem> GldItems
         {
             set
             {
-                this.normerixItems = value;
-                this.RaisePropertyChanged("NormerixItems");
+                this.gldItems = value;
+                this.RaisePropertyChanged("GldItems");
             }
             get
             {
-                return normerixItems;
+                return gldItems;
             }
         }
         public ProfessionItem()
         {
             professionName = "";
             systemKeyword = "";
-            normerixItems = new ObservableCollection<NORMERIXTypeItem>();
+            gldItems = new ObservableCollection<GLDTypeItem>();
         }
-        public ProfessionItem(string name, string keyword, ObservableCollection<NORMERIXTypeItem> iNormerixItems)
+        public ProfessionItem(string name, string keyword, ObservableCollection<GLDTypeItem> iGldItems)
         {
             professionName = name;
             systemKeyword = keyword;
             // A new collection is filled with clones of each type item, so the profession never
             // aliases the caller's list.
-            normerixItems = new ObservableCollection<NORMERIXTypeItem>();
-            foreach (NORMERIXTypeItem tItem in iNormerixItems)
+            gldItems = new ObservableCollection<GLDTypeItem>();
+            foreach (GLDTypeItem tItem in iGldItems)
             {
-                NORMERIXTypeItem iItem = tItem.Clone();
-                normerixItems.Add(iItem);
+                GLDTypeItem iItem = tItem.Clone();
+                gldItems.Add(iItem);
             }
         }
 
@@ -229,12 +229,12 @@ namespace Revit2GFCControls.ElementTransRule.Models
             ProfessionItem iItem = new ProfessionItem();
             iItem.ProfessionName = professionName;
             iItem.SystemKeyword = systemKeyword;
-            foreach (NORMERIXTypeItem tItem in normerixItems)
+            foreach (GLDTypeItem tItem in gldItems)
             {
-                NORMERIXTypeItem iGtem = tItem.Clone();
+                GLDTypeItem iGtem = tItem.Clone();
                 // Added through the getter of the fresh collection made by the default
-                // constructor, so no PropertyChanged is raised for NormerixItems.
-                iItem.NormerixItems.Add(iGtem);
+                // constructor, so no PropertyChanged is raised for GldItems.
+                iItem.GldItems.Add(iGtem);
             }
             return iItem;
         }
