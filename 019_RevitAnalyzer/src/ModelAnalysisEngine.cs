@@ -1,7 +1,6 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Events;
 using Revit2GFCModel;
-using Revit2GLD;
 using RevitAnalyzer.CommonEntity;
 using RevitAnalyzer.PreProcess;
 using RevitAnalyzer.RevitConverter;
@@ -9,7 +8,6 @@ using RevitAnalyzer.RevitConverter.Entity;
 using RevitAnalyzer.RevitMonitor;
 using RevitAnalyzer.RevitMonitor.Entity;
 using RevitAnalyzer.RevitMonitor.Monitor;
-using RevitAnalyzer.RevitShareParameter;
 using RevitGeometryUtil;
 using System;
 using System.Collections.Generic;
@@ -82,7 +80,7 @@ namespace RevitAnalyzer
                             // Only the first mapped element type is used; NULL means the element
                             // is not analysed.
                             GElementType eType = typeConvertor.ToElementType(data.GetGLDType(e)).First();
-                            if (eType != GElementType.NULL)
+                            if (eType != GElementType.None)
                             {
                                 GCacheObject tmp = new GCacheObject(typeConvertor.ToElementType(data.GetGLDType(e)).First());
                                 tmp.RvtEle = e;
@@ -231,7 +229,7 @@ namespace RevitAnalyzer
             foreach (Element e in eleCollector)
             {
                 GElementType eType = typeConvertor.ToElementType(data.GetGLDType(e)).First();
-                if (eType != GElementType.NULL)
+                if (eType != GElementType.None)
                 {
                     GCacheObject tmp = new GCacheObject(eType);
                     tmp.RvtEle = e;

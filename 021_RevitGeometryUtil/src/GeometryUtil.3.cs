@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Autodesk.Revit.DB;
-using NORMERIXRevitAPI;
+using GLDRevitAPI;
 using System.Linq;
 
 namespace RevitGeometryUtil
@@ -189,7 +189,7 @@ namespace RevitGeometryUtil
                         break;
                     }
 
-                    if (!MathUtil.IsAlmostEqual(dRadius, cy.get_Radius(0).X))
+                    if (!MathUtil.IsAlmostEqual(dRadius, cy.get_Radius(0).GetLength()))
                     {
                         allCircle = false;
                         break;

@@ -2,10 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
-using NORMERIXRevitAPI;
 using RevitGeometryUtil;
 
-namespace Revit2TELTAVIOOperation
+namespace Revit2GFCOperation
 {
     public class WallExtend
     {

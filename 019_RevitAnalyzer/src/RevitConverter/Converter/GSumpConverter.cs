@@ -7,9 +7,7 @@ using System.Linq;
 using RevitAnalyzer.RevitConverter.Entity;
 using RevitGeometryUtil;
 using RevitAnalyzer.CommonEntity;
-using RevitAnalyzer.RevitConverter.OpeningAnalysis;
 using Revit2GFCOperation;
-using RevitGeometryUtil.ElementInfo;
 
 namespace RevitAnalyzer.RevitConverter.Converter
 {
@@ -131,7 +129,7 @@ namespace RevitAnalyzer.RevitConverter.Converter
                 {
                     switch (foundObj.ElementType)
                     {
-                        case GElementType.Normal_RaftFD:
+                        case GElementType.NormalRaftFD:
                             if (curConverterObj.Origin.DocId == -1)
                             {
                                 //rvt模型文件
@@ -148,7 +146,7 @@ namespace RevitAnalyzer.RevitConverter.Converter
                                 }
                             }
                             break;
-                        case GElementType.Normal_PileCap:
+                        case GElementType.PointPileCap:
                             if (curConverterObj.Origin.DocId == -1)
                             {
                                 //rvt模型文件
@@ -334,14 +332,14 @@ namespace RevitAnalyzer.RevitConverter.Converter
                         // must run the opposite way.
                         if (bBottom)
                         {
-                            if (!topInCurve.IsDirectionSame(curve))
+                            if (!GeometryUtil.IsDirectionSame(topInCurve, curve))
                             {
                                 continue;
                             }
                         }
                         else
                         {
-                            if (topInCurve.IsDirectionSame(curve))
+                            if (GeometryUtil.IsDirectionSame(topInCurve, curve))
                             {
                                 continue;
                             }

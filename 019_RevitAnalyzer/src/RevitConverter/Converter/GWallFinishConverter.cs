@@ -1,7 +1,5 @@
 using GLDRevitAPI;
-using Revit2GFCCore.ExpandRevitElement;
 using Revit2GFCModel;
-using Revit2GFCModel.ExpandExterior;
 using Revit2GFCOperation;
 using RevitAnalyzer.CommonEntity;
 using RevitAnalyzer.RevitConverter.Entity;
@@ -152,7 +150,7 @@ namespace RevitAnalyzer.RevitConverter.Converter
                                 // The piece must run the same way as the host; when reversed,
                                 // start and end corners are swapped to stay consistent with the
                                 // location.
-                                if (!reCurve.IsDirectionSame(parentCurve))
+                                if (!GeometryUtil.IsDirectionSame(reCurve, parentCurve))
                                 {
                                     reCurve = reCurve.ReverseCurve();
                                     XYZ bottomStart = wall.StartBottomPt;
@@ -197,7 +195,7 @@ namespace RevitAnalyzer.RevitConverter.Converter
                                 wall.EndTopPt = new XYZ(end.X, end.Y, maxZ);
                                 wall.Name = obj.RvtEle.Name;
                                 Curve reCurve = WallOperation.TransformCurve(overlap, gap, (double)parentWidth / 2);
-                                if (!reCurve.IsDirectionSame(parentCurve))
+                                if (!GeometryUtil.IsDirectionSame(reCurve, parentCurve))
                                 {
                                     reCurve = reCurve.ReverseCurve();
                                 }
@@ -311,7 +309,7 @@ namespace RevitAnalyzer.RevitConverter.Converter
                         wall.EndTopPt = new XYZ(end.X, end.Y, maxZ);
                         wall.Name = obj.RvtEle.Name;
                         Curve reCurve = WallOperation.TransformCurve(parentCurve, vector, (double)parentWidth / 2);
-                        if (!reCurve.IsDirectionSame(parentCurve))
+                        if (!GeometryUtil.IsDirectionSame(reCurve, parentCurve))
                         {
                             reCurve = reCurve.ReverseCurve();
                         }
@@ -332,8 +330,8 @@ namespace RevitAnalyzer.RevitConverter.Converter
             List<GDrawObject> results = new List<GDrawObject>();
             // Only brick and force walls, in all three forms, can host a finish.
             IList<GDrawObject> parents = this.queryParent(obj, GElementType.BrickWall, GElementType.ForceWall,
-                GElementType.Normal_BrickWall, GElementType.Normal_ForceWall, GElementType.Section_BrickWall,
-                GElementType.Section_ForceWall);
+                GElementType.NormalBrickWall, GElementType.NormalForceWall, GElementType.SectionBrickWall,
+                GElementType.SectionForceWall);
             // With no host the element is kept as an unsplit drawable object.
             if(parents.Count < 1)
             {
@@ -361,8 +359,8 @@ namespace RevitAnalyzer.RevitConverter.Converter
             }
             GWall gParent = parent as GWall;
             IList<GDrawObject> descendants = GDatabase.Instance().QueryChilren(gParent);
-            descendants = descendants.Where(e => e.ElementType == GElementType.Normal_InsulatingLayer || 
-                e.ElementType == GElementType.Normal_WallFaceFinish).ToList();
+            descendants = descendants.Where(e => e.ElementType == GElementType.LineInsulatingLayer || 
+                e.ElementType == GElementType.LineWallFaceFinish).ToList();
             // Only children built from the same element in the same document count, so finishes of
             // other walls stay.
             var hosted = from e in descendants
