@@ -1,11 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using NORMERIXRevitAPI;
 using Autodesk.Revit.DB;
 using RevitGeometryUtil;
 
-namespace Revit2TELTAVIOOperation
+namespace Revit2GFCOperation
 {
     /// <summary>
     /// A bounding-box node of one side-face loop. Parent points to the box that encloses it.
@@ -70,7 +69,7 @@ namespace Revit2TELTAVIOOperation
                     }
                     ex.Edges = edges;
                     //重新创建 Outline
-                    var box = edges.CalCurvesBoundingBox();
+                    var box = CurveUtils.CalCurvesBoundingBox(edges);
                     ex.Outline = new Outline(box.Min, box.Max);
                     outlineExes.Add(ex);
                 }
@@ -102,7 +101,7 @@ namespace Revit2TELTAVIOOperation
             {
                 var extend = new WallExtend();
                 extend.Wall = wall;
-                extend.Loop = parent.Edges.CombainLoop();
+                extend.Loop = GeometryUtil.CombainLoop(parent.Edges);
                 if (!extend.CalVertextInfo())
                 {
                     extends.Clear();

@@ -1,14 +1,11 @@
 using Autodesk.Revit.DB;
 using RevitAnalyzer.CommonEntity;
-using RevitAnalyzer.GeometryHandle.ElementInfoCache;
 using RevitAnalyzer.RevitConverter.Entity;
 using RevitGeometryUtil;
-using RevitGeometryUtil.ElementInfo;
 using System;
 using System.Collections.Generic;
 using GLDRevitAPI;
 using Revit2GFCOperation;
-using RevitAnalyzer.RevitConverter.OpeningAnalysis;
 
 namespace RevitAnalyzer.RevitConverter.Converter
 {
@@ -18,7 +15,7 @@ namespace RevitAnalyzer.RevitConverter.Converter
         {
             // Windows use the shared opening conversion with both the normal and the plain window
             // element types.
-            return convert<GWindow>(obj, GElementType.Normal_Window, GElementType.Window);
+            return convert<GWindow>(obj, GElementType.LineWindow, GElementType.Window);
         } 
     }
 }

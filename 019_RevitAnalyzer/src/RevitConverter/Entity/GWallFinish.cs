@@ -3,7 +3,6 @@ namespace RevitAnalyzer.RevitConverter.Entity
     using Autodesk.Revit.DB;
     using RevitGeometryUtil;
     using Revit2GFCModel;
-    using RevitAnalyzer.DlgViews.VariableLibrary.Construction;
     using System.Collections.Generic;
     using System.Web;
     using RevitAnalyzer.Utility;
@@ -28,9 +27,9 @@ namespace RevitAnalyzer.RevitConverter.Entity
         /// </summary>
         public GWallFinish(CommonEntity.GCacheObject cacheObj, IList<GeometryObject> geometies) : base(cacheObj, geometies)
         {
-            this.ElementType = CommonEntity.GElementType.Normal_WallFaceFinish;
+            this.ElementType = CommonEntity.GElementType.LineWallFaceFinish;
         }
-        public GWallFinish() { this.ElementType = CommonEntity.GElementType.Normal_WallFaceFinish; }
+        public GWallFinish() { this.ElementType = CommonEntity.GElementType.LineWallFaceFinish; }
         /// <summary>
         /// 名称
         /// </summary>
