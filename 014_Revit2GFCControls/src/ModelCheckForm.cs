@@ -539,7 +539,7 @@ namespace Revit2GFCControls
 
         private void btnModelMap_Click(object sender, EventArgs e)
         {
-            GLDRulesForm form = new GLDRulesForm(this.curData);
+            TransformRuleForm form = new TransformRuleForm(this.curData);
             form.ShowDialog();
         }
 

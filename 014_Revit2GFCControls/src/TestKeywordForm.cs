@@ -26,7 +26,7 @@ namespace Revit2GFCControls
             // Start must fill RevitDataCollection first; the index into it below throws if the
             // collection is empty.
             RevitController.Start(revitDoc, true);
-            NORMERIXRulesForm form = new NORMERIXRulesForm(RevitModel.Current().RevitDataCollection[0]);
+            TransformRuleForm form = new TransformRuleForm(RevitModel.Current().RevitDataCollection[0]);
             form.ShowDialog();
             return Autodesk.Revit.UI.Result.Succeeded;
         }

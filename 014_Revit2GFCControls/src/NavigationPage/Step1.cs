@@ -10,8 +10,6 @@ using Revit2GFCModel.Floor;
 using Microsoft.Win32;
 using System.Linq;
 using Revit2GFCControls.NavigationPage.Floor;
-using Revit2GFCCore.Base;
-using Revit2GFCCore.Validation;
 
 #region 警告
 // ReSharper disable PossibleNullReferenceException
