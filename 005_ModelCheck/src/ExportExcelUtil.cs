@@ -86,7 +86,7 @@ namespace ModelCheck
                         sheet.writeStr(i + 2, row, str); row++;
                         sheet.writeStr(i + 2, row, lst[i].GLDType); row++;
                         sheet.writeStr(i + 2, row, lst[i].Descript); row++;
-                        str = (lst[i].State == RepairState.eAuto ? "自动修复" : "手动修复");
+                        str = (lst[i].State == RepairState.Auto ? "自动修复" : "手动修复");
                         sheet.writeStr(i + 2, row, str); row++;
                         str = (lst[i].Ignore ? "是" : "否");
                         sheet.writeStr(i + 2, row, str); row++;

@@ -4,7 +4,6 @@ using System.Linq;
 
 using Autodesk.Revit.DB;
 using Revit2GFCModel;
-using CheckEngine;
 using GLDRevitAPI;
 using RevitAnalyzer;
 using RevitAnalyzer.CommonEntity;
@@ -12,7 +11,6 @@ using RevitAnalyzer.RevitConverter;
 using RevitAnalyzer.RevitConverter.Entity;
 using RevitAnalyzer.RevitConverter.Converter;
 using ModelCheck.GChecker;
-using ModelCheck.GOutCheckXml;
 
 
 namespace ModelCheck

@@ -4,9 +4,7 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using RevitAnalyzer;
 using RevitAnalyzer.RevitConverter.Entity;
-using ModelCheck.GOutCheckXml;
 using Revit2GFCModel;
-using CheckEngine;
 using GLDRevitAPI;
 
 namespace ModelCheck

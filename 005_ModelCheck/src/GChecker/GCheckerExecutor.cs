@@ -38,51 +38,50 @@ namespace ModelCheck.GChecker
         private void registerChecker()
         {
             GObjectChecker wallChecker = new GWallChecker();
-            _table[GElementType.SysWallType] = wallChecker;
-            _table[GElementType.BasicWallType] = wallChecker;
-            _table[GElementType.CurtainWallType] = wallChecker;
+            _table[GElementType.NormalForceWall] = wallChecker;
+            _table[GElementType.NormalBrickWall] = wallChecker;
+            _table[GElementType.NormalCurtainWall] = wallChecker;
 
 
             GObjectChecker sectionChecker = new GSectionWallChecker();
-            _table[GElementType.WallSectionType] = sectionChecker;
-            _table[GElementType.WallSectionTypeOfContainLayer] = sectionChecker;
+            _table[GElementType.SectionForceWall] = sectionChecker;
+            _table[GElementType.SectionBrickWall] = sectionChecker;
 
             GObjectChecker openingChecker = new GOpeningChecker();
-            _table[GElementType.DoorType] = openingChecker;
-            _table[GElementType.WindowType] = openingChecker;
-            // DoorType is assigned a second time to the same checker, so it has no effect.
-            _table[GElementType.DoorType] = openingChecker;
+            _table[GElementType.LineDoor] = openingChecker;
+            _table[GElementType.LineWindow] = openingChecker;
+            // LineDoor is assigned a second time to the same checker, so it has no effect.
+            _table[GElementType.LineDoor] = openingChecker;
 
             GObjectChecker wallDecorationChecker = new GWallDecorationChecker();
-            _table[GElementType.WindowCurtainGridType] = wallDecorationChecker;
-            _table[GElementType.CurtainWallVerticalMullionType] = wallDecorationChecker;
-            _table[GElementType.StairsHandrailType] = wallDecorationChecker;
-            _table[GElementType.StairsRunType] = wallDecorationChecker;
+            _table[GElementType.LineWallFaceFinish] = wallDecorationChecker;
+            _table[GElementType.LineWainscot] = wallDecorationChecker;
+            _table[GElementType.LineSkirting] = wallDecorationChecker;
+            _table[GElementType.LineInsulatingLayer] = wallDecorationChecker;
 
             GObjectChecker hungCeilingChecker = new GHungCeilingChecker();
-            _table[GElementType.CeilingType] = hungCeilingChecker;
+            _table[GElementType.Normal_Ceiling] = hungCeilingChecker;
 
             GObjectChecker faceChecker = new GFaceChecker();
-            _table[GElementType.FloorType] = faceChecker;
-            _table[GElementType.OutlineType] = faceChecker;
-            _table[GElementType.HoleType] = faceChecker;
-            _table[GElementType.TableType] = faceChecker;
-            _table[GElementType.DividingType] = faceChecker;
-            _table[GElementType.GridType] = faceChecker;
-            _table[GElementType.WallHoleType] = faceChecker;
+            _table[GElementType.Normal_BeamSlab] = faceChecker;
+            _table[GElementType.Normal_NoBeamSlab] = faceChecker;
+            _table[GElementType.Normal_FlatSlab] = faceChecker;
+            _table[GElementType.Normal_ArchSlab] = faceChecker;
+            _table[GElementType.Normal_CantileverSlab] = faceChecker;
+            _table[GElementType.Normal_AirSlab] = faceChecker;
+            _table[GElementType.NormalRaftFD] = faceChecker;
+            _table[GElementType.NormalBedding] = faceChecker;
 
             GObjectChecker beamChecker = new GBeamChecker();
-            _table[GElementType.BeamOnLevelType] = beamChecker;
-            _table[GElementType.BeamVerticalType] = beamChecker;
-            _table[GElementType.BeamDiagitalType] = beamChecker;
-            _table[GElementType.ColumnType] = beamChecker;
-            _table[GElementType.PillarLightBlockType] = beamChecker;
-            _table[GElementType.RailType] = beamChecker;
-            _table[GElementType.PilerType] = beamChecker;
-            _table[GElementType.PileDirectionType] = beamChecker;
-            // The horizontal mullion is checked like a beam, while the vertical mullion is
-            // registered with the wall decoration checker above.
-            _table[GElementType.CurtainWallHorizontalMullionType] = beamChecker;
+            _table[GElementType.Normal_WMBeam] = beamChecker;
+            _table[GElementType.Normal_KZBeam] = beamChecker;
+            _table[GElementType.Normal_FKJBeam] = beamChecker;
+            _table[GElementType.Normal_JZBeam] = beamChecker;
+            _table[GElementType.Normal_LCBeam] = beamChecker;
+            _table[GElementType.NormalLinkBeam] = beamChecker;
+            _table[GElementType.NormalTieBeam] = beamChecker;
+            _table[GElementType.Normal_FDLXBeam] = beamChecker;
+            _table[GElementType.Normal_FDBeam] = beamChecker;
         }
 
         public GObjectChecker QueryChecker(GElementType elementType)
@@ -109,8 +108,8 @@ namespace ModelCheck.GChecker
             // results gathered so far, which may be an empty list.
             try
             {
-                // Plain Element types are never checked.
-                if (obj.ElementType == GElementType.Element)
+                // Objects of no element type are never checked.
+                if (obj.ElementType == GElementType.None)
                 {
                     return results;
                 }

@@ -29,69 +29,66 @@ namespace ModelCheck.GChecker
         {
             // This single list object is shared by all four wall keys. Editing it changes the rule
             // for every wall type at once.
-            List<GElementType> wallElementTypes = new List<GElementType>(){GElementType.SysWallType, GElementType.BasicWallType, 
-                                        GElementType.WallSectionTypeOfContainLayer, GElementType.WallSectionType};
-            _overlapTable[GElementType.SysWallType] = wallElementTypes;
-            _overlapTable[GElementType.BasicWallType] = wallElementTypes;
-            _overlapTable[GElementType.WallSectionTypeOfContainLayer] = wallElementTypes;
-            _overlapTable[GElementType.WallSectionType] = wallElementTypes;
+            List<GElementType> wallElementTypes = new List<GElementType>(){GElementType.NormalForceWall, GElementType.NormalBrickWall, 
+                                        GElementType.SectionForceWall, GElementType.SectionBrickWall};
+            _overlapTable[GElementType.NormalForceWall] = wallElementTypes;
+            _overlapTable[GElementType.NormalBrickWall] = wallElementTypes;
+            _overlapTable[GElementType.SectionForceWall] = wallElementTypes;
+            _overlapTable[GElementType.SectionBrickWall] = wallElementTypes;
 
-            List<GElementType> faceElementTypes = new List<GElementType>() { GElementType.FloorType,
-                                                    GElementType.OutlineType, GElementType.HoleType, 
-                                                    GElementType.TableType, GElementType.DividingType,
-                                                                    GElementType.GridType};
-            _overlapTable[GElementType.FloorType] = faceElementTypes;
-            _overlapTable[GElementType.OutlineType] = faceElementTypes;
-            _overlapTable[GElementType.HoleType] = faceElementTypes;
-            _overlapTable[GElementType.TableType] = faceElementTypes;
-            _overlapTable[GElementType.DividingType] = faceElementTypes;
-            _overlapTable[GElementType.GridType] = faceElementTypes;
+            List<GElementType> faceElementTypes = new List<GElementType>() { GElementType.Normal_BeamSlab,
+                                                    GElementType.Normal_NoBeamSlab, GElementType.Normal_FlatSlab, 
+                                                    GElementType.Normal_ArchSlab, GElementType.Normal_CantileverSlab,
+                                                                    GElementType.Normal_AirSlab, GElementType.NormalRaftFD, GElementType.NormalBedding};
+            _overlapTable[GElementType.Normal_BeamSlab] = faceElementTypes;
+            _overlapTable[GElementType.Normal_NoBeamSlab] = faceElementTypes;
+            _overlapTable[GElementType.Normal_FlatSlab] = faceElementTypes;
+            _overlapTable[GElementType.Normal_ArchSlab] = faceElementTypes;
+            _overlapTable[GElementType.Normal_CantileverSlab] = faceElementTypes;
+            _overlapTable[GElementType.Normal_AirSlab] = faceElementTypes;
+            _overlapTable[GElementType.NormalRaftFD] = faceElementTypes;
+            _overlapTable[GElementType.NormalBedding] = faceElementTypes;
 
-            // Roof-like and edge types map to an empty list, so they have no overlap partners at
-            // all, not even their own type.
+            // Roofs map to an empty list, so they have no overlap partners at all, not even their
+            // own type.
             List<GElementType> noneOverlapElementTypes = new List<GElementType>();
-            _overlapTable[GElementType.BuildingPadType] = noneOverlapElementTypes;
-            _overlapTable[GElementType.RoofType] = noneOverlapElementTypes;
-            _overlapTable[GElementType.SoffitType] = noneOverlapElementTypes;
-            _overlapTable[GElementType.FasciaType] = noneOverlapElementTypes;
-            _overlapTable[GElementType.GutterType] = noneOverlapElementTypes;
-            _overlapTable[GElementType.SlabTypeEdgeType] = noneOverlapElementTypes;
+            _overlapTable[GElementType.NormalRoof] = noneOverlapElementTypes;
 
-            // RailType and PilerType use the beam checker but are not listed here, so they fall
-            // back to overlapping only with their own type.
-            List<GElementType> columnElementTypes = new List<GElementType>() { GElementType.BeamOnLevelType, GElementType.BeamVerticalType,
-                                                                GElementType.BeamDiagitalType, GElementType.ColumnType,
-                                                                GElementType.PillarLightBlockType, GElementType.PileDirectionType };
-            _overlapTable[GElementType.BeamOnLevelType] = columnElementTypes;
-            _overlapTable[GElementType.BeamVerticalType] = columnElementTypes;
-            _overlapTable[GElementType.BeamDiagitalType] = columnElementTypes;
-            _overlapTable[GElementType.ColumnType] = columnElementTypes;
-            _overlapTable[GElementType.PillarLightBlockType] = columnElementTypes;
-            _overlapTable[GElementType.PileDirectionType] = columnElementTypes;
+            List<GElementType> columnElementTypes = new List<GElementType>() { GElementType.Normal_WMBeam, GElementType.Normal_KZBeam,
+                                                                GElementType.Normal_FKJBeam, GElementType.Normal_JZBeam,
+                                                                GElementType.Normal_LCBeam, GElementType.NormalLinkBeam,
+                                                                GElementType.NormalTieBeam, GElementType.Normal_FDLXBeam, GElementType.Normal_FDBeam };
+            _overlapTable[GElementType.Normal_WMBeam] = columnElementTypes;
+            _overlapTable[GElementType.Normal_KZBeam] = columnElementTypes;
+            _overlapTable[GElementType.Normal_FKJBeam] = columnElementTypes;
+            _overlapTable[GElementType.Normal_JZBeam] = columnElementTypes;
+            _overlapTable[GElementType.Normal_LCBeam] = columnElementTypes;
+            _overlapTable[GElementType.NormalLinkBeam] = columnElementTypes;
+            _overlapTable[GElementType.NormalTieBeam] = columnElementTypes;
+            _overlapTable[GElementType.Normal_FDLXBeam] = columnElementTypes;
+            _overlapTable[GElementType.Normal_FDBeam] = columnElementTypes;
 
-            List<GElementType> wallTopCapCheckElement = new List<GElementType>() { GElementType.SysWallType, GElementType.BasicWallType, 
-                                                                    GElementType.WallSectionTypeOfContainLayer, GElementType.WallSectionType, 
-                                                                    GElementType.FoundationWallType, GElementType.CurtainSystemType,
-                                                                    GElementType.StackedWallType, GElementType.CurtainWallType};
+            List<GElementType> wallTopCapCheckElement = new List<GElementType>() { GElementType.NormalForceWall, GElementType.NormalBrickWall, 
+                                                                    GElementType.SectionForceWall, GElementType.SectionBrickWall, 
+                                                                    GElementType.NormalCurtainWall};
 
-            // Openings, stairs and curtain grids must sit on one of these wall-like parents.
-            _parentTable[GElementType.StairsHandrailType] = wallTopCapCheckElement;
-            _parentTable[GElementType.StairsRunType] = wallTopCapCheckElement;
-            _parentTable[GElementType.WindowCurtainGridType] = wallTopCapCheckElement;
-            _parentTable[GElementType.CurtainWallVerticalMullionType] = wallTopCapCheckElement;
-            _parentTable[GElementType.DoorType] = wallTopCapCheckElement;
-            _parentTable[GElementType.GateType] = wallTopCapCheckElement;
-            _parentTable[GElementType.WindowType] = wallTopCapCheckElement;
+            // Wall finishes, doors, windows and wall openings must sit on one of these wall-like
+            // parents.
+            _parentTable[GElementType.LineWallFaceFinish] = wallTopCapCheckElement;
+            _parentTable[GElementType.LineWainscot] = wallTopCapCheckElement;
+            _parentTable[GElementType.LineSkirting] = wallTopCapCheckElement;
+            _parentTable[GElementType.LineInsulatingLayer] = wallTopCapCheckElement;
+            _parentTable[GElementType.LineDoor] = wallTopCapCheckElement;
+            _parentTable[GElementType.LineOpening] = wallTopCapCheckElement;
+            _parentTable[GElementType.LineWindow] = wallTopCapCheckElement;
 
-            // A ceiling's parent must be a face or roof-like element.
-            _parentTable[GElementType.CeilingType] = new List<GElementType>(){
-                                                                    GElementType.FloorType,GElementType.OutlineType,
-                                                                    GElementType.HoleType,GElementType.TableType,
-                                                                    GElementType.DividingType,GElementType.GridType,
-                                                                    GElementType.BuildingPadType,GElementType.RoofType,
-                                                                    GElementType.SoffitType,GElementType.FasciaType,
-                                                                    GElementType.GutterType,GElementType.SlabTypeEdgeType};
-        _parentTable[GElementType.StairsRailingRampBaluster] = new List<GElementType>() { GElementType.StairsRailingRampHandRailType, GElementType.StairsRailingRampTopRailType};
+            // A ceiling's parent must be a slab or a roof.
+            _parentTable[GElementType.Normal_Ceiling] = new List<GElementType>(){
+                                                                    GElementType.Normal_BeamSlab,GElementType.Normal_NoBeamSlab,
+                                                                    GElementType.Normal_FlatSlab,GElementType.Normal_ArchSlab,
+                                                                    GElementType.Normal_CantileverSlab,GElementType.Normal_AirSlab,
+                                                                    GElementType.NormalRaftFD,GElementType.NormalBedding,
+                                                                    GElementType.NormalRoof};
         }
         public static GCheckerRule GetInstance()
         {

@@ -81,12 +81,10 @@ namespace ModelCheck.GChecker
         protected List<CheckResult> checkMateial(GDatabase database)
         {
             IList<GElementType> types = new List<GElementType>();
-            types.Add(GElementType.SysWallType);
-            types.Add(GElementType.BasicWallType);
-            types.Add(GElementType.WallSectionTypeOfContainLayer);
-            types.Add(GElementType.WallSectionType);
-            types.Add(GElementType.FoundationWallType);
-            types.Add(GElementType.StackedWallType);
+            types.Add(GElementType.NormalForceWall);
+            types.Add(GElementType.NormalBrickWall);
+            types.Add(GElementType.SectionForceWall);
+            types.Add(GElementType.SectionBrickWall);
 
             IList<GDrawObject> objects = database.Query(types.ToArray());
             // Groups the wall objects first by document id and then by element type id.

@@ -93,7 +93,7 @@ namespace ModelCheck.GChecker
                         continue;
 
                     //梁与墙交互并不算错误
-                    if (related.First().ElementType == GElementType.Wall || related.First().ElementType == GElementType.CurtainWall) 
+                    if (related.First() is GWall) 
                         continue;
 
                     var relatedObj = related.FirstOrDefault();

@@ -18,10 +18,10 @@ namespace ModelCheck.GChecker
 
         #region override
         /// <summary>
-        /// Two slabs are only compared when they share a geometry type; floors and foundations must
-        /// also share the element type. Flat and sloped slabs need parallel top faces within 1e-6,
-        /// and linear or arc slabs need equal extra info, where null on either side means no
-        /// comparison.
+        /// Two slabs are only compared when they share a geometry type; flat slabs and raft
+        /// foundations must also share the element type. Flat and oblique slabs need parallel top
+        /// faces within 1e-6, and arc or cone slabs need equal extra info, where null on either side
+        /// means no comparison.
         /// </summary>
         private bool IsNeedJudge(GSlab curObj, GSlab compareObj)
         {
@@ -30,7 +30,7 @@ namespace ModelCheck.GChecker
                 return false;
             } 
 
-            if (curObj.ElementType == GElementType.Floor || curObj.ElementType == GElementType.Foundation)
+            if (curObj.ElementType == GElementType.Normal_FlatSlab || curObj.ElementType == GElementType.NormalRaftFD)
             {
                 if (curObj.ElementType != compareObj.ElementType)
                 {
@@ -40,15 +40,15 @@ namespace ModelCheck.GChecker
 
             switch (curObj.GeoType)
             {
-                case SlabGeoType.Flat:
-                case SlabGeoType.Slope:
+                case SlabGeoType.eFlatSlab:
+                case SlabGeoType.eObliqueSlab:
                     if (!GeometryUtil.IsVecParallel(curObj.TopfaceNormal, compareObj.TopfaceNormal, 1e-6))
                     {
                         return false;
                     }
                     break;
-                case SlabGeoType.Linear:
-                case SlabGeoType.Arc:
+                case SlabGeoType.eArcSlab:
+                case SlabGeoType.eConeSlab:
                     if (curObj.ExtraInfo == null || compareObj.ExtraInfo == null)
                     {
                         return false;

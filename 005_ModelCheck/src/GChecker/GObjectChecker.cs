@@ -142,7 +142,7 @@ namespace ModelCheck.GChecker
             result.Relations.Add(new CheckObject(obj2.Origin.RvtEle.Id.IntegerValue, obj2.Origin.DocId, converter.ToString(obj2.ElementType)));
             // Full containment is marked for automatic repair; partial intersection needs manual
             // repair.
-            result.State = result.CheckKind == CheckKind.SameKindInside ? RepairState.eAuto : RepairState.eManual;
+            result.State = result.CheckKind == CheckKind.SameKindInside ? RepairState.Auto : RepairState.Manual;
             result.Content = CheckKindUtil.ToString(result.CheckKind);
             result.Perfect = false;
             return result;

@@ -67,5 +67,51 @@ namespace ModelCheck.GChecker
 
             return results;
         }
+
+        /// <summary>
+        /// A door, window or wall opening must lie within a wall-like parent found within 0.05 ft,
+        /// about 15 mm. With no such parent it is reported as having no host; when none of them
+        /// holds its outline, as going beyond its host. Both are fixed by hand.
+        /// </summary>
+        private List<CheckResult> checkParent(GDrawObject obj, GDatabase database)
+        {
+            var results = new List<CheckResult>();
+            var converter = GElementTypeConvertor.Current();
+            var relType = GCheckerRule.GetInstance().QueryParent(obj.ElementType);
+            if (relType.Count < 1)
+            {
+                return results;
+            }
+            var parents = database.QueryNearby(obj, 0.05, relType.ToArray());
+            var outline = obj.GetOutline();
+            string descript = null;
+            if (parents.Count < 1)
+            {
+                descript = "无主体";
+            }
+            else if (!parents.Exists(p => p.GetOutline().ContainsOtherOutline(outline, 0.05)))
+            {
+                descript = "超出主体";
+            }
+            if (descript == null)
+            {
+                return results;
+            }
+
+            CheckResult result = new CheckResult();
+            result.GLDType = converter.ToString(obj.ElementType);
+            result.CurElement = new CheckObject(obj.Origin.RvtEle.Id.IntegerValue, obj.Origin.DocId, result.GLDType);
+            foreach (var p in parents)
+            {
+                result.Relations.Add(new CheckObject(p.Origin.RvtEle.Id.IntegerValue, p.Origin.DocId, converter.ToString(p.ElementType)));
+            }
+            result.CheckKind = CheckKind.OpenningAndHost;
+            result.Content = CheckKindUtil.ToString(result.CheckKind);
+            result.Descript = ToDescript(obj, descript, parents.ToArray());
+            result.State = RepairState.Manual;
+            result.Perfect = false;
+            results.Add(result);
+            return results;
+        }
     }
 }

@@ -1,0 +1,148 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Autodesk.Revit.DB;
+using ModelCheck;
+using ModelCheck.GChecker;
+using NPOI.HSSF.UserModel;
+using NPOI.SS.UserModel;
+using Revit2GFCCore;
+using Revit2GFCModel;
+using RevitAnalyzer.DataStorage;
+using RevitAnalyzer.RevitMonitor;
+using Xunit;
+
+namespace Revit2GFC.Tests
+{
+    /// <summary>
+    /// The model check behind the ribbon's model-check button. Models/ModelCheckModel.json holds
+    /// two walls of one type overlapping in part (100, 101), a wall inside another (103 in 102), a
+    /// door taller than its host wall (105 in 104) and a wall (106) of a type whose core layer has
+    /// no material. The tests do what ModelCheckExecutor does once ModelCheckForm closes with
+    /// everything chosen (the form and the report pane belong to the controls).
+    /// </summary>
+    public class ModelCheckTests
+    {
+        private static readonly string TestDir = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ".."));
+
+        private static string CopyOfModel()
+        {
+            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json");
+            File.Copy(Path.Combine(TestDir, "Models", "ModelCheckModel.json"), path);
+            return path;
+        }
+
+        /// <summary>Opens the model as the button's command does; the project setup has been written to it.</summary>
+        private static Document Open(string path)
+        {
+            Document doc = Autodesk.Revit.ApplicationServices.Application.Current.OpenDocumentFile(path);
+            GMonitorDatabase.Instance().Clear();
+            Global.Current().Init(Path.Combine(TestDir, "..", "..", "install"));
+            RevitController.Start(doc, true);
+            RevitModel.Current().DocStorager.WriteUniversalExtendData();
+            return doc;
+        }
+
+        private static CheckResultModel Check()
+        {
+            foreach (RevitData data in RevitModel.Current().RevitDataCollection)
+            {
+                data.SelectElement.Clear();
+                data.SelectElement.AddRange(data.Elements);
+            }
+            GCheckSetting setting = new GCheckSetting();
+            setting.IgnorePrevious = true;
+            setting.Contents.AddRange(CheckContent.CreateContents(RevitModel.Current().CheckContents));
+            setting.ResultModel = ResourceManager.MCModel();
+            setting.ResultModel.Resert();
+            setting.ResultModel.CurRevitData = RevitModel.Current().CurRevitData;
+            Assert.Equal(DialogResult.OK, new ModelCheckExecutorUI(setting).ShowDialog());
+            setting.ResultModel.BuildModel();
+            GDatabaseStorage.UnifyWriteExtensiveData();
+            return setting.ResultModel;
+        }
+
+        /// <summary>Kind and the ids of the element and its relations, e.g. "SameKindInside:102,103".</summary>
+        private static string Key(CheckResult r)
+        {
+            var ids = new[] { r.CurElement.Id }.Concat(r.Relations.Select(o => o.Id)).OrderBy(i => i);
+            return r.CheckKind + ":" + string.Join(",", ids);
+        }
+
+        [Fact]
+        public void Check_FindsExactlyTheOverlapsTheOpeningBeyondItsHostAndTheWallTypeWithoutMaterial()
+        {
+            string path = CopyOfModel();
+            Open(path);
+
+            CheckResultModel model = Check();
+
+            Assert.Equal(new[]
+            {
+                "OpenningAndHost:104,105",
+                "SameKindInside:102,103",
+                "SameKindIntersects:100,101",
+                "WallMaterialIsNull:11,106",
+            }, model.Total.Select(Key).OrderBy(k => k, StringComparer.Ordinal));
+            Assert.Equal(105, model.Total.Single(r => r.CheckKind == CheckKind.OpenningAndHost).CurElement.Id);
+            Assert.Equal(11, model.Total.Single(r => r.CheckKind == CheckKind.WallMaterialIsNull).CurElement.Id);
+            Assert.Equal(RepairState.Auto, model.Total.Single(r => r.CheckKind == CheckKind.SameKindInside).State);
+            Assert.Equal(new[] { "剪力墙", "门" }, model.FilterGLDType().OrderBy(t => t, StringComparer.Ordinal));
+            File.Delete(path);
+        }
+
+        [Fact]
+        public void StoredResults_AreReadBackAfterTheModelFileIsSavedAndReloaded()
+        {
+            string path = CopyOfModel();
+            Document doc = Open(path);
+            CheckResultModel model = Check();
+            List<CheckResult> found = model.Total.ToList();
+
+            // What ModelCheckDataManager.WriteData does when the document is saved.
+            CheckResultController.WriteData2Document(model);
+            RevitModel.Current().DocStorager.WriteUniversalExtendData();
+            doc.Save();
+            doc.Close(false);
+
+            Document reloaded = Autodesk.Revit.ApplicationServices.Application.Current.OpenDocumentFile(path);
+            RevitController.Start(reloaded, false);
+            CheckResultModel read = new CheckResultModel();
+            CheckResultController.ReadDataFromDocument(read);
+
+            Assert.Equal(found, read.Total);
+            Assert.Equal(found.Select(r => r.Descript), read.Total.Select(r => r.Descript));
+            Assert.Equal(found.Select(r => r.State), read.Total.Select(r => r.State));
+            File.Delete(path);
+        }
+
+        [Fact]
+        public void ExcelExport_HoldsOneRowPerResult()
+        {
+            string path = CopyOfModel();
+            Open(path);
+            CheckResultModel model = Check();
+            string xls = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xls");
+
+            Assert.True(ExportExcelUtil.ExportExcel(xls, model, 0));
+
+            using (FileStream stream = File.OpenRead(xls))
+            {
+                ISheet sheet = new HSSFWorkbook(stream).GetSheetAt(0);
+                Assert.Equal("图元ID", sheet.GetRow(1).GetCell(1).StringCellValue);
+                Assert.Equal(model.Total.Count + 1, sheet.LastRowNum);
+                for (int i = 0; i < model.Total.Count; i++)
+                {
+                    IRow row = sheet.GetRow(i + 2);
+                    Assert.Equal(model.Total[i].CurElement.ToString(), row.GetCell(1).StringCellValue);
+                    Assert.Equal(model.Total[i].Content, row.GetCell(2).StringCellValue);
+                    Assert.Equal(model.Total[i].Descript, row.GetCell(5).StringCellValue);
+                }
+            }
+            File.Delete(xls);
+            File.Delete(path);
+        }
+    }
+}
