@@ -8,7 +8,6 @@ using Autodesk.Revit.Attributes;
 using System.Windows.Threading;
 using Autodesk.Revit.DB.Structure;
 using Autodesk.Revit.UI.Selection;
-using Revit2GFCOperation.Export;
 using Autodesk.Revit.UI.Events;
 using System.Runtime;
 using System.Windows;
@@ -48,7 +47,7 @@ namespace Revit2GFCControls
             {
                 Revit2GFCModel.DataStorager.ElementStoragerManager esManager
                     = new Revit2GFCModel.DataStorager.ElementStoragerManager(Revit2GFCModel.RevitModel.Current().CurDocument,
-                    ele, Revit2GFCModel.DataStorager.StoreDataType.SchemaAndParameter);
+                    ele, Revit2GFCModel.DataStorager.StoreDataType.ModelAnalysisData);
                 Dictionary<string, Dictionary<string, string>> category2Pros = esManager.ReadModelAnalysisData();
                 // Floors with no stored analysis data are skipped instead of failing the whole
                 // command.

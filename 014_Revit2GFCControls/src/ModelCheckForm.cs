@@ -1,6 +1,7 @@
 using ModelCheck;
 using Revit2GFCCore;
 using Revit2GFCModel;
+using Floor = Revit2GFCModel.Floor;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

@@ -15,12 +15,10 @@ using RevitAnalyzer.RevitMonitor;
 using Revit2GFCControls.ElementVisibility;
 using Revit2GFCControls.ModelCheckReport.Utility;
 using Autodesk.Revit.DB.Events;
-using ModelCheckReportModel.Context;
 using Revit2GFCControls.ModelCheckReport.Views;
 using System.IO;
 using Autodesk.Revit.UI.Events;
 using Revit2GFCControls.ModelCheckReport.Helper;
-using Revit2GFCControlsDlg;
 
 namespace Revit2GFCControls.DocumentChanged
 {
@@ -234,9 +232,9 @@ namespace Revit2GFCControls.DocumentChanged
                         // rest of the try block is skipped and the failure is silent.
                         factory.Run();
 
-                        exe.Execute(ResponseType.ADD, addedElementIds.ToList().ToList());
-                        exe.Execute(ResponseType.DELETE, deletedElementIds.ToList().ToList());
-                        exe.Execute(ResponseType.MODIFY, modifiedElementIds.ToList().ToList());
+                        exe.Execute(ResponseType.eAdd, addedElementIds.ToList().ToList());
+                        exe.Execute(ResponseType.eDelete, deletedElementIds.ToList().ToList());
+                        exe.Execute(ResponseType.eModify, modifiedElementIds.ToList().ToList());
                     }
                     catch (Exception)
                     {

@@ -1,4 +1,3 @@
-using Revit2GFCCommon;
 
 namespace Revit2GFCControls.NavigationPage
 {

@@ -1,9 +1,4 @@
-using Revit2GFCCommon;
 using Revit2GFCModel;
-using Revit2GFCModel.PubBimData;
-using Revit2GFCModel.PubDocument.Args;
-using Revit2GFCOperation.FileOperation;
-using Revit2GFCOperation.ProjectPropertyAssigner;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using Autodesk.Revit.DB;
-using Autodesk.Revit.DB.Electrical;
 using Autodesk.Revit.DB.Mechanical;
 using Autodesk.Revit.UI;
 using Revit2GFCControls.NavigationPage;
@@ -132,7 +131,7 @@ namespace Revit2GFCControls.Public
 							RevitData data2 = null;
 							// Only rows whose RevitData.UniqueID is -1 are written back. Rows that
 							// fail this test are left unchanged in the model.
-							if (!Utility.GetTreeItemData(treeListViewItem, out data, out data2) || data == null || data2 == null || data2.UniqueID != -1)
+							if (!Utility.GetTreeItemData(treeListViewItem, ref data, ref data2) || data == null || data2 == null || data2.UniqueID != -1)
 							{
 								continue;
 							}
@@ -177,7 +176,7 @@ namespace Revit2GFCControls.Public
 					{
 						FamilyTag data3 = null;
 						RevitData data4 = null;
-						if (Utility.GetTreeItemData(treeListViewItem2, out data3, out data4) && data3 != null && data4 != null && data4.UniqueID == -1 && hashSet.Contains(data3))
+						if (Utility.GetTreeItemData(treeListViewItem2, ref data3, ref data4) && data3 != null && data4 != null && data4.UniqueID == -1 && hashSet.Contains(data3))
 						{
 							// The lookup key is rebuilt from the new name, the old ID and
 							// SystemTypeName, so SymbolTable has to be matched against the renamed
@@ -216,7 +215,7 @@ namespace Revit2GFCControls.Public
 					{
 						FamilyTag data5 = null;
 						RevitData data6 = null;
-						if (!Utility.GetTreeItemData(treeListViewItem3, out data5, out data6) || data5 == null || data6 == null || data6.UniqueID != -1)
+						if (!Utility.GetTreeItemData(treeListViewItem3, ref data5, ref data6) || data5 == null || data6 == null || data6.UniqueID != -1)
 						{
 							continue;
 						}
@@ -264,13 +263,13 @@ namespace Revit2GFCControls.Public
 				{
 					FamilyTag data7 = null;
 					RevitData data8 = null;
-					if (Utility.GetTreeItemData(treeListViewItem4, out data7, out data8) && data7 != null && data8 != null && data8.UniqueID == -1 && hashSet2.Contains(data7))
+					if (Utility.GetTreeItemData(treeListViewItem4, ref data7, ref data8) && data7 != null && data8 != null && data8.UniqueID == -1 && hashSet2.Contains(data7))
 					{
 						string text2 = "";
 						string text3 = "";
 						string text4 = "";
 						string text5 = "";
-						mainFrm.GetRowData(data8, data7, out text2, out text4, out text3, out text5, syncToMepCurve: true);
+						mainFrm.GetRowData(data8, data7, ref text2, ref text4, ref text3, ref text5, true);
 						treeListViewItem4.SubItems[1].Text = text2;
 						treeListViewItem4.SubItems[2].Text = text4;
 						treeListViewItem4.SubItems[3].Text = text3;

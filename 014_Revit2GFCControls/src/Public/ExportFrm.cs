@@ -5,6 +5,7 @@ using System.Data;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
+using Panel = System.Windows.Forms.Panel;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Revit2GFCCore;

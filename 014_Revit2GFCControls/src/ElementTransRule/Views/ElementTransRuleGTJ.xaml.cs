@@ -6,7 +6,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using Revit2GFCControls.ElementTransRule.Models;
 using Revit2GFCControls.ElementTransRule.ViewModels;
-using Revit2GFCControls.Models.DataGridHelpers;
 using Revit2GFCControls.NavigationPage;
 using Revit2GFCLogin;
 using Revit2GFCModel;
