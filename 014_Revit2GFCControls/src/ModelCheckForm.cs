@@ -1,6 +1,7 @@
 using ModelCheck;
 using Revit2GFCCore;
 using Revit2GFCModel;
+using Floor = Revit2GFCModel.Floor;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -539,7 +540,7 @@ namespace Revit2GFCControls
 
         private void btnModelMap_Click(object sender, EventArgs e)
         {
-            GLDRulesForm form = new GLDRulesForm(this.curData);
+            TransformRuleForm form = new TransformRuleForm(this.curData);
             form.ShowDialog();
         }
 
