@@ -52,14 +52,9 @@ namespace Revit2GFC.Tests
             using (new TemporaryUserFolder())
             {
                 bool passed = false;
-                try
-                {
-                    passed = LoginUtil.IsLoginForCommand(null);
-                }
-                catch (TypeLoadException)
-                {
-                    // The login form is WPF, which does not load under Mono.
-                }
+                // The login form it then shows is WPF, which does not load under Mono.
+                Record.Exception(() => passed = LoginUtil.IsLoginForCommand(null));
+
                 Assert.False(passed);
                 Assert.False(LoginUtil.IsLogin());
             }
