@@ -1,6 +1,7 @@
 using ModelCheck;
 using Revit2GFCCore;
 using Revit2GFCModel;
+using Floor = Revit2GFCModel.Floor;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -139,7 +140,7 @@ namespace Revit2GFCControls
             HashSet<QCElementInfo> infos = new HashSet<QCElementInfo>(QCElementInfoComparer.Comparer);
 
             HashSet<FamilyTag> set = new HashSet<FamilyTag>(FamilyTagComparer.Comparer);
-            foreach (KeyValuePair<FamilyTag, string> p in data.GLDTypeTable)
+            foreach (KeyValuePair<FamilyTag, string> p in data.NORMERIXTypeTable)
             {
                 if (data.DetailSymbolTable.ContainsKey(p.Key))
                 {
@@ -159,8 +160,8 @@ namespace Revit2GFCControls
                 string type = string.Empty;
                 if (data.ElementTransData.ContainsKey(tag))
                 {
-                    category = data.ElementTransData[tag].GldCategory;
-                    type = data.ElementTransData[tag].GldType;
+                    category = data.ElementTransData[tag].NormerixCategory;
+                    type = data.ElementTransData[tag].NormerixType;
                 }
 
                 // Tags missing a category or a type are left out of the tree.
@@ -524,7 +525,7 @@ namespace Revit2GFCControls
                     }
                 }
             }
-            RevitModel.Current().DocStorager.SetGLDTypeTable();
+            RevitModel.Current().DocStorager.SetNORMERIXTypeTable();
             // IgnorePrevious is true when the "check ignored items" box is unchecked.
             this.ignore = !cbIgnore.Checked;
             this.Close();
@@ -539,7 +540,7 @@ namespace Revit2GFCControls
 
         private void btnModelMap_Click(object sender, EventArgs e)
         {
-            GLDRulesForm form = new GLDRulesForm(this.curData);
+            TransformRuleForm form = new TransformRuleForm(this.curData);
             form.ShowDialog();
         }
 
