@@ -88,9 +88,11 @@ namespace RevitExport.FENSALIX
             try
             {
                 // Report, relationship caches and column helper state are cleared first so results
-                // from an earlier export do not carry into this file.
+                // from an earlier export do not carry into this file; the parent-child map is then
+                // read again from the project setup stored in the document.
                 ExportReportUtil.Reset();
                 RelationshipCenter.GetInstance().ReleaseCaches();
+                RelationshipCenter.GetInstance().BuildParent2ChildMap(ListData, this);
                 //缓存清理
                 GColumnConverterHelper.Instance().Clear();
                 //更新楼层列表

@@ -23,7 +23,6 @@ namespace RevitExport.FENSALIX
         /// </summary>
         public int Export(Document doc)
         {
-            RelationshipCenter.GetInstance().BuildParent2ChildMap(m_ModelExporter.ListData, m_ModelExporter);
             NGfc2Project project = new NGfc2Project();
             IDictionary<string, string> info = RevitModel.Current().DocStorager.GetProjectSetInfo();
             if (info != null && info.Count != 0)
