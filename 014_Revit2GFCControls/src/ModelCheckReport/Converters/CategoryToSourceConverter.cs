@@ -29,25 +29,25 @@ namespace Revit2GFCControls.ModelCheckReport.Converters
                 string imagePath = assemblyDirectory.FullName + "\\Image\\";
                 switch (category)
                 {
-                    case ImageSourceCategory.Locate:
+                    case ImageSourceCategory.eLocate:
                         resultSource = imagePath + "Locate.png";
                         break;
-                    case ImageSourceCategory.Refresh:
+                    case ImageSourceCategory.eRefresh:
                         resultSource = imagePath + "Refresh.png";
                         break;
-                    case ImageSourceCategory.PostRefresh:
+                    case ImageSourceCategory.ePostRefresh:
                         resultSource = imagePath + "PostRefresh.png";
                         break;
-                    case ImageSourceCategory.Ignore:
+                    case ImageSourceCategory.eIgnore:
                         resultSource = imagePath + "Ignore.png";
                         break;
-                    case ImageSourceCategory.PostIgnore:
+                    case ImageSourceCategory.ePostIgnore:
                         resultSource = imagePath + "PostIgnore.png";
                         break;
-                    case ImageSourceCategory.AutoCorrect:
+                    case ImageSourceCategory.eAutoCorrect:
                         resultSource = imagePath + "AutoCorrect.png";
                         break;
-                    case ImageSourceCategory.PostAutoCorrect:
+                    case ImageSourceCategory.ePostAutoCorrect:
                         resultSource = imagePath + "PostAutoCorrect.png";
                         break;
                     // Unlisted categories yield an empty string, and so does any failure in the

@@ -3,7 +3,7 @@ namespace Revit2GFCControls.ModelCheckReport.Converters
     using System;
     using System.Globalization;
     using System.Windows.Data;
-    using ModelCheck;
+    using global::ModelCheck;
     
     /// <summary>
     /// 除忽略按钮的可用性转换器

@@ -17,7 +17,7 @@ namespace Revit2GFCControls.ModelCheckReport.Helper
         public EventFlag EventIdentify { get; set; }
 
         public ModelCheckReportViewHelper(ModelCheckReportView frm)
-            : base(frm)
+            : base(frm, null)
         {
 
         }

@@ -12,7 +12,7 @@ using Autodesk.Revit.UI;
 using ModelCheck;
 using Revit2GFCControls.ModelCheckReport.Helper;
 using Revit2GFCControls.ModelCheckReport.Models;
-using Revit2GFCControls.ModelCheckReport.Utility.Globals;
+using Revit2GFCControls.ModelCheckReport.Utility;
 using Revit2GFCControls.ModelCheckReport.ViewModels;
 using Button = System.Windows.Controls.Button;
 using CheckBox = System.Windows.Controls.CheckBox;
