@@ -118,6 +118,30 @@ namespace Revit2GFC.Tests
             File.Delete(path);
         }
 
+        /// <summary>The report pane's auto-correct of a wall inside another, and its refresh of an overlap.</summary>
+        [Fact]
+        public void Repair_DeletesTheInnerWall_AndARefreshStillFindsTheOverlapLeft()
+        {
+            string path = CopyOfModel();
+            Document doc = Open(path);
+            CheckResultModel model = Check();
+            CheckResult inside = model.Total.Single(r => r.CheckKind == CheckKind.SameKindInside);
+            CheckResult intersects = model.Total.Single(r => r.CheckKind == CheckKind.SameKindIntersects);
+
+            Transaction t = new Transaction(doc, "AutoCorrectModel");
+            t.Start();
+            Assert.True(CheckResultController.Repair(model, inside));
+            Assert.False(CheckResultController.Update(model, intersects));
+            t.Commit();
+
+            Assert.Equal(RepairState.OK, inside.State);
+            Assert.True(inside.Perfect);
+            Assert.Null(doc.GetElement(new ElementId(103)));
+            Assert.NotNull(doc.GetElement(new ElementId(102)));
+            Assert.False(intersects.Perfect);
+            File.Delete(path);
+        }
+
         [Fact]
         public void ExcelExport_HoldsOneRowPerResult()
         {
