@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using System;
 using Autodesk.Revit.DB;
-using Autodesk.Revit.DB.Electrical;
-using Revit2GFCConverterGALMEDEX;
 using Autodesk.Revit.DB.Mechanical;
 using Autodesk.Revit.DB.Structure;
 using Autodesk.Revit.DB.Plumbing;

@@ -1,6 +1,5 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Mechanical;
-using RevitGeometryUtil.GQI;
 using System;
 using System.Collections.Generic;
 using System.Linq;

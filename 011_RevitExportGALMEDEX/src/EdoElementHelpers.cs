@@ -1,17 +1,4 @@
 using Autodesk.Revit.DB;
-using BrepGeometryGQI;
-using GfcClasses;
-using Revit2GFCCore.GQI;
-using Revit2GFCModel.GQI;
-using RevitAPIControls.GQI;
-using RevitAPIControls.GQI.Utils;
-using RevitGeometryUtil.GQI;
-using RevitGeometryUtil.GQI.Geometry;
-using RevitPMUtils.GQI;
-using Revit2GFCModel.GQI.Utils;
-using Revit2GFCWriterGQI.GQI;
-using Revit2GFCWriterGQI.GQI.GfcEnties;
-using Revit2GFCWriterGQI.GQI.GfcWriters;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -74,7 +61,7 @@ namespace RevitExport.GALMEDEX
         /// </summary>
         public static int FindEdoElement(NGfc2Entity entity)
         {
-            if (!(entity is GfcClasses.NGfc2CablePipe))
+            if (!(entity is NGfc2CablePipe))
                 return -1;
 
             NGfc2CablePipe gfcele = entity as NGfc2CablePipe;
@@ -270,7 +257,7 @@ namespace RevitExport.GALMEDEX
 
         public static int FindEdoElement(NGfc2Entity entity)
         {
-            if (!(entity is GfcClasses.NGfc2Distribution))
+            if (!(entity is NGfc2Distribution))
                 return -1;
 
             NGfc2Distribution gfcele = entity as NGfc2Distribution;

@@ -1,5 +1,4 @@
 using Autodesk.Revit.DB;
-using Autodesk.Revit.DB.Electrical;
 using Revit2GFCControls;
 using Revit2GFCModel;
 using System;
@@ -203,7 +202,7 @@ namespace RevitExport.GALMEDEX
                     {
                         // Each type ID pairs with its own type tag: 3190 is bridge fittings for
                         // electrical work.
-                        var exporter = new GfcCustomPointExporter(curData) { elementTypeID = 3190, strGLDType = "Bridge Fittings(Electrical)" };
+                        var exporter = new GfcCustomPointExporter(curData) { elementTypeID = 3190, strNORMERIXType = "Bridge Fittings(Electrical)" };
                         exporter.Export(ele);
                     }
                 }

@@ -193,16 +193,16 @@ namespace RevitExport.GALMEDEX
                             if (!GeometryUtil.CalProjectPoint(enPoint, curLine, ref projectPoint))
                             {
                                 double dis = GeometryUtil.CalMinDistance2End(projectPoint, curLine);
-                                if (dis > 50 * RevitPublicFun.p_MM2Feet)
+                                if (dis > 50 / Revit2GFCModel.ProjectSetting.LinearScale)
                                 {
                                     double distance = 0;
                                     if (unit.CanCreatePipe())
                                     {
-                                        distance = dis - 50 * RevitPublicFun.p_MM2Feet - unit.GetLength();
+                                        distance = dis - 50 / Revit2GFCModel.ProjectSetting.LinearScale - unit.GetLength();
                                     }
                                     else
                                     {
-                                        distance = dis - 50 * RevitPublicFun.p_MM2Feet;
+                                        distance = dis - 50 / Revit2GFCModel.ProjectSetting.LinearScale;
                                     }
                                     if (distance > 0)
                                     {

@@ -247,7 +247,7 @@ namespace RevitExport.GALMEDEX
                     {
                         // 3191 goes with fire pipe fittings and 3196 with fire bridge fittings;
                         // each ID stays with its tag.
-                        var exporter = new GfcCustomPointExporter(curData) { elementTypeID = 3191, strGLDType = "Pipe Fittings(Fire)" };
+                        var exporter = new GfcCustomPointExporter(curData) { elementTypeID = 3191, strNORMERIXType = "Pipe Fittings(Fire)" };
                         exporter.Export(ele);
                     }
                 }
@@ -276,7 +276,7 @@ namespace RevitExport.GALMEDEX
                     linkInfo = linkInfo.Where(a => a.ConnectCurve != null).ToList();
                     if (linkInfo.Count > 0)
                     {
-                        var exporter = new GfcCustomPointExporter(curData) { elementTypeID = 3196, strGLDType = "Bridge Fittings(Fire)" };
+                        var exporter = new GfcCustomPointExporter(curData) { elementTypeID = 3196, strNORMERIXType = "Bridge Fittings(Fire)" };
                         exporter.Export(ele);
                     }
                 }

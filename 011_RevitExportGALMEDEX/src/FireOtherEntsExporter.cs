@@ -1,7 +1,6 @@
 using System;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Plumbing;
-using NORMERIXTool.GALMEDEX;
 
 namespace RevitExport.GALMEDEX
 {

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using Autodesk.Revit.DB;
-using Autodesk.Revit.DB.Electrical;
-using Revit2GFCConverterGALMEDEX;
 using Autodesk.Revit.DB.Mechanical;
 using Autodesk.Revit.DB.Structure;
 using Autodesk.Revit.DB.Plumbing;

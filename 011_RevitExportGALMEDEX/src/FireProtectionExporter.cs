@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using Autodesk.Revit.DB;
-using ModelInfoShare.GALMEDEX;
 
 namespace RevitExport.GALMEDEX
 {

@@ -1,4 +1,3 @@
-using GLDCommands;
 using Revit2GFCModel;
 using System;
 using System.Windows.Forms;
@@ -18,7 +17,7 @@ class FireSprinklerExporter : GfcPointEntityExporter
     /// <summary>
     /// 构件名称
    /// </summary>
-    public override string GLDType
+    public override string NORMERIXType
     {
         get { return "Sprinkler(Fire)"; }
     }
@@ -36,7 +35,7 @@ class FireSprinklerExporter : GfcPointEntityExporter
         fireSprinkler.setName(RevitWriter.WriteString(element.Name));                                         
         // The class comes from the sub-type lookup, and the element name stands in when that
         // lookup comes back null or empty.
-        string classname = GetSubGldType(GfcExporter.CurData, element);
+        string classname = GetSubNormerixType(GfcExporter.CurData, element);
         if (!string.IsNullOrEmpty(classname))
         {
             fireSprinkler.setClass(RevitWriter.WriteString(classname));

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using Autodesk.Revit.DB;
-using gfc;
 
 namespace RevitExport.GALMEDEX
 {
@@ -30,7 +29,7 @@ namespace RevitExport.GALMEDEX
 		/// <summary>
 		/// Type label this exporter reports for conduits.
 		/// </summary>
-		public override string GLDType
+		public override string NORMERIXType
 		{
 			get { return "电缆导管(消)"; }
 		}

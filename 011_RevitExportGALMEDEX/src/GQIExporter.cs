@@ -1,6 +1,5 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Plumbing;
-using Autodesk.Revit.DB.Electrical;
 using System.Collections.Generic;
 using Revit2GFCModel;
 

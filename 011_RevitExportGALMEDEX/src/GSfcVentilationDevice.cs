@@ -2,12 +2,7 @@ using System.Collections.Generic;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
 
-using GeometryUtil.GALMEDEX;
-using Revit2GFCCore.GALMEDEX;
-using Revit2GFCControls.GALMEDEX;
 using Revit2GFCModel;
-using Revit2GFCModel.GALMEDEX;
-using Revit2GFCWriter.GALMEDEX;
 using Autodesk.Revit.DB.Mechanical;
 
 namespace RevitExport.GALMEDEX

@@ -108,7 +108,7 @@ namespace RevitExport.GALMEDEX
         public int Size(GridArrayType gridArrayType) //返回轴线数量
         {
             int nVecSize = 0;
-            if (gridArrayType == GridArrayType.gatParallel)
+            if (gridArrayType == GridArrayType.gatParalle)
             {
                 nVecSize = m_parallelGrids.Count();
             }
@@ -120,7 +120,7 @@ namespace RevitExport.GALMEDEX
         }
         public bool RemoveGrid(Grid oGrid, GridArrayType gridArrayType) //删除一根轴线
         {
-            if (gridArrayType == GridArrayType.gatParallel)
+            if (gridArrayType == GridArrayType.gatParalle)
             {
                 return m_parallelGrids.Remove(oGrid);
             }
@@ -135,7 +135,7 @@ namespace RevitExport.GALMEDEX
         /// </summary>
         public Grid GetAt(int nIndex, GridArrayType gridArrayType) //返回指定位置轴线
         {
-            if (gridArrayType == GridArrayType.gatParallel)
+            if (gridArrayType == GridArrayType.gatParalle)
             {
                 if (nIndex >= 0 && nIndex < m_parallelGrids.Count())
                 {
@@ -153,7 +153,7 @@ namespace RevitExport.GALMEDEX
         }
         public void Clear(GridArrayType gridArrayType) //删除指定类型重轴线列表
         {
-            if (gridArrayType == GridArrayType.gatParallel)
+            if (gridArrayType == GridArrayType.gatParalle)
             {
                 m_parallelGrids.Clear();
             }
@@ -172,7 +172,7 @@ namespace RevitExport.GALMEDEX
         /// </summary>
         public void ClearAt(int nIndex, GridArrayType gridArrayType)  //删除某一根轴线
         {
-            if (gridArrayType == GridArrayType.gatParallel)
+            if (gridArrayType == GridArrayType.gatParalle)
             {
                 if (nIndex >= 0 && nIndex < m_parallelGrids.Count())
                 {
@@ -189,7 +189,7 @@ namespace RevitExport.GALMEDEX
         }
         public void Insert(Grid grid, int nIndex, GridArrayType gridArrayType)  //指定index位置插入轴线
         {
-            if (gridArrayType == GridArrayType.gatParallel)
+            if (gridArrayType == GridArrayType.gatParalle)
             {
                 // An index equal to Count appends the grid. Any other index must lie from 0 to
                 // Count, or List.Insert throws.
@@ -216,7 +216,7 @@ namespace RevitExport.GALMEDEX
         }
         public void Push_Back(Grid grid, GridArrayType gridArrayType)  // 添加轴线
         {
-            if (gridArrayType == GridArrayType.gatParallel)
+            if (gridArrayType == GridArrayType.gatParalle)
             {
                 // Grids are matched by element Id, so adding the same grid twice leaves only one
                 // entry.

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 
 using Autodesk.Revit.DB;
 
-using gfc2;
 
 using System.Windows;
 
@@ -90,7 +89,7 @@ namespace RevitExport.GALMEDEX
             NGfc2CustomPoint customPoint = new NGfc2CustomPoint();
 
             string elementCategory = element.Category.Name;
-            string elementFamily = element.Family().Name;
+            string elementFamily = RevitModel.Family(element).Name;
             string elementName = element.Name;
             // The name joins type id, family and element name with "@$&"; since points are
             // deduplicated by name, elements sharing all three share one entity.

@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
-using Revit2GFCConverterGALMEDEX;
 using Autodesk.Revit.DB;
 using RevitGeometryUtil;
-using Revit2GFCWriterGALMEDEX;
 using Revit2GFCControls;
 using ModelCheck;
 namespace RevitExport.GALMEDEX
@@ -127,10 +125,10 @@ namespace RevitExport.GALMEDEX
             {
                 CheckResult checkResult = new CheckResult();
                 checkResult.Content = "The element body does not meet the conversion requirements";
-                checkResult.NORMERIXType = this.NORMERIXType;
+                checkResult.GLDType = this.NORMERIXType;
                 checkResult.CanLocation = element.Document.IsLinked == false;
                 checkResult.Descript = "RevitID:" + element.Id.ToString() + "(" + sElemTypePath + ")" + e.Message;
-                checkResult.CurElement = element.Id.IntegerValue;
+                checkResult.CurElement = new CheckObject(element.Id.IntegerValue, -1, checkResult.GLDType);
                 ExportReportUtil.AddResult(checkResult);
 
                 Trace.TraceWarning("exporter::Type Name = {0}", this.GetType().Name);

@@ -1,9 +1,7 @@
 using Autodesk.Revit.DB;
-using Autodesk.Revit.DB.Electrical;
 using Autodesk.Revit.DB.Mechanical;
 using Autodesk.Revit.DB.Structure;
 using Autodesk.Revit.DB.Plumbing;
-using Revit2GFCConverterGALMEDEX;
 
 namespace RevitExport.GALMEDEX
 {

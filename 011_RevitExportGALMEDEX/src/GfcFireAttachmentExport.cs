@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Autodesk.Revit.DB;
-using GDLServerCacheModel;
-using RevitUtilities;
-using RevitMEPExport;
 using RevitGeometryUtil;
 
 namespace RevitExport.GALMEDEX
@@ -96,7 +93,7 @@ namespace RevitExport.GALMEDEX
             gfcFireAttachment.setDescription(RevitWriter.WriteString(""));
             // When a sub-type is configured it becomes the class. Otherwise the element name is
             // used, which also changes the deduplication key.
-            string curSubType = Exporter.GfcEntityExporter.GetSubNormerixType(GfcExporter.CurData, element);
+            string curSubType = GfcEntityExporter.GetSubNormerixType(GfcExporter.CurData, element);
             if (! string.IsNullOrEmpty(curSubType))
             {
                 gfcFireAttachment.setClass(RevitWriter.WriteString(curSubType));
@@ -127,11 +124,11 @@ namespace RevitExport.GALMEDEX
 
             gfcFireAttachment.setLinkType(RevitWriter.WriteString(connectionType));
 
-            NGfc2Floor pFloor =NGFCFloorManager.FindFloorObject((this.GetParentZ(element)) * RevitPublicFun.p_Feet2MM / 1000);
+            NGfc2Floor pFloor =NGFCFloorManager.FindFloorObject((this.GetParentZ(element)) * Revit2GFCModel.ProjectSetting.LinearScale / 1000);
             // Elevation is converted from feet to metres and measured from the structural
             // elevation of the floor found at the parent's height, not the attachment's own. For
             // example, 3.5 m on a floor at 3.0 m gives 0.5.
-            double pipeDevElev = (this.GetInsetPt(element).Z * RevitPublicFun.p_Feet2MM / 1000- pFloor.getStructuralElevation());
+            double pipeDevElev = (this.GetInsetPt(element).Z * Revit2GFCModel.ProjectSetting.LinearScale / 1000- pFloor.getStructuralElevation());
             gfcFireAttachment.setPipeDevElev(RevitWriter.WriteElev(pipeDevElev));
 
             return gfcFireAttachment;

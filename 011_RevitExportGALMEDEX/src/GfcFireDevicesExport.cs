@@ -1,10 +1,7 @@
 using System;
 using System.Collections.Generic;
-using GDLServerCacheModel;
 using Autodesk.Revit.DB.Mechanical;
 using Autodesk.Revit.DB;
-using RevitMEPExport;
-using RevitUtilities;
 
 namespace RevitExport.GALMEDEX
 {
@@ -91,14 +88,14 @@ namespace RevitExport.GALMEDEX
 
             gfcFireDevices.setDescription(RevitWriter.WriteString(""));
             gfcFireDevices.setName(RevitWriter.WriteString(element.Name));
-            string curSubType = Exporter.GfcEntityExporter.GetSubNormerixType(GfcExporter.CurData, element);
+            string curSubType = GfcEntityExporter.GetSubNormerixType(GfcExporter.CurData, element);
             if (!string.IsNullOrEmpty(curSubType))
             {
                 gfcFireDevices.setClass(RevitWriter.WriteString(curSubType));
             }
             else
             {
-                gfcFireDevices.setClass(RevitWriter.WriteString(Exporter.GfcEntityExporter.FindString(element.Name, 0)));
+                gfcFireDevices.setClass(RevitWriter.WriteString(GfcEntityExporter.FindString(element.Name, 0)));
             }
 
             string standard = RevitPublicFun.GetParameterValueByName(element, "Type");
@@ -106,7 +103,7 @@ namespace RevitExport.GALMEDEX
             // class uses part 0.
             if (standard.Equals(""))
             {
-                standard = Exporter.GfcEntityExporter.FindString(element.Name, 1);
+                standard = GfcEntityExporter.FindString(element.Name, 1);
             }
             gfcFireDevices.setStander(RevitWriter.WriteString(standard));
             // Self-height is always 0 here, so it never separates two devices in the comparer.
@@ -124,7 +121,7 @@ namespace RevitExport.GALMEDEX
             // must have a LocationPoint.
             if (null != InsertPt)
             {
-                NGfc2Floor pFloor = NGFCFloorManager.FindFloorObject(InsertPt.Z * RevitPublicFun.p_Feet2MM / 1000);
+                NGfc2Floor pFloor = NGFCFloorManager.FindFloorObject(InsertPt.Z * Revit2GFCModel.ProjectSetting.LinearScale / 1000);
                 devElev = RevitPublicFun.InchConvert2Meter(InsertPt.Z) - pFloor.getStructuralElevation();
             }
             else

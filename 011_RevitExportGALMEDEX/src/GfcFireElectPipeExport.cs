@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 
 using Autodesk.Revit.DB;
-using RevitUtilities;
-using GDLServerCacheModel;
 
 namespace RevitExport.GALMEDEX
 {

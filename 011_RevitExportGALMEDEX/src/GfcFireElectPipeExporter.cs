@@ -1,6 +1,5 @@
 using System;
 using Autodesk.Revit.DB;
-using Autodesk.Revit.DB.Electrical;
 
 namespace RevitExport.GALMEDEX
 {

@@ -1,5 +1,4 @@
 using System;
-using GLDCommands;
 using Revit2GFCModel;
 using Autodesk.Revit.DB;
 namespace RevitExport.GALMEDEX
@@ -13,7 +12,7 @@ namespace RevitExport.GALMEDEX
         const string FLANGE = "Flange";
         const string VALVE = "Valve";
 
-        public override string GLDType
+        public override string NORMERIXType
         {
             get { return "Valve_Flange(Fire)"; }
         }
@@ -34,7 +33,7 @@ namespace RevitExport.GALMEDEX
             fireValve.setOwnerID(element.Id.IntegerValue);
             fireValve.setName(RevitWriter.WriteString(element.Name));
             fireValve.setDescription(RevitWriter.WriteString(""));
-            string classname = GetSubGldType(GfcExporter.CurData, element);
+            string classname = GetSubNormerixType(GfcExporter.CurData, element);
             if (!string.IsNullOrEmpty(classname))
             {
                 fireValve.setClass(RevitWriter.WriteString(classname));

@@ -5,7 +5,7 @@ namespace RevitExport.GALMEDEX
 {
     public class GfcFixtureExporter : GfcPointEntityExporter
     {
-        public override string GLDType
+        public override string NORMERIXType
         {
             get { return "Sanitary Ware(PS)"; }
         }
@@ -23,7 +23,7 @@ namespace RevitExport.GALMEDEX
            FU.setName(RevitWriter.WriteString(element.Name));
             FU.setOwnerID(element.Id.IntegerValue);
             // Class falls back to the element name when no sub type is configured.
-            string strType = GetSubGldType(GfcExporter.CurData, element);
+            string strType = GetSubNormerixType(GfcExporter.CurData, element);
             if (!String.IsNullOrEmpty(strType))
             {
                 FU.setClass(RevitWriter.WriteString(strType));

@@ -1,5 +1,4 @@
 using System.Windows.Forms;
-using GLDCommands;
 using Revit2GFCModel;
 using Autodesk.Revit.DB;
 namespace RevitExport.GALMEDEX
@@ -17,7 +16,7 @@ namespace RevitExport.GALMEDEX
         /// <summary>
         /// 构件名称
         /// </summary>
-        public override string GLDType
+        public override string NORMERIXType
         {
             get { return "燃气器具(暖)"; }
         }
@@ -35,7 +34,7 @@ namespace RevitExport.GALMEDEX
             heatingDevice.setName(RevitWriter.WriteString(element.Name));
             // The element name is used as the class when the sub-type lookup comes back null or
             // empty.
-            string classname = GetSubGldType(GfcExporter.CurData , element);
+            string classname = GetSubNormerixType(GfcExporter.CurData , element);
             if (!string.IsNullOrEmpty(classname))
             {
                 heatingDevice.setClass(RevitWriter.WriteString(classname));

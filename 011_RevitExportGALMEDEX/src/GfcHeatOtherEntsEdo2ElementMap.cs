@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using Revit2GFCConverterGALMEDEX;
-using Revit2GFCWriterGALMEDEX;
 namespace RevitExport.GALMEDEX
 {
     /// <summary>

@@ -1,6 +1,4 @@
 using System;
-using Revit2GFCConverterGALMEDEX;
-using Revit2GFCWriterGALMEDEX;
 using Autodesk.Revit.DB;
 namespace RevitExport.GALMEDEX
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using GLDCommands;
 using Revit2GFCModel;
 using Autodesk.Revit.DB;
 namespace RevitExport.GALMEDEX
@@ -18,7 +17,7 @@ namespace RevitExport.GALMEDEX
         /// <summary>
         /// 构件名称
         /// </summary>
-        public override string GLDType
+        public override string NORMERIXType
         {
             get { return "供暖器具(暖)"; }
         }
@@ -31,7 +30,7 @@ namespace RevitExport.GALMEDEX
             heatingDevice.setOwnerID(element.Id.IntegerValue);
             heatingDevice.setDescription(RevitWriter.WriteString(""));
             heatingDevice.setName(RevitWriter.WriteString(element.Name));
-            string classname = GetSubGldType(GfcExporter.CurData , element);
+            string classname = GetSubNormerixType(GfcExporter.CurData , element);
             if (!string.IsNullOrEmpty(classname))
             {
                 heatingDevice.setClass(RevitWriter.WriteString(classname));

@@ -1,5 +1,4 @@
 using System;
-using GLDCommands;
 using Revit2GFCModel;
 using Autodesk.Revit.DB;
 namespace RevitExport.GALMEDEX
@@ -9,7 +8,7 @@ namespace RevitExport.GALMEDEX
     /// </summary>
     class GfcHeatingOtherDeviceExporter : GfcPointEntityExporter
     {
-        public override string GLDType
+        public override string NORMERIXType
         {
             get { return "设备(暖)"; }
         }
@@ -25,7 +24,7 @@ namespace RevitExport.GALMEDEX
             NGfc2HeatingOtherDevice heatingDevice = new NGfc2HeatingOtherDevice();
             heatingDevice.setName(RevitWriter.WriteString(element.Name));
             heatingDevice.setOwnerID(element.Id.IntegerValue);
-            string classname = GetSubGldType(GfcExporter.CurData, element);
+            string classname = GetSubNormerixType(GfcExporter.CurData, element);
             if (!string.IsNullOrEmpty(classname))
             {
                 heatingDevice.setClass(RevitWriter.WriteString(classname));

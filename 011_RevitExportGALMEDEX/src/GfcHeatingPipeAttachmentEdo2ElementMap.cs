@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using GLDCommands;
 using Revit2GFCModel;
 namespace RevitExport.GALMEDEX
 {

@@ -1,4 +1,3 @@
-using GLDCommands;
 using Revit2GFCModel;
 using Autodesk.Revit.DB;
 namespace RevitExport.GALMEDEX
@@ -13,7 +12,7 @@ namespace RevitExport.GALMEDEX
         /// <summary>
         /// 构件名称
         /// </summary>
-        public override string GLDType
+        public override string NORMERIXType
         {
             get { return "管道附件(暖)"; }
         }
@@ -30,7 +29,7 @@ namespace RevitExport.GALMEDEX
             heatingDevice.setName(RevitWriter.WriteString(element.Name));
             heatingDevice.setOwnerID(element.Id.IntegerValue);
             heatingDevice.setDescription(RevitWriter.WriteString(""));
-            string classname = GetSubGldType(GfcExporter.CurData, element);
+            string classname = GetSubNormerixType(GfcExporter.CurData, element);
             if (!string.IsNullOrEmpty(classname))
             {
                 heatingDevice.setClass(RevitWriter.WriteString(classname));

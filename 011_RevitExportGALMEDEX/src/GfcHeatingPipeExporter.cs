@@ -1,8 +1,6 @@
 using System;
 using Autodesk.Revit.DB.Plumbing;
 using Autodesk.Revit.DB;
-using Revit2GFCWriterGALMEDEX;
-using Revit2GFCConverterGALMEDEX;
 namespace RevitExport.GALMEDEX
 {
     /// <summary>

@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Revit2GFCConverterGALMEDEX;
-using Revit2GFCWriterGALMEDEX;
 using Autodesk.Revit.DB;
 namespace RevitExport.GALMEDEX
 {

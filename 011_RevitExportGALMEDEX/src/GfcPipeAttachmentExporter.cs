@@ -68,7 +68,7 @@ namespace RevitExport.GALMEDEX
 
     internal class GfcPipeAttachmentExporter : GfcHostRelaionPointExporter
     {
-        public override string GLDType
+        public override string NORMERIXType
         {
             get
             {
@@ -96,7 +96,7 @@ namespace RevitExport.GALMEDEX
             pipe.setDescription(RevitWriter.WriteString(""));
 
             // Falls back to the element name when no sub-type class is configured.
-            string sClass = GfcEntityExporter.GetSubGldType(GfcExporter.CurData, element);
+            string sClass = GfcEntityExporter.GetSubNormerixType(GfcExporter.CurData, element);
             if (!string.IsNullOrEmpty(sClass))
             {
                 pipe.setClass(RevitWriter.WriteString(sClass));

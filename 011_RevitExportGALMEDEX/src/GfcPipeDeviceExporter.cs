@@ -64,7 +64,7 @@ namespace RevitExport.GALMEDEX
         {
         }
 
-        public override string GLDType
+        public override string NORMERIXType
         {
             get
             {
@@ -81,7 +81,7 @@ namespace RevitExport.GALMEDEX
             pipeDevice.setName(RevitWriter.WriteString(element.Name));
             pipeDevice.setOwnerID(element.Id.IntegerValue);
 
-            string sClass = GfcEntityExporter.GetSubGldType(GfcExporter.CurData, element);
+            string sClass = GfcEntityExporter.GetSubNormerixType(GfcExporter.CurData, element);
             if (!string.IsNullOrEmpty(sClass))
             {
                 pipeDevice.setClass(RevitWriter.WriteString(sClass));

@@ -71,7 +71,7 @@ namespace RevitExport.GALMEDEX
     /// </summary>
     public class GfcPipeExporter : GfcLineEntityExporter
     {
-        public override string GLDType
+        public override string NORMERIXType
         {
             get
             {

@@ -1,15 +1,9 @@
-using Autodesk.Revit.DB.Electrical;
-using GeometryUtil.GALMEDEX;
-using Revit2GFCControls.GALMEDEX;
-using Revit2GFCCore.GALMEDEX;
 using Revit2GFCModel;
 using System;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Plumbing;
 using Autodesk.Revit.DB.Structure;
-using Revit2GFCWriter.GALMEDEX;
 using Autodesk.Revit.DB.Mechanical;
-using Revit2GFCModel.GALMEDEX;
 using Autodesk.Revit.UI;
 
 namespace RevitExport.GALMEDEX

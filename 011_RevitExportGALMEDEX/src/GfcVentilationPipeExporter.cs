@@ -1,7 +1,3 @@
-using Autodesk.Revit.DB.Electrical;
-using GeometryUtil.GALMEDEX;
-using Revit2GFCControls.GALMEDEX;
-using Revit2GFCCore.GALMEDEX;
 using Revit2GFCModel;
 using System;
 using System.Collections.Generic;
@@ -9,9 +5,7 @@ using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Plumbing;
 using Autodesk.Revit.DB.Structure;
-using Revit2GFCWriter.GALMEDEX;
 using Autodesk.Revit.DB.Mechanical;
-using Revit2GFCModel.GALMEDEX;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.ApplicationServices;
 namespace RevitExport.GALMEDEX

@@ -1,11 +1,6 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Plumbing;
-using GeometryUtil.GALMEDEX;
-using Revit2GFCControls.GALMEDEX;
-using Revit2GFCCore.GALMEDEX;
 using Revit2GFCModel;
-using Revit2GFCModel.GALMEDEX;
-using Revit2GFCWriter.GALMEDEX;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -14,7 +14,7 @@ namespace RevitExport.GALMEDEX
         /// The type tag written for every element this exporter handles; the exchange file groups
         /// plumbing accessories under it.
         /// </summary>
-        public override string GLDType
+        public override string NORMERIXType
         {
             get { return "Others(PS)"; }
         }
@@ -144,7 +144,7 @@ namespace RevitExport.GALMEDEX
             entity.setPipeLen(val);
 
             // A configured sub-type is preferred; without one, part of the element name stands in.
-            string strType = GetSubGldType(GfcExporter.CurData, element);
+            string strType = GetSubNormerixType(GfcExporter.CurData, element);
             if (!string.IsNullOrEmpty(strType))
             {
                 entity.setPipeType(RevitWriter.WriteString(strType));

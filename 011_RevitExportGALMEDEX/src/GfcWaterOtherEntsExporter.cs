@@ -1,13 +1,8 @@
-using GeometryUtil.GALMEDEX;
-using Revit2GFCControls.GALMEDEX;
-using Revit2GFCCore.GALMEDEX;
 using Revit2GFCModel;
-using Revit2GFCModel.GALMEDEX;
 using System.Collections.Generic;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Plumbing;
 using Autodesk.Revit.DB.Structure;
-using Revit2GFCWriter.GALMEDEX;
 using Autodesk.Revit.DB.Mechanical;
 
 namespace RevitExport.GALMEDEX

@@ -91,7 +91,7 @@ namespace RevitExport.GALMEDEX
 
     internal class GfcWeakCurrentCablePipeExporter : GfcLineEntityExporter
     {
-        public override string GLDType
+        public override string NORMERIXType
         {
             get { return "电缆导管(弱)"; }
         }

@@ -110,7 +110,7 @@ namespace RevitExport.GALMEDEX
             }
             // This pass exports accessories with no host duct, limited to those that are in the
             // current selection.
-            progressBar.SetMin(0); progressBar.SetMax(this.ConnectorContainer.GetDuctAccessory().Count);
+            progressBar.SetMin(0); progressBar.SetMax(ConnectorContainer.GetDuctAccessory().Count);
             progressBar.SetTipText("Exporting the duct accessory without duct...");
             index = 0;
             var connector = ConnectorContainer.GetDuctAccessory();

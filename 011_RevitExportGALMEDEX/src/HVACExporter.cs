@@ -42,7 +42,7 @@ namespace RevitExport.GALMEDEX
         /// </summary>
         protected override void initialize()
         {
-            List<Element> lstPipe = curData.FilterElementByNORMERIXType(ACPIPE).ToList().Where(e => NGFCFloorManager.CanExport(e)).ToList();
+            List<Element> lstPipe = curData.FilterElementByGLDType(ACPIPE).ToList().Where(e => NGFCFloorManager.CanExport(e)).ToList();
             foreach (var item in lstPipe)
             {
                 if (item is Pipe)
@@ -53,7 +53,7 @@ namespace RevitExport.GALMEDEX
                 }
             }
 
-            List<Element> lstDuct = curData.FilterElementByNORMERIXType(DUCT).ToList().Where(e => NGFCFloorManager.CanExport(e)).ToList(); ;
+            List<Element> lstDuct = curData.FilterElementByGLDType(DUCT).ToList().Where(e => NGFCFloorManager.CanExport(e)).ToList(); ;
             foreach (Element duct in lstDuct)
             {
                 if (duct is Duct)
@@ -111,7 +111,7 @@ namespace RevitExport.GALMEDEX
         }
         void exportACPipeAndChildren()
         {
-            List<Element> lizheng = curData.FilterElementByNORMERIXType(HVACOTHERS).Where(e => NGFCFloorManager.CanExport(e)).ToList();
+            List<Element> lizheng = curData.FilterElementByGLDType(HVACOTHERS).Where(e => NGFCFloorManager.CanExport(e)).ToList();
             HVACPipeHostAndChildrenManager hacm = new HVACPipeHostAndChildrenManager(lizheng, setMEPCurves, dicMEPCurves, m_doc);
             hacm.Run();
         }
@@ -122,7 +122,7 @@ namespace RevitExport.GALMEDEX
         /// </summary>
         private void exportHVACEquipment()
         {
-            List<Element> lstEquip = curData.FilterElementByNORMERIXType(VENTILATIONEQUIP).ToList().Where(e => NGFCFloorManager.CanExport(e)).ToList();
+            List<Element> lstEquip = curData.FilterElementByGLDType(VENTILATIONEQUIP).ToList().Where(e => NGFCFloorManager.CanExport(e)).ToList();
             ExportProgressBar bar = ExportProgressBar.instanceSingle();
             bar.SetMin(0);
             bar.SetMax(lstEquip.Count);
@@ -161,7 +161,7 @@ namespace RevitExport.GALMEDEX
         /// </summary>
         private void exportVentilationPipeLink()
         {
-            List<Element> lst = curData.FilterElementByNORMERIXType(VENTPIPELINK).ToList().Where(e => NGFCFloorManager.CanExport(e)).ToList();
+            List<Element> lst = curData.FilterElementByGLDType(VENTPIPELINK).ToList().Where(e => NGFCFloorManager.CanExport(e)).ToList();
             ExportProgressBar bar = ExportProgressBar.instanceSingle();
             bar.SetMin(0);
             bar.SetMax(lst.Count);
@@ -188,7 +188,7 @@ namespace RevitExport.GALMEDEX
         /// </summary>
         private void exportVentilationWaterPipeLink()
         {
-            List<Element> lst = curData.FilterElementByNORMERIXType(PIPELINK).ToList().Where(e => NGFCFloorManager.CanExport(e)).ToList();
+            List<Element> lst = curData.FilterElementByGLDType(PIPELINK).ToList().Where(e => NGFCFloorManager.CanExport(e)).ToList();
             ExportProgressBar bar = ExportProgressBar.instanceSingle();
             bar.SetMin(0);
             bar.SetMax(lst.Count);

@@ -54,7 +54,7 @@ namespace RevitExport.GALMEDEX
         /// </summary>
         public void ExportDistribution()
         {
-            List<Element> lstDis = curData.FilterElementByNORMERIXType("配电箱柜(弱)").Where(e=>NGFCFloorManager.CanExport(e)).ToList();
+            List<Element> lstDis = curData.FilterElementByGLDType("配电箱柜(弱)").Where(e=>NGFCFloorManager.CanExport(e)).ToList();
             ExportProgressBar bar = ExportProgressBar.instanceSingle();
             bar.SetMin(0);
             bar.SetMax(lstDis.Count);
@@ -79,7 +79,7 @@ namespace RevitExport.GALMEDEX
         /// </summary>
         public void ExportWeakCurrentUtensil()
         {
-            List<Element> lstDis = curData.FilterElementByNORMERIXType("弱电器具(弱)").Where(e=>NGFCFloorManager.CanExport(e)).ToList();
+            List<Element> lstDis = curData.FilterElementByGLDType("弱电器具(弱)").Where(e=>NGFCFloorManager.CanExport(e)).ToList();
             ExportProgressBar bar = ExportProgressBar.instanceSingle();
             bar.SetMin(0);
             bar.SetMax(lstDis.Count);
@@ -104,7 +104,7 @@ namespace RevitExport.GALMEDEX
         /// </summary>
         public void ExportWeakCurrentDevice()
         {
-            List<Element> lstDis = curData.FilterElementByNORMERIXType("弱电设备(弱)").Where(e=>NGFCFloorManager.CanExport(e)).ToList();
+            List<Element> lstDis = curData.FilterElementByGLDType("弱电设备(弱)").Where(e=>NGFCFloorManager.CanExport(e)).ToList();
             ExportProgressBar bar = ExportProgressBar.instanceSingle();
             bar.SetMin(0);
             bar.SetMax(lstDis.Count);
@@ -131,7 +131,7 @@ namespace RevitExport.GALMEDEX
         /// </summary>
         public void ExportWeakOtherEnts()
         {
-            List<Element> lstDis = curData.FilterElementByNORMERIXType("零星构件(弱)").Where(e=>NGFCFloorManager.CanExport(e)).ToList();
+            List<Element> lstDis = curData.FilterElementByGLDType("零星构件(弱)").Where(e=>NGFCFloorManager.CanExport(e)).ToList();
             ExportProgressBar bar = ExportProgressBar.instanceSingle();
             bar.SetMin(0);
             bar.SetMax(lstDis.Count);

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using GQIEntity.RuleEntity;
 
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;

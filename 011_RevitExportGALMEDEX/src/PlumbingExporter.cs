@@ -3,9 +3,7 @@ using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Plumbing;
 using Revit2GFCModel;
-using gbxml4NETBinding;
-using NGFC_Classes;
-using BrepGeometryUtil.GeometryData;
+using Revit2GFCControls;
 
 namespace RevitExport.GALMEDEX
 {
@@ -13,7 +11,7 @@ namespace RevitExport.GALMEDEX
     /// Exports plumbing elements in a fixed order so that equipment linking can add extra pipe
     /// segments before they are written out.
     /// </summary>
-    class PlumbingExporter : GALMEDEXExporter
+    class PlumbingExporter : GQIExporter
     {
 
         const string FIXTURE = "Sanitary Ware(PS)"; // 洁具
@@ -219,7 +217,7 @@ namespace RevitExport.GALMEDEX
                     {
                         GfcCustomPointExporter export = new GfcCustomPointExporter(curData);//导出自定义点式构件
                         export.elementTypeID = 3187;  //自定义点类别ID，用户自定义水管连接件
-                        export.strGLDType = "Pipe Fittings(Plumbing)";
+                        export.strNORMERIXType = "Pipe Fittings(Plumbing)";
                         export.Export(ee);
                     }
                 }

@@ -250,15 +250,15 @@ namespace RevitExport.GALMEDEX
                 // If neither head is set, eAxisNoPos keeps its default enum value.
                 if (bTop && bBottom)
                 {
-                    item.eAxisNoPos = NGfc2AxisNoPosEnum.anpTopBottom;
+                    item.eAxisNoPos = NGfc2AxisNoPosEnum.NGFC2BOTH;
                 }
                 else if (bTop)
                 {
-                    item.eAxisNoPos = NGfc2AxisNoPosEnum.anpTop;
+                    item.eAxisNoPos = NGfc2AxisNoPosEnum.NGFC2LEFTUP;
                 }
                 else if (bBottom)
                 {
-                    item.eAxisNoPos = NGfc2AxisNoPosEnum.anpBottom;
+                    item.eAxisNoPos = NGfc2AxisNoPosEnum.NGFC2RIGHTDOWN;
                 }
 
                 if (nCountZJS == 0)
@@ -360,19 +360,19 @@ namespace RevitExport.GALMEDEX
 
                 if (bTop && bBottom)
                 {
-                    xkjItem.eAxisNoPos = NGfc2AxisNoPosEnum.anpTopBottom;
+                    xkjItem.eAxisNoPos = NGfc2AxisNoPosEnum.NGFC2BOTH;
                 }
                 else if (bTop)
                 {
-                    xkjItem.eAxisNoPos = NGfc2AxisNoPosEnum.anpTop;
+                    xkjItem.eAxisNoPos = NGfc2AxisNoPosEnum.NGFC2LEFTUP;
                 }
                 else if (bBottom)
                 {
-                    xkjItem.eAxisNoPos = NGfc2AxisNoPosEnum.anpBottom;
+                    xkjItem.eAxisNoPos = NGfc2AxisNoPosEnum.NGFC2RIGHTDOWN;
                 }
                 else
                 {
-                    xkjItem.eAxisNoPos = NGfc2AxisNoPosEnum.anpNone;
+                    xkjItem.eAxisNoPos = NGfc2AxisNoPosEnum.NGFC2UNDEFINED;
                 }
 
                 xkjItem.strAxisNo = axisGrid.Name;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.ExtensibleStorage;
-using GLDRevitGeometryUtil;
 using Revit2GFCModel;
 
 namespace RevitExport.GALMEDEX
@@ -67,12 +66,12 @@ namespace RevitExport.GALMEDEX
                     // to a whole number, so 0.5 mm rounds to an even neighbour under Math.Round's
                     // default banker's rounding.
                     sValue = ((int)Math.Round(RevitGeometryUtil.UnitConverter.CovertFromAPI(para.AsDouble(),
-                        "Millimeters"))).ToString();
+                        DisplayUnitType.DUT_MILLIMETERS))).ToString();
                     break;
                 case StorageType.Integer:
                     // Integer parameters are scaled by the feet-to-millimetre factor as well, so
                     // flags and counts also come out multiplied.
-                    sValue = (para.AsInteger() * ConvertUtil.Feet2mm).ToString();
+                    sValue = (para.AsInteger() * ProjectSetting.LinearScale).ToString();
                     break;
                 case StorageType.String:
                     sValue = para.AsString();
@@ -537,7 +536,7 @@ namespace RevitExport.GALMEDEX
             return ptMax;
         }
 
-        public static Revit2GFCModel.ElectricLineType GetElectricLineType(Element element)
+        public static ElectricLineType GetElectricLineType(Element element)
         {
             ElectricLineType type = ElectricLineType.Tubing;
             if (element == null)
@@ -566,11 +565,11 @@ namespace RevitExport.GALMEDEX
             return type;
         }
 
-        public static Revit2GFCModel.ElectricLineType GetElectricLineType(Revit2GFCModel.RevitData curData,
+        public static ElectricLineType GetElectricLineType(Revit2GFCModel.RevitData curData,
             Element element)
         {
             ElectricLineType type = ElectricLineType.Tubing;
-            string gldType = GfcEntityExporter.GetSubGldType(curData, element);
+            string gldType = GfcEntityExporter.GetSubNormerixType(curData, element);
             // The mapped export type takes precedence; only when it is empty is the element's
             // category and name used.
             if (!String.IsNullOrEmpty(gldType))

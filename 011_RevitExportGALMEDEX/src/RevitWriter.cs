@@ -1,4 +1,3 @@
-using ModelCheck.GQI;
 using System;
 using System.Collections.Generic;
 using Autodesk.Revit.DB;
@@ -121,7 +120,7 @@ namespace RevitExport.GALMEDEX
             gArc.setCenterPt(WritePoint2d(arc.Center));
             // Radius is written in millimetres while the centre goes through WritePoint2d with the
             // same offset.
-            gArc.setRadius(arc.Radius * ConvertUtil.Feet2mm);
+            gArc.setRadius(arc.Radius * ProjectSetting.LinearScale);
 
             NGfc2Intervald interval = new NGfc2Intervald();
 
@@ -157,8 +156,8 @@ namespace RevitExport.GALMEDEX
 
             // The range is stored as arc length in millimetres (angle times radius), signed by
             // direction.
-            interval.setMin(dbAngle1 * arc.Radius * ConvertUtil.Feet2mm * dir);
-            interval.setMax(dbAngle2 * arc.Radius * ConvertUtil.Feet2mm * dir);
+            interval.setMin(dbAngle1 * arc.Radius * ProjectSetting.LinearScale * dir);
+            interval.setMax(dbAngle2 * arc.Radius * ProjectSetting.LinearScale * dir);
             gArc.setRange(WriteEntity(interval));
             return g_Writer.writeEntity(gArc);
         }
@@ -169,11 +168,11 @@ namespace RevitExport.GALMEDEX
             ptEnd += xyz;
             NGfc2Line2d nGfc2Line2d = new NGfc2Line2d();
             NGfc2Vector2d pStartPt = new NGfc2Vector2d();
-            pStartPt.setX(ptStart.X * ConvertUtil.Feet2mm);
-            pStartPt.setY(ptStart.Y * ConvertUtil.Feet2mm);
+            pStartPt.setX(ptStart.X * ProjectSetting.LinearScale);
+            pStartPt.setY(ptStart.Y * ProjectSetting.LinearScale);
             NGfc2Vector2d pEndPt = new NGfc2Vector2d();
-            pEndPt.setX(ptEnd.X * ConvertUtil.Feet2mm);
-            pEndPt.setY(ptEnd.Y * ConvertUtil.Feet2mm);
+            pEndPt.setX(ptEnd.X * ProjectSetting.LinearScale);
+            pEndPt.setY(ptEnd.Y * ProjectSetting.LinearScale);
             // Endpoints are ordered so the written line starts at the lower end; equal heights
             // swap them.
             if (ptStart.Z < ptEnd.Z)
@@ -194,8 +193,8 @@ namespace RevitExport.GALMEDEX
         {
             pt += xyz;
             NGfc2Vector2d nGfc2Vector2d = new NGfc2Vector2d();
-            nGfc2Vector2d.setX(pt.X * ConvertUtil.Feet2mm);
-            nGfc2Vector2d.setY(pt.Y * ConvertUtil.Feet2mm);
+            nGfc2Vector2d.setX(pt.X * ProjectSetting.LinearScale);
+            nGfc2Vector2d.setY(pt.Y * ProjectSetting.LinearScale);
 
             return g_Writer.writeEntity(nGfc2Vector2d);
         }

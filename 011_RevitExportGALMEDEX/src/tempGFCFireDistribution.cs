@@ -1,8 +1,5 @@
 using System.Collections.Generic;
 using Autodesk.Revit.DB;
-using RevitMEPExport;
-using RevitUtilities;
-using GDLServerCacheModel;
 
 namespace RevitExport.GALMEDEX
 {
@@ -90,7 +87,7 @@ namespace RevitExport.GALMEDEX
             gfcFireDistribution.setDescription(RevitWriter.WriteString(""));
             gfcFireDistribution.setName(RevitWriter.WriteString(element.Name));
 
-            string curSubType = Exporter.GfcEntityExporter.GetSubNormerixType(GfcExporter.CurData, element);
+            string curSubType = GfcEntityExporter.GetSubNormerixType(GfcExporter.CurData, element);
             if (!string.IsNullOrEmpty(curSubType))
             {
                 gfcFireDistribution.setClass(RevitWriter.WriteString(curSubType));
@@ -115,16 +112,16 @@ namespace RevitExport.GALMEDEX
             gfcFireDistribution.setThickness(thickness);
 
             // Lay type and system type come from parts 2 and 0 of the element name.
-            gfcFireDistribution.setLayType(RevitWriter.WriteString(Exporter.GfcEntityExporter.FindString(element.Name, 2)));
+            gfcFireDistribution.setLayType(RevitWriter.WriteString(GfcEntityExporter.FindString(element.Name, 2)));
 
-            gfcFireDistribution.setSystemType(RevitWriter.WriteString(Exporter.GfcEntityExporter.FindString(element.Name, 0)));
+            gfcFireDistribution.setSystemType(RevitWriter.WriteString(GfcEntityExporter.FindString(element.Name, 0)));
 
             double devElev = 0.0;
             // Elevation is measured from the structural elevation of the floor found at the
             // insertion point, or at the element location when no insertion point was set.
             if (null != InsertPt)
             {
-                NGfc2Floor pFloor = NGFCFloorManager.FindFloorObject(InsertPt.Z * RevitPublicFun.p_Feet2MM / 1000);
+                NGfc2Floor pFloor = NGFCFloorManager.FindFloorObject(InsertPt.Z * Revit2GFCModel.ProjectSetting.LinearScale / 1000);
                 devElev = RevitPublicFun.InchConvert2Meter(InsertPt.Z) - pFloor.getStructuralElevation();
             }
             else

@@ -1,4 +1,3 @@
-using gfc;
 using Autodesk.Revit.DB;
 
 namespace RevitExport.GALMEDEX.Electric
@@ -13,7 +12,7 @@ namespace RevitExport.GALMEDEX.Electric
 		{
 		}
 
-		public override string GLDType
+		public override string NORMERIXType
 		{
 			get { return "零星构件(电)"; }
 		}
@@ -34,7 +33,7 @@ namespace RevitExport.GALMEDEX.Electric
 			entity.setOwnerID((int)element.Id.IntegerValue);
 			entity.setDescription(RevitWriter.WriteString(""));
 			entity.setName(RevitWriter.WriteString(element.Name));
-			string subType = GfcEntityExporter.GetSubGldType(GfcExporter.CurData, element);
+			string subType = GfcEntityExporter.GetSubNormerixType(GfcExporter.CurData, element);
 			if (!string.IsNullOrEmpty(subType))
 			{
 				entity.setClass(RevitWriter.WriteString(subType));

@@ -1,4 +1,3 @@
-using gfc;
 using Autodesk.Revit.DB;
 
 namespace RevitExport.GALMEDEX.Electric
@@ -13,7 +12,7 @@ namespace RevitExport.GALMEDEX.Electric
 		{
 		}
 
-		public override string GLDType
+		public override string NORMERIXType
 		{
 			get { return "Lighting Fixture(Elec)"; }
 		}
@@ -31,7 +30,7 @@ namespace RevitExport.GALMEDEX.Electric
 			entity.setDescription(RevitWriter.WriteString(""));
 			entity.setName(RevitWriter.WriteString(element.Name));
 			// Subtype first, then element name as the class.
-			string subType = GfcEntityExporter.GetSubGldType(GfcExporter.CurData, element);
+			string subType = GfcEntityExporter.GetSubNormerixType(GfcExporter.CurData, element);
 			if (!string.IsNullOrEmpty(subType))
 			{
 				entity.setClass(RevitWriter.WriteString(subType));

@@ -49,7 +49,7 @@ namespace RevitExport.GALMEDEX.Electric
 
     class GfcSwitchDevExporter : GfcPointEntityExporter
     {
-        public override string GLDType
+        public override string NORMERIXType
         {
             get { return "Switch_Socket(Elec)"; }
         }
@@ -102,7 +102,7 @@ namespace RevitExport.GALMEDEX.Electric
 
             entNGfc2SwitchDevice.setName(RevitWriter.WriteString(element.Name));
 
-            string strGLDType = GfcEntityExporter.GetSubGldType(GfcExporter.CurData, element);
+            string strGLDType = GfcEntityExporter.GetSubNormerixType(GfcExporter.CurData, element);
 
             if (!string.IsNullOrEmpty(strGLDType))
             {

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using gfc;
 
 namespace RevitExport.GALMEDEX.WeakElectric
 {

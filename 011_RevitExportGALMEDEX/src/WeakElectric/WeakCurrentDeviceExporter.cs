@@ -1,5 +1,4 @@
 using Autodesk.Revit.DB;
-using gfc;
 
 namespace RevitExport.GALMEDEX.WeakElectric
 {
@@ -13,7 +12,7 @@ namespace RevitExport.GALMEDEX.WeakElectric
 		{
 		}
 
-		public override string GLDType
+		public override string NORMERIXType
 		{
 			get { return "弱电设备(弱)"; }
 		}
@@ -34,7 +33,7 @@ namespace RevitExport.GALMEDEX.WeakElectric
 			entity.setName(RevitWriter.WriteString(element.Name));
 			// The mapped subtype is used as the class when there is one, with the element name as
 			// the fallback.
-			string subType = GfcEntityExporter.GetSubGldType(GfcExporter.CurData, element);
+			string subType = GfcEntityExporter.GetSubNormerixType(GfcExporter.CurData, element);
 			if (!string.IsNullOrEmpty(subType))
 			{
 				entity.setClass(RevitWriter.WriteString(subType));

@@ -1,5 +1,4 @@
 using Autodesk.Revit.DB;
-using gfc;
 
 namespace RevitExport.GALMEDEX.WeakElectric
 {
@@ -13,7 +12,7 @@ namespace RevitExport.GALMEDEX.WeakElectric
 		{
 		}
 
-		public override string GLDType
+		public override string NORMERIXType
 		{
 			get { return "弱电器具(弱)"; }
 		}
@@ -33,7 +32,7 @@ namespace RevitExport.GALMEDEX.WeakElectric
 			entity.setDescription(RevitWriter.WriteString(""));
 			entity.setName(RevitWriter.WriteString(element.Name));
 			// Falls back to the element name when no subtype is mapped.
-			string subType = GfcEntityExporter.GetSubGldType(GfcExporter.CurData, element);
+			string subType = GfcEntityExporter.GetSubNormerixType(GfcExporter.CurData, element);
 			if (!string.IsNullOrEmpty(subType))
 			{
 				entity.setClass(RevitWriter.WriteString(subType));

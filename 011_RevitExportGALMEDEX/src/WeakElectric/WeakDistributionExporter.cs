@@ -1,5 +1,4 @@
 using Autodesk.Revit.DB;
-using gfc;
 
 namespace RevitExport.GALMEDEX.WeakElectric
 {
@@ -17,7 +16,7 @@ namespace RevitExport.GALMEDEX.WeakElectric
 			
 		}
 
-		public override string GLDType
+		public override string NORMERIXType
 		{
 			get { return "配电箱柜(弱)"; }
 		}
@@ -44,7 +43,7 @@ namespace RevitExport.GALMEDEX.WeakElectric
 			entity.setName(RevitWriter.WriteString(element.Name));
 
 			//type
-			string subType = GfcEntityExporter.GetSubGldType(GfcExporter.CurData, element);
+			string subType = GfcEntityExporter.GetSubNormerixType(GfcExporter.CurData, element);
 			// The mapped subtype takes priority, with the element name used otherwise.
 			if (!string.IsNullOrEmpty(subType))
 			{

@@ -1,5 +1,4 @@
 using Autodesk.Revit.DB;
-using gfc;
 
 namespace RevitExport.GALMEDEX.WeakElectric
 {
@@ -17,7 +16,7 @@ namespace RevitExport.GALMEDEX.WeakElectric
 			
 		}
 
-		public override string GLDType
+		public override string NORMERIXType
 		{
 			get { return "零星构件(弱)"; }
 		}
@@ -38,7 +37,7 @@ namespace RevitExport.GALMEDEX.WeakElectric
 			entity.setOwnerID((int)element.Id.IntegerValue);
 			entity.setDescription(RevitWriter.WriteString(""));
 			entity.setName(RevitWriter.WriteString(element.Name));
-			string subType = GfcEntityExporter.GetSubGldType(GfcExporter.CurData, element);
+			string subType = GfcEntityExporter.GetSubNormerixType(GfcExporter.CurData, element);
 			if (!string.IsNullOrEmpty(subType))
 			{
 				entity.setClass(RevitWriter.WriteString(subType));
