@@ -207,21 +207,26 @@ namespace RevitExport.GALMEDEX
             DateTime end = DateTime.Now;
             TimeSpan span = end.Subtract(start);
             string time = "Export takes:"+span.TotalMilliseconds.ToString() + "ms\n";
-            
-            // The timing log is written outside the try block, so a failure while creating the
-            // directory or the file throws after the export has finished.
-            string path = "D:\\ExportInfo\\";
-            if (!System.IO.Directory.Exists(path))
-                System.IO.Directory.CreateDirectory(path);
-            string name = Revit2GFCControls.NavigationPage.Utility.GetProjectName(m_doc);
-            // FileMode.Create overwrites the log, so only the most recent export time for each
-            // project name is kept.
-            System.IO.FileStream fs = new System.IO.FileStream(string.Format("{0}\\{1}.txt", path, name), System.IO.FileMode.Create);
-            System.IO.StreamWriter sw = new System.IO.StreamWriter(fs);
-            sw.Write(time);
-            sw.Flush();
-            sw.Close();
-            fs.Close();
+
+            // A timing log that cannot be written does not stop the export.
+            try
+            {
+                string path = "D:\\ExportInfo\\";
+                if (!System.IO.Directory.Exists(path))
+                    System.IO.Directory.CreateDirectory(path);
+                string name = Revit2GFCControls.NavigationPage.Utility.GetProjectName(m_doc);
+                // FileMode.Create overwrites the log, so only the most recent export time for each
+                // project name is kept.
+                System.IO.FileStream fs = new System.IO.FileStream(string.Format("{0}\\{1}.txt", path, name), System.IO.FileMode.Create);
+                System.IO.StreamWriter sw = new System.IO.StreamWriter(fs);
+                sw.Write(time);
+                sw.Flush();
+                sw.Close();
+                fs.Close();
+            }
+            catch (Exception)
+            {
+            }
         }
 
         /// <summary>
