@@ -841,6 +841,7 @@ public class NGfc2FaceBedding : NGfc2Entity
 
 public class NGfc2FaceCanopy : NGfc2Entity
 {
+    private int? m_TopElev;
     private int? m_ConcGrade;
     private int? m_ConcType;
     private int? m_OriginalMaterial;
@@ -904,11 +905,27 @@ public class NGfc2FaceCanopy : NGfc2Entity
     public bool hasThickness()
     {
         return m_Thickness.HasValue;
+    }
+
+    public void setTopElev(int value)
+    {
+        m_TopElev = value;
+    }
+
+    public int getTopElev()
+    {
+        return m_TopElev.GetValueOrDefault();
+    }
+
+    public bool hasTopElev()
+    {
+        return m_TopElev.HasValue;
     }
 }
 
 public class NGfc2FaceEave : NGfc2Entity
 {
+    private int? m_TopElev;
     private int? m_ConcGrade;
     private int? m_ConcType;
     private int? m_OriginalMaterial;
@@ -972,6 +989,21 @@ public class NGfc2FaceEave : NGfc2Entity
     public bool hasThickness()
     {
         return m_Thickness.HasValue;
+    }
+
+    public void setTopElev(int value)
+    {
+        m_TopElev = value;
+    }
+
+    public int getTopElev()
+    {
+        return m_TopElev.GetValueOrDefault();
+    }
+
+    public bool hasTopElev()
+    {
+        return m_TopElev.HasValue;
     }
 }
 
@@ -1029,6 +1061,8 @@ public class NGfc2FaceFloorFinish : NGfc2Entity
 
 public class NGfc2FaceFootStep : NGfc2Entity
 {
+    private int? m_StepCount;
+    private int? m_TopElev;
     private int? m_ConcGrade;
     private double? m_Height;
     private int? m_Material;
@@ -1092,6 +1126,36 @@ public class NGfc2FaceFootStep : NGfc2Entity
     public bool hasOriginalMaterial()
     {
         return m_OriginalMaterial.HasValue;
+    }
+
+    public void setTopElev(int value)
+    {
+        m_TopElev = value;
+    }
+
+    public int getTopElev()
+    {
+        return m_TopElev.GetValueOrDefault();
+    }
+
+    public bool hasTopElev()
+    {
+        return m_TopElev.HasValue;
+    }
+
+    public void setStepCount(int value)
+    {
+        m_StepCount = value;
+    }
+
+    public int getStepCount()
+    {
+        return m_StepCount.GetValueOrDefault();
+    }
+
+    public bool hasStepCount()
+    {
+        return m_StepCount.HasValue;
     }
 }
 
@@ -1217,6 +1281,7 @@ public class NGfc2FaceRaftFD : NGfc2Entity
 
 public class NGfc2FaceSlab : NGfc2Entity
 {
+    private int? m_ConcGrade;
     private int? m_ConcType;
     private int? m_OriginalMaterial;
     private NGfc2SlabType? m_SlabType;
@@ -1296,6 +1361,21 @@ public class NGfc2FaceSlab : NGfc2Entity
     public bool hasTopElev()
     {
         return m_TopElev.HasValue;
+    }
+
+    public void setConcGrade(int value)
+    {
+        m_ConcGrade = value;
+    }
+
+    public int getConcGrade()
+    {
+        return m_ConcGrade.GetValueOrDefault();
+    }
+
+    public bool hasConcGrade()
+    {
+        return m_ConcGrade.HasValue;
     }
 }
 
@@ -4541,6 +4621,8 @@ public class NGfc2PointLintel : NGfc2Entity
 
 public class NGfc2PointMasonryColumn : NGfc2Entity
 {
+    private int? m_BottomElev;
+    private int? m_TopElev;
     private int? m_Section;
 
     public void setSection(int value)
@@ -4556,6 +4638,36 @@ public class NGfc2PointMasonryColumn : NGfc2Entity
     public bool hasSection()
     {
         return m_Section.HasValue;
+    }
+
+    public void setTopElev(int value)
+    {
+        m_TopElev = value;
+    }
+
+    public int getTopElev()
+    {
+        return m_TopElev.GetValueOrDefault();
+    }
+
+    public bool hasTopElev()
+    {
+        return m_TopElev.HasValue;
+    }
+
+    public void setBottomElev(int value)
+    {
+        m_BottomElev = value;
+    }
+
+    public int getBottomElev()
+    {
+        return m_BottomElev.GetValueOrDefault();
+    }
+
+    public bool hasBottomElev()
+    {
+        return m_BottomElev.HasValue;
     }
 }
 
@@ -4685,6 +4797,8 @@ public class NGfc2PointSlabHole : NGfc2Entity
 
 public class NGfc2PointTieColumn : NGfc2Entity
 {
+    private int? m_BottomElev;
+    private int? m_TopElev;
     private int? m_ConcGrade;
     private int? m_ConcType;
     private int? m_Section;
@@ -4732,6 +4846,36 @@ public class NGfc2PointTieColumn : NGfc2Entity
     public bool hasSection()
     {
         return m_Section.HasValue;
+    }
+
+    public void setTopElev(int value)
+    {
+        m_TopElev = value;
+    }
+
+    public int getTopElev()
+    {
+        return m_TopElev.GetValueOrDefault();
+    }
+
+    public bool hasTopElev()
+    {
+        return m_TopElev.HasValue;
+    }
+
+    public void setBottomElev(int value)
+    {
+        m_BottomElev = value;
+    }
+
+    public int getBottomElev()
+    {
+        return m_BottomElev.GetValueOrDefault();
+    }
+
+    public bool hasBottomElev()
+    {
+        return m_BottomElev.HasValue;
     }
 }
 

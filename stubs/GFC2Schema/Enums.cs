@@ -16,9 +16,9 @@ public enum NGfc2AseismicGrade
 public enum NGfc2AxisNoPosEnum
 {
     NGFC2UNDEFINED,
-    NGFC2BOTH,
     NGFC2LEFTUP,
-    NGFC2RIGHTDOWN
+    NGFC2RIGHTDOWN,
+    NGFC2BOTH
 }
 
 public enum NGfc2BeamType

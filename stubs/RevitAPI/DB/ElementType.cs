@@ -7,6 +7,9 @@ namespace Autodesk.Revit.DB
         {
         }
 
+        /// <summary>The family's name for a family symbol, else the type's class name (the system family).</summary>
+        public string FamilyName => (this as FamilySymbol)?.Family?.Name ?? GetType().Name;
+
         public System.Drawing.Bitmap GetPreviewImage(System.Drawing.Size size)
         {
             return new System.Drawing.Bitmap(size.Width, size.Height);

@@ -10,7 +10,7 @@ namespace Autodesk.Revit.DB
     /// Collects the document's elements (or those of a set of ids, or those shown in a view) in id
     /// order; each Of/Where call narrows the set and returns the collector itself.
     /// </summary>
-    public class FilteredElementCollector : IEnumerable<Element>
+    public class FilteredElementCollector : IEnumerable<Element>, System.IDisposable
     {
         private List<Element> items;
 
@@ -93,6 +93,10 @@ namespace Autodesk.Revit.DB
         IEnumerator IEnumerable.GetEnumerator()
         {
             return GetEnumerator();
+        }
+
+        public void Dispose()
+        {
         }
     }
 }

@@ -32,6 +32,42 @@ namespace Autodesk.Revit.DB
             return new GeometryElement(objects.Select(o => Transformed(o, transform)));
         }
 
+        /// <summary>The box around all the objects, in the coordinates of this geometry.</summary>
+        public BoundingBoxXYZ GetBoundingBox()
+        {
+            var points = new List<XYZ>();
+            foreach (GeometryObject o in objects)
+            {
+                switch (o)
+                {
+                    case Solid s when s.Volume > 0:
+                        BoundingBoxXYZ b = s.GetBoundingBox();
+                        points.Add(b.Transform.OfPoint(b.Min));
+                        points.Add(b.Transform.OfPoint(b.Max));
+                        break;
+                    case Curve c: points.AddRange(c.Tessellate()); break;
+                    case Mesh m: points.AddRange(m.Vertices); break;
+                    case GeometryInstance g: AddBox(points, g.GetInstanceGeometry().GetBoundingBox()); break;
+                    case GeometryElement e: AddBox(points, e.GetBoundingBox()); break;
+                }
+            }
+            if (points.Count == 0)
+                return null;
+            return new BoundingBoxXYZ
+            {
+                Min = new XYZ(points.Min(p => p.X), points.Min(p => p.Y), points.Min(p => p.Z)),
+                Max = new XYZ(points.Max(p => p.X), points.Max(p => p.Y), points.Max(p => p.Z))
+            };
+        }
+
+        private static void AddBox(List<XYZ> points, BoundingBoxXYZ box)
+        {
+            if (box == null)
+                return;
+            points.Add(box.Min);
+            points.Add(box.Max);
+        }
+
         private static GeometryObject Transformed(GeometryObject o, Transform transform)
         {
             switch (o)

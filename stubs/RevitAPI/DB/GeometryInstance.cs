@@ -19,6 +19,9 @@ namespace Autodesk.Revit.DB
         /// <summary>The geometry in the symbol's own coordinates.</summary>
         public GeometryElement GetSymbolGeometry() => symbolGeometry;
 
+        /// <summary>The symbol's geometry moved by <paramref name="transform"/>.</summary>
+        public GeometryElement GetSymbolGeometry(Transform transform) => symbolGeometry.GetTransformed(transform);
+
         /// <summary>The geometry placed in the model.</summary>
         public GeometryElement GetInstanceGeometry() => symbolGeometry.GetTransformed(transform);
     }

@@ -8,6 +8,7 @@ namespace Autodesk.Revit.DB
     public class View : Element
     {
         internal HashSet<ElementId> hidden = new HashSet<ElementId>();
+        internal HashSet<ElementId> hiddenCategories = new HashSet<ElementId>();
         internal Dictionary<ElementId, OverrideGraphicSettings> overrides = new Dictionary<ElementId, OverrideGraphicSettings>();
         internal ViewDetailLevel detailLevel = ViewDetailLevel.Coarse;
         internal DisplayStyle displayStyle = DisplayStyle.Shading;
@@ -59,6 +60,20 @@ namespace Autodesk.Revit.DB
             hidden.ExceptWith(elementIdSet);
         }
 
+        public void SetCategoryHidden(ElementId categoryId, bool hide)
+        {
+            Changing();
+            if (hide)
+                hiddenCategories.Add(categoryId);
+            else
+                hiddenCategories.Remove(categoryId);
+        }
+
+        public bool GetCategoryHidden(ElementId categoryId)
+        {
+            return hiddenCategories.Contains(categoryId);
+        }
+
         public OverrideGraphicSettings GetElementOverrides(ElementId elementId)
         {
             return overrides.TryGetValue(elementId, out OverrideGraphicSettings o) ? new OverrideGraphicSettings(o) : new OverrideGraphicSettings();
@@ -74,6 +89,7 @@ namespace Autodesk.Revit.DB
         {
             base.CopyState();
             hidden = new HashSet<ElementId>(hidden);
+            hiddenCategories = new HashSet<ElementId>(hiddenCategories);
             overrides = overrides.ToDictionary(o => o.Key, o => o.Value);
         }
     }

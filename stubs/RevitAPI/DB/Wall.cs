@@ -12,7 +12,11 @@ namespace Autodesk.Revit.DB
         {
         }
 
-        public WallType WallType => doc.GetElement(typeId) as WallType;
+        public WallType WallType
+        {
+            get { return doc.GetElement(typeId) as WallType; }
+            set { ChangeTypeId(value.Id); }
+        }
 
         public double Width => WallType?.Width ?? 0.0;
 
