@@ -14,10 +14,27 @@ namespace Autodesk.Revit.ApplicationServices
         public static event EventHandler<DocumentSavingAsEventArgs> DocumentSavingAs;
         public static event EventHandler<FailuresProcessingEventArgs> FailuresProcessing;
 
-        public static void RaiseDocumentChanged(DocumentChangedEventArgs e) => DocumentChanged?.Invoke(Application.Current, e);
-        public static void RaiseDocumentOpened(DocumentOpenedEventArgs e) => DocumentOpened?.Invoke(Application.Current, e);
-        public static void RaiseDocumentClosed(DocumentClosedEventArgs e) => DocumentClosed?.Invoke(Application.Current, e);
-        public static void RaiseDocumentSaving(DocumentSavingEventArgs e) => DocumentSaving?.Invoke(Application.Current, e);
-        public static void RaiseDocumentSavingAs(DocumentSavingAsEventArgs e) => DocumentSavingAs?.Invoke(Application.Current, e);
+        public static void RaiseDocumentChanged(DocumentChangedEventArgs e) => Invoke(DocumentChanged, Application.Current, e);
+        public static void RaiseDocumentOpened(DocumentOpenedEventArgs e) => Invoke(DocumentOpened, Application.Current, e);
+        public static void RaiseDocumentClosed(DocumentClosedEventArgs e) => Invoke(DocumentClosed, Application.Current, e);
+        public static void RaiseDocumentSaving(DocumentSavingEventArgs e) => Invoke(DocumentSaving, Application.Current, e);
+        public static void RaiseDocumentSavingAs(DocumentSavingAsEventArgs e) => Invoke(DocumentSavingAs, Application.Current, e);
+
+        /// <summary>Calls each handler in turn. As the host does, a handler that throws is reported and the others still run.</summary>
+        public static void Invoke<T>(EventHandler<T> handlers, object sender, T e)
+        {
+            if (handlers == null) return;
+            foreach (EventHandler<T> handler in handlers.GetInvocationList())
+            {
+                try
+                {
+                    handler(sender, e);
+                }
+                catch (Exception ex)
+                {
+                    Console.Error.WriteLine("An add-in's " + typeof(T).Name + " handler failed: " + ex.GetType().Name + ": " + ex.Message);
+                }
+            }
+        }
     }
 }

@@ -38,12 +38,12 @@ namespace Autodesk.Revit.UI
             doc.activeViewId = view.Id;
             if (!OpenViews.TryGetValue(doc, out List<ElementId> open)) OpenViews[doc] = open = new List<ElementId>();
             if (!open.Contains(view.Id)) open.Add(view.Id);
-            ViewActivated?.Invoke(new UIApplication(doc.Application), new ViewActivatedEventArgs(doc, previous, view));
+            Autodesk.Revit.ApplicationServices.HostEvents.Invoke(ViewActivated, new UIApplication(doc.Application), new ViewActivatedEventArgs(doc, previous, view));
         }
 
         public static void RaiseIdling()
         {
-            Idling?.Invoke(new UIApplication(Autodesk.Revit.ApplicationServices.Application.Current), new IdlingEventArgs());
+            Autodesk.Revit.ApplicationServices.HostEvents.Invoke(Idling, new UIApplication(Autodesk.Revit.ApplicationServices.Application.Current), new IdlingEventArgs());
         }
     }
 }
