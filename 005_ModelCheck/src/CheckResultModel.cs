@@ -127,7 +127,7 @@ namespace ModelCheck
             return true;
         }
 
-        public List<string> FilterGLDType()
+        public List<string> FilterNORMERIXType()
         {
             List<string> types = new List<string>();
             foreach (var bk in NORMERIXTable)
@@ -164,7 +164,7 @@ namespace ModelCheck
         /// </summary>
         public List<CheckClassify> FilterResult(List<string> normerixTypes, List<string> contents, bool bContent = true)
         {
-            List<CheckClassify> gldlistOfclassifys = FilterResultByGLDType(normerixTypes.ToArray());
+            List<CheckClassify> gldlistOfclassifys = FilterResultByNORMERIXType(normerixTypes.ToArray());
             List<CheckClassify> contentlistOfClassifys = FilterResultByContent(contents.ToArray());
             // A default-comparer set whose contents feed IntersectWith on a set using
             // CheckResultComparer; the two compare results the same way.
@@ -204,7 +204,7 @@ namespace ModelCheck
         }
 
 
-        public List<CheckClassify> FilterResultByGLDType(params string[] normerixTypes)
+        public List<CheckClassify> FilterResultByNORMERIXType(params string[] normerixTypes)
         {
             List<CheckClassify> results = new List<CheckClassify>();
             // An empty or null selection yields no groups, not all groups.

@@ -89,7 +89,7 @@ namespace Revit2GFC.Tests
             Assert.Equal(105, model.Total.Single(r => r.CheckKind == CheckKind.OpenningAndHost).CurElement.Id);
             Assert.Equal(11, model.Total.Single(r => r.CheckKind == CheckKind.WallMaterialIsNull).CurElement.Id);
             Assert.Equal(RepairState.Auto, model.Total.Single(r => r.CheckKind == CheckKind.SameKindInside).State);
-            Assert.Equal(new[] { "剪力墙", "门" }, model.FilterGLDType().OrderBy(t => t, StringComparer.Ordinal));
+            Assert.Equal(new[] { "剪力墙", "门" }, model.FilterNORMERIXType().OrderBy(t => t, StringComparer.Ordinal));
             File.Delete(path);
         }
 
