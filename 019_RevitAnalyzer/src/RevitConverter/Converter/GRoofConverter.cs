@@ -1,10 +1,8 @@
-using RevitAnalyzer.GeometryHandle.ElementInfoCache;
 using RevitAnalyzer.RevitConverter.Entity;
 using RevitAnalyzer.CommonEntity;
 using System.Collections.Generic;
 using System.Linq;
 using System;
-using RevitAnalyzer.RevitConverter.OpeningAnalysis;
 
 namespace RevitAnalyzer.RevitConverter.Converter
 {
@@ -24,7 +22,7 @@ namespace RevitAnalyzer.RevitConverter.Converter
                 if (converterSlab != null)
                 {
                     var converterRoof = new GRoof(converterSlab);
-                    converterRoof.ElementType = GElementType.Normal_Roof;
+                    converterRoof.ElementType = GElementType.NormalRoof;
                     converterRoof.DecorateName = tag.Name;
                     converterRoofs.Add(converterRoof);
                 }
