@@ -100,15 +100,15 @@ namespace ModelCheck
         {
             foreach (var result in Total)
             {
-                if (NORMERIXTable.ContainsKey(result.NORMERIXType))
+                if (NORMERIXTable.ContainsKey(result.GLDType))
                 {
-                    NORMERIXTable[result.NORMERIXType].Add(result);
+                    NORMERIXTable[result.GLDType].Add(result);
                 }
                 else
                 {
                     List<CheckResult> classifyResults = new List<CheckResult>();
                     classifyResults.Add(result);
-                    NORMERIXTable.Add(result.NORMERIXType, classifyResults);
+                    NORMERIXTable.Add(result.GLDType, classifyResults);
                 }
 
                 if (ContentTable.ContainsKey(result.Content))

@@ -7,7 +7,7 @@ namespace Revit2GFCControls
     using System.Windows.Forms;
     using Autodesk.Revit.DB;
     using Autodesk.Revit.UI;
-    using ModelCheck;
+    using global::ModelCheck;
     using Revit2GFCCore;
     using Revit2GFCLogin;
     using Revit2GFCModel;
@@ -216,7 +216,7 @@ namespace Revit2GFCControls
             int failedElementCount = ResourceManager.ExportModel().Total.Count;
 
             //获取每个单专业下各种类型构件产生的错误分类
-            List<CheckClassify> table1 = ResourceManager.ExportModel().FilterResultByGLDType(ResourceManager.ExportModel().FilterGLDType().ToArray());
+            List<CheckClassify> table1 = ResourceManager.ExportModel().FilterResultByNORMERIXType(ResourceManager.ExportModel().FilterNORMERIXType().ToArray());
             if (table1 != null)
             {
                 foreach (CheckClassify item in table1)
@@ -306,7 +306,7 @@ namespace Revit2GFCControls
             // ShowReport builds both texts.
             if (bGLDType)
             {
-                table1 = ResourceManager.ExportModel().FilterResultByGLDType(ResourceManager.ExportModel().FilterGLDType().ToArray());
+                table1 = ResourceManager.ExportModel().FilterResultByNORMERIXType(ResourceManager.ExportModel().FilterNORMERIXType().ToArray());
             }
             else
             {
@@ -527,7 +527,7 @@ namespace Revit2GFCControls
         static void SendExportFailureInfo()
         {
             CheckResultModel exportModel = ResourceManager.ExportModel();
-            List<CheckClassify> classifyResult = exportModel.FilterResultByGLDType(ResourceManager.ExportModel().FilterGLDType().ToArray());
+            List<CheckClassify> classifyResult = exportModel.FilterResultByNORMERIXType(ResourceManager.ExportModel().FilterNORMERIXType().ToArray());
             if (classifyResult == null)
             {
                 return;
@@ -616,7 +616,7 @@ namespace Revit2GFCControls
                     bool bCate = false;
                     // The category is looked up only for the first key with a given base name.
                     // Later keys reuse the entry already created.
-                    string category = Utility.GetGldCategory(gldName, ref bCate);
+                    string category = Utility.GetNormerixCategory(gldName, ref bCate);
                     ExportCountInfo info2 = new ExportCountInfo();
                     info2.Category = category;
                     info2.Name = gldName;
@@ -645,7 +645,7 @@ namespace Revit2GFCControls
             int failedElementCount = ResourceManager.ExportModel().Total.Count;
 
             //获取每个单专业下各种类型构件产生的错误分类
-            List<CheckClassify> table1 = ResourceManager.ExportModel().FilterResultByGLDType(ResourceManager.ExportModel().FilterGLDType().ToArray());
+            List<CheckClassify> table1 = ResourceManager.ExportModel().FilterResultByNORMERIXType(ResourceManager.ExportModel().FilterNORMERIXType().ToArray());
             // Fills FailedCount the same way SetTreeData does, since this data is built fresh by
             // GetAnalysisData.
             if (table1 != null)

@@ -11,15 +11,12 @@ namespace RevitExport.FENSALIX
     using Autodesk.Revit.DB.Structure;
     using Autodesk.Revit.DB.Architecture;
     using Autodesk.Revit.DB.Mechanical;
-    using Autodesk.Revit.DB.Electrical;
     using Autodesk.Revit.DB.Plumbing;
     using Autodesk.AutoCAD.Geometry;
     using Revit2GFCCore;
-    using Revit2GFCCore.Model.Floor;
     using Revit2GFCModel;
     using Revit2GFCModel.Floor;
     using Revit2GFCControls;
-    using Model.Wraper;
     using Revit2GFCOperation;
     using XYZ = Autodesk.Revit.DB.XYZ;
 
@@ -51,6 +48,18 @@ namespace RevitExport.FENSALIX
         private List<AxisDataItem> m_vecZJS;
 
         private GfcModelExporter _modelExporter;
+
+        /// <summary>
+        /// The grid is written whole by Export(RevitData), not element by element.
+        /// </summary>
+        protected override void createElement(Element element, GFloor gFloor)
+        {
+        }
+
+        protected override List<NGfc2PointShape2d> createShape(Element element, Transform transform)
+        {
+            return new List<NGfc2PointShape2d>();
+        }
 
         public void Export(RevitData data)
         {

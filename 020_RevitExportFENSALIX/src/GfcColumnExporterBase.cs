@@ -2,22 +2,17 @@ using System;
 using System.Collections.Generic;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
-using IFC2Gfc.SDAI;
-using GFC.Revit.Support;
 using Revit2GFCCore;
 using Revit2GFCModel;
 using Revit2GFCModel.Floor;
-using Revit2GFCModel.Wall;
 using Revit2GFCOperation;
 using Revit2GFCControls;
-using GFC.Model;
 using RevitExport.FENSALIX.ModelWraper;
 using RevitExport.FENSALIX.ExportFoundation;
 using RevitAnalyzer.CommonEntity;
 using RevitAnalyzer.RevitConverter.Converter;
 using RevitAnalyzer.RevitConverter.Entity;
 using RevitGeometryUtil;
-using RevitExport.FENSALIX.UniteResult;
 
 namespace RevitExport.FENSALIX
 {
@@ -199,7 +194,7 @@ namespace RevitExport.FENSALIX
             XYZ inclinedPT = null;
             if (isBaseOnCurve)
             {
-                section = GfcGeometryExporter.ExportPointSection(m_ModelExporter.Writer, element, out inclinedPT, false, extrusionDir, false, isBaseOnCurve);
+                section = GfcGeometryExporter.ExportPointSection(m_ModelExporter.Writer, element, ref inclinedPT, false, extrusionDir, false, isBaseOnCurve);
                 // A missing inclined insertion point is replaced by the origin.
                 m_InclinedInsertPt = inclinedPT ?? XYZ.Zero;
             }
@@ -215,7 +210,7 @@ namespace RevitExport.FENSALIX
                 }
                 else
                 {
-                    section = GfcGeometryExporter.ExportPointSection(m_ModelExporter.Writer, element, out inclinedPT, false, null, false, false);
+                    section = GfcGeometryExporter.ExportPointSection(m_ModelExporter.Writer, element, ref inclinedPT, false, null, false, false);
                     BuildingExporter.PointEleSectionInfos[familyTag] = new KeyValuePair<int, XYZ>(section, inclinedPT);
                 }
 

@@ -1,9 +1,9 @@
 using System.Collections.Generic;
 using RevitExport.FENSALIX.ModelWraper;
 using Revit2GFCOperation;
-using NGfc2;
 using Autodesk.Revit.DB;
 using Revit2GFCModel.Floor;
+using RevitExport.FENSALIX.ExportFoundation;
 
 
 namespace RevitExport.FENSALIX
@@ -13,6 +13,10 @@ namespace RevitExport.FENSALIX
     public class GfcDadoExporter : GfcEntityExporter<GfcDado,NGfc2SolidShape>
     {
         public GfcDadoExporter(GfcModelExporter exporter) : base(exporter, null) { }
+
+        protected override void createElement(Element element, GFloor gFloor)
+        {
+        }
 
         protected override List<NGfc2SolidShape> createShape(Element element, Transform transform)
         {

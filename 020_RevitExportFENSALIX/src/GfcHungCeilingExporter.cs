@@ -1,10 +1,9 @@
 using System.Collections.Generic;
 using RevitExport.FENSALIX.ModelWraper;
 using Revit2GFCOperation;
-using NGfc2;
 using Autodesk.Revit.DB;
 using Revit2GFCModel.Floor;
-using Revit2GFCModel.Layer;
+using RevitExport.FENSALIX.ExportFoundation;
 
 
 namespace RevitExport.FENSALIX

@@ -1,9 +1,9 @@
 using Autodesk.Revit.DB;
-using BraletorGFC;
 using Revit2GFCCore;
 using Revit2GFCModel;
 using Revit2GFCWriter;
 using System;
+using RevitExport.FENSALIX.ModelWraper;
 
 namespace RevitExport.FENSALIX
 {

@@ -88,13 +88,15 @@ namespace RevitExport.FENSALIX
             try
             {
                 // Report, relationship caches and column helper state are cleared first so results
-                // from an earlier export do not carry into this file.
+                // from an earlier export do not carry into this file; the parent-child map is then
+                // read again from the project setup stored in the document.
                 ExportReportUtil.Reset();
                 RelationshipCenter.GetInstance().ReleaseCaches();
+                RelationshipCenter.GetInstance().BuildParent2ChildMap(ListData, this);
                 //缓存清理
                 GColumnConverterHelper.Instance().Clear();
                 //更新楼层列表
-                List<GFloor> lstFloor = NavigationPage.Utility.GetSavedFloors();
+                List<GFloor> lstFloor = Revit2GFCControls.NavigationPage.Utility.GetSavedFloors();
                 // Both floor managers get the same saved floor list, so element export and floor
                 // lookup agree on floors.
                 GFloorManager.Instance().GFloors.Clear();

@@ -18,7 +18,7 @@ using RevitGeometryUtil;
 
 namespace RevitExport.FENSALIX
 {
-    public class GfcNomalWallExporter<TGfcElement, TGfcShape> : GfcEntityExporter<TGfcElement, TGfcShape>
+    public abstract class GfcNomalWallExporter<TGfcElement, TGfcShape> : GfcEntityExporter<TGfcElement, TGfcShape>
         where TGfcElement : NGfc2Entity, ICloneable
         where TGfcShape : NGfc2Shape
     {
@@ -45,6 +45,27 @@ namespace RevitExport.FENSALIX
         }
 
         protected List<int> children = new List<int>();
+
+        /// <summary>
+        /// One line shape along the extend's actual curve; keeps the curve and the corner
+        /// elevations for the finishes finalize writes.
+        /// </summary>
+        protected override List<TGfcShape> createShape(Element element, Transform transform)
+        {
+            m_WallDecorateInfo = new WallDecorateInfo();
+            m_WallDecorateInfo.HostCurve = Extend.ActualCurve;
+            m_WallDecorateInfo.Wall = element;
+            if (Extend.PtEndBottom != null && Extend.PtEndTop != null && Extend.PtStTop != null && Extend.PtStBottom != null)
+            {
+                m_WallDecorateInfo.BottomEndId = GfcCommonExporter.ExportElev(m_ModelExporter.Writer, Extend.PtEndBottom.Z * 0.3048 - m_Floor.Elevation, "层底标高");
+                m_WallDecorateInfo.BottomStId = GfcCommonExporter.ExportElev(m_ModelExporter.Writer, Extend.PtStBottom.Z * 0.3048 - m_Floor.Elevation, "层底标高");
+                m_WallDecorateInfo.TopEndId = GfcCommonExporter.ExportElev(m_ModelExporter.Writer, Extend.PtEndTop.Z * 0.3048 - m_Floor.Elevation, "层底标高");
+                m_WallDecorateInfo.TopStId = GfcCommonExporter.ExportElev(m_ModelExporter.Writer, Extend.PtStTop.Z * 0.3048 - m_Floor.Elevation, "层底标高");
+            }
+            TGfcShape shape = (TGfcShape)Activator.CreateInstance(typeof(TGfcShape));
+            invokeMethod(shape, "setLine", GfcGeometryExporter.ExportCurve2d(m_ModelExporter.Writer, Extend.ActualCurve, transform));
+            return new List<TGfcShape> { shape };
+        }
         
         protected override void finalize(Element element)
         {
@@ -64,7 +85,7 @@ namespace RevitExport.FENSALIX
                     // The shared decorate info is overwritten for each surface before its exporter
                     // reads it, so one export call must finish before the next surface is set.
                     m_WallDecorateInfo.SurfaceInfo = surfaceInfo;
-                    if (surfaceInfo.Style == SurfaceType.WallSurface)
+                    if (surfaceInfo.Style == SurfaceType.Finish)
                     {
                         ExportWallFaceFinish(element);
                     }
@@ -325,7 +346,7 @@ namespace RevitExport.FENSALIX
                 .CrossProduct(outCurve1.GetEndPoint(1) - outCurve1.GetEndPoint(0)).Normalize();
 
             //3维线换算到2维
-            var box = preLoop.CalCurvesBoundingBox();
+            var box = RevitGeometryUtil.CurveUtils.CalCurvesBoundingBox(preLoop);
             var curMin = new XYZ(box.Min.X, box.Min.Y, 0);
             var curMax = new XYZ(box.Max.X, box.Max.Y, 0);
             Line curCurve = Line.CreateBound(curMin, curMax);
@@ -371,7 +392,7 @@ namespace RevitExport.FENSALIX
                                 }
                             }
 
-                            var bounding = curves.CalCurvesBoundingBox();
+                            var bounding = RevitGeometryUtil.CurveUtils.CalCurvesBoundingBox(curves);
                             var min = new XYZ(bounding.Min.X, bounding.Min.Y, 0);
                             var max = new XYZ(bounding.Max.X, bounding.Max.Y, 0);
                             Line curve = Line.CreateBound(min, max);
@@ -414,7 +435,7 @@ namespace RevitExport.FENSALIX
                         curves.Add(data.Transform.OfPoint(vertice));
                     }
 
-                    var bounding = curves.CalCurvesBoundingBox();
+                    var bounding = RevitGeometryUtil.CurveUtils.CalCurvesBoundingBox(curves);
                     var min = new XYZ(bounding.Min.X, bounding.Min.Y, 0);
                     var max = new XYZ(bounding.Max.X, bounding.Max.Y, 0);
                     Line curve = Line.CreateBound(min, max);
@@ -478,7 +499,7 @@ namespace RevitExport.FENSALIX
             }
 
             //3维线换算到2维
-            var box = preLoop.CalCurvesBoundingBox();
+            var box = RevitGeometryUtil.CurveUtils.CalCurvesBoundingBox(preLoop);
             var curMin = new XYZ(box.Min.X, box.Min.Y, 0);
             var curMax = new XYZ(box.Max.X, box.Max.Y, 0);
             Line curCurve = Line.CreateBound(curMin, curMax);

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using NGfc2;
 using Autodesk.Revit.DB;
 using Revit2GFCModel.Floor;
 
@@ -10,7 +9,7 @@ namespace RevitExport.FENSALIX
     /// Base for element types exported as a solid shape; the shape comes from createSolidShape with
     /// its last flag false.
     /// </summary>
-    public class GfcSolidShapeExporterBase<TGfcElement> : GfcEntityExporter<TGfcElement, NGfc2SolidShape>
+    public abstract class GfcSolidShapeExporterBase<TGfcElement> : GfcEntityExporter<TGfcElement, NGfc2SolidShape>
         where TGfcElement : NGfc2Entity, System.ICloneable
     {
         protected double m_angel;

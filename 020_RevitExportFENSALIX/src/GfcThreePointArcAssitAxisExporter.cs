@@ -1,24 +1,13 @@
 using System.Collections.Generic;
 using Autodesk.Revit.DB;
 using ZenbeZa;
-using ZenbeZa.Floor;
 using braletor.objectbufnet;
-using NGfc2Model;
 using RevitExport.FENSALIX.ModelWraper;
 using Revit2GFCModel.Floor;
-using Revit2GFCModel.Columns;
 using Revit2GFCOperation;
 using Revit2GFCControls;
-using HYGFC.GfcModel;
 using Revit2GFCModel;
-using BrepGeometry;
-using Revit2GFCModel.Structural;
 using RevitGeometryUtil;
-using Dynamo;
-using Revit2GFCModel.Beams;
-using Revit2GFCModel.Walls;
-using Revit2GFCModel.PublicComponent;
-using Revit2GFCOperation.WallOperation;
 
 namespace RevitExport.FENSALIX
 {
@@ -80,7 +69,7 @@ namespace RevitExport.FENSALIX
             // Position is written last, after name, points and axis number are already set.
             if (!bSetPos)
             {
-                m_GfcElement.setAxisNoPos(NGfc2AxisNoPosEnum.NGFC2_AXISNOPOS_NULL);
+                m_GfcElement.setAxisNoPos(NGfc2AxisNoPosEnum.NGFC2UNDEFINED);
                 return;
             }
             m_GfcElement.setAxisNoPos(ExportUtils.GetGridNoPos(grid));

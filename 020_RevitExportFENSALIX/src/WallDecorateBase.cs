@@ -5,7 +5,6 @@ using RevitAnalyzer.RevitConverter.Entity;
 using RevitGeometryUtil;
 using System.Linq;
 using GLDRevitAPI;
-using Revit2GFCControls.ErrorChecking;
 using Revit2GFCCore;
 using Revit2GFCModel;
 using Revit2GFCModel.Floor;
@@ -66,6 +65,22 @@ namespace RevitExport.FENSALIX
         protected override void createElement(Element element, Revit2GFCModel.Floor.GFloor gFloor)
         {
             GetGfcWallSweepInfo(element, m_HostWall, ref m_Height, ref m_Thickness, ref m_Curve, ref m_StElev, ref m_EndElev, ref m_BLeft);
+        }
+
+        /// <summary>
+        /// Doors, windows and openings placed on a point: the shape at the insert point GetSection
+        /// found, turned as the element is.
+        /// </summary>
+        protected override List<TGfcShape> createShape(Element element, Transform transform)
+        {
+            TGfcShape shape = (TGfcShape)Activator.CreateInstance(typeof(TGfcShape));
+            invokeMethod(shape, "setInsertPt", GfcGeometryExporter.ExportVector2d(m_ModelExporter.Writer, m_InsertPt));
+            invokeMethod(shape, "setLocalCoordinate", m_ModelExporter.GetCoordinateId());
+            if (element.Location is LocationPoint)
+            {
+                invokeMethod(shape, "setAngle", (element.Location as LocationPoint).Rotation);
+            }
+            return new List<TGfcShape> { shape };
         }
 
         protected  List<NGfc2SolidShape> createSolidShape(Element element, Transform transform)
@@ -277,7 +292,7 @@ namespace RevitExport.FENSALIX
                     // Unlike the rectangle branch, m_Width here is in mm, rounded to an integer.
                     m_Width = Convert.ToInt32(sectionInfo.PolyWidth(false) * 304.8);
                     m_PolyId = GetPoly(sectionInfo, transform);
-                    if (sectionInfo.SectionType == SectionType.Rect)
+                    if (sectionInfo.SectionType == Revit2GFCOperation.SectionType.eRect)
                     {
                         RectSection rectSection = sectionInfo as RectSection;
                         gSection = new GfcRectangleSection();
@@ -361,7 +376,7 @@ namespace RevitExport.FENSALIX
         private int GetPoly(PolySection sectionInfo, Transform transform)
         {
             NGfc2Polygon polygon = null;
-            if (sectionInfo.SectionType == SectionType.Abnormity)
+            if (sectionInfo.SectionType == Revit2GFCOperation.SectionType.ePoly)
             {
                 polygon = new NGfc2CommonPolygon();
                 NGfc2CoedgeList coedgeList = new NGfc2CoedgeList();

@@ -43,7 +43,7 @@ namespace Revit2GFCControls.NavigationPage
         private bool isDClick;
         private bool m_isShow;
         private bool isNameEditable;
-        public ElementTransRuleGTJ transRuleView;
+        public dynamic transRuleView;
         private bool mouseIsDown;
         /// <summary>
         /// Drag-fill source row. posItem is the row under the pointer or at release.
@@ -1441,11 +1441,11 @@ namespace Revit2GFCControls.NavigationPage
             {
                 foreach (KeywordConfig config in pair.Value)
                 {
-                    if (config.NORMERIXType.CompareTo("剪力墙") == 0)
+                    if (config.GLDType.CompareTo("剪力墙") == 0)
                     {
                         shearWallKeywords.AddRange(config.Keywords);
                     }
-                    else if (config.NORMERIXType.CompareTo("砌体墙") == 0)
+                    else if (config.GLDType.CompareTo("砌体墙") == 0)
                     {
                         masonryWallKeywords.AddRange(config.Keywords);
                     }

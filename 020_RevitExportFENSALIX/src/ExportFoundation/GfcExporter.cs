@@ -14,7 +14,6 @@ using RevitAnalyzer.RevitConverter.Entity;
 using System.IO;
 using System.Reflection;
 using ModelCheck;
-using Revit2GFCControls.ExportReport;
 
 namespace RevitExport.FENSALIX.ExportFoundation
 {
@@ -274,7 +273,7 @@ namespace RevitExport.FENSALIX.ExportFoundation
         {
             foreach (GfcExportException ex in ExportReportUtil.Exceptions)
             {
-                ExportReportUtil.AddResult(new CheckResult() { Content = ex.Content, GLDType = ex.GLDType, CanLocation=ex.IsCanLocation,Descript=ex.Descript, CurElement = new CheckObject(ex.ElementId, -1, ex.GLDType) });
+                ExportReportUtil.AddResult(new CheckResult() { Content = ex.Content, GLDType = ex.NORMERIXType, CanLocation=ex.IsCanLocation,Descript=ex.Descript, CurElement = new CheckObject(ex.ElementId, -1, ex.NORMERIXType) });
             }
         }
 

@@ -9,15 +9,11 @@ using Autodesk.Revit.UI;
 using System.Linq;
 using Revit2GFCControls;
 using Revit2GFCOperation;
-using Revit2GFCOperation.Update;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
-using RevitAnalyzer.RevitConverter.Reader;
 using RevitAnalyzer.RevitConverter.Entity;
-using RevitAnalyzer.RevitConverter.Entity.LinearShape;
 using RevitGeometryUtil;
 using Autodesk.Revit.DB.Architecture;
-using GLDRevitAPI.Analyzer.Reader;
 using RevitExport.FENSALIX.ModelWraper;
 
 namespace RevitExport.FENSALIX.ExportFoundation
@@ -121,7 +117,7 @@ namespace RevitExport.FENSALIX.ExportFoundation
         protected string getExportMaterialDesc()
         {
             var conc = getConcGradeDesc(DrawObj.Origin.RvtEle);
-            var material = ElementTransformation.ElementTransUtility.GetMaterial(DrawObj.Origin.RvtEle);
+            var material = Revit2GFCCore.ElementTransformation.ElementTransUtility.GetMaterial(DrawObj.Origin.RvtEle);
             var spec = RevitController.ElementType(DrawObj.Origin.RvtEle).Name;
             // The result is "grade/type name/material"; an empty grade still leaves the leading
             // slash, for example "/300x600/concrete".
@@ -252,7 +248,7 @@ namespace RevitExport.FENSALIX.ExportFoundation
                     var ele = DrawObj.Origin.RvtEle;
 
                     if (ele.Document.IsLinked)
-                        exceptionHead = "链接模型:" + NavigationPage.Utility.GetProjectName(ele.Document) + ":RevitID:" +
+                        exceptionHead = "链接模型:" + Revit2GFCControls.NavigationPage.Utility.GetProjectName(ele.Document) + ":RevitID:" +
                                         ele.Id.IntegerValue + exceptionTail;
                     else
                         exceptionHead = "主模型:RevitID:" + ele.Id.IntegerValue + exceptionTail;
@@ -311,7 +307,7 @@ namespace RevitExport.FENSALIX.ExportFoundation
                     var exceptionTail = "图形不合法";
 
                     if (element.Document.IsLinked)
-                        exceptionHead = "链接模型:" + NavigationPage.Utility.GetProjectName(element.Document) + ":RevitID:" +
+                        exceptionHead = "链接模型:" + Revit2GFCControls.NavigationPage.Utility.GetProjectName(element.Document) + ":RevitID:" +
                                         element.Id.IntegerValue + exceptionTail;
                     else
                         exceptionHead = "主模型:RevitID:" + element.Id.IntegerValue + exceptionTail;
@@ -360,7 +356,7 @@ namespace RevitExport.FENSALIX.ExportFoundation
                     var exceptionTail = "图形不合法";
 
                     if (element.Document.IsLinked)
-                        exceptionHead = "链接模型:" + NavigationPage.Utility.GetProjectName(element.Document) + ":RevitID:" + element.Id.IntegerValue + exceptionTail;
+                        exceptionHead = "链接模型:" + Revit2GFCControls.NavigationPage.Utility.GetProjectName(element.Document) + ":RevitID:" + element.Id.IntegerValue + exceptionTail;
                     else
                         exceptionHead = "主模型:RevitID:" + element.Id.IntegerValue + exceptionTail;
 
