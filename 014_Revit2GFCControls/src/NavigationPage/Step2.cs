@@ -43,7 +43,7 @@ namespace Revit2GFCControls.NavigationPage
         private bool isDClick;
         private bool m_isShow;
         private bool isNameEditable;
-        public dynamic transRuleView;
+        public ElementTransRuleGTJ transRuleView;
         private bool mouseIsDown;
         /// <summary>
         /// Drag-fill source row. posItem is the row under the pointer or at release.
