@@ -216,7 +216,7 @@ namespace Revit2GFCControls
             int failedElementCount = ResourceManager.ExportModel().Total.Count;
 
             //获取每个单专业下各种类型构件产生的错误分类
-            List<CheckClassify> table1 = ResourceManager.ExportModel().FilterResultByGLDType(ResourceManager.ExportModel().FilterGLDType().ToArray());
+            List<CheckClassify> table1 = ResourceManager.ExportModel().FilterResultByNORMERIXType(ResourceManager.ExportModel().FilterNORMERIXType().ToArray());
             if (table1 != null)
             {
                 foreach (CheckClassify item in table1)
@@ -306,7 +306,7 @@ namespace Revit2GFCControls
             // ShowReport builds both texts.
             if (bGLDType)
             {
-                table1 = ResourceManager.ExportModel().FilterResultByGLDType(ResourceManager.ExportModel().FilterGLDType().ToArray());
+                table1 = ResourceManager.ExportModel().FilterResultByNORMERIXType(ResourceManager.ExportModel().FilterNORMERIXType().ToArray());
             }
             else
             {
@@ -527,7 +527,7 @@ namespace Revit2GFCControls
         static void SendExportFailureInfo()
         {
             CheckResultModel exportModel = ResourceManager.ExportModel();
-            List<CheckClassify> classifyResult = exportModel.FilterResultByGLDType(ResourceManager.ExportModel().FilterGLDType().ToArray());
+            List<CheckClassify> classifyResult = exportModel.FilterResultByNORMERIXType(ResourceManager.ExportModel().FilterNORMERIXType().ToArray());
             if (classifyResult == null)
             {
                 return;
@@ -645,7 +645,7 @@ namespace Revit2GFCControls
             int failedElementCount = ResourceManager.ExportModel().Total.Count;
 
             //获取每个单专业下各种类型构件产生的错误分类
-            List<CheckClassify> table1 = ResourceManager.ExportModel().FilterResultByGLDType(ResourceManager.ExportModel().FilterGLDType().ToArray());
+            List<CheckClassify> table1 = ResourceManager.ExportModel().FilterResultByNORMERIXType(ResourceManager.ExportModel().FilterNORMERIXType().ToArray());
             // Fills FailedCount the same way SetTreeData does, since this data is built fresh by
             // GetAnalysisData.
             if (table1 != null)

@@ -31,7 +31,7 @@ namespace Revit2GFCControls.ModelCheckReport.Services
             switch (type)
             {
                 case 0:
-                    var list1 = resultInstance.FilterGLDType();
+                    var list1 = resultInstance.FilterNORMERIXType();
                     for (int i = 0; i < list1.Count; i++)
                     {
                         DataRow row1 = table.NewRow();
