@@ -23,9 +23,10 @@ namespace Revit2GFCControls
     {
         /// <summary>
         /// Holds the last report window shown so CloseReport can close it; each ShowReport call
-        /// replaces it.
+        /// replaces it. Typed dynamic so that this class, which also keeps the export statistics,
+        /// loads where WPF does not (Mono).
         /// </summary>
-        static ExportReportView exportView = null;
+        static dynamic exportView = null;
         public static string m_UseTime = "";
         /// <summary>
         /// Element counts per type key from the last export, keyed by type name, which may end with
