@@ -27,9 +27,9 @@ namespace Revit2GFCControls.ModelCheckReport.Converters
                 // default.
                 ImageSourceCategory imageSourceCategories1 = (ImageSourceCategory)values[0];
                 ImageSourceCategory imageSourceCategories2 = (ImageSourceCategory)values[1];
-                // Disabled when the first state is IgnoreChecked or the second is UnIgnore.
-                if (imageSourceCategories1 == ImageSourceCategory.IgnoreChecked ||
-                    imageSourceCategories2 == ImageSourceCategory.UnIgnore)
+                // Disabled when the first state is ePostIgnore or the second is eIgnore.
+                if (imageSourceCategories1 == ImageSourceCategory.ePostIgnore ||
+                    imageSourceCategories2 == ImageSourceCategory.eIgnore)
                 {
                     isUsable = false;
                 }
@@ -69,7 +69,7 @@ namespace Revit2GFCControls.ModelCheckReport.Converters
                 // The second value is still cast, so a wrong type there falls into the catch and
                 // keeps the button usable.
                 _ = (ImageSourceCategory)values[1];
-                if (imageSourceCategories1 == ImageSourceCategory.IgnoreChecked)
+                if (imageSourceCategories1 == ImageSourceCategory.ePostIgnore)
                 {
                     isUsable = false;
                 }

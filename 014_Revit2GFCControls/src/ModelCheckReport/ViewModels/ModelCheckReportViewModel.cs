@@ -422,7 +422,7 @@ namespace Revit2GFCControls.ModelCheckReport.ViewModels
                     }
                     else
                     {
-                        currentResult.IgnoreState = ImageSourceCategory.eIgnored;
+                        currentResult.IgnoreState = ImageSourceCategory.ePostIgnore;
                         if (!currentResult.Perfect)
                         {
                             currentResult.ForegroundColor = 0;
@@ -470,11 +470,11 @@ namespace Revit2GFCControls.ModelCheckReport.ViewModels
                     if (currentResult != null)
                     {
                         CheckResultController.Repair(ResultInstance, currentResult);
-                        // The result is rechecked only when Repair reports eAutoCorrected. Other
+                        // The result is rechecked only when Repair reports OK. Other
                         // repair states leave the row as it is.
-                        if (currentResult.State == RepairState.eAutoCorrected)
+                        if (currentResult.State == RepairState.OK)
                         {
-                            currentResult.AutoCorrectState = ImageSourceCategory.eAutoCorrected;
+                            currentResult.AutoCorrectState = ImageSourceCategory.ePostAutoCorrect;
                             CheckResultController.Update(ResultInstance, currentResult);
                             if (currentResult.Perfect)
                             {
@@ -598,9 +598,9 @@ namespace Revit2GFCControls.ModelCheckReport.ViewModels
                                 // Repair's return value decides success. A repaired row is then
                                 // rechecked the same way as in the single-row auto-correct.
                                 sucess = CheckResultController.Repair(ResultInstance, currentResult);
-                                if (currentResult.State == RepairState.eAutoCorrected)
+                                if (currentResult.State == RepairState.OK)
                                 {
-                                    currentResult.AutoCorrectState = ImageSourceCategory.eAutoCorrected;
+                                    currentResult.AutoCorrectState = ImageSourceCategory.ePostAutoCorrect;
                                     CheckResultController.Update(ResultInstance, currentResult);
                                     if (currentResult.Perfect)
                                     {
