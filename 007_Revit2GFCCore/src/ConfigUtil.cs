@@ -1,5 +1,5 @@
 using Autodesk.Revit.DB;
-using GLDRevitAPI;
+using NORMERIXRevitAPI;
 using Revit2GFCModel;
 using Revit2GFCModel.Floor;
 using System;

@@ -3,7 +3,7 @@ using System.Linq;
 using System.Collections.Generic;
 using Autodesk.Revit.DB;
 using Autodesk.AutoCAD.Geometry;
-using GLDRevitAPI;
+using NORMERIXRevitAPI;
 using Revit2GFCModel;
 using RevitGeometryUtil;
 using Revit2GFCCore;

@@ -1,5 +1,5 @@
 using Autodesk.Revit.DB;
-using GLDRevitAPI;
+using NORMERIXRevitAPI;
 using RevitGeometryUtil;
 using System.Collections.Generic;
 using System.Linq;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
 using RevitGeometryUtil;
-using GLDRevitAPI;
+using NORMERIXRevitAPI;
 using Autodesk.AutoCAD.Geometry;
 namespace Revit2GFCOperation
 {

@@ -1,3 +1,4 @@
+using NORMERIXRevitAPI;
 using NORMERIXRevitAPI.GQI;
 using RevitGeometryUtil;
 using RevitGeometryUtil.GQI;

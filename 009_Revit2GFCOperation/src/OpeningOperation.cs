@@ -6,7 +6,7 @@ using System.Linq.Expressions;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.ApplicationServices;
 using Autodesk.Revit.Attributes;
-using GLDRevitAPI;
+using NORMERIXRevitAPI;
 using RevitGeometryUtil;
 using Revit2GFCCore;
 using Revit2GFCModel;

@@ -1,5 +1,5 @@
 using System;
-using GLDRevitAPI;
+using NORMERIXRevitAPI;
 using Autodesk.Revit.DB;
 
 namespace Revit2GFCOperation

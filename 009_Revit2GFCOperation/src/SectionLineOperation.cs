@@ -1,4 +1,4 @@
-using GLDRevitAPI;
+using NORMERIXRevitAPI;
 using Autodesk.Revit.DB;
 using RevitGeometryUtil;
 using System;

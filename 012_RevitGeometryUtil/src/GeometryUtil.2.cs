@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 using Autodesk.Revit.DB;
 using Autodesk.Revit.ApplicationServices;
-using GLDRevitAPI;
+using NORMERIXRevitAPI;
 
 namespace RevitGeometryUtil
 {

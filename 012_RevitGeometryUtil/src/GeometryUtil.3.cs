@@ -6,7 +6,7 @@ namespace RevitGeometryUtil
 	using Autodesk.Revit.DB;
 
 
-	using GLDRevitAPI;
+	using NORMERIXRevitAPI;
 	using System.Runtime.Remoting.Contexts;
 
 	public partial class GeometryUtil

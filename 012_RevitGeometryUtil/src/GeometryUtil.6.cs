@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
-using GLDRevitAPI;
+using NORMERIXRevitAPI;
 
 
 namespace RevitGeometryUtil

@@ -1,6 +1,6 @@
 using AcGe = Autodesk.AutoCAD.Geometry;
 using Autodesk.Revit.DB;
-using GLDRevitAPI;
+using NORMERIXRevitAPI;
 using System;
 using System.Collections.Generic;
 using System.Linq;

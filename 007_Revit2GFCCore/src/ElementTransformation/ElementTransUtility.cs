@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
 using Revit2GFCModel;
-using GLDRevitAPI;
+using NORMERIXRevitAPI;
 using RevitGeometryUtil;
 
 namespace Revit2GFCCore.ElementTransformation
