@@ -7,7 +7,7 @@ namespace Revit2GFCControls.NavigationPage
         /// </summary>
         private System.ComponentModel.IContainer components = null;
         Step0 controlStep0_GMP; 
-        Step0_GQI controlStep0_GQI;
+        Step0 controlStep0_GQI;
         Step1 controlStep1;
         Step2 controlStep2_GMP;
         Step2_GQI controlStep2_GQI;
@@ -223,7 +223,7 @@ namespace Revit2GFCControls.NavigationPage
             controlStep0_GMP.Left = 0;
             this.contentPanel.Controls.Add(controlStep0_GMP);
 
-            controlStep0_GQI = new Step0_GQI();
+            controlStep0_GQI = new Step0();
             controlStep0_GQI.Anchor = contentPanel.Anchor;
             controlStep0_GQI.Visible = false;
             controlStep0_GQI.Size = contentPanel.Size;
