@@ -91,7 +91,7 @@ namespace Revit2GFCControls.ElementTransRule.Models
 
     public class GLDTypeItem :NotificationObject
     {
-        private string gldTypeName;
+        private string normerixTypeName;
         
         /// <summary>
         /// Each item owns its own pair instances; constructors and Clone copy pairs rather than
@@ -102,12 +102,12 @@ namespace Revit2GFCControls.ElementTransRule.Models
         {
             set
             {
-                this.gldTypeName = value;
+                this.normerixTypeName = value;
                 this.RaisePropertyChanged("GLDTypeName");
             }
             get
             {
-                return gldTypeName;
+                return normerixTypeName;
             }
         }
         public ObservableCollection<TransPair> Pairs
@@ -124,7 +124,7 @@ namespace Revit2GFCControls.ElementTransRule.Models
         }
         public GLDTypeItem()
         {
-            gldTypeName = "";
+            normerixTypeName = "";
             pairs = new ObservableCollection<TransPair>();
         }      
         /// <summary>
@@ -133,7 +133,7 @@ namespace Revit2GFCControls.ElementTransRule.Models
         /// </summary>
         public GLDTypeItem(string name, ObservableCollection<TransPair> iPairs)
         {
-            gldTypeName = name;
+            normerixTypeName = name;
             pairs = new ObservableCollection<TransPair>();
             foreach (TransPair tPair in iPairs)
             {
@@ -149,7 +149,7 @@ namespace Revit2GFCControls.ElementTransRule.Models
         public GLDTypeItem Clone()
         {
             GLDTypeItem iItem = new GLDTypeItem();
-            iItem.GLDTypeName = gldTypeName;
+            iItem.GLDTypeName = normerixTypeName;
             foreach (TransPair tPair in pairs)
             {
                 TransPair iPair = tPair.Clone();
@@ -163,7 +163,7 @@ namespace Revit2GFCControls.ElementTransRule.Models
     {
         private string professionName;
         private string systemKeyword;
-        private ObservableCollection<GLDTypeItem> gldItems;
+        private ObservableCollection<GLDTypeItem> normerixItems;
         public string ProfessionName
         {
             set
@@ -192,31 +192,31 @@ namespace Revit2GFCControls.ElementTransRule.Models
         {
             set
             {
-                this.gldItems = value;
+                this.normerixItems = value;
                 this.RaisePropertyChanged("GldItems");
             }
             get
             {
-                return gldItems;
+                return normerixItems;
             }
         }
         public ProfessionItem()
         {
             professionName = "";
             systemKeyword = "";
-            gldItems = new ObservableCollection<GLDTypeItem>();
+            normerixItems = new ObservableCollection<GLDTypeItem>();
         }
-        public ProfessionItem(string name, string keyword, ObservableCollection<GLDTypeItem> iGldItems)
+        public ProfessionItem(string name, string keyword, ObservableCollection<GLDTypeItem> iNormerixItems)
         {
             professionName = name;
             systemKeyword = keyword;
             // A new collection is filled with clones of each type item, so the profession never
             // aliases the caller's list.
-            gldItems = new ObservableCollection<GLDTypeItem>();
-            foreach (GLDTypeItem tItem in iGldItems)
+            normerixItems = new ObservableCollection<GLDTypeItem>();
+            foreach (GLDTypeItem tItem in iNormerixItems)
             {
                 GLDTypeItem iItem = tItem.Clone();
-                gldItems.Add(iItem);
+                normerixItems.Add(iItem);
             }
         }
 
@@ -229,7 +229,7 @@ namespace Revit2GFCControls.ElementTransRule.Models
             ProfessionItem iItem = new ProfessionItem();
             iItem.ProfessionName = professionName;
             iItem.SystemKeyword = systemKeyword;
-            foreach (GLDTypeItem tItem in gldItems)
+            foreach (GLDTypeItem tItem in normerixItems)
             {
                 GLDTypeItem iGtem = tItem.Clone();
                 // Added through the getter of the fresh collection made by the default
