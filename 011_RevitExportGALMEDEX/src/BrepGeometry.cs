@@ -7,7 +7,7 @@ using RevitGeometryUtil;
 namespace BrepGQI
 {
     /// <summary>
-    /// 族实例的几何体：实体各面三角化后合并的多面体（毫米），写入GQI的Writer
+    /// 族实例的几何体：实体各面三角化后合并的多面体（毫米），写入GfcWriter
     /// </summary>
     public static class BrepGeometry
     {

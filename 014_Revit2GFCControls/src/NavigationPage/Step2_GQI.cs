@@ -5,7 +5,7 @@ using Revit2GFCModel;
 namespace Revit2GFCControls.NavigationPage
 {
     /// <summary>
-    /// Element conversion page of the MEP product (GQI). A type row may show its system type after
+    /// Element conversion page of the MEP product. A type row may show its system type after
     /// the name, as "Name(System)"; renaming keeps that part.
     /// </summary>
     public class Step2_GQI : Step2
