@@ -121,13 +121,13 @@ namespace RevitAnalyzer
                         elementType == GElementType.RaftFD ||
                         elementType == GElementType.Bedding ||
                         elementType == GElementType.BrickWall ||  //砖混墙
-                        elementType == GElementType.NormalBrickWall ||  //砖混墙
-                        elementType == GElementType.SectionBrickWall ||  //砖混墙
+                        elementType == GElementType.Normal_BrickWall ||  //砖混墙
+                        elementType == GElementType.Section_BrickWall ||  //砖混墙
                         elementType == GElementType.ForceWall ||//混凝土墙
-                        elementType == GElementType.NormalForceWall ||//混凝土墙
-                        elementType == GElementType.SectionForceWall ||//混凝土墙
+                        elementType == GElementType.Normal_ForceWall ||//混凝土墙
+                        elementType == GElementType.Section_ForceWall ||//混凝土墙
                         elementType == GElementType.CurtainWall ||  //幕墙
-                        elementType == GElementType.NormalCurtainWall ||  //幕墙
+                        elementType == GElementType.Normal_CurtainWall ||  //幕墙
                         elementType == GElementType.FloorFinish ||
                         elementType == GElementType.Ceiling ||
                         elementType == GElementType.HungCeiling

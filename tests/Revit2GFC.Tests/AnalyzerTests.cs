@@ -71,10 +71,10 @@ namespace Revit2GFC.Tests
 
             var expected = new Dictionary<int, GElementType>
             {
-                { 100, GElementType.NormalForceWall },
+                { 100, GElementType.Normal_ForceWall },
                 { 101, GElementType.Normal_FlatSlab },
                 { 102, GElementType.Normal_LCBeam },
-                { 104, GElementType.LineDoor },
+                { 104, GElementType.Normal_Door },
             };
             List<GDrawObject> drawn = GDatabase.Instance().DrawObjects;
             Assert.Equal(expected.Count, drawn.Count);
@@ -86,8 +86,8 @@ namespace Revit2GFC.Tests
             }
             Assert.Equal("框架柱", RevitModel.Current().CurRevitData.GetGLDType(doc.GetElement(new ElementId(103))));
             Assert.DoesNotContain(drawn, o => o.Origin.RvtEle.Id.IntegerValue == 103);
-            GDrawObject door = drawn.Single(o => o.ElementType == GElementType.LineDoor);
-            Assert.Equal(drawn.Single(o => o.ElementType == GElementType.NormalForceWall).UniqueId, door.Parent);
+            GDrawObject door = drawn.Single(o => o.ElementType == GElementType.Normal_Door);
+            Assert.Equal(drawn.Single(o => o.ElementType == GElementType.Normal_ForceWall).UniqueId, door.Parent);
             File.Delete(path);
         }
 

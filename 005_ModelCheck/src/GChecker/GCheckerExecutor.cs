@@ -38,26 +38,26 @@ namespace ModelCheck.GChecker
         private void registerChecker()
         {
             GObjectChecker wallChecker = new GWallChecker();
-            _table[GElementType.NormalForceWall] = wallChecker;
-            _table[GElementType.NormalBrickWall] = wallChecker;
-            _table[GElementType.NormalCurtainWall] = wallChecker;
+            _table[GElementType.Normal_ForceWall] = wallChecker;
+            _table[GElementType.Normal_BrickWall] = wallChecker;
+            _table[GElementType.Normal_CurtainWall] = wallChecker;
 
 
             GObjectChecker sectionChecker = new GSectionWallChecker();
-            _table[GElementType.SectionForceWall] = sectionChecker;
-            _table[GElementType.SectionBrickWall] = sectionChecker;
+            _table[GElementType.Section_ForceWall] = sectionChecker;
+            _table[GElementType.Section_BrickWall] = sectionChecker;
 
             GObjectChecker openingChecker = new GOpeningChecker();
-            _table[GElementType.LineDoor] = openingChecker;
-            _table[GElementType.LineWindow] = openingChecker;
-            // LineDoor is assigned a second time to the same checker, so it has no effect.
-            _table[GElementType.LineDoor] = openingChecker;
+            _table[GElementType.Normal_Door] = openingChecker;
+            _table[GElementType.Normal_Window] = openingChecker;
+            // Normal_Door is assigned a second time to the same checker, so it has no effect.
+            _table[GElementType.Normal_Door] = openingChecker;
 
             GObjectChecker wallDecorationChecker = new GWallDecorationChecker();
-            _table[GElementType.LineWallFaceFinish] = wallDecorationChecker;
-            _table[GElementType.LineWainscot] = wallDecorationChecker;
-            _table[GElementType.LineSkirting] = wallDecorationChecker;
-            _table[GElementType.LineInsulatingLayer] = wallDecorationChecker;
+            _table[GElementType.Normal_WallFaceFinish] = wallDecorationChecker;
+            _table[GElementType.Normal_Dado] = wallDecorationChecker;
+            _table[GElementType.Normal_Skirt] = wallDecorationChecker;
+            _table[GElementType.Normal_InsulatingLayer] = wallDecorationChecker;
 
             GObjectChecker hungCeilingChecker = new GHungCeilingChecker();
             _table[GElementType.Normal_Ceiling] = hungCeilingChecker;
@@ -69,8 +69,8 @@ namespace ModelCheck.GChecker
             _table[GElementType.Normal_ArchSlab] = faceChecker;
             _table[GElementType.Normal_CantileverSlab] = faceChecker;
             _table[GElementType.Normal_AirSlab] = faceChecker;
-            _table[GElementType.NormalRaftFD] = faceChecker;
-            _table[GElementType.NormalBedding] = faceChecker;
+            _table[GElementType.Normal_RaftFD] = faceChecker;
+            _table[GElementType.Normal_Bedding] = faceChecker;
 
             GObjectChecker beamChecker = new GBeamChecker();
             _table[GElementType.Normal_WMBeam] = beamChecker;
@@ -78,8 +78,8 @@ namespace ModelCheck.GChecker
             _table[GElementType.Normal_FKJBeam] = beamChecker;
             _table[GElementType.Normal_JZBeam] = beamChecker;
             _table[GElementType.Normal_LCBeam] = beamChecker;
-            _table[GElementType.NormalLinkBeam] = beamChecker;
-            _table[GElementType.NormalTieBeam] = beamChecker;
+            _table[GElementType.Normal_LinkBeam] = beamChecker;
+            _table[GElementType.Normal_TieBeam] = beamChecker;
             _table[GElementType.Normal_FDLXBeam] = beamChecker;
             _table[GElementType.Normal_FDBeam] = beamChecker;
         }

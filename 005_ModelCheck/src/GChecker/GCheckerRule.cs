@@ -29,66 +29,66 @@ namespace ModelCheck.GChecker
         {
             // This single list object is shared by all four wall keys. Editing it changes the rule
             // for every wall type at once.
-            List<GElementType> wallElementTypes = new List<GElementType>(){GElementType.NormalForceWall, GElementType.NormalBrickWall, 
-                                        GElementType.SectionForceWall, GElementType.SectionBrickWall};
-            _overlapTable[GElementType.NormalForceWall] = wallElementTypes;
-            _overlapTable[GElementType.NormalBrickWall] = wallElementTypes;
-            _overlapTable[GElementType.SectionForceWall] = wallElementTypes;
-            _overlapTable[GElementType.SectionBrickWall] = wallElementTypes;
+            List<GElementType> wallElementTypes = new List<GElementType>(){GElementType.Normal_ForceWall, GElementType.Normal_BrickWall, 
+                                        GElementType.Section_ForceWall, GElementType.Section_BrickWall};
+            _overlapTable[GElementType.Normal_ForceWall] = wallElementTypes;
+            _overlapTable[GElementType.Normal_BrickWall] = wallElementTypes;
+            _overlapTable[GElementType.Section_ForceWall] = wallElementTypes;
+            _overlapTable[GElementType.Section_BrickWall] = wallElementTypes;
 
             List<GElementType> faceElementTypes = new List<GElementType>() { GElementType.Normal_BeamSlab,
                                                     GElementType.Normal_NoBeamSlab, GElementType.Normal_FlatSlab, 
                                                     GElementType.Normal_ArchSlab, GElementType.Normal_CantileverSlab,
-                                                                    GElementType.Normal_AirSlab, GElementType.NormalRaftFD, GElementType.NormalBedding};
+                                                                    GElementType.Normal_AirSlab, GElementType.Normal_RaftFD, GElementType.Normal_Bedding};
             _overlapTable[GElementType.Normal_BeamSlab] = faceElementTypes;
             _overlapTable[GElementType.Normal_NoBeamSlab] = faceElementTypes;
             _overlapTable[GElementType.Normal_FlatSlab] = faceElementTypes;
             _overlapTable[GElementType.Normal_ArchSlab] = faceElementTypes;
             _overlapTable[GElementType.Normal_CantileverSlab] = faceElementTypes;
             _overlapTable[GElementType.Normal_AirSlab] = faceElementTypes;
-            _overlapTable[GElementType.NormalRaftFD] = faceElementTypes;
-            _overlapTable[GElementType.NormalBedding] = faceElementTypes;
+            _overlapTable[GElementType.Normal_RaftFD] = faceElementTypes;
+            _overlapTable[GElementType.Normal_Bedding] = faceElementTypes;
 
             // Roofs map to an empty list, so they have no overlap partners at all, not even their
             // own type.
             List<GElementType> noneOverlapElementTypes = new List<GElementType>();
-            _overlapTable[GElementType.NormalRoof] = noneOverlapElementTypes;
+            _overlapTable[GElementType.Normal_Roof] = noneOverlapElementTypes;
 
             List<GElementType> columnElementTypes = new List<GElementType>() { GElementType.Normal_WMBeam, GElementType.Normal_KZBeam,
                                                                 GElementType.Normal_FKJBeam, GElementType.Normal_JZBeam,
-                                                                GElementType.Normal_LCBeam, GElementType.NormalLinkBeam,
-                                                                GElementType.NormalTieBeam, GElementType.Normal_FDLXBeam, GElementType.Normal_FDBeam };
+                                                                GElementType.Normal_LCBeam, GElementType.Normal_LinkBeam,
+                                                                GElementType.Normal_TieBeam, GElementType.Normal_FDLXBeam, GElementType.Normal_FDBeam };
             _overlapTable[GElementType.Normal_WMBeam] = columnElementTypes;
             _overlapTable[GElementType.Normal_KZBeam] = columnElementTypes;
             _overlapTable[GElementType.Normal_FKJBeam] = columnElementTypes;
             _overlapTable[GElementType.Normal_JZBeam] = columnElementTypes;
             _overlapTable[GElementType.Normal_LCBeam] = columnElementTypes;
-            _overlapTable[GElementType.NormalLinkBeam] = columnElementTypes;
-            _overlapTable[GElementType.NormalTieBeam] = columnElementTypes;
+            _overlapTable[GElementType.Normal_LinkBeam] = columnElementTypes;
+            _overlapTable[GElementType.Normal_TieBeam] = columnElementTypes;
             _overlapTable[GElementType.Normal_FDLXBeam] = columnElementTypes;
             _overlapTable[GElementType.Normal_FDBeam] = columnElementTypes;
 
-            List<GElementType> wallTopCapCheckElement = new List<GElementType>() { GElementType.NormalForceWall, GElementType.NormalBrickWall, 
-                                                                    GElementType.SectionForceWall, GElementType.SectionBrickWall, 
-                                                                    GElementType.NormalCurtainWall};
+            List<GElementType> wallTopCapCheckElement = new List<GElementType>() { GElementType.Normal_ForceWall, GElementType.Normal_BrickWall, 
+                                                                    GElementType.Section_ForceWall, GElementType.Section_BrickWall, 
+                                                                    GElementType.Normal_CurtainWall};
 
             // Wall finishes, doors, windows and wall openings must sit on one of these wall-like
             // parents.
-            _parentTable[GElementType.LineWallFaceFinish] = wallTopCapCheckElement;
-            _parentTable[GElementType.LineWainscot] = wallTopCapCheckElement;
-            _parentTable[GElementType.LineSkirting] = wallTopCapCheckElement;
-            _parentTable[GElementType.LineInsulatingLayer] = wallTopCapCheckElement;
-            _parentTable[GElementType.LineDoor] = wallTopCapCheckElement;
-            _parentTable[GElementType.LineOpening] = wallTopCapCheckElement;
-            _parentTable[GElementType.LineWindow] = wallTopCapCheckElement;
+            _parentTable[GElementType.Normal_WallFaceFinish] = wallTopCapCheckElement;
+            _parentTable[GElementType.Normal_Dado] = wallTopCapCheckElement;
+            _parentTable[GElementType.Normal_Skirt] = wallTopCapCheckElement;
+            _parentTable[GElementType.Normal_InsulatingLayer] = wallTopCapCheckElement;
+            _parentTable[GElementType.Normal_Door] = wallTopCapCheckElement;
+            _parentTable[GElementType.Normal_Opening] = wallTopCapCheckElement;
+            _parentTable[GElementType.Normal_Window] = wallTopCapCheckElement;
 
             // A ceiling's parent must be a slab or a roof.
             _parentTable[GElementType.Normal_Ceiling] = new List<GElementType>(){
                                                                     GElementType.Normal_BeamSlab,GElementType.Normal_NoBeamSlab,
                                                                     GElementType.Normal_FlatSlab,GElementType.Normal_ArchSlab,
                                                                     GElementType.Normal_CantileverSlab,GElementType.Normal_AirSlab,
-                                                                    GElementType.NormalRaftFD,GElementType.NormalBedding,
-                                                                    GElementType.NormalRoof};
+                                                                    GElementType.Normal_RaftFD,GElementType.Normal_Bedding,
+                                                                    GElementType.Normal_Roof};
         }
         public static GCheckerRule GetInstance()
         {

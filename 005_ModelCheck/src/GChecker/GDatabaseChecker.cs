@@ -81,10 +81,10 @@ namespace ModelCheck.GChecker
         protected List<CheckResult> checkMateial(GDatabase database)
         {
             IList<GElementType> types = new List<GElementType>();
-            types.Add(GElementType.NormalForceWall);
-            types.Add(GElementType.NormalBrickWall);
-            types.Add(GElementType.SectionForceWall);
-            types.Add(GElementType.SectionBrickWall);
+            types.Add(GElementType.Normal_ForceWall);
+            types.Add(GElementType.Normal_BrickWall);
+            types.Add(GElementType.Section_ForceWall);
+            types.Add(GElementType.Section_BrickWall);
 
             IList<GDrawObject> objects = database.Query(types.ToArray());
             // Groups the wall objects first by document id and then by element type id.

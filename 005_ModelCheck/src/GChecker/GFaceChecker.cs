@@ -30,7 +30,7 @@ namespace ModelCheck.GChecker
                 return false;
             } 
 
-            if (curObj.ElementType == GElementType.Normal_FlatSlab || curObj.ElementType == GElementType.NormalRaftFD)
+            if (curObj.ElementType == GElementType.Normal_FlatSlab || curObj.ElementType == GElementType.Normal_RaftFD)
             {
                 if (curObj.ElementType != compareObj.ElementType)
                 {

@@ -97,21 +97,21 @@ namespace RevitAnalyzer.CommonEntity
         private GElementTypeConvertor()
         {
             _table[GElementType.ForceWall] = CSTR_ForceWall;
-            _table[GElementType.SectionForceWall] = CSTR_ForceWall;
-            _table[GElementType.NormalForceWall] = CSTR_ForceWall;
+            _table[GElementType.Section_ForceWall] = CSTR_ForceWall;
+            _table[GElementType.Normal_ForceWall] = CSTR_ForceWall;
             _table[GElementType.BrickWall] = CSTR_BrickWall;
-            _table[GElementType.SectionBrickWall] = CSTR_BrickWall;
-            _table[GElementType.NormalBrickWall] = CSTR_BrickWall;
+            _table[GElementType.Section_BrickWall] = CSTR_BrickWall;
+            _table[GElementType.Normal_BrickWall] = CSTR_BrickWall;
             _table[GElementType.CurtainWall] = CSTR_CurtainWall;
-            _table[GElementType.NormalCurtainWall] = CSTR_CurtainWall;
+            _table[GElementType.Normal_CurtainWall] = CSTR_CurtainWall;
             _table[GElementType.Openning] = CSTR_Openning;
-            _table[GElementType.LineOpening] = CSTR_Openning;
+            _table[GElementType.Normal_Opening] = CSTR_Openning;
             _table[GElementType.Window] = CSTR_Window;
-            _table[GElementType.LineWindow] = CSTR_Window;
+            _table[GElementType.Normal_Window] = CSTR_Window;
             _table[GElementType.Door] = CSTR_Door;
-            _table[GElementType.LineDoor] = CSTR_Door;
+            _table[GElementType.Normal_Door] = CSTR_Door;
             _table[GElementType.Lintel] = CSTR_Lintel;
-            _table[GElementType.NormalLintel] = CSTR_Lintel;
+            _table[GElementType.Normal_Lintel] = CSTR_Lintel;
             _table[GElementType.WMBeam] = CSTR_WMBeam;
             _table[GElementType.KZBeam] = CSTR_KZBeam;
             _table[GElementType.FKJBeam] = CSTR_FKJBeam;
@@ -125,8 +125,8 @@ namespace RevitAnalyzer.CommonEntity
             _table[GElementType.Normal_FKJBeam] = CSTR_FKJBeam;
             _table[GElementType.Normal_JZBeam] = CSTR_JZBeam;
             _table[GElementType.Normal_LCBeam] = CSTR_LCBeam;
-            _table[GElementType.NormalLinkBeam] = CSTR_LinkBeam;
-            _table[GElementType.NormalTieBeam] = CSTR_TieBeam;
+            _table[GElementType.Normal_LinkBeam] = CSTR_LinkBeam;
+            _table[GElementType.Normal_TieBeam] = CSTR_TieBeam;
             _table[GElementType.Normal_FDLXBeam] = CSTR_FDLXBeam;
             _table[GElementType.BeamSlab] = CSTR_BeamSlab;
             _table[GElementType.NoBeamSlab] = CSTR_NoBeamSlab;
@@ -143,29 +143,29 @@ namespace RevitAnalyzer.CommonEntity
             _table[GElementType.FloorFinish] = CSTR_FloorFinish;
             _table[GElementType.Ceiling] = CSTR_Ceiling;
             _table[GElementType.HungCeiling] = CSTR_HungCeiling;
-            _table[GElementType.Wainscot] = CSTR_Dado;
-            _table[GElementType.LineWainscot] = CSTR_Dado;
-            _table[GElementType.Skirting] = CSTR_Skirt;
-            _table[GElementType.LineSkirting] = CSTR_Skirt;
+            _table[GElementType.Dado] = CSTR_Dado;
+            _table[GElementType.Normal_Dado] = CSTR_Dado;
+            _table[GElementType.Skirt] = CSTR_Skirt;
+            _table[GElementType.Normal_Skirt] = CSTR_Skirt;
             _table[GElementType.WallFaceFinish] = CSTR_WallFaceFinish;
-            _table[GElementType.LineWallFaceFinish] = CSTR_WallFaceFinish;
+            _table[GElementType.Normal_WallFaceFinish] = CSTR_WallFaceFinish;
             _table[GElementType.FDBeam] = CSTR_FDBeam;
             _table[GElementType.Bedding] = CSTR_Bedding;
-            _table[GElementType.NormalBedding] = CSTR_Bedding;
+            _table[GElementType.Normal_Bedding] = CSTR_Bedding;
             _table[GElementType.PileCap] = CSTR_PileCap;
             _table[GElementType.RaftFD] = CSTR_RaftFD;
-            _table[GElementType.NormalRaftFD] = CSTR_RaftFD;
+            _table[GElementType.Normal_RaftFD] = CSTR_RaftFD;
             _table[GElementType.Sump] = CSTR_Sump;
-            _table[GElementType.NormalSump] = CSTR_Sump;
-            _table[GElementType.HungingKeel] = CSTR_HungCeiling;
+            _table[GElementType.Normal_Sump] = CSTR_Sump;
+            _table[GElementType.Normal_HungCeiling] = CSTR_HungCeiling;
             _table[GElementType.Normal_FloorFinish] = CSTR_FloorFinish;
             _table[GElementType.Normal_Ceiling] = CSTR_Ceiling;
-            _table[GElementType.PointPileCap] = CSTR_PileCap;
+            _table[GElementType.Normal_PileCap] = CSTR_PileCap;
             _table[GElementType.Normal_FDBeam] = CSTR_FDBeam;
             _table[GElementType.InsulatingLayer] = CSTR_InsulatingLayer;
-            _table[GElementType.LineInsulatingLayer] = CSTR_InsulatingLayer;
+            _table[GElementType.Normal_InsulatingLayer] = CSTR_InsulatingLayer;
             _table[GElementType.Roof] = CSTR_Roof;
-            _table[GElementType.NormalRoof] = CSTR_Roof;
+            _table[GElementType.Normal_Roof] = CSTR_Roof;
         }
 
         /// <summary>

@@ -60,9 +60,9 @@ namespace RevitAnalyzer.RevitConverter
             // 保温层
             converterTable[GElementType.InsulatingLayer] = new GInsulatingLayerConverter();
             // 踢脚
-            converterTable[GElementType.Wainscot] = new GDadoConverter();
+            converterTable[GElementType.Dado] = new GDadoConverter();
             // 裙脚
-            converterTable[GElementType.Skirting] = new GSkirtConverter();
+            converterTable[GElementType.Skirt] = new GSkirtConverter();
             // 屋面装修
             GConverter roofConverter = new GRoofConverter();
             converterTable[GElementType.Roof] = roofConverter;

@@ -55,10 +55,10 @@ namespace RevitExport.FENSALIX.ExportFoundation
             _exporterTable[GElementType.Normal_AirSlab] = obj;
             //筏板基础
             obj = new GfcNormalRaftFDExporter(_exporter);
-            _exporterTable[GElementType.NormalRaftFD] = obj;
+            _exporterTable[GElementType.Normal_RaftFD] = obj;
             //坐泥板
             obj = new GfcNormalBeddingExporter(_exporter);
-            _exporterTable[GElementType.NormalBedding] = obj;
+            _exporterTable[GElementType.Normal_Bedding] = obj;
             //异形板
             obj = new GfcAbnormalSlabExporter(_exporter);
             _exporterTable[GElementType.BeamSlab] = obj;
@@ -84,37 +84,37 @@ namespace RevitExport.FENSALIX.ExportFoundation
             _exporterTable[GElementType.Normal_Ceiling] = obj;
             //吊顶骨架
             obj = new GfcNormalHungCeilingExporter(_exporter);
-            _exporterTable[GElementType.HungingKeel] = obj;
+            _exporterTable[GElementType.Normal_HungCeiling] = obj;
             //骨架
             obj = new GfcAbnormalHungCeilingExporter(_exporter);
             _exporterTable[GElementType.HungCeiling] = obj;
             //屋面
             obj = new GfcNormalRoofExporter(_exporter);
-            _exporterTable[GElementType.NormalRoof] = obj;
+            _exporterTable[GElementType.Normal_Roof] = obj;
             //异形屋面
             obj = new GfcAbnormalRoofExporter(_exporter);
             _exporterTable[GElementType.Roof] = obj;
             //集水坑
             obj = new GfcNormalSumpExporter(_exporter);
-            _exporterTable[GElementType.NormalSump] = obj;
+            _exporterTable[GElementType.Normal_Sump] = obj;
             //异形集水坑
             obj = new GfcAbnormalSumpExporter(_exporter);
             _exporterTable[GElementType.Sump] = obj;
             //强排内墙
             obj = new NGfcNormalForceWallExporter(_exporter);
-            _exporterTable[GElementType.NormalForceWall] = obj;
+            _exporterTable[GElementType.Normal_ForceWall] = obj;
             //异形强排内墙
             obj = new NGfcSectionForceWallExporter(_exporter);
-            _exporterTable[GElementType.SectionForceWall] = obj;
+            _exporterTable[GElementType.Section_ForceWall] = obj;
             //砖墙
             obj = new NGfcNormalBrickWallExporter(_exporter);
-            _exporterTable[GElementType.NormalBrickWall] = obj;
+            _exporterTable[GElementType.Normal_BrickWall] = obj;
             //异形砖墙
             obj = new NGfcSectionBrickWallExporter(_exporter);
-            _exporterTable[GElementType.SectionBrickWall] = obj;
+            _exporterTable[GElementType.Section_BrickWall] = obj;
             //玻璃幕墙内墙
             obj = new NGfcNormalCurtainWallExporter(_exporter);
-            _exporterTable[GElementType.NormalCurtainWall] = obj;
+            _exporterTable[GElementType.Normal_CurtainWall] = obj;
             //强排墙
             obj = new NGfcForceWallExporter(_exporter);
             _exporterTable[GElementType.ForceWall] = obj;
@@ -129,36 +129,36 @@ namespace RevitExport.FENSALIX.ExportFoundation
             _exporterTable[GElementType.InsulatingLayer] = obj;
             // Area-based and line-based variants have separate exporters and separate keys.
             obj = new NGfcLineInsulatingLayerExporter(_exporter);
-            _exporterTable[GElementType.LineInsulatingLayer] = obj;
+            _exporterTable[GElementType.Normal_InsulatingLayer] = obj;
             //墙面饰面
             obj = new NGfcWallFaceFinishExporter(_exporter);
             _exporterTable[GElementType.WallFaceFinish] = obj;
             obj = new NGfcLineWallFaceFinishExporter(_exporter);
-            _exporterTable[GElementType.LineWallFaceFinish] = obj;
+            _exporterTable[GElementType.Normal_WallFaceFinish] = obj;
             //踢脚线
             obj = new NGfcSkirtExporter(_exporter);
-            _exporterTable[GElementType.Skirting] = obj;
+            _exporterTable[GElementType.Skirt] = obj;
             obj = new NGfcLineSkirtExporter(_exporter);
-            _exporterTable[GElementType.LineSkirting] = obj;
+            _exporterTable[GElementType.Normal_Skirt] = obj;
             //墙裙
             obj = new NGfcDadoExporter(_exporter);
-            _exporterTable[GElementType.Wainscot] = obj;
+            _exporterTable[GElementType.Dado] = obj;
             obj = new NGfcLineDadoExporter(_exporter);
-            _exporterTable[GElementType.LineWainscot] = obj;
+            _exporterTable[GElementType.Normal_Dado] = obj;
             //洞口
             obj = new NGfcOpeningExporter<ModelWraper.GfcOpening>(_exporter);
-            _exporterTable[GElementType.LineOpening] = obj;
+            _exporterTable[GElementType.Normal_Opening] = obj;
             //面墙点洞口
             obj = new NGfcPointOpeningExporter(_exporter);
             _exporterTable[GElementType.Openning] = obj;
             //窗
             obj = new NGfcOpeningExporter<ModelWraper.GfcWindow>(_exporter);
-            _exporterTable[GElementType.LineWindow] = obj;
+            _exporterTable[GElementType.Normal_Window] = obj;
             obj = new NGfcPointWindowExporter(_exporter);
             _exporterTable[GElementType.Window] = obj;
             //门
             obj = new NGfcOpeningExporter<ModelWraper.GfcDoor>(_exporter);
-            _exporterTable[GElementType.LineDoor] = obj;
+            _exporterTable[GElementType.Normal_Door] = obj;
             obj = new NGfcPointDoorExporter(_exporter);
             _exporterTable[GElementType.Door] = obj;
             //普通梁
@@ -179,13 +179,13 @@ namespace RevitExport.FENSALIX.ExportFoundation
             _exporterTable[GElementType.FDLXBeam] = obj;
             //连梁
             obj = new GfcNormalLinkBeamExporter(_exporter);
-            _exporterTable[GElementType.NormalLinkBeam] = obj;
+            _exporterTable[GElementType.Normal_LinkBeam] = obj;
             //异形连梁
             obj = new GfcAbnormalLinkBeamExporter(_exporter);
             _exporterTable[GElementType.LinkBeam] = obj;
             //圈梁
             obj = new GfcNormalTieBeamExporter(_exporter);
-            _exporterTable[GElementType.NormalTieBeam] = obj;
+            _exporterTable[GElementType.Normal_TieBeam] = obj;
             //异形圈梁
             obj = new GfcAbnormalTieBeamExporter(_exporter);
             _exporterTable[GElementType.TieBeam] = obj;
@@ -197,13 +197,13 @@ namespace RevitExport.FENSALIX.ExportFoundation
             _exporterTable[GElementType.FDBeam] = obj;
             //过梁
             obj = new GfcNormalLintelExporter(_exporter);
-            _exporterTable[GElementType.NormalLintel] = obj;
+            _exporterTable[GElementType.Normal_Lintel] = obj;
             //异形过梁
             obj = new GfcAbnormalLintelExporter(_exporter);
             _exporterTable[GElementType.Lintel] = obj;
             //承桩基础
             obj = new NGfcPointPileCapExporter(_exporter);
-            _exporterTable[GElementType.PointPileCap] = obj;
+            _exporterTable[GElementType.Normal_PileCap] = obj;
             //异形承桩基础
             obj = new NGfcAbnormalPileCapExporter(_exporter);
             _exporterTable[GElementType.PileCap] = obj;

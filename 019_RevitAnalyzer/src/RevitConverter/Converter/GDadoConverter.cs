@@ -38,7 +38,7 @@ namespace RevitAnalyzer.RevitConverter.Converter
         protected List<GDrawObject> convert<T>(GCacheObject obj) where T : GDado, new()
         {
             List<GDrawObject> objs = new List<GDrawObject>();
-            IList<GDrawObject> parents = queryParent(obj, GElementType.BrickWall, GElementType.ForceWall, GElementType.NormalBrickWall, GElementType.NormalForceWall, GElementType.SectionBrickWall, GElementType.SectionForceWall);
+            IList<GDrawObject> parents = queryParent(obj, GElementType.BrickWall, GElementType.ForceWall, GElementType.Normal_BrickWall, GElementType.Normal_ForceWall, GElementType.Section_BrickWall, GElementType.Section_ForceWall);
             if (parents.Count < 1)
             {
                 objs.Add(new GDrawObject(obj, obj.GetGeometryObjects()));

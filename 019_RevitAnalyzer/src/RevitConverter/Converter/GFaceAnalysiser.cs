@@ -959,7 +959,7 @@ namespace RevitAnalyzer.RevitConverter.Converter
                             break;
                         case SurfaceType.Roof:
                             GRoof roof = new GRoof(gSlab.Origin, gSlab.Geometries);
-                            roof.ElementType = GElementType.NormalRoof;
+                            roof.ElementType = GElementType.Normal_Roof;
                             roof.GeoType = gSlab.GeoType;
                             roof.Thickness = exteriorLayersThickness;
                             roof.DecorateName = surface.Name;
@@ -1031,7 +1031,7 @@ namespace RevitAnalyzer.RevitConverter.Converter
                             break;
                         case SurfaceType.Roof:
                             GRoof roof = new GRoof(gSlab.Origin, gSlab.Geometries);
-                            roof.ElementType = GElementType.NormalRoof;
+                            roof.ElementType = GElementType.Normal_Roof;
                             roof.GeoType = gSlab.GeoType;
                             roof.Thickness = interiorLayersThickness;
                             roof.DecorateName = surface.Name;
@@ -1690,7 +1690,7 @@ namespace RevitAnalyzer.RevitConverter.Converter
                         break;
                     case SurfaceType.Roof:
                         GRoof roof = new GRoof(gSlab.Origin, gSlab.Geometries);
-                        roof.ElementType = GElementType.NormalRoof;
+                        roof.ElementType = GElementType.Normal_Roof;
                         roof.GeoType = gSlab.GeoType;
                         roof.CurveLoops = topnewGlobelLoops;
                         roof.Thickness = topLayerThickness;
@@ -1754,7 +1754,7 @@ namespace RevitAnalyzer.RevitConverter.Converter
                         break;
                     case SurfaceType.Roof:
                         GRoof roof = new GRoof(gSlab.Origin, gSlab.Geometries);
-                        roof.ElementType = GElementType.NormalRoof;
+                        roof.ElementType = GElementType.Normal_Roof;
                         roof.GeoType = gSlab.GeoType;
                         roof.CurveLoops = bottomnewGlobelLoops;
                         roof.Thickness = bottomLayerThickness;
@@ -1915,7 +1915,7 @@ namespace RevitAnalyzer.RevitConverter.Converter
                         return ele;
                     case GElementType.Roof:
                         GRoof roof = new GRoof(_curObj, _curObj.GetGeometryObjects());
-                        roof.ElementType = GElementType.NormalRoof;
+                        roof.ElementType = GElementType.Normal_Roof;
                         roof.GeoType = SlabGeoType.eFlatSlab;
                         roof.Thickness = thickness;
                         roof.DecorateName = element.Name;

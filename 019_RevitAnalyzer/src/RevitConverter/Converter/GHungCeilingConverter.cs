@@ -20,7 +20,7 @@ namespace RevitAnalyzer.RevitConverter.Converter
                 if (sla != null)
                 {
                     GHungCeiling objFlrFsh = new GHungCeiling(sla);
-                    objFlrFsh.ElementType = GElementType.HungingKeel;
+                    objFlrFsh.ElementType = GElementType.Normal_HungCeiling;
                     objFlrFsh.DecorateName = flrFshTag.Name;
                     res.Add(objFlrFsh);
                 }

@@ -57,13 +57,13 @@ namespace RevitAnalyzer.RevitConverter.Converter
            
             IList<GElementType> filters = new List<GElementType>();
             filters.Add(GElementType.BrickWall);
-            filters.Add(GElementType.NormalBrickWall);
-            filters.Add(GElementType.SectionBrickWall);
+            filters.Add(GElementType.Normal_BrickWall);
+            filters.Add(GElementType.Section_BrickWall);
             filters.Add(GElementType.ForceWall);
-            filters.Add(GElementType.NormalForceWall);
-            filters.Add(GElementType.SectionForceWall);
+            filters.Add(GElementType.Normal_ForceWall);
+            filters.Add(GElementType.Section_ForceWall);
             filters.Add(GElementType.CurtainWall);
-            filters.Add(GElementType.NormalCurtainWall);
+            filters.Add(GElementType.Normal_CurtainWall);
             var projections = GDatabase.Instance().Query(filters.ToArray());
             List<GDrawObject> retValue = new List<GDrawObject>();
             retValue.AddRange(projections.Where(e => hosts.Contains(e.Origin.RvtEle.Id.IntegerValue)));
@@ -115,12 +115,12 @@ namespace RevitAnalyzer.RevitConverter.Converter
         }
 
         /// <summary>
-        /// Plain openings become GOpening, typed LineOpening when hosted by a converted wall
+        /// Plain openings become GOpening, typed Normal_Opening when hosted by a converted wall
         /// object and Openning otherwise.
         /// </summary>
         protected override List<GDrawObject> convert(GCacheObject obj)
         {
-            return convert<GOpening>(obj, GElementType.LineOpening, GElementType.Openning);
+            return convert<GOpening>(obj, GElementType.Normal_Opening, GElementType.Openning);
         }
 
         /// <summary>
@@ -622,7 +622,7 @@ namespace RevitAnalyzer.RevitConverter.Converter
     {
         protected override List<GDrawObject> convert(GCacheObject obj)
         {
-            return convert<GDoor>(obj, GElementType.LineDoor, GElementType.Door);
+            return convert<GDoor>(obj, GElementType.Normal_Door, GElementType.Door);
         }
     }
 }

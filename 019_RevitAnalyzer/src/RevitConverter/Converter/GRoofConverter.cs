@@ -22,7 +22,7 @@ namespace RevitAnalyzer.RevitConverter.Converter
                 if (converterSlab != null)
                 {
                     var converterRoof = new GRoof(converterSlab);
-                    converterRoof.ElementType = GElementType.NormalRoof;
+                    converterRoof.ElementType = GElementType.Normal_Roof;
                     converterRoof.DecorateName = tag.Name;
                     converterRoofs.Add(converterRoof);
                 }

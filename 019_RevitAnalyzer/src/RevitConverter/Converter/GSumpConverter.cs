@@ -129,7 +129,7 @@ namespace RevitAnalyzer.RevitConverter.Converter
                 {
                     switch (foundObj.ElementType)
                     {
-                        case GElementType.NormalRaftFD:
+                        case GElementType.Normal_RaftFD:
                             if (curConverterObj.Origin.DocId == -1)
                             {
                                 //rvt模型文件
@@ -146,7 +146,7 @@ namespace RevitAnalyzer.RevitConverter.Converter
                                 }
                             }
                             break;
-                        case GElementType.PointPileCap:
+                        case GElementType.Normal_PileCap:
                             if (curConverterObj.Origin.DocId == -1)
                             {
                                 //rvt模型文件

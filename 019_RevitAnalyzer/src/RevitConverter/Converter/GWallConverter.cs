@@ -71,7 +71,7 @@ namespace RevitAnalyzer.RevitConverter.Converter
                         var gOpening = new GOpening(profile.Origin, new List<GeometryObject>());
                         gOpening.Profile = gs;
                         gOpening.Location = gs.InsertPt;
-                        gOpening.ElementType = GElementType.LineOpening;
+                        gOpening.ElementType = GElementType.Normal_Opening;
                         // Openings reference their host by UniqueId, so the wall must be created
                         // before any opening is added.
                         gOpening.Parent = wall.UniqueId;
@@ -139,7 +139,7 @@ namespace RevitAnalyzer.RevitConverter.Converter
                             }
                             var gOpening = new GOpening(profile.Origin, new List<GeometryObject>());
                             gOpening.Profile = gs;
-                            gOpening.ElementType = GElementType.LineOpening;
+                            gOpening.ElementType = GElementType.Normal_Opening;
                             gOpening.Location = gs.InsertPt;
                             if (keyValuePairs.ContainsKey(target_curves))
                             {

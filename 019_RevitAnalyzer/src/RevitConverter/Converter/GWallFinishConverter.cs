@@ -330,8 +330,8 @@ namespace RevitAnalyzer.RevitConverter.Converter
             List<GDrawObject> results = new List<GDrawObject>();
             // Only brick and force walls, in all three forms, can host a finish.
             IList<GDrawObject> parents = this.queryParent(obj, GElementType.BrickWall, GElementType.ForceWall,
-                GElementType.NormalBrickWall, GElementType.NormalForceWall, GElementType.SectionBrickWall,
-                GElementType.SectionForceWall);
+                GElementType.Normal_BrickWall, GElementType.Normal_ForceWall, GElementType.Section_BrickWall,
+                GElementType.Section_ForceWall);
             // With no host the element is kept as an unsplit drawable object.
             if(parents.Count < 1)
             {
@@ -359,8 +359,8 @@ namespace RevitAnalyzer.RevitConverter.Converter
             }
             GWall gParent = parent as GWall;
             IList<GDrawObject> descendants = GDatabase.Instance().QueryChilren(gParent);
-            descendants = descendants.Where(e => e.ElementType == GElementType.LineInsulatingLayer || 
-                e.ElementType == GElementType.LineWallFaceFinish).ToList();
+            descendants = descendants.Where(e => e.ElementType == GElementType.Normal_InsulatingLayer || 
+                e.ElementType == GElementType.Normal_WallFaceFinish).ToList();
             // Only children built from the same element in the same document count, so finishes of
             // other walls stay.
             var hosted = from e in descendants

@@ -15,7 +15,7 @@ namespace RevitAnalyzer.RevitConverter.Converter
         {
             // Windows use the shared opening conversion with both the normal and the plain window
             // element types.
-            return convert<GWindow>(obj, GElementType.LineWindow, GElementType.Window);
+            return convert<GWindow>(obj, GElementType.Normal_Window, GElementType.Window);
         } 
     }
 }

@@ -9,17 +9,17 @@ using RevitAnalyzer.Utility;
 namespace RevitAnalyzer.RevitConverter.Entity
 {
     /// <summary>
-    /// Dado object; always carries the LineWainscot element type, including when it is restored from
+    /// Dado object; always carries the Normal_Dado element type, including when it is restored from
     /// data.
     /// </summary>
     public class GDado : GDrawObject
     {
         public GDado(CommonEntity.GCacheObject cacheObj, IList<GeometryObject> geometies) : base(cacheObj, geometies)
         {
-            this.ElementType = CommonEntity.GElementType.LineWainscot;
+            this.ElementType = CommonEntity.GElementType.Normal_Dado;
         }
         public GDado() {
-            this.ElementType = CommonEntity.GElementType.LineWainscot;
+            this.ElementType = CommonEntity.GElementType.Normal_Dado;
         }
         /// <summary>
         /// 轴线偏移

@@ -10,7 +10,7 @@ namespace RevitAnalyzer.RevitConverter.Entity
 	public class GHungCeiling : GSlabChild
 	{
 		/// <summary>
-		/// Only a HungCeiling cache object becomes HungingKeel; any other type is set to
+		/// Only a HungCeiling cache object becomes Normal_HungCeiling; any other type is set to
 		/// None.
 		/// </summary>
 		public GHungCeiling(GCacheObject cacheObj, IList<GeometryObject> geometies) : base(cacheObj, geometies)
@@ -18,7 +18,7 @@ namespace RevitAnalyzer.RevitConverter.Entity
 			var type = cacheObj.ElementType;
 			if (type == GElementType.HungCeiling)
 			{
-				ElementType = GElementType.HungingKeel;
+				ElementType = GElementType.Normal_HungCeiling;
 			}
 			else
 			{

@@ -15,8 +15,8 @@ namespace RevitAnalyzer.RevitConverter.Entity
         /// </summary>
         public GInsulatingLayer(CommonEntity.GCacheObject cacheObj, IList<GeometryObject> geometies) : base(cacheObj, geometies)
         {
-            this.ElementType = CommonEntity.GElementType.LineInsulatingLayer;
+            this.ElementType = CommonEntity.GElementType.Normal_InsulatingLayer;
         }
-        public GInsulatingLayer() { this.ElementType = CommonEntity.GElementType.LineInsulatingLayer; }
+        public GInsulatingLayer() { this.ElementType = CommonEntity.GElementType.Normal_InsulatingLayer; }
     }
 }

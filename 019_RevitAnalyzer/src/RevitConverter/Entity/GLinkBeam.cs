@@ -16,12 +16,12 @@ namespace RevitAnalyzer.RevitConverter.Entity
         {
 			this.HaunchingWidth=0;
 			this.HaunchingLength=0;       
-            // Only a cache object of type LinkBeam becomes NormalLinkBeam. Any other type is
+            // Only a cache object of type LinkBeam becomes Normal_LinkBeam. Any other type is
             // marked None, so it can be told apart downstream.
             GElementType type = cacheObj.ElementType;
             if (type == GElementType.LinkBeam)
             {
-                this.ElementType = GElementType.NormalLinkBeam;
+                this.ElementType = GElementType.Normal_LinkBeam;
             }
             else
             {

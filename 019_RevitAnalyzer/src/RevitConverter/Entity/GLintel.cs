@@ -16,12 +16,12 @@ namespace RevitAnalyzer.RevitConverter.Entity
             : base(cacheObj, geometies)
         {
             this.IsCal = false;
-            // Only a cache object of type Lintel becomes NormalLintel. Anything else is marked
+            // Only a cache object of type Lintel becomes Normal_Lintel. Anything else is marked
             // None.
             GElementType type = cacheObj.ElementType;
             if (type == GElementType.Lintel)
             {
-                this.ElementType = GElementType.NormalLintel;
+                this.ElementType = GElementType.Normal_Lintel;
             }
             else
             {

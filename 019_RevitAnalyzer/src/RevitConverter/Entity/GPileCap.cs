@@ -17,8 +17,8 @@ namespace RevitAnalyzer.RevitConverter.Entity
         public GPileCap(GCacheObject obj, IList<GeometryObject> geometies)
             : base(obj, geometies)
         {
-            // The element type is always PointPileCap, whatever the cache type is.
-            this.ElementType = GElementType.PointPileCap;           
+            // The element type is always Normal_PileCap, whatever the cache type is.
+            this.ElementType = GElementType.Normal_PileCap;           
         }
         public List<GPileCapUnit> Units
         {

@@ -19,11 +19,11 @@ namespace RevitAnalyzer.RevitConverter.Entity
             switch (rtype)
             {
                 case GElementType.ForceWall:
-                    this.ElementType = GElementType.SectionForceWall;
+                    this.ElementType = GElementType.Section_ForceWall;
                     break;
 
                 case GElementType.BrickWall:
-                    this.ElementType = GElementType.SectionBrickWall;
+                    this.ElementType = GElementType.Section_BrickWall;
                     break;
 
                 default:

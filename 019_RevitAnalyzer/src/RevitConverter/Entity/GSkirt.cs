@@ -11,11 +11,11 @@ namespace RevitAnalyzer.RevitConverter.Entity
 	{
 		public GSkirt(GCacheObject cacheObj, IList<GeometryObject> geometies) : base(cacheObj, geometies)
 		{
-			this.ElementType = GElementType.LineSkirting;
+			this.ElementType = GElementType.Normal_Skirt;
 		}
 		public GSkirt ()
 		{
-			this.ElementType = GElementType.LineSkirting;
+			this.ElementType = GElementType.Normal_Skirt;
 		}
 	}
 }

@@ -42,10 +42,10 @@ public class GSlab : GDrawObject
                 ElementType = GElementType.Normal_AirSlab;
                 break;
             case GElementType.RaftFD:
-                ElementType = GElementType.NormalRaftFD;
+                ElementType = GElementType.Normal_RaftFD;
                 break;
             case GElementType.Bedding:
-                ElementType = GElementType.NormalBedding;
+                ElementType = GElementType.Normal_Bedding;
                 break;
             default:
                 ElementType = GElementType.None;
@@ -281,7 +281,7 @@ public class GSlabChild : GSlab
 public class GRoof:GSlabChild
 {
     /// <summary>
-    /// Only a cache object of type Roof becomes NormalRoof. Because the base constructor runs
+    /// Only a cache object of type Roof becomes Normal_Roof. Because the base constructor runs
     /// first, its slab mapping is overridden here.
     /// </summary>
     public GRoof(GCacheObject cacheObj, IList<GeometryObject> geometies)
@@ -291,7 +291,7 @@ public class GRoof:GSlabChild
         GElementType type = cacheObj.ElementType;
         if (type == GElementType.Roof)
         {
-            ElementType = GElementType.NormalRoof;
+            ElementType = GElementType.Normal_Roof;
         }
         else
         {

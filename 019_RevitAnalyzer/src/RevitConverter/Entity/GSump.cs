@@ -28,14 +28,14 @@ namespace RevitAnalyzer.RevitConverter.Entity
 		public IList<CurveLoop> CurveLoops { get; set; }
 		public XYZ InsertPt { get; set; }
 		/// <summary>
-		/// Only a cache object of Sump type is marked NormalSump; any other type is set to None.
+		/// Only a cache object of Sump type is marked Normal_Sump; any other type is set to None.
 		/// </summary>
 		public GSump(GCacheObject cacheObj, IList<GeometryObject> geometies):base(cacheObj,geometies)
 		{
 			var type = cacheObj.ElementType;
 			if (type == GElementType.Sump)
 			{
-				ElementType = GElementType.NormalSump;
+				ElementType = GElementType.Normal_Sump;
 			}
 			else
 			{

@@ -11,14 +11,14 @@ namespace RevitAnalyzer.RevitConverter.Entity
 	public class GTieBeam : GLineDrawObject
 	{
 		/// <summary>
-		/// Only a TieBeam cache object becomes NormalTieBeam; any other type is set to None.
+		/// Only a TieBeam cache object becomes Normal_TieBeam; any other type is set to None.
 		/// </summary>
 		public GTieBeam(GCacheObject cacheObj, IList<GeometryObject> geometies) : base(cacheObj, geometies)
 		{
 			var type = cacheObj.ElementType;
 			if (type == GElementType.TieBeam)
 			{
-				ElementType = GElementType.NormalTieBeam;
+				ElementType = GElementType.Normal_TieBeam;
 			}
 			else
 			{

@@ -15,13 +15,13 @@ namespace RevitAnalyzer.RevitConverter.Entity
             switch (cacheObj.ElementType)
             {
                 case GElementType.BrickWall:
-                    ElementType = GElementType.NormalBrickWall;
+                    ElementType = GElementType.Normal_BrickWall;
                     break;
                 case GElementType.ForceWall:
-                    ElementType = GElementType.NormalForceWall;
+                    ElementType = GElementType.Normal_ForceWall;
                     break;
                 case GElementType.CurtainWall:
-                    ElementType = GElementType.NormalCurtainWall;
+                    ElementType = GElementType.Normal_CurtainWall;
                     break;
                 default:
                     ElementType = GElementType.None;
@@ -41,13 +41,13 @@ namespace RevitAnalyzer.RevitConverter.Entity
             switch (obj.ElementType)
             {
                 case GElementType.BrickWall:
-                    ElementType = GElementType.NormalBrickWall;
+                    ElementType = GElementType.Normal_BrickWall;
                     break;
                 case GElementType.ForceWall:
-                    ElementType = GElementType.NormalForceWall;
+                    ElementType = GElementType.Normal_ForceWall;
                     break;
                 case GElementType.CurtainWall:
-                    ElementType = GElementType.NormalCurtainWall;
+                    ElementType = GElementType.Normal_CurtainWall;
                     break;
                 default:
                     ElementType = GElementType.None;

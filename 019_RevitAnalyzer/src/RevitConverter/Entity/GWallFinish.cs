@@ -27,9 +27,9 @@ namespace RevitAnalyzer.RevitConverter.Entity
         /// </summary>
         public GWallFinish(CommonEntity.GCacheObject cacheObj, IList<GeometryObject> geometies) : base(cacheObj, geometies)
         {
-            this.ElementType = CommonEntity.GElementType.LineWallFaceFinish;
+            this.ElementType = CommonEntity.GElementType.Normal_WallFaceFinish;
         }
-        public GWallFinish() { this.ElementType = CommonEntity.GElementType.LineWallFaceFinish; }
+        public GWallFinish() { this.ElementType = CommonEntity.GElementType.Normal_WallFaceFinish; }
         /// <summary>
         /// 名称
         /// </summary>

@@ -24,21 +24,21 @@ namespace RevitAnalyzer.RevitMonitor.Monitor
             // Hosted kinds such as doors, windows and finishes; a drawn item of these kinds
             // without a parent is stale.
             _children.Add(GElementType.Door);
-            _children.Add(GElementType.LineDoor);
+            _children.Add(GElementType.Normal_Door);
             _children.Add(GElementType.Window);
-            _children.Add(GElementType.LineWindow);
-            _children.Add(GElementType.LineOpening);
+            _children.Add(GElementType.Normal_Window);
+            _children.Add(GElementType.Normal_Opening);
             _children.Add(GElementType.Openning);
-            _children.Add(GElementType.NormalLintel);
+            _children.Add(GElementType.Normal_Lintel);
             _children.Add(GElementType.Lintel);
-            _children.Add(GElementType.LineWainscot);
-            _children.Add(GElementType.Wainscot);
-            _children.Add(GElementType.LineSkirting);
-            _children.Add(GElementType.Skirting);
+            _children.Add(GElementType.Normal_Dado);
+            _children.Add(GElementType.Dado);
+            _children.Add(GElementType.Normal_Skirt);
+            _children.Add(GElementType.Skirt);
             _children.Add(GElementType.WallFaceFinish);
-            _children.Add(GElementType.LineWallFaceFinish);
+            _children.Add(GElementType.Normal_WallFaceFinish);
             _children.Add(GElementType.InsulatingLayer);
-            _children.Add(GElementType.LineInsulatingLayer);
+            _children.Add(GElementType.Normal_InsulatingLayer);
         }
         #endregion
 
@@ -165,7 +165,7 @@ namespace RevitAnalyzer.RevitMonitor.Monitor
         private ClassifyElementType()
         {
             //1.结构板（16）
-            //1）内置结构板：Normal_AirSlab, Normal_ArchSlab, Normal_BeamSlab, Normal_CantileverSlab, Normal_FlatSlab, Normal_NoBeamSlab, NormalBedding, NormalRaftFD
+            //1）内置结构板：Normal_AirSlab, Normal_ArchSlab, Normal_BeamSlab, Normal_CantileverSlab, Normal_FlatSlab, Normal_NoBeamSlab, Normal_Bedding, Normal_RaftFD
             //2）扩展结构板：AirSlab, ArchSlab, BeamSlab, CantileverSlab, FlatSlab, NoBeamSlab, Bedding, RaftFD
             List<GElementType> AnalysisClassifyTable_StructureSlab = new List<GElementType>()
             {
@@ -176,8 +176,8 @@ namespace RevitAnalyzer.RevitMonitor.Monitor
                 GElementType.Normal_CantileverSlab,
                 GElementType.Normal_FlatSlab,
                 GElementType.Normal_NoBeamSlab,
-                GElementType.NormalBedding,
-                GElementType.NormalRaftFD,
+                GElementType.Normal_Bedding,
+                GElementType.Normal_RaftFD,
                 //扩展
                 GElementType.AirSlab,
                 GElementType.ArchSlab,
@@ -190,16 +190,16 @@ namespace RevitAnalyzer.RevitMonitor.Monitor
             };
             AnalysisClassifyTable.Add(AnalysisClassifyTable_StructureSlab);
             //2.现浇墙（6）
-            //1）内置现浇墙：NormalForceWall, NormalBrickWall
-            //2）扩展现浇墙：SectionForceWall, SectionBrickWall
+            //1）内置现浇墙：Normal_ForceWall, Normal_BrickWall
+            //2）扩展现浇墙：Section_ForceWall, Section_BrickWall
             List<GElementType> AnalysisClassifyTable_CastInPlaceWall = new List<GElementType>()
             {
                 GElementType.ForceWall,
-                GElementType.NormalForceWall,
-                GElementType.SectionForceWall,
+                GElementType.Normal_ForceWall,
+                GElementType.Section_ForceWall,
                 GElementType.BrickWall,    
-                GElementType.NormalBrickWall,
-                GElementType.SectionBrickWall
+                GElementType.Normal_BrickWall,
+                GElementType.Section_BrickWall
             };
             AnalysisClassifyTable.Add(AnalysisClassifyTable_CastInPlaceWall);
             //3.玻璃幕墙（2）
@@ -207,7 +207,7 @@ namespace RevitAnalyzer.RevitMonitor.Monitor
             List<GElementType> AnalysisClassifyTable_CurtainWall = new List<GElementType>()
             {
                 GElementType.CurtainWall,
-                GElementType.NormalCurtainWall
+                GElementType.Normal_CurtainWall
             };
             AnalysisClassifyTable.Add(AnalysisClassifyTable_CurtainWall);
             //4.墙柱（6）
