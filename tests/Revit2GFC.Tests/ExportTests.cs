@@ -2,11 +2,19 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text.RegularExpressions;
+using System.Web.Script.Serialization;
+using System.Windows.Forms;
 using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+using ModelCheck;
 using Revit2GFCControls;
+using Revit2GFCControls.Public;
+using Revit2GFCControls.Test;
 using Revit2GFCCore;
 using Revit2GFCModel;
+using Revit2GFCModel.DataStorager;
 using Revit2GFCModel.Floor;
 using Revit2GFCOperation;
 using RevitAnalyzer;
@@ -17,10 +25,12 @@ using Xunit;
 namespace Revit2GFC.Tests
 {
     /// <summary>
-    /// The export as ExportCommand runs it after sign-in and its dialogs: GfcModelExporter.Export
-    /// writes the project, building, floors, axis grid and columns, ModelAnalysisEngine.Analysis
-    /// fills GDatabase, and GfcExporter.Export writes the analysed walls, beams, slab, door and
-    /// window into the same .gfc2 and closes it. Models/Export.json holds levels 1F (0) and 2F
+    /// The export as ExportCommand runs it after sign-in (ExportVisibleCommand: with ExportAll =
+    /// false): the export dialog, built from the stored project setup, fills each RevitData's
+    /// SelectElement when its 导出 is pressed; GfcModelExporter.Export writes the project,
+    /// building, floors, axis grid and columns, ModelAnalysisEngine.Analysis fills GDatabase,
+    /// GfcExporter.Export writes the analysed walls, beams, slab, door and window into the same
+    /// .gfc2, and saveData stores the export report. Models/Export.json holds levels 1F (0) and 2F
     /// (10 ft), grids 1, 2 and A, B, a shear wall, a frame column and a beam on each floor, a slab,
     /// a door and a window in the 1F wall, and a washbasin, whose category the configuration does
     /// not collect. The project setup the user does first is made as the wizard's automatic run
@@ -29,8 +39,6 @@ namespace Revit2GFC.Tests
     /// </summary>
     public class ExportTests : IClassFixture<ExportTests.ExportedFile>
     {
-        private static readonly string TestDir = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ".."));
-
         /// <summary>One line of the file: #Id=Type(Name=value,...); values as written.</summary>
         public class GfcEntity
         {
@@ -39,116 +47,130 @@ namespace Revit2GFC.Tests
             public Dictionary<string, string> Attrs = new Dictionary<string, string>();
         }
 
+        /// <summary>The model set up as the project-setup wizard saves it, then exported whole.</summary>
         public class ExportedFile
         {
-            public readonly Dictionary<int, GfcEntity> Entities = new Dictionary<int, GfcEntity>();
-            public readonly string[] Lines;
+            public readonly Document Doc = SetUpProject();
+            public readonly Dictionary<int, GfcEntity> Entities;
 
             public ExportedFile()
             {
-                Document doc = Autodesk.Revit.ApplicationServices.Application.Current.OpenDocumentFile(Path.Combine(TestDir, "Models", "Export.json"));
-                Global.Current().Init(Path.Combine(TestDir, "..", "..", "install"));
-                RevitController.Start(doc, true);
-                SetUpProject();
-                RevitController.Start(doc, true);
-                foreach (RevitData data in RevitModel.Current().RevitDataCollection)
+                // The add-in as the host starts it: its ribbon holds the report menu the export enables.
+                using (new TemporaryUserFolder())
                 {
-                    data.SelectElement.Clear();
-                    data.SelectElement.AddRange(data.Elements);
+                    var app = new global::Revit2GFCUI.Revit2GFCUI();
+                    var ribbon = new UIControlledApplication();
+                    app.OnStartup(ribbon);
+                    app.OnShutdown(ribbon);
                 }
-
-                string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".gfc2");
-                string productType = RevitModel.Current().ProductType;
-                GfcModelExporter modelExporter = new GfcModelExporter(path, productType, false);
-                modelExporter.startTime = DateTime.Now;
-                modelExporter.Export();
-                TempPassValueClass tempData = modelExporter.PassValueClass;
-                ExportProgressBar progressBar = ExportProgressBar.instanceSingle();
-                progressBar.SetMin(0);
-                new ModelAnalysisEngine(new ProgessBarDelegate(progressBar.SetMax, p => progressBar.UpdateProgressBar(p, ""), () => { })).Analysis();
-                GfcExporter exporter = new GfcExporter(path, productType, false);
-                exporter.PassValueClass = tempData;
-                exporter.Export(GDatabase.Instance());
-
-                Lines = File.ReadAllLines(path);
-                foreach (string line in Lines.Skip(2))
-                {
-                    Match m = Regex.Match(line, @"^#(\d+)=(\w+)\((.*)\);$");
-                    GfcEntity entity = new GfcEntity { Id = int.Parse(m.Groups[1].Value), Type = m.Groups[2].Value };
-                    foreach (Match a in Regex.Matches(m.Groups[3].Value, @"(\w+)=('[^']*'|\([^)]*\)|[^,]*)"))
-                    {
-                        entity.Attrs[a.Groups[1].Value] = a.Groups[2].Value;
-                    }
-                    Entities[entity.Id] = entity;
-                }
-                File.Delete(path);
-            }
-
-            /// <summary>What the project-setup wizard saves: floors, floor belonging, parent-child table.</summary>
-            private static void SetUpProject()
-            {
-                FloorModel floors = FloorModel.Current();
-                floors.BuildRFloor(RevitController.GetDocLinkIds());
-                floors.UpdateCurSelectState(floors.RFloors.OrderByDescending(f => f.Elevation).ToList());
-                floors.BuildGFloor();
-                floors.GFloors.OrderBy(f => Math.Abs(f.Elevation)).First().FirstFloor = true;
-                GFloorManager.Instance().Init(floors.GFloors);
-                ParentChildShip.Current().BuildParentChildShip(RevitModel.Current().RevitDataCollection);
-                foreach (RevitData data in RevitModel.Current().RevitDataCollection)
-                {
-                    data.FloorBelongTable.Clear();
-                    foreach (GFloor floor in floors.GFloors)
-                    {
-                        data.FloorBelongTable[floor] = new HashSet<int>();
-                    }
-                    foreach (Element element in data.SymbolTable.Values.SelectMany(s => s))
-                    {
-                        foreach (GFloor floor in GfcFloorRangeManager.GetRanges(element, data, 0.5))
-                        {
-                            data.FloorBelongTable[floor].Add(element.Id.IntegerValue);
-                        }
-                    }
-                }
-                RevitModel.Current().DocStorager.SetFloorBelongData();
-                floors.WriteFloorSetInfoStorage("全部标高");
-                RevitModel.Current().DocStorager.WriteUniversalExtendData();
+                Entities = Export(Doc, true);
             }
         }
 
+        /// <summary>The project setup as the wizard's automatic run (AutoExport) makes and stores it.</summary>
+        private static Document SetUpProject()
+        {
+            Document doc = TestModels.OpenCopy("Export.json");
+            TestModels.InitWorkPath();
+            RevitController.Start(doc, true);
+            new AutoExport().Auto_Export();
+            return doc;
+        }
+
+        /// <summary>ExportCommand.saveData, after the stages: the export report and the analysis results stored.</summary>
+        private static void SaveData(Document doc)
+        {
+            typeof(global::Revit2GFCUI.ExportCommand).GetMethod("saveData", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(new global::Revit2GFCUI.ExportCommand(), new object[] { doc });
+        }
+
+        /// <summary>ExportCommand after sign-in, its dialog's 导出 pressed and a file chosen: the entities written.</summary>
+        private static Dictionary<int, GfcEntity> Export(Document doc, bool exportAll)
+        {
+            TestModels.InitWorkPath();
+            RevitController.Start(doc, true);
+            ExportFrm form = new ExportFrm(exportAll);
+            Assert.True(form.HasData());
+            form.Show();
+            ((Button)form.Controls.Find("m_exportBtn", true).Single()).PerformClick();
+            Assert.Equal(DialogResult.OK, form.DialogResult);
+
+            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".gfc2");
+            string productType = RevitModel.Current().ProductType;
+            GfcModelExporter modelExporter = new GfcModelExporter(path, productType, false);
+            modelExporter.startTime = DateTime.Now;
+            modelExporter.Export();
+            TempPassValueClass tempData = modelExporter.PassValueClass;
+            ExportProgressBar progressBar = ExportProgressBar.instanceSingle();
+            progressBar.SetMin(0);
+            new ModelAnalysisEngine(new ProgessBarDelegate(progressBar.SetMax, p => progressBar.UpdateProgressBar(p, ""), () => { })).Analysis();
+            GfcExporter exporter = new GfcExporter(path, productType, false);
+            exporter.PassValueClass = tempData;
+            exporter.Export(GDatabase.Instance());
+            SaveData(doc);
+
+            var entities = new Dictionary<int, GfcEntity>();
+            string[] lines = File.ReadAllLines(path);
+            Assert.Equal("FILE_SCHEMA('GFC2X0');", lines[0]);
+            foreach (string line in lines.Skip(2))
+            {
+                Match m = Regex.Match(line, @"^#(\d+)=(\w+)\((.*)\);$");
+                GfcEntity entity = new GfcEntity { Id = int.Parse(m.Groups[1].Value), Type = m.Groups[2].Value };
+                foreach (Match a in Regex.Matches(m.Groups[3].Value, @"(\w+)=('[^']*'|\([^)]*\)|[^,]*)"))
+                {
+                    entity.Attrs[a.Groups[1].Value] = a.Groups[2].Value;
+                }
+                entities[entity.Id] = entity;
+            }
+            File.Delete(path);
+            return entities;
+        }
+
         private readonly ExportedFile _file;
+        private Dictionary<int, GfcEntity> _entities;
 
         public ExportTests(ExportedFile file)
         {
             _file = file;
+            _entities = file.Entities;
         }
 
         private string Text(string attr)
         {
-            return _file.Entities[int.Parse(attr)].Attrs["Value"].Trim('\'');
+            return _entities[int.Parse(attr)].Attrs["Value"].Trim('\'');
         }
 
         private IEnumerable<GfcEntity> OfType(string type)
         {
-            return _file.Entities.Values.Where(e => e.Type == type);
+            return _entities.Values.Where(e => e.Type == type);
         }
 
         /// <summary>The object an aggregation relation puts this entity under.</summary>
         private GfcEntity Owner(GfcEntity entity)
         {
             GfcEntity relation = OfType("NGfc2RelAggregates").Single(r => r.Attrs["RelatedObjects"].Trim('(', ')').Split(',').Contains(entity.Id.ToString()));
-            return _file.Entities[int.Parse(relation.Attrs["RelatingObject"])];
+            return _entities[int.Parse(relation.Attrs["RelatingObject"])];
         }
 
         private string[] LineOf(GfcEntity shape)
         {
-            GfcEntity line = _file.Entities[int.Parse(shape.Attrs["Line"])];
-            return new[] { "StartPt", "EndPt" }.Select(p => _file.Entities[int.Parse(line.Attrs[p])]).Select(v => v.Attrs["X"] + "," + v.Attrs["Y"]).ToArray();
+            GfcEntity line = _entities[int.Parse(shape.Attrs["Line"])];
+            return new[] { "StartPt", "EndPt" }.Select(p => _entities[int.Parse(line.Attrs[p])]).Select(v => v.Attrs["X"] + "," + v.Attrs["Y"]).ToArray();
+        }
+
+        /// <summary>The entities placed by a shape, but the axis grid.</summary>
+        private List<GfcEntity> Placed()
+        {
+            return _entities.Values.Where(e => e.Type != "NGfc2CartesianAxisGrid" && e.Attrs.ContainsKey("Shape")).ToList();
+        }
+
+        private string Describe(GfcEntity placed)
+        {
+            return placed.Type + " " + Text(placed.Attrs["Name"]) + " " + Text(Owner(placed).Attrs["Name"]);
         }
 
         [Fact]
         public void Export_WritesProjectBuildingFloorsGridAndEachElementOnItsFloorWithItsShape()
         {
-            Assert.Equal("FILE_SCHEMA('GFC2X0');", _file.Lines[0]);
             GfcEntity project = Assert.Single(OfType("NGfc2Project"));
             GfcEntity building = Assert.Single(OfType("NGfc2Building"));
             Assert.Same(project, Owner(building));
@@ -159,7 +181,7 @@ namespace Revit2GFC.Tests
 
             GfcEntity grid = Assert.Single(OfType("NGfc2CartesianAxisGrid"), g => g.Attrs.ContainsKey("Shape"));
             Assert.Same(floors["1F"], Owner(grid));
-            Func<string, string[]> axisNames = list => grid.Attrs[list].Trim('(', ')').Split(',').Select(i => Text(_file.Entities[int.Parse(i)].Attrs["AxisNo"])).ToArray();
+            Func<string, string[]> axisNames = list => grid.Attrs[list].Trim('(', ')').Split(',').Select(i => Text(_entities[int.Parse(i)].Attrs["AxisNo"])).ToArray();
             Assert.Equal(new[] { "1", "2" }, axisNames("XKJ"));
             Assert.Equal(new[] { "A", "B" }, axisNames("ZJS"));
 
@@ -176,12 +198,12 @@ namespace Revit2GFC.Tests
                 new { Type = "NGfc2Door", Name = "门 M0921", Floor = "1F", Shape = "NGfc2SolidShape" },
                 new { Type = "NGfc2Window", Name = "窗 C1515", Floor = "1F", Shape = "NGfc2SolidShape" },
             };
-            List<GfcEntity> placed = _file.Entities.Values.Where(e => e.Type != "NGfc2CartesianAxisGrid" && e.Attrs.ContainsKey("Shape")).ToList();
-            Assert.Equal(expected.Length, placed.Count);
+            List<GfcEntity> placed = Placed();
+            Assert.Equal(expected.Select(e => e.Type + " " + e.Name + " " + e.Floor).OrderBy(s => s), placed.Select(Describe).OrderBy(s => s));
             foreach (var e in expected)
             {
-                GfcEntity entity = Assert.Single(placed, p => p.Type == e.Type && Text(p.Attrs["Name"]) == e.Name && Owner(p) == floors[e.Floor]);
-                Assert.Equal(e.Shape, _file.Entities[int.Parse(entity.Attrs["Shape"])].Type);
+                GfcEntity entity = placed.Single(p => Describe(p) == e.Type + " " + e.Name + " " + e.Floor);
+                Assert.Equal(e.Shape, _entities[int.Parse(entity.Attrs["Shape"])].Type);
             }
 
             // Lines in millimetres: the walls along y = 0, the beams along y = 10 ft, 20 ft long.
@@ -190,7 +212,7 @@ namespace Revit2GFC.Tests
                 string y = type == "NGfc2LineBeam" ? "3048" : "0";
                 foreach (GfcEntity entity in placed.Where(p => p.Type == type))
                 {
-                    Assert.Equal(new[] { "0," + y, "6096," + y }, LineOf(_file.Entities[int.Parse(entity.Attrs["Shape"])]));
+                    Assert.Equal(new[] { "0," + y, "6096," + y }, LineOf(_entities[int.Parse(entity.Attrs["Shape"])]));
                 }
             }
 
@@ -207,6 +229,77 @@ namespace Revit2GFC.Tests
         {
             Assert.Contains(OfType("NGfc2String"), s => s.Attrs["Value"] == "'门 M0921'");
             Assert.DoesNotContain(OfType("NGfc2String"), s => s.Attrs["Value"] == "'洗脸盆 600'");
+        }
+
+        /// <summary>
+        /// With no project setup stored the dialog has no data, and the command asks for the setup
+        /// instead of exporting.
+        /// </summary>
+        [Fact]
+        public void ExportDialogHasNoDataBeforeProjectSetup()
+        {
+            TestModels.InitWorkPath();
+            RevitController.Start(TestModels.OpenCopy("Export.json"), true);
+            Assert.False(new ExportFrm(true).HasData());
+        }
+
+        /// <summary>
+        /// Export visible elements: the window and the 2F beam, hidden in the active view, are
+        /// left out, the window's type is not offered in the dialog, and the choice the export of
+        /// all elements remembers is not overwritten.
+        /// </summary>
+        [Fact]
+        public void ExportVisible_LeavesOutTheElementsHiddenInTheActiveView()
+        {
+            List<string> all = Placed().Select(Describe).ToList();
+            Document doc = SetUpProject();
+            Transaction t = new Transaction(doc, "hide");
+            t.Start();
+            doc.ActiveView.HideElements(new[] { new ElementId(105), new ElementId(112) });
+            t.Commit();
+
+            _entities = Export(doc, false);
+
+            Assert.Equal(all.Where(p => p != "NGfc2Window 窗 C1515 1F" && p != "NGfc2LineBeam 框架梁 300x600 2F").OrderBy(p => p), Placed().Select(Describe).OrderBy(p => p));
+            Assert.Null(RevitModel.Current().DocStorager.GetExportElementData());
+            Func<TreeNodeCollection, IEnumerable<string>> texts = null;
+            texts = nodes => nodes.Cast<TreeNode>().SelectMany(n => new[] { n.Text }.Concat(texts(n.Nodes)));
+            List<string> offered = texts(((TreeView)new ExportFrm(false).Controls.Find("m_elementTree", true).Single()).Nodes).ToList();
+            Assert.Contains("门 M0921", offered);
+            Assert.DoesNotContain("窗 C1515", offered);
+        }
+
+        /// <summary>
+        /// Export reports: the export stores its report (the counts of each kind exported and the
+        /// failures), which the report commands read back by number and the report menu offers;
+        /// the document keeps the last three, so a fourth replaces the oldest.
+        /// </summary>
+        [Fact]
+        public void Export_StoresItsReport_TheMenuOffersTheLastThree()
+        {
+            RevitController.Start(_file.Doc, false);
+            DocumentStoragerMananger storage = RevitModel.Current().DocStorager;
+            JavaScriptSerializer json = new JavaScriptSerializer();
+            var counts = json.Deserialize<SortedDictionary<string, Dictionary<string, int>>>(storage.GetExportReportNum());
+            var results = json.Deserialize<List<List<CheckResult>>>(storage.GetExportReportData());
+            var exported = new Dictionary<string, int> { { "直线轴网", 1 }, { "柱(点式)", 2 }, { "剪力墙", 2 }, { "楼层框架梁", 2 }, { "平板", 1 }, { "门", 1 }, { "窗", 1 } };
+            Assert.Equal(exported, counts.Values.Single());
+            Assert.Empty(results.Single());
+            ExportReportUtil.ReportRibbonChange(_file.Doc);
+            Assert.True(MenuData.ExportReport.Item.Enabled);
+            Assert.Equal(new[] { true, false, false }, new[] { MenuData.ExportReport1, MenuData.ExportReport2, MenuData.ExportReport3 }.Select(d => d.Item.Visible));
+            Assert.Equal(counts.Keys.Single(), MenuData.ExportReport1.Item.ToolTip);
+
+            string[] older = { "2020-01-01 08:00:00", "2020-01-02 08:00:00", "2020-01-03 08:00:00" };
+            storage.SetExportReportNum(json.Serialize(older.ToDictionary(d => d, d => exported)));
+            storage.SetExportReportData(json.Serialize(older.Select(d => new List<CheckResult>())));
+            SaveData(_file.Doc);
+            ExportReportUtil.ReportRibbonChange(_file.Doc);
+
+            counts = json.Deserialize<SortedDictionary<string, Dictionary<string, int>>>(storage.GetExportReportNum());
+            Assert.Equal(older.Skip(1), counts.Keys.Take(2));
+            Assert.Equal(3, json.Deserialize<List<List<CheckResult>>>(storage.GetExportReportData()).Count);
+            Assert.Equal(counts.Keys, new[] { MenuData.ExportReport1, MenuData.ExportReport2, MenuData.ExportReport3 }.Where(d => d.Item.Visible).Select(d => d.Item.ToolTip));
         }
     }
 }
