@@ -1,6 +1,4 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using Autodesk.Revit.DB;
 using Revit2GFCCore;
@@ -23,13 +21,6 @@ namespace Revit2GFC.Tests
     /// </summary>
     public class AnalyzerTests
     {
-        private static readonly string TestDir = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ".."));
-
-        private static Document Open(string path)
-        {
-            return Autodesk.Revit.ApplicationServices.Application.Current.OpenDocumentFile(path);
-        }
-
         /// <summary>
         /// What the export command does after sign-in and its dialog with everything chosen. The
         /// monitor cache is cleared as activating another document's view clears it.
@@ -37,7 +28,7 @@ namespace Revit2GFC.Tests
         private static void Analyse(Document doc)
         {
             GMonitorDatabase.Instance().Clear();
-            Global.Current().Init(Path.Combine(TestDir, "..", "..", "install"));
+            TestModels.InitWorkPath();
             RevitController.Start(doc, false);
             foreach (RevitData data in RevitModel.Current().RevitDataCollection)
             {
@@ -45,14 +36,6 @@ namespace Revit2GFC.Tests
                 data.SelectElement.AddRange(data.Elements);
             }
             new ModelAnalysisEngine(null).Analysis();
-        }
-
-        /// <summary>A copy of the model file, so that saving leaves the tracked file as it is.</summary>
-        private static string CopyOfModel()
-        {
-            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json");
-            File.Copy(Path.Combine(TestDir, "Models", "AnalyzerModel.json"), path);
-            return path;
         }
 
         private static void AssertSameBox(BoundingBoxXYZ expected, Outline actual)
@@ -64,8 +47,7 @@ namespace Revit2GFC.Tests
         [Fact]
         public void Analysis_GivesEachAnalysedElementOneDrawObjectOfItsKind_WithTheElementsOutline()
         {
-            string path = CopyOfModel();
-            Document doc = Open(path);
+            Document doc = TestModels.OpenCopy("AnalyzerModel.json");
 
             Analyse(doc);
 
@@ -88,14 +70,13 @@ namespace Revit2GFC.Tests
             Assert.DoesNotContain(drawn, o => o.Origin.RvtEle.Id.IntegerValue == 103);
             GDrawObject door = drawn.Single(o => o.ElementType == GElementType.LineDoor);
             Assert.Equal(drawn.Single(o => o.ElementType == GElementType.NormalForceWall).UniqueId, door.Parent);
-            File.Delete(path);
         }
 
         [Fact]
         public void StoredResults_AreReadBackAfterTheModelFileIsReloaded()
         {
-            string path = CopyOfModel();
-            Document doc = Open(path);
+            Document doc = TestModels.OpenCopy("AnalyzerModel.json");
+            string path = doc.PathName;
             Analyse(doc);
             Dictionary<int, GDrawObject> first = GDatabase.Instance().DrawObjects.ToDictionary(o => o.Origin.RvtEle.Id.IntegerValue);
 
@@ -103,7 +84,7 @@ namespace Revit2GFC.Tests
             doc.Save();
             doc.Close(false);
 
-            Document reloaded = Open(path);
+            Document reloaded = TestModels.Open(path);
             RevitController.Start(reloaded, false);
             foreach (var pair in first)
             {
@@ -117,7 +98,6 @@ namespace Revit2GFC.Tests
                 Assert.Equal(pair.Value.Parent, read.Parent);
                 Assert.NotNull(SharedDataOperator.ReadMonitorObject(cacheObj));
             }
-            File.Delete(path);
         }
     }
 }

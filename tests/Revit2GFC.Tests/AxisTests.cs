@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using Autodesk.Revit.DB;
 using Revit2GFCModel;
@@ -18,12 +17,10 @@ namespace Revit2GFC.Tests
     /// </summary>
     public class AxisTests
     {
-        private static readonly string TestDir = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ".."));
-
         [Fact]
         public void TwoFamiliesOfParallelGrids_GiveOneAxisGridWithItsSpacings()
         {
-            Document doc = Autodesk.Revit.ApplicationServices.Application.Current.OpenDocumentFile(Path.Combine(TestDir, "Models", "Axis.json"));
+            Document doc = TestModels.OpenCopy("Axis.json");
             RevitModel.Current().ProductType = "GMP";
             AxisExporter exporter = new AxisExporter(doc);
             exporter.Analysis();

@@ -55,14 +55,8 @@ namespace Revit2GFC.Tests
 
             public ExportedFile()
             {
-                // The add-in as the host starts it: its ribbon holds the report menu the export enables.
-                using (new TemporaryUserFolder())
-                {
-                    var app = new global::Revit2GFCUI.Revit2GFCUI();
-                    var ribbon = new UIControlledApplication();
-                    app.OnStartup(ribbon);
-                    app.OnShutdown(ribbon);
-                }
+                // The add-in started: its ribbon holds the report menu the export enables.
+                Assert.Equal(Result.Succeeded, AddIn.Started);
                 Entities = Export(Doc, true);
             }
         }

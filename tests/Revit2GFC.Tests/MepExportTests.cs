@@ -23,8 +23,6 @@ namespace Revit2GFC.Tests
     /// </summary>
     public class MepExportTests : IClassFixture<MepExportTests.ExportedFile>
     {
-        private static readonly string TestDir = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ".."));
-
         public class ExportedFile
         {
             public readonly Dictionary<int, Dictionary<string, string>> Entities = new Dictionary<int, Dictionary<string, string>>();
@@ -32,8 +30,8 @@ namespace Revit2GFC.Tests
 
             public ExportedFile()
             {
-                Document doc = Autodesk.Revit.ApplicationServices.Application.Current.OpenDocumentFile(Path.Combine(TestDir, "Models", "Mep.json"));
-                Global.Current().Init(Path.Combine(TestDir, "GQI"));
+                Document doc = TestModels.OpenCopy("Mep.json");
+                Global.Current().Init(Path.Combine(TestModels.Root, "tests", "Revit2GFC.Tests", "GQI"));
                 RevitController.Start(doc, true);
                 SetUpProject();
 

@@ -25,21 +25,12 @@ namespace Revit2GFC.Tests
     /// </summary>
     public class ModelCheckTests
     {
-        private static readonly string TestDir = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ".."));
-
-        private static string CopyOfModel()
-        {
-            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json");
-            File.Copy(Path.Combine(TestDir, "Models", "ModelCheckModel.json"), path);
-            return path;
-        }
-
         /// <summary>Opens the model as the button's command does; the project setup has been written to it.</summary>
-        private static Document Open(string path)
+        private static Document Open()
         {
-            Document doc = Autodesk.Revit.ApplicationServices.Application.Current.OpenDocumentFile(path);
+            Document doc = TestModels.OpenCopy("ModelCheckModel.json");
             GMonitorDatabase.Instance().Clear();
-            Global.Current().Init(Path.Combine(TestDir, "..", "..", "install"));
+            TestModels.InitWorkPath();
             RevitController.Start(doc, true);
             RevitModel.Current().DocStorager.WriteUniversalExtendData();
             return doc;
@@ -74,8 +65,7 @@ namespace Revit2GFC.Tests
         [Fact]
         public void Check_FindsExactlyTheOverlapsTheOpeningBeyondItsHostAndTheWallTypeWithoutMaterial()
         {
-            string path = CopyOfModel();
-            Open(path);
+            Open();
 
             CheckResultModel model = Check();
 
@@ -90,14 +80,12 @@ namespace Revit2GFC.Tests
             Assert.Equal(11, model.Total.Single(r => r.CheckKind == CheckKind.WallMaterialIsNull).CurElement.Id);
             Assert.Equal(RepairState.Auto, model.Total.Single(r => r.CheckKind == CheckKind.SameKindInside).State);
             Assert.Equal(new[] { "剪力墙", "门" }, model.FilterNORMERIXType().OrderBy(t => t, StringComparer.Ordinal));
-            File.Delete(path);
         }
 
         [Fact]
         public void StoredResults_AreReadBackAfterTheModelFileIsSavedAndReloaded()
         {
-            string path = CopyOfModel();
-            Document doc = Open(path);
+            Document doc = Open();
             CheckResultModel model = Check();
             List<CheckResult> found = model.Total.ToList();
 
@@ -107,7 +95,7 @@ namespace Revit2GFC.Tests
             doc.Save();
             doc.Close(false);
 
-            Document reloaded = Autodesk.Revit.ApplicationServices.Application.Current.OpenDocumentFile(path);
+            Document reloaded = TestModels.Open(doc.PathName);
             RevitController.Start(reloaded, false);
             CheckResultModel read = new CheckResultModel();
             CheckResultController.ReadDataFromDocument(read);
@@ -115,15 +103,13 @@ namespace Revit2GFC.Tests
             Assert.Equal(found, read.Total);
             Assert.Equal(found.Select(r => r.Descript), read.Total.Select(r => r.Descript));
             Assert.Equal(found.Select(r => r.State), read.Total.Select(r => r.State));
-            File.Delete(path);
         }
 
         /// <summary>The report pane's auto-correct of a wall inside another, and its refresh of an overlap.</summary>
         [Fact]
         public void Repair_DeletesTheInnerWall_AndARefreshStillFindsTheOverlapLeft()
         {
-            string path = CopyOfModel();
-            Document doc = Open(path);
+            Document doc = Open();
             CheckResultModel model = Check();
             CheckResult inside = model.Total.Single(r => r.CheckKind == CheckKind.SameKindInside);
             CheckResult intersects = model.Total.Single(r => r.CheckKind == CheckKind.SameKindIntersects);
@@ -139,14 +125,12 @@ namespace Revit2GFC.Tests
             Assert.Null(doc.GetElement(new ElementId(103)));
             Assert.NotNull(doc.GetElement(new ElementId(102)));
             Assert.False(intersects.Perfect);
-            File.Delete(path);
         }
 
         [Fact]
         public void ExcelExport_HoldsOneRowPerResult()
         {
-            string path = CopyOfModel();
-            Open(path);
+            Open();
             CheckResultModel model = Check();
             string xls = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xls");
 
@@ -166,7 +150,6 @@ namespace Revit2GFC.Tests
                 }
             }
             File.Delete(xls);
-            File.Delete(path);
         }
     }
 }

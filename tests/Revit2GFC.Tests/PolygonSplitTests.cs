@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using Autodesk.Revit.DB;
 using Revit2GFCOperation;
@@ -16,12 +15,10 @@ namespace Revit2GFC.Tests
     /// </summary>
     public class PolygonSplitTests
     {
-        private static readonly string TestDir = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ".."));
-
         [Fact]
         public void LShapedSlabOutline_IsCutAtItsInnerCornerIntoTwoRectangles()
         {
-            Document doc = Autodesk.Revit.ApplicationServices.Application.Current.OpenDocumentFile(Path.Combine(TestDir, "Models", "Slab.json"));
+            Document doc = TestModels.OpenCopy("Slab.json");
             Face top = Assert.Single(FaceUtils.GetTopFaces(doc.GetElement(new ElementId(1101))));
             List<Line> outline = top.EdgeLoops.Cast<EdgeArray>().SelectMany(loop => loop.Cast<Edge>()).Select(e => (Line)e.AsCurve()).ToList();
 

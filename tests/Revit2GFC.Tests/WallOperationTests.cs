@@ -1,6 +1,4 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
 using Autodesk.Revit.DB;
 using Revit2GFCOperation;
 using Xunit;
@@ -16,8 +14,6 @@ namespace Revit2GFC.Tests
     /// </summary>
     public class WallOperationTests
     {
-        private static readonly string TestDir = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ".."));
-
         private static void AssertPoint(XYZ expected, XYZ actual)
         {
             Assert.True(expected.IsAlmostEqualTo(actual, 1e-6), expected + " " + actual);
@@ -26,7 +22,7 @@ namespace Revit2GFC.Tests
         [Fact]
         public void ExtrudedWall_IsNormal_WithItsCornersAndTheFinishOnEachSide()
         {
-            Document doc = Autodesk.Revit.ApplicationServices.Application.Current.OpenDocumentFile(Path.Combine(TestDir, "Models", "Wall.json"));
+            Document doc = TestModels.OpenCopy("Wall.json");
             Element wall = doc.GetElement(new ElementId(1001));
 
             IList<WallExtend> extends = null;

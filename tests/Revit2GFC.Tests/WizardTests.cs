@@ -19,23 +19,19 @@ namespace Revit2GFC.Tests
     /// </summary>
     public class WizardTests
     {
-        private static readonly string TestDir = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ".."));
-
         internal static Document OpenCopy(out string path)
         {
-            path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json");
-            File.Copy(Path.Combine(TestDir, "Models", "AnalyzerModel.json"), path);
+            path = TestModels.OpenCopy("AnalyzerModel.json").PathName;
             return Open(path);
         }
 
         internal static Document Open(string path)
         {
-            Document doc = Autodesk.Revit.ApplicationServices.Application.Current.OpenDocumentFile(path);
-            string install = Path.GetFullPath(Path.Combine(TestDir, "..", "..", "install"));
-            Global.Current().Init(install);
+            Document doc = TestModels.Open(path);
+            TestModels.InitWorkPath();
             // Init joins the image folder with a backslash, which Mono's native image loader
             // does not map as its file API does.
-            Global.Current().ImgPath = Path.Combine(install, "Image") + "/";
+            Global.Current().ImgPath = Path.Combine(TestModels.WorkPath, "Image") + "/";
             RevitController.Start(doc, true);
             return doc;
         }
