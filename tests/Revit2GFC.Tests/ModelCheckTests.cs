@@ -2,15 +2,15 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Windows.Forms;
 using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
 using ModelCheck;
 using ModelCheck.GChecker;
 using NPOI.HSSF.UserModel;
 using NPOI.SS.UserModel;
+using Revit2GFCControls.ModelCheck;
 using Revit2GFCCore;
 using Revit2GFCModel;
-using RevitAnalyzer.DataStorage;
 using RevitAnalyzer.RevitMonitor;
 using Xunit;
 
@@ -20,15 +20,16 @@ namespace Revit2GFC.Tests
     /// The model check behind the ribbon's model-check button. Models/ModelCheckModel.json holds
     /// two walls of one type overlapping in part (100, 101), a wall inside another (103 in 102), a
     /// door taller than its host wall (105 in 104) and a wall (106) of a type whose core layer has
-    /// no material. The tests do what ModelCheckExecutor does once ModelCheckForm closes with
-    /// everything chosen (the form and the report pane belong to the controls).
+    /// no material. The tests do what ModelCheckExecutor.Execute does once ModelCheckForm closes
+    /// with everything chosen: its execute runs the check and stores the results (the report pane
+    /// it then shows is WPF).
     /// </summary>
     public class ModelCheckTests
     {
         /// <summary>Opens the model as the button's command does; the project setup has been written to it.</summary>
         private static Document Open()
         {
-            Document doc = TestModels.OpenCopy("ModelCheckModel.json");
+            Document doc = new UIApplication(Autodesk.Revit.ApplicationServices.Application.Current).OpenAndActivateDocument(TestModels.OpenCopy("ModelCheckModel.json").PathName).Document;
             GMonitorDatabase.Instance().Clear();
             TestModels.InitWorkPath();
             RevitController.Start(doc, true);
@@ -49,9 +50,7 @@ namespace Revit2GFC.Tests
             setting.ResultModel = ResourceManager.MCModel();
             setting.ResultModel.Resert();
             setting.ResultModel.CurRevitData = RevitModel.Current().CurRevitData;
-            Assert.Equal(DialogResult.OK, new ModelCheckExecutorUI(setting).ShowDialog());
-            setting.ResultModel.BuildModel();
-            GDatabaseStorage.UnifyWriteExtensiveData();
+            Assert.True(ModelCheckExecutor.GetInstance().execute(new UIApplication(Autodesk.Revit.ApplicationServices.Application.Current), setting));
             return setting.ResultModel;
         }
 
