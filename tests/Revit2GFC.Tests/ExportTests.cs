@@ -33,9 +33,9 @@ namespace Revit2GFC.Tests
     /// .gfc2, and saveData stores the export report. Models/Export.json holds levels 1F (0) and 2F
     /// (10 ft), grids 1, 2 and A, B, a shear wall, a frame column and a beam on each floor, a slab,
     /// a door and a window in the 1F wall, and a washbasin, whose category the configuration does
-    /// not collect. The project setup the user does first is made as the wizard's automatic run
-    /// does it: floors from the levels, the floor of each element, the parent-child table, stored
-    /// in the document.
+    /// not collect. The project setup the user does first is made by the wizard's automatic run
+    /// (AutoExport.Auto_Export): project details, floors from the levels, each type's conversion,
+    /// each element's floor, stored in the document (the wizard's conversion page holds WPF).
     /// </summary>
     public class ExportTests : IClassFixture<ExportTests.ExportedFile>
     {
@@ -47,7 +47,7 @@ namespace Revit2GFC.Tests
             public Dictionary<string, string> Attrs = new Dictionary<string, string>();
         }
 
-        /// <summary>The model set up as the project-setup wizard saves it, then exported whole.</summary>
+        /// <summary>The model set up, then exported whole.</summary>
         public class ExportedFile
         {
             public readonly Document Doc = SetUpProject();
@@ -61,7 +61,6 @@ namespace Revit2GFC.Tests
             }
         }
 
-        /// <summary>The project setup as the wizard's automatic run (AutoExport) makes and stores it.</summary>
         private static Document SetUpProject()
         {
             Document doc = TestModels.OpenCopy("Export.json");

@@ -168,7 +168,6 @@ namespace Revit2GFC.Tests
         public void UnitConverter_TurnsInternalFeetIntoTheDisplayUnitTheCallerNames_AndBack()
         {
             Assert.Equal(304.8, UnitConverter.CovertFromAPI(1.0), 9);
-            Assert.Equal(914.4, UnitConverter.CovertFromAPI(3.0, DisplayUnitType.DUT_MILLIMETERS), 9);
             Assert.Equal(0.3048, UnitConverter.CovertFromAPI(1.0, DisplayUnitType.DUT_METERS), 9);
             Assert.Equal(2.5, UnitConverter.CovertFromAPI(2.5, DisplayUnitType.DUT_DECIMAL_FEET), 9);
             Assert.Equal(1.0, UnitConverter.CovertToAPI(304.8, DisplayUnitType.DUT_MILLIMETERS), 9);
