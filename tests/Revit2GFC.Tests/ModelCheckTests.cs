@@ -2,15 +2,15 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Windows.Forms;
 using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
 using ModelCheck;
 using ModelCheck.GChecker;
 using NPOI.HSSF.UserModel;
 using NPOI.SS.UserModel;
+using Revit2GFCControls.ModelCheck;
 using Revit2GFCCore;
 using Revit2GFCModel;
-using RevitAnalyzer.DataStorage;
 using RevitAnalyzer.RevitMonitor;
 using Xunit;
 
@@ -20,26 +20,18 @@ namespace Revit2GFC.Tests
     /// The model check behind the ribbon's model-check button. Models/ModelCheckModel.json holds
     /// two walls of one type overlapping in part (100, 101), a wall inside another (103 in 102), a
     /// door taller than its host wall (105 in 104) and a wall (106) of a type whose core layer has
-    /// no material. The tests do what ModelCheckExecutor does once ModelCheckForm closes with
-    /// everything chosen (the form and the report pane belong to the controls).
+    /// no material. The tests do what ModelCheckExecutor.Execute does once ModelCheckForm closes
+    /// with everything chosen: its execute runs the check and stores the results (the report pane
+    /// it then shows is WPF).
     /// </summary>
     public class ModelCheckTests
     {
-        private static readonly string TestDir = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ".."));
-
-        private static string CopyOfModel()
-        {
-            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json");
-            File.Copy(Path.Combine(TestDir, "Models", "ModelCheckModel.json"), path);
-            return path;
-        }
-
         /// <summary>Opens the model as the button's command does; the project setup has been written to it.</summary>
-        private static Document Open(string path)
+        private static Document Open()
         {
-            Document doc = Autodesk.Revit.ApplicationServices.Application.Current.OpenDocumentFile(path);
+            Document doc = new UIApplication(Autodesk.Revit.ApplicationServices.Application.Current).OpenAndActivateDocument(TestModels.OpenCopy("ModelCheckModel.json").PathName).Document;
             GMonitorDatabase.Instance().Clear();
-            Global.Current().Init(Path.Combine(TestDir, "..", "..", "install"));
+            TestModels.InitWorkPath();
             RevitController.Start(doc, true);
             RevitModel.Current().DocStorager.WriteUniversalExtendData();
             return doc;
@@ -58,9 +50,7 @@ namespace Revit2GFC.Tests
             setting.ResultModel = ResourceManager.MCModel();
             setting.ResultModel.Resert();
             setting.ResultModel.CurRevitData = RevitModel.Current().CurRevitData;
-            Assert.Equal(DialogResult.OK, new ModelCheckExecutorUI(setting).ShowDialog());
-            setting.ResultModel.BuildModel();
-            GDatabaseStorage.UnifyWriteExtensiveData();
+            Assert.True(ModelCheckExecutor.GetInstance().execute(new UIApplication(Autodesk.Revit.ApplicationServices.Application.Current), setting));
             return setting.ResultModel;
         }
 
@@ -74,8 +64,7 @@ namespace Revit2GFC.Tests
         [Fact]
         public void Check_FindsExactlyTheOverlapsTheOpeningBeyondItsHostAndTheWallTypeWithoutMaterial()
         {
-            string path = CopyOfModel();
-            Open(path);
+            Open();
 
             CheckResultModel model = Check();
 
@@ -90,14 +79,12 @@ namespace Revit2GFC.Tests
             Assert.Equal(11, model.Total.Single(r => r.CheckKind == CheckKind.WallMaterialIsNull).CurElement.Id);
             Assert.Equal(RepairState.Auto, model.Total.Single(r => r.CheckKind == CheckKind.SameKindInside).State);
             Assert.Equal(new[] { "剪力墙", "门" }, model.FilterNORMERIXType().OrderBy(t => t, StringComparer.Ordinal));
-            File.Delete(path);
         }
 
         [Fact]
         public void StoredResults_AreReadBackAfterTheModelFileIsSavedAndReloaded()
         {
-            string path = CopyOfModel();
-            Document doc = Open(path);
+            Document doc = Open();
             CheckResultModel model = Check();
             List<CheckResult> found = model.Total.ToList();
 
@@ -107,7 +94,7 @@ namespace Revit2GFC.Tests
             doc.Save();
             doc.Close(false);
 
-            Document reloaded = Autodesk.Revit.ApplicationServices.Application.Current.OpenDocumentFile(path);
+            Document reloaded = TestModels.Open(doc.PathName);
             RevitController.Start(reloaded, false);
             CheckResultModel read = new CheckResultModel();
             CheckResultController.ReadDataFromDocument(read);
@@ -115,15 +102,13 @@ namespace Revit2GFC.Tests
             Assert.Equal(found, read.Total);
             Assert.Equal(found.Select(r => r.Descript), read.Total.Select(r => r.Descript));
             Assert.Equal(found.Select(r => r.State), read.Total.Select(r => r.State));
-            File.Delete(path);
         }
 
         /// <summary>The report pane's auto-correct of a wall inside another, and its refresh of an overlap.</summary>
         [Fact]
         public void Repair_DeletesTheInnerWall_AndARefreshStillFindsTheOverlapLeft()
         {
-            string path = CopyOfModel();
-            Document doc = Open(path);
+            Document doc = Open();
             CheckResultModel model = Check();
             CheckResult inside = model.Total.Single(r => r.CheckKind == CheckKind.SameKindInside);
             CheckResult intersects = model.Total.Single(r => r.CheckKind == CheckKind.SameKindIntersects);
@@ -139,14 +124,12 @@ namespace Revit2GFC.Tests
             Assert.Null(doc.GetElement(new ElementId(103)));
             Assert.NotNull(doc.GetElement(new ElementId(102)));
             Assert.False(intersects.Perfect);
-            File.Delete(path);
         }
 
         [Fact]
         public void ExcelExport_HoldsOneRowPerResult()
         {
-            string path = CopyOfModel();
-            Open(path);
+            Open();
             CheckResultModel model = Check();
             string xls = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xls");
 
@@ -166,7 +149,6 @@ namespace Revit2GFC.Tests
                 }
             }
             File.Delete(xls);
-            File.Delete(path);
         }
     }
 }
