@@ -464,34 +464,14 @@ public class NGfc2CustomNormalFace : NGfc2Entity
     private int? m_ConcGrade;
     private double? m_Thickness;
 
-    public void setConcGrade(int value)
-    {
-        m_ConcGrade = value;
-    }
-
     public int getConcGrade()
     {
         return m_ConcGrade.GetValueOrDefault();
     }
 
-    public bool hasConcGrade()
-    {
-        return m_ConcGrade.HasValue;
-    }
-
-    public void setThickness(double value)
-    {
-        m_Thickness = value;
-    }
-
     public double getThickness()
     {
         return m_Thickness.GetValueOrDefault();
-    }
-
-    public bool hasThickness()
-    {
-        return m_Thickness.HasValue;
     }
 }
 
@@ -500,34 +480,14 @@ public class NGfc2CustomNormalLine : NGfc2Entity
     private int? m_ConcGrade;
     private int? m_Section;
 
-    public void setConcGrade(int value)
-    {
-        m_ConcGrade = value;
-    }
-
     public int getConcGrade()
     {
         return m_ConcGrade.GetValueOrDefault();
     }
 
-    public bool hasConcGrade()
-    {
-        return m_ConcGrade.HasValue;
-    }
-
-    public void setSection(int value)
-    {
-        m_Section = value;
-    }
-
     public int getSection()
     {
         return m_Section.GetValueOrDefault();
-    }
-
-    public bool hasSection()
-    {
-        return m_Section.HasValue;
     }
 }
 
@@ -536,34 +496,14 @@ public class NGfc2CustomNormalPoint : NGfc2Entity
     private int? m_ConcGrade;
     private int? m_Section;
 
-    public void setConcGrade(int value)
-    {
-        m_ConcGrade = value;
-    }
-
     public int getConcGrade()
     {
         return m_ConcGrade.GetValueOrDefault();
     }
 
-    public bool hasConcGrade()
-    {
-        return m_ConcGrade.HasValue;
-    }
-
-    public void setSection(int value)
-    {
-        m_Section = value;
-    }
-
     public int getSection()
     {
         return m_Section.GetValueOrDefault();
-    }
-
-    public bool hasSection()
-    {
-        return m_Section.HasValue;
     }
 }
 
@@ -678,19 +618,9 @@ public class NGfc2FaceApron : NGfc2Entity
         return m_ConcGrade.HasValue;
     }
 
-    public void setConcType(int value)
-    {
-        m_ConcType = value;
-    }
-
     public int getConcType()
     {
         return m_ConcType.GetValueOrDefault();
-    }
-
-    public bool hasConcType()
-    {
-        return m_ConcType.HasValue;
     }
 
     public void setMaterial(int value)
@@ -708,19 +638,9 @@ public class NGfc2FaceApron : NGfc2Entity
         return m_Material.HasValue;
     }
 
-    public void setOriginalMaterial(int value)
-    {
-        m_OriginalMaterial = value;
-    }
-
     public int getOriginalMaterial()
     {
         return m_OriginalMaterial.GetValueOrDefault();
-    }
-
-    public bool hasOriginalMaterial()
-    {
-        return m_OriginalMaterial.HasValue;
     }
 
     public void setThickness(double value)
@@ -778,34 +698,14 @@ public class NGfc2FaceBedding : NGfc2Entity
         return m_ConcGrade.HasValue;
     }
 
-    public void setConcType(int value)
-    {
-        m_ConcType = value;
-    }
-
     public int getConcType()
     {
         return m_ConcType.GetValueOrDefault();
     }
 
-    public bool hasConcType()
-    {
-        return m_ConcType.HasValue;
-    }
-
-    public void setOriginalMaterial(int value)
-    {
-        m_OriginalMaterial = value;
-    }
-
     public int getOriginalMaterial()
     {
         return m_OriginalMaterial.GetValueOrDefault();
-    }
-
-    public bool hasOriginalMaterial()
-    {
-        return m_OriginalMaterial.HasValue;
     }
 
     public void setThickness(double value)
@@ -862,34 +762,14 @@ public class NGfc2FaceCanopy : NGfc2Entity
         return m_ConcGrade.HasValue;
     }
 
-    public void setConcType(int value)
-    {
-        m_ConcType = value;
-    }
-
     public int getConcType()
     {
         return m_ConcType.GetValueOrDefault();
     }
 
-    public bool hasConcType()
-    {
-        return m_ConcType.HasValue;
-    }
-
-    public void setOriginalMaterial(int value)
-    {
-        m_OriginalMaterial = value;
-    }
-
     public int getOriginalMaterial()
     {
         return m_OriginalMaterial.GetValueOrDefault();
-    }
-
-    public bool hasOriginalMaterial()
-    {
-        return m_OriginalMaterial.HasValue;
     }
 
     public void setThickness(double value)
@@ -946,34 +826,14 @@ public class NGfc2FaceEave : NGfc2Entity
         return m_ConcGrade.HasValue;
     }
 
-    public void setConcType(int value)
-    {
-        m_ConcType = value;
-    }
-
     public int getConcType()
     {
         return m_ConcType.GetValueOrDefault();
     }
 
-    public bool hasConcType()
-    {
-        return m_ConcType.HasValue;
-    }
-
-    public void setOriginalMaterial(int value)
-    {
-        m_OriginalMaterial = value;
-    }
-
     public int getOriginalMaterial()
     {
         return m_OriginalMaterial.GetValueOrDefault();
-    }
-
-    public bool hasOriginalMaterial()
-    {
-        return m_OriginalMaterial.HasValue;
     }
 
     public void setThickness(double value)
@@ -1098,34 +958,14 @@ public class NGfc2FaceFootStep : NGfc2Entity
         return m_Height.HasValue;
     }
 
-    public void setMaterial(int value)
-    {
-        m_Material = value;
-    }
-
     public int getMaterial()
     {
         return m_Material.GetValueOrDefault();
     }
 
-    public bool hasMaterial()
-    {
-        return m_Material.HasValue;
-    }
-
-    public void setOriginalMaterial(int value)
-    {
-        m_OriginalMaterial = value;
-    }
-
     public int getOriginalMaterial()
     {
         return m_OriginalMaterial.GetValueOrDefault();
-    }
-
-    public bool hasOriginalMaterial()
-    {
-        return m_OriginalMaterial.HasValue;
     }
 
     public void setTopElev(int value)
@@ -1218,34 +1058,14 @@ public class NGfc2FaceRaftFD : NGfc2Entity
         return m_ConcGrade.HasValue;
     }
 
-    public void setConcType(int value)
-    {
-        m_ConcType = value;
-    }
-
     public int getConcType()
     {
         return m_ConcType.GetValueOrDefault();
     }
 
-    public bool hasConcType()
-    {
-        return m_ConcType.HasValue;
-    }
-
-    public void setOriginalMaterial(int value)
-    {
-        m_OriginalMaterial = value;
-    }
-
     public int getOriginalMaterial()
     {
         return m_OriginalMaterial.GetValueOrDefault();
-    }
-
-    public bool hasOriginalMaterial()
-    {
-        return m_OriginalMaterial.HasValue;
     }
 
     public void setThickness(double value)
@@ -1288,34 +1108,14 @@ public class NGfc2FaceSlab : NGfc2Entity
     private double? m_Thickness;
     private int? m_TopElev;
 
-    public void setConcType(int value)
-    {
-        m_ConcType = value;
-    }
-
     public int getConcType()
     {
         return m_ConcType.GetValueOrDefault();
     }
 
-    public bool hasConcType()
-    {
-        return m_ConcType.HasValue;
-    }
-
-    public void setOriginalMaterial(int value)
-    {
-        m_OriginalMaterial = value;
-    }
-
     public int getOriginalMaterial()
     {
         return m_OriginalMaterial.GetValueOrDefault();
-    }
-
-    public bool hasOriginalMaterial()
-    {
-        return m_OriginalMaterial.HasValue;
     }
 
     public void setSlabType(NGfc2SlabType value)
@@ -1515,19 +1315,9 @@ public class NGfc2ForceNormalWall : NGfc2Entity
         return m_ConcGrade.HasValue;
     }
 
-    public void setConcType(int value)
-    {
-        m_ConcType = value;
-    }
-
     public int getConcType()
     {
         return m_ConcType.GetValueOrDefault();
-    }
-
-    public bool hasConcType()
-    {
-        return m_ConcType.HasValue;
     }
 
     public void setEndPtBtmElev(int value)
@@ -1620,34 +1410,14 @@ public class NGfc2ForceNormalWall : NGfc2Entity
         return m_Thickness.HasValue;
     }
 
-    public void setTieBar(int value)
-    {
-        m_TieBar = value;
-    }
-
     public int getTieBar()
     {
         return m_TieBar.GetValueOrDefault();
     }
 
-    public bool hasTieBar()
-    {
-        return m_TieBar.HasValue;
-    }
-
-    public void setVertDistributionBar(int value)
-    {
-        m_VertDistributionBar = value;
-    }
-
     public int getVertDistributionBar()
     {
         return m_VertDistributionBar.GetValueOrDefault();
-    }
-
-    public bool hasVertDistributionBar()
-    {
-        return m_VertDistributionBar.HasValue;
     }
 }
 
@@ -1765,34 +1535,14 @@ public class NGfc2LineBeam : NGfc2Entity
         return m_BeamType.HasValue;
     }
 
-    public void setConcGrade(int value)
-    {
-        m_ConcGrade = value;
-    }
-
     public int getConcGrade()
     {
         return m_ConcGrade.GetValueOrDefault();
     }
 
-    public bool hasConcGrade()
-    {
-        return m_ConcGrade.HasValue;
-    }
-
-    public void setConcType(int value)
-    {
-        m_ConcType = value;
-    }
-
     public int getConcType()
     {
         return m_ConcType.GetValueOrDefault();
-    }
-
-    public bool hasConcType()
-    {
-        return m_ConcType.HasValue;
     }
 
     public void setEndPtTopElev(int value)
@@ -1810,19 +1560,9 @@ public class NGfc2LineBeam : NGfc2Entity
         return m_EndPtTopElev.HasValue;
     }
 
-    public void setMaterial(int value)
-    {
-        m_Material = value;
-    }
-
     public int getMaterial()
     {
         return m_Material.GetValueOrDefault();
-    }
-
-    public bool hasMaterial()
-    {
-        return m_Material.HasValue;
     }
 
     public void setSection(int value)
@@ -1898,34 +1638,14 @@ public class NGfc2LineCoping : NGfc2Entity
         return m_AxisOffset.HasValue;
     }
 
-    public void setConcGrade(int value)
-    {
-        m_ConcGrade = value;
-    }
-
     public int getConcGrade()
     {
         return m_ConcGrade.GetValueOrDefault();
     }
 
-    public bool hasConcGrade()
-    {
-        return m_ConcGrade.HasValue;
-    }
-
-    public void setConcType(int value)
-    {
-        m_ConcType = value;
-    }
-
     public int getConcType()
     {
         return m_ConcType.GetValueOrDefault();
-    }
-
-    public bool hasConcType()
-    {
-        return m_ConcType.HasValue;
     }
 
     public void setEndPtTopElev(int value)
@@ -1943,24 +1663,9 @@ public class NGfc2LineCoping : NGfc2Entity
         return m_EndPtTopElev.HasValue;
     }
 
-    public void setMaterial(int value)
-    {
-        m_Material = value;
-    }
-
     public int getMaterial()
     {
         return m_Material.GetValueOrDefault();
-    }
-
-    public bool hasMaterial()
-    {
-        return m_Material.HasValue;
-    }
-
-    public void setMortarGrade(int value)
-    {
-        m_MortarGrade = value;
     }
 
     public int getMortarGrade()
@@ -1968,24 +1673,9 @@ public class NGfc2LineCoping : NGfc2Entity
         return m_MortarGrade.GetValueOrDefault();
     }
 
-    public bool hasMortarGrade()
-    {
-        return m_MortarGrade.HasValue;
-    }
-
-    public void setMortarType(int value)
-    {
-        m_MortarType = value;
-    }
-
     public int getMortarType()
     {
         return m_MortarType.GetValueOrDefault();
-    }
-
-    public bool hasMortarType()
-    {
-        return m_MortarType.HasValue;
     }
 
     public void setSection(int value)
@@ -2158,24 +1848,9 @@ public class NGfc2LineEave : NGfc2Entity
     private int? m_OriginalMaterial;
     private int? m_Section;
 
-    public void setConcGrade(int value)
-    {
-        m_ConcGrade = value;
-    }
-
     public int getConcGrade()
     {
         return m_ConcGrade.GetValueOrDefault();
-    }
-
-    public bool hasConcGrade()
-    {
-        return m_ConcGrade.HasValue;
-    }
-
-    public void setConcType(int value)
-    {
-        m_ConcType = value;
     }
 
     public int getConcType()
@@ -2183,39 +1858,14 @@ public class NGfc2LineEave : NGfc2Entity
         return m_ConcType.GetValueOrDefault();
     }
 
-    public bool hasConcType()
-    {
-        return m_ConcType.HasValue;
-    }
-
-    public void setOriginalMaterial(int value)
-    {
-        m_OriginalMaterial = value;
-    }
-
     public int getOriginalMaterial()
     {
         return m_OriginalMaterial.GetValueOrDefault();
     }
 
-    public bool hasOriginalMaterial()
-    {
-        return m_OriginalMaterial.HasValue;
-    }
-
-    public void setSection(int value)
-    {
-        m_Section = value;
-    }
-
     public int getSection()
     {
         return m_Section.GetValueOrDefault();
-    }
-
-    public bool hasSection()
-    {
-        return m_Section.HasValue;
     }
 }
 
@@ -2245,34 +1895,14 @@ public class NGfc2LineFDBeam : NGfc2Entity
         return m_AxisOffset.HasValue;
     }
 
-    public void setConcGrade(int value)
-    {
-        m_ConcGrade = value;
-    }
-
     public int getConcGrade()
     {
         return m_ConcGrade.GetValueOrDefault();
     }
 
-    public bool hasConcGrade()
-    {
-        return m_ConcGrade.HasValue;
-    }
-
-    public void setConcType(int value)
-    {
-        m_ConcType = value;
-    }
-
     public int getConcType()
     {
         return m_ConcType.GetValueOrDefault();
-    }
-
-    public bool hasConcType()
-    {
-        return m_ConcType.HasValue;
     }
 
     public void setEndPtTopElev(int value)
@@ -2290,19 +1920,9 @@ public class NGfc2LineFDBeam : NGfc2Entity
         return m_EndPtTopElev.HasValue;
     }
 
-    public void setMaterial(int value)
-    {
-        m_Material = value;
-    }
-
     public int getMaterial()
     {
         return m_Material.GetValueOrDefault();
-    }
-
-    public bool hasMaterial()
-    {
-        return m_Material.HasValue;
     }
 
     public void setSection(int value)
@@ -2453,19 +2073,9 @@ public class NGfc2LineHandrail : NGfc2Entity
         return m_Material.HasValue;
     }
 
-    public void setOriginalMaterial(int value)
-    {
-        m_OriginalMaterial = value;
-    }
-
     public int getOriginalMaterial()
     {
         return m_OriginalMaterial.GetValueOrDefault();
-    }
-
-    public bool hasOriginalMaterial()
-    {
-        return m_OriginalMaterial.HasValue;
     }
 
     public void setParapetSection(int value)
@@ -2570,19 +2180,9 @@ public class NGfc2LineInsulatingLayer : NGfc2Entity
         return m_Material.HasValue;
     }
 
-    public void setOriginalMaterial(int value)
-    {
-        m_OriginalMaterial = value;
-    }
-
     public int getOriginalMaterial()
     {
         return m_OriginalMaterial.GetValueOrDefault();
-    }
-
-    public bool hasOriginalMaterial()
-    {
-        return m_OriginalMaterial.HasValue;
     }
 
     public void setStartPtBtmElev(int value)
@@ -2672,34 +2272,14 @@ public class NGfc2LineLinkBeam : NGfc2Entity
         return m_BeamSpans.Count;
     }
 
-    public void setConcGrade(int value)
-    {
-        m_ConcGrade = value;
-    }
-
     public int getConcGrade()
     {
         return m_ConcGrade.GetValueOrDefault();
     }
 
-    public bool hasConcGrade()
-    {
-        return m_ConcGrade.HasValue;
-    }
-
-    public void setConcType(int value)
-    {
-        m_ConcType = value;
-    }
-
     public int getConcType()
     {
         return m_ConcType.GetValueOrDefault();
-    }
-
-    public bool hasConcType()
-    {
-        return m_ConcType.HasValue;
     }
 
     public void setEndPtTopElev(int value)
@@ -2717,19 +2297,9 @@ public class NGfc2LineLinkBeam : NGfc2Entity
         return m_EndPtTopElev.HasValue;
     }
 
-    public void setMaterial(int value)
-    {
-        m_Material = value;
-    }
-
     public int getMaterial()
     {
         return m_Material.GetValueOrDefault();
-    }
-
-    public bool hasMaterial()
-    {
-        return m_Material.HasValue;
     }
 
     public void setSection(int value)
@@ -2788,34 +2358,14 @@ public class NGfc2LineParapet : NGfc2Entity
         return m_AxisOffset.HasValue;
     }
 
-    public void setConcGrade(int value)
-    {
-        m_ConcGrade = value;
-    }
-
     public int getConcGrade()
     {
         return m_ConcGrade.GetValueOrDefault();
     }
 
-    public bool hasConcGrade()
-    {
-        return m_ConcGrade.HasValue;
-    }
-
-    public void setConcType(int value)
-    {
-        m_ConcType = value;
-    }
-
     public int getConcType()
     {
         return m_ConcType.GetValueOrDefault();
-    }
-
-    public bool hasConcType()
-    {
-        return m_ConcType.HasValue;
     }
 
     public void setEndPtBottomElev(int value)
@@ -2833,19 +2383,9 @@ public class NGfc2LineParapet : NGfc2Entity
         return m_EndPtBottomElev.HasValue;
     }
 
-    public void setOriginalMaterial(int value)
-    {
-        m_OriginalMaterial = value;
-    }
-
     public int getOriginalMaterial()
     {
         return m_OriginalMaterial.GetValueOrDefault();
-    }
-
-    public bool hasOriginalMaterial()
-    {
-        return m_OriginalMaterial.HasValue;
     }
 
     public void setSection(int value)
@@ -2883,19 +2423,9 @@ public class NGfc2LineRibbonWin : NGfc2Entity
 {
     private double? m_FrameThickness;
 
-    public void setFrameThickness(double value)
-    {
-        m_FrameThickness = value;
-    }
-
     public double getFrameThickness()
     {
         return m_FrameThickness.GetValueOrDefault();
-    }
-
-    public bool hasFrameThickness()
-    {
-        return m_FrameThickness.HasValue;
     }
 }
 
@@ -3077,24 +2607,9 @@ public class NGfc2LineStripFDUnit : NGfc2Entity
         return m_BottomElev.HasValue;
     }
 
-    public void setConcGrade(int value)
-    {
-        m_ConcGrade = value;
-    }
-
     public int getConcGrade()
     {
         return m_ConcGrade.GetValueOrDefault();
-    }
-
-    public bool hasConcGrade()
-    {
-        return m_ConcGrade.HasValue;
-    }
-
-    public void setConcType(int value)
-    {
-        m_ConcType = value;
     }
 
     public int getConcType()
@@ -3102,29 +2617,9 @@ public class NGfc2LineStripFDUnit : NGfc2Entity
         return m_ConcType.GetValueOrDefault();
     }
 
-    public bool hasConcType()
-    {
-        return m_ConcType.HasValue;
-    }
-
-    public void setMaterial(int value)
-    {
-        m_Material = value;
-    }
-
     public int getMaterial()
     {
         return m_Material.GetValueOrDefault();
-    }
-
-    public bool hasMaterial()
-    {
-        return m_Material.HasValue;
-    }
-
-    public void setMortarGrade(int value)
-    {
-        m_MortarGrade = value;
     }
 
     public int getMortarGrade()
@@ -3132,24 +2627,9 @@ public class NGfc2LineStripFDUnit : NGfc2Entity
         return m_MortarGrade.GetValueOrDefault();
     }
 
-    public bool hasMortarGrade()
-    {
-        return m_MortarGrade.HasValue;
-    }
-
-    public void setMortarType(int value)
-    {
-        m_MortarType = value;
-    }
-
     public int getMortarType()
     {
         return m_MortarType.GetValueOrDefault();
-    }
-
-    public bool hasMortarType()
-    {
-        return m_MortarType.HasValue;
     }
 
     public void setOffset(double value)
@@ -3208,34 +2688,14 @@ public class NGfc2LineTieBeam : NGfc2Entity
         return m_AxisOffset.HasValue;
     }
 
-    public void setConcGrade(int value)
-    {
-        m_ConcGrade = value;
-    }
-
     public int getConcGrade()
     {
         return m_ConcGrade.GetValueOrDefault();
     }
 
-    public bool hasConcGrade()
-    {
-        return m_ConcGrade.HasValue;
-    }
-
-    public void setConcType(int value)
-    {
-        m_ConcType = value;
-    }
-
     public int getConcType()
     {
         return m_ConcType.GetValueOrDefault();
-    }
-
-    public bool hasConcType()
-    {
-        return m_ConcType.HasValue;
     }
 
     public void setEndPtTopElev(int value)
@@ -3253,19 +2713,9 @@ public class NGfc2LineTieBeam : NGfc2Entity
         return m_EndPtTopElev.HasValue;
     }
 
-    public void setMaterial(int value)
-    {
-        m_Material = value;
-    }
-
     public int getMaterial()
     {
         return m_Material.GetValueOrDefault();
-    }
-
-    public bool hasMaterial()
-    {
-        return m_Material.HasValue;
     }
 
     public void setSection(int value)
@@ -3386,19 +2836,9 @@ public class NGfc2LineWallFaceFinish : NGfc2Entity
         return m_Material.HasValue;
     }
 
-    public void setOriginalMaterial(int value)
-    {
-        m_OriginalMaterial = value;
-    }
-
     public int getOriginalMaterial()
     {
         return m_OriginalMaterial.GetValueOrDefault();
-    }
-
-    public bool hasOriginalMaterial()
-    {
-        return m_OriginalMaterial.HasValue;
     }
 
     public void setStartPtBottomElev(int value)
@@ -3575,19 +3015,9 @@ public class NGfc2ParametricColumnBase : NGfc2Entity
         return m_ConcGrade.HasValue;
     }
 
-    public void setConcType(int value)
-    {
-        m_ConcType = value;
-    }
-
     public int getConcType()
     {
         return m_ConcType.GetValueOrDefault();
-    }
-
-    public bool hasConcType()
-    {
-        return m_ConcType.HasValue;
     }
 
     public void setHeight(double value)
@@ -3620,19 +3050,9 @@ public class NGfc2ParametricColumnBase : NGfc2Entity
         return m_IsEdge.HasValue;
     }
 
-    public void setOriginalMaterial(int value)
-    {
-        m_OriginalMaterial = value;
-    }
-
     public int getOriginalMaterial()
     {
         return m_OriginalMaterial.GetValueOrDefault();
-    }
-
-    public bool hasOriginalMaterial()
-    {
-        return m_OriginalMaterial.HasValue;
     }
 
     public void setSectionHeight1(int value)
@@ -3758,19 +3178,9 @@ public class NGfc2ParametricColumnCap : NGfc2Entity
         return m_ConcGrade.HasValue;
     }
 
-    public void setConcType(int value)
-    {
-        m_ConcType = value;
-    }
-
     public int getConcType()
     {
         return m_ConcType.GetValueOrDefault();
-    }
-
-    public bool hasConcType()
-    {
-        return m_ConcType.HasValue;
     }
 
     public void setHeight1(int value)
@@ -3818,19 +3228,9 @@ public class NGfc2ParametricColumnCap : NGfc2Entity
         return m_IsEdge.HasValue;
     }
 
-    public void setOriginalMaterial(int value)
-    {
-        m_OriginalMaterial = value;
-    }
-
     public int getOriginalMaterial()
     {
         return m_OriginalMaterial.GetValueOrDefault();
-    }
-
-    public bool hasOriginalMaterial()
-    {
-        return m_OriginalMaterial.HasValue;
     }
 
     public void setSectionHeight1(int value)
@@ -3979,24 +3379,9 @@ public class NGfc2ParametricIsolatedFDUnit : NGfc2Entity
         return m_ConcGrade.HasValue;
     }
 
-    public void setConcType(int value)
-    {
-        m_ConcType = value;
-    }
-
     public int getConcType()
     {
         return m_ConcType.GetValueOrDefault();
-    }
-
-    public bool hasConcType()
-    {
-        return m_ConcType.HasValue;
-    }
-
-    public void setMaterial(int value)
-    {
-        m_Material = value;
     }
 
     public int getMaterial()
@@ -4004,39 +3389,14 @@ public class NGfc2ParametricIsolatedFDUnit : NGfc2Entity
         return m_Material.GetValueOrDefault();
     }
 
-    public bool hasMaterial()
-    {
-        return m_Material.HasValue;
-    }
-
-    public void setMortarGrade(int value)
-    {
-        m_MortarGrade = value;
-    }
-
     public int getMortarGrade()
     {
         return m_MortarGrade.GetValueOrDefault();
     }
 
-    public bool hasMortarGrade()
-    {
-        return m_MortarGrade.HasValue;
-    }
-
-    public void setMortarType(int value)
-    {
-        m_MortarType = value;
-    }
-
     public int getMortarType()
     {
         return m_MortarType.GetValueOrDefault();
-    }
-
-    public bool hasMortarType()
-    {
-        return m_MortarType.HasValue;
     }
 
     public void setParams(int value)
@@ -4096,24 +3456,9 @@ public class NGfc2ParametricPileCapUnit : NGfc2Entity
         return m_ConcGrade.HasValue;
     }
 
-    public void setConcType(int value)
-    {
-        m_ConcType = value;
-    }
-
     public int getConcType()
     {
         return m_ConcType.GetValueOrDefault();
-    }
-
-    public bool hasConcType()
-    {
-        return m_ConcType.HasValue;
-    }
-
-    public void setMaterial(int value)
-    {
-        m_Material = value;
     }
 
     public int getMaterial()
@@ -4121,39 +3466,14 @@ public class NGfc2ParametricPileCapUnit : NGfc2Entity
         return m_Material.GetValueOrDefault();
     }
 
-    public bool hasMaterial()
-    {
-        return m_Material.HasValue;
-    }
-
-    public void setMortarGrade(int value)
-    {
-        m_MortarGrade = value;
-    }
-
     public int getMortarGrade()
     {
         return m_MortarGrade.GetValueOrDefault();
     }
 
-    public bool hasMortarGrade()
-    {
-        return m_MortarGrade.HasValue;
-    }
-
-    public void setMortarType(int value)
-    {
-        m_MortarType = value;
-    }
-
     public int getMortarType()
     {
         return m_MortarType.GetValueOrDefault();
-    }
-
-    public bool hasMortarType()
-    {
-        return m_MortarType.HasValue;
     }
 
     public void setOriginalMaterial(int value)
@@ -4258,34 +3578,14 @@ public class NGfc2PointColumn : NGfc2Entity
         return m_ConcGrade.HasValue;
     }
 
-    public void setConcType(int value)
-    {
-        m_ConcType = value;
-    }
-
     public int getConcType()
     {
         return m_ConcType.GetValueOrDefault();
     }
 
-    public bool hasConcType()
-    {
-        return m_ConcType.HasValue;
-    }
-
-    public void setNodeHoopBar(int value)
-    {
-        m_NodeHoopBar = value;
-    }
-
     public int getNodeHoopBar()
     {
         return m_NodeHoopBar.GetValueOrDefault();
-    }
-
-    public bool hasNodeHoopBar()
-    {
-        return m_NodeHoopBar.HasValue;
     }
 
     public void setSection(int value)
@@ -4483,34 +3783,14 @@ public class NGfc2PointLintel : NGfc2Entity
         return m_CenterAxisOffSet.HasValue;
     }
 
-    public void setConcGrade(int value)
-    {
-        m_ConcGrade = value;
-    }
-
     public int getConcGrade()
     {
         return m_ConcGrade.GetValueOrDefault();
     }
 
-    public bool hasConcGrade()
-    {
-        return m_ConcGrade.HasValue;
-    }
-
-    public void setConcType(int value)
-    {
-        m_ConcType = value;
-    }
-
     public int getConcType()
     {
         return m_ConcType.GetValueOrDefault();
-    }
-
-    public bool hasConcType()
-    {
-        return m_ConcType.HasValue;
     }
 
     public void setEndPtLenInWall(double value)
@@ -4528,34 +3808,14 @@ public class NGfc2PointLintel : NGfc2Entity
         return m_EndPtLenInWall.HasValue;
     }
 
-    public void setMaterial(int value)
-    {
-        m_Material = value;
-    }
-
     public int getMaterial()
     {
         return m_Material.GetValueOrDefault();
     }
 
-    public bool hasMaterial()
-    {
-        return m_Material.HasValue;
-    }
-
-    public void setOriginalMaterial(int value)
-    {
-        m_OriginalMaterial = value;
-    }
-
     public int getOriginalMaterial()
     {
         return m_OriginalMaterial.GetValueOrDefault();
-    }
-
-    public bool hasOriginalMaterial()
-    {
-        return m_OriginalMaterial.HasValue;
     }
 
     public void setPosition(NGfc2LintelPosition value)
@@ -4779,19 +4039,9 @@ public class NGfc2PointSlabHole : NGfc2Entity
 {
     private int? m_Section;
 
-    public void setSection(int value)
-    {
-        m_Section = value;
-    }
-
     public int getSection()
     {
         return m_Section.GetValueOrDefault();
-    }
-
-    public bool hasSection()
-    {
-        return m_Section.HasValue;
     }
 }
 
@@ -4818,19 +4068,9 @@ public class NGfc2PointTieColumn : NGfc2Entity
         return m_ConcGrade.HasValue;
     }
 
-    public void setConcType(int value)
-    {
-        m_ConcType = value;
-    }
-
     public int getConcType()
     {
         return m_ConcType.GetValueOrDefault();
-    }
-
-    public bool hasConcType()
-    {
-        return m_ConcType.HasValue;
     }
 
     public void setSection(int value)
@@ -5088,19 +4328,9 @@ public class NGfc2SectionIsolatedFDUnit : NGfc2Entity
         return m_ConcGrade.HasValue;
     }
 
-    public void setConcType(int value)
-    {
-        m_ConcType = value;
-    }
-
     public int getConcType()
     {
         return m_ConcType.GetValueOrDefault();
-    }
-
-    public bool hasConcType()
-    {
-        return m_ConcType.HasValue;
     }
 
     public void setHeight(double value)
@@ -5118,24 +4348,9 @@ public class NGfc2SectionIsolatedFDUnit : NGfc2Entity
         return m_Height.HasValue;
     }
 
-    public void setMaterial(int value)
-    {
-        m_Material = value;
-    }
-
     public int getMaterial()
     {
         return m_Material.GetValueOrDefault();
-    }
-
-    public bool hasMaterial()
-    {
-        return m_Material.HasValue;
-    }
-
-    public void setMortarGrade(int value)
-    {
-        m_MortarGrade = value;
     }
 
     public int getMortarGrade()
@@ -5143,24 +4358,9 @@ public class NGfc2SectionIsolatedFDUnit : NGfc2Entity
         return m_MortarGrade.GetValueOrDefault();
     }
 
-    public bool hasMortarGrade()
-    {
-        return m_MortarGrade.HasValue;
-    }
-
-    public void setMortarType(int value)
-    {
-        m_MortarType = value;
-    }
-
     public int getMortarType()
     {
         return m_MortarType.GetValueOrDefault();
-    }
-
-    public bool hasMortarType()
-    {
-        return m_MortarType.HasValue;
     }
 
     public void setSection(int value)
@@ -5221,19 +4421,9 @@ public class NGfc2SectionPileCapUnit : NGfc2Entity
         return m_ConcGrade.HasValue;
     }
 
-    public void setConcType(int value)
-    {
-        m_ConcType = value;
-    }
-
     public int getConcType()
     {
         return m_ConcType.GetValueOrDefault();
-    }
-
-    public bool hasConcType()
-    {
-        return m_ConcType.HasValue;
     }
 
     public void setHeight(double value)
@@ -5251,24 +4441,9 @@ public class NGfc2SectionPileCapUnit : NGfc2Entity
         return m_Height.HasValue;
     }
 
-    public void setMaterial(int value)
-    {
-        m_Material = value;
-    }
-
     public int getMaterial()
     {
         return m_Material.GetValueOrDefault();
-    }
-
-    public bool hasMaterial()
-    {
-        return m_Material.HasValue;
-    }
-
-    public void setMortarGrade(int value)
-    {
-        m_MortarGrade = value;
     }
 
     public int getMortarGrade()
@@ -5276,24 +4451,9 @@ public class NGfc2SectionPileCapUnit : NGfc2Entity
         return m_MortarGrade.GetValueOrDefault();
     }
 
-    public bool hasMortarGrade()
-    {
-        return m_MortarGrade.HasValue;
-    }
-
-    public void setMortarType(int value)
-    {
-        m_MortarType = value;
-    }
-
     public int getMortarType()
     {
         return m_MortarType.GetValueOrDefault();
-    }
-
-    public bool hasMortarType()
-    {
-        return m_MortarType.HasValue;
     }
 
     public void setOriginalMaterial(int value)
@@ -5353,24 +4513,9 @@ public class NGfc2SectionSump : NGfc2Entity
         return m_BottomSlabThick.HasValue;
     }
 
-    public void setConcGrade(int value)
-    {
-        m_ConcGrade = value;
-    }
-
     public int getConcGrade()
     {
         return m_ConcGrade.GetValueOrDefault();
-    }
-
-    public bool hasConcGrade()
-    {
-        return m_ConcGrade.HasValue;
-    }
-
-    public void setConcType(int value)
-    {
-        m_ConcType = value;
     }
 
     public int getConcType()
@@ -5378,24 +4523,9 @@ public class NGfc2SectionSump : NGfc2Entity
         return m_ConcType.GetValueOrDefault();
     }
 
-    public bool hasConcType()
-    {
-        return m_ConcType.HasValue;
-    }
-
-    public void setMaterial(int value)
-    {
-        m_Material = value;
-    }
-
     public int getMaterial()
     {
         return m_Material.GetValueOrDefault();
-    }
-
-    public bool hasMaterial()
-    {
-        return m_Material.HasValue;
     }
 
     public void setOutside(double value)
@@ -5482,19 +4612,9 @@ public class NGfc2SectionlPile : NGfc2Entity
         return m_ConcGrade.HasValue;
     }
 
-    public void setConcType(int value)
-    {
-        m_ConcType = value;
-    }
-
     public int getConcType()
     {
         return m_ConcType.GetValueOrDefault();
-    }
-
-    public bool hasConcType()
-    {
-        return m_ConcType.HasValue;
     }
 
     public void setHeight(double value)

@@ -66,11 +66,6 @@ public enum NGfc2ProtectedIntensity
 public enum NGfc2SlabType
 {
     NOTDEFINED,
-    CHAMFER,
-    ARCHED,
-    EXTERNER,
-    NONEQUILIBRIUM,
-    BASESLAB,
     kBeam,
     kNoBeam,
     kFlat,

@@ -659,10 +659,6 @@ public class NGfc2EdgeData : Entity
 
 public class NGfc2EdgeInfo : Entity
 {
-    public unsafe NGfc2EdgeInfo()
-    {
-        m_pEntity = NativeEntity.Pin(this);
-    }
 }
 
 public class NGfc2Ellipse2d : Entity

@@ -2717,19 +2717,9 @@ public class NGfc2Fixture : NGfc2Entity
         return m_DevElev.HasValue;
     }
 
-    public void setMaterial(int value)
-    {
-        m_Material = value;
-    }
-
     public int getMaterial()
     {
         return m_Material.GetValueOrDefault();
-    }
-
-    public bool hasMaterial()
-    {
-        return m_Material.HasValue;
     }
 
     public void setOwnerID(int value)
