@@ -28,12 +28,6 @@ namespace Autodesk.Revit.ApplicationServices
             remove { HostEvents.FailuresProcessing -= value; }
         }
 
-        public event EventHandler<DocumentChangedEventArgs> DocumentChanged
-        {
-            add { HostEvents.DocumentChanged += value; }
-            remove { HostEvents.DocumentChanged -= value; }
-        }
-
         public Document OpenDocumentFile(string modelPathName)
         {
             Document doc = ModelFile.Load(modelPathName);

@@ -18,7 +18,6 @@ namespace Autodesk.Revit.ApplicationServices
         public static void RaiseDocumentOpened(DocumentOpenedEventArgs e) => Invoke(DocumentOpened, Application.Current, e);
         public static void RaiseDocumentClosed(DocumentClosedEventArgs e) => Invoke(DocumentClosed, Application.Current, e);
         public static void RaiseDocumentSaving(DocumentSavingEventArgs e) => Invoke(DocumentSaving, Application.Current, e);
-        public static void RaiseDocumentSavingAs(DocumentSavingAsEventArgs e) => Invoke(DocumentSavingAs, Application.Current, e);
 
         /// <summary>Calls each handler in turn. As the host does, a handler that throws is reported and the others still run.</summary>
         public static void Invoke<T>(EventHandler<T> handlers, object sender, T e)

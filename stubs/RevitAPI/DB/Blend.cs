@@ -3,8 +3,5 @@ namespace Autodesk.Revit.DB
 {
     public class Blend : GenericForm
     {
-        internal Blend()
-        {
-        }
     }
 }

@@ -3,12 +3,6 @@ namespace Autodesk.Revit.DB
 {
     public class BoundingBoxUV : APIObject
     {
-        public BoundingBoxUV()
-        {
-            Min = UV.Zero;
-            Max = UV.Zero;
-        }
-
         public BoundingBoxUV(double minU, double minV, double maxU, double maxV)
         {
             Min = new UV(minU, minV);

@@ -21,8 +21,6 @@ namespace Autodesk.Revit.DB
             }
         }
 
-        public int Size => items.Count;
-
         public Category get_Item(BuiltInCategory categoryId)
         {
             return Find((int)categoryId);

@@ -3,8 +3,5 @@ namespace Autodesk.Revit.DB
 {
     public class Ceiling : CeilingAndFloor
     {
-        internal Ceiling()
-        {
-        }
     }
 }

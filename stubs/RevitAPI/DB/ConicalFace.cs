@@ -5,6 +5,5 @@ namespace Autodesk.Revit.DB
     public abstract class ConicalFace : Face
     {
         public abstract XYZ Origin { get; }
-        public abstract XYZ Axis { get; }
     }
 }

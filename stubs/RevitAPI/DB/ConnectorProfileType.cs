@@ -4,7 +4,6 @@ namespace Autodesk.Revit.DB
     public enum ConnectorProfileType
     {
         Round = 0,
-        Rectangular = 1,
-        Oval = 2
+        Rectangular = 1
     }
 }

@@ -13,10 +13,6 @@ namespace Autodesk.Revit.DB
             this.items = new List<Connector>(items);
         }
 
-        public int Size => items.Count;
-
-        public bool IsEmpty => items.Count == 0;
-
         public IEnumerator GetEnumerator()
         {
             return items.GetEnumerator();

@@ -3,10 +3,6 @@ namespace Autodesk.Revit.DB
 {
     public class CurtainSystem : HostObject
     {
-        internal CurtainSystem()
-        {
-        }
-
         public CurtainGridSet CurtainGrids => new CurtainGridSet(new CurtainGrid(this));
     }
 }

@@ -170,8 +170,6 @@ namespace Autodesk.Revit.DB
             return new IntersectionResult { XYZPoint = p, Parameter = parameter, Distance = from == null ? 0 : p.DistanceTo(from), UVPoint = new UV(parameter, 0) };
         }
 
-        public double Distance(XYZ point) => Project(point).Distance;
-
         /// <summary>Whether the parameter lies within the bound range (a closed curve's parameter counts modulo its period).</summary>
         public bool IsInside(double parameter)
         {

@@ -8,18 +8,11 @@ namespace Autodesk.Revit.DB
     {
         private readonly List<CurveArray> items = new List<CurveArray>();
 
-        public int Size => items.Count;
-        public bool IsEmpty => items.Count == 0;
-
-        public CurveArray get_Item(int index) => items[index];
-
         // Named apart from get_Item, which callers call as a method, as on the host.
         [System.Runtime.CompilerServices.IndexerName("ItemAt")]
         public CurveArray this[int index] => items[index];
 
         public void Append(CurveArray item) => items.Add(item);
-
-        public void Clear() => items.Clear();
 
         public IEnumerator GetEnumerator() => items.GetEnumerator();
     }

@@ -9,7 +9,6 @@ namespace Autodesk.Revit.DB
         private readonly List<Curve> items = new List<Curve>();
 
         public int Size => items.Count;
-        public bool IsEmpty => items.Count == 0;
 
         public Curve get_Item(int index) => items[index];
 

@@ -3,10 +3,6 @@ namespace Autodesk.Revit.DB
 {
     public class CurveElement : Element
     {
-        internal CurveElement()
-        {
-        }
-
         public Curve GeometryCurve => (location as LocationCurve)?.Curve;
     }
 }

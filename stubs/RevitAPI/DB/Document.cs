@@ -64,11 +64,6 @@ namespace Autodesk.Revit.DB
             return elements.Values.FirstOrDefault(e => e.UniqueId == uniqueId);
         }
 
-        public Element GetElement(Reference reference)
-        {
-            return GetElement(reference.ElementId);
-        }
-
         /// <summary>Deletes the element, with the elements hosted by it and those of its type; returns all deleted ids.</summary>
         public ICollection<ElementId> Delete(ElementId elementId)
         {
@@ -117,15 +112,6 @@ namespace Autodesk.Revit.DB
         {
             HostEvents.RaiseDocumentSaving(new DocumentSavingEventArgs(this));
             ModelFile.Save(this, path);
-            versionGuid = Guid.NewGuid();
-        }
-
-        public void SaveAs(string filepath)
-        {
-            HostEvents.RaiseDocumentSavingAs(new DocumentSavingAsEventArgs(this));
-            ModelFile.Save(this, filepath);
-            path = filepath;
-            title = System.IO.Path.GetFileNameWithoutExtension(filepath);
             versionGuid = Guid.NewGuid();
         }
 

@@ -41,8 +41,5 @@ namespace Autodesk.Revit.DB
         public IList<XYZ> Tessellate() => curve.Tessellate();
 
         public double ApproximateLength => curve.Length;
-
-        /// <summary>The point at a normalized parameter of the edge.</summary>
-        public XYZ Evaluate(double param) => curve.Evaluate(param, true);
     }
 }

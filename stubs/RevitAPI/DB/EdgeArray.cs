@@ -9,7 +9,6 @@ namespace Autodesk.Revit.DB
         private readonly List<Edge> items = new List<Edge>();
 
         public int Size => items.Count;
-        public bool IsEmpty => items.Count == 0;
 
         public Edge get_Item(int index) => items[index];
 
@@ -18,8 +17,6 @@ namespace Autodesk.Revit.DB
         public Edge this[int index] => items[index];
 
         public void Append(Edge item) => items.Add(item);
-
-        public void Clear() => items.Clear();
 
         public IEnumerator GetEnumerator() => items.GetEnumerator();
     }

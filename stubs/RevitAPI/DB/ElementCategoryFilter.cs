@@ -10,11 +10,6 @@ namespace Autodesk.Revit.DB
             categoryId = (int)category;
         }
 
-        public ElementCategoryFilter(ElementId categoryId)
-        {
-            this.categoryId = categoryId.IntegerValue;
-        }
-
         internal override bool Passes(Element element)
         {
             return element.categoryId == categoryId;

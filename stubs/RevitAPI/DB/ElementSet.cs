@@ -8,8 +8,6 @@ namespace Autodesk.Revit.DB
     {
         private readonly List<Element> items = new List<Element>();
 
-        public int Size => items.Count;
-
         public bool Insert(Element item)
         {
             if (items.Contains(item)) return false;

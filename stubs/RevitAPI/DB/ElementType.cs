@@ -3,10 +3,6 @@ namespace Autodesk.Revit.DB
 {
     public class ElementType : Element
     {
-        internal ElementType()
-        {
-        }
-
         /// <summary>The family's name for a family symbol, else the type's class name (the system family).</summary>
         public string FamilyName => (this as FamilySymbol)?.Family?.Name ?? GetType().Name;
 

@@ -3,10 +3,6 @@ namespace Autodesk.Revit.DB
 {
     public class Extrusion : GenericForm
     {
-        internal Extrusion()
-        {
-        }
-
         public Sketch Sketch => ShapeSketch();
     }
 }

@@ -69,21 +69,6 @@ namespace Autodesk.Revit.DB
 
         public IList<CurveLoop> GetEdgesAsCurveLoops() => CurveLoops().Select(CurveLoop.Create).ToList();
 
-        public XYZ Evaluate(UV @params) => PointAt(@params.U, @params.V);
-
-        public XYZ ComputeNormal(UV point) => NormalAt(point.U, point.V);
-
-        /// <summary>Origin: the point; BasisX and BasisY: the derivatives by u and v; BasisZ: the normal.</summary>
-        public Transform ComputeDerivatives(UV point)
-        {
-            var t = Transform.Identity;
-            t.Origin = PointAt(point.U, point.V);
-            t.BasisX = DerivativeU(point.U, point.V);
-            t.BasisY = DerivativeV(point.U, point.V);
-            t.BasisZ = NormalAt(point.U, point.V);
-            return t;
-        }
-
         /// <summary>The loops in the UV domain, from the tessellated edges.</summary>
         internal List<List<UV>> DomainLoops()
         {

@@ -9,17 +9,12 @@ namespace Autodesk.Revit.DB
         private readonly List<Face> items = new List<Face>();
 
         public int Size => items.Count;
-        public bool IsEmpty => items.Count == 0;
-
-        public Face get_Item(int index) => items[index];
 
         // Named apart from get_Item, which callers call as a method, as on the host.
         [System.Runtime.CompilerServices.IndexerName("ItemAt")]
         public Face this[int index] => items[index];
 
         public void Append(Face item) => items.Add(item);
-
-        public void Clear() => items.Clear();
 
         public IEnumerator GetEnumerator() => items.GetEnumerator();
     }

@@ -5,11 +5,6 @@ namespace Autodesk.Revit.DB
     {
         private readonly FailureSeverity severity;
 
-        internal FailureMessageAccessor(FailureSeverity severity)
-        {
-            this.severity = severity;
-        }
-
         public FailureSeverity GetSeverity()
         {
             return severity;

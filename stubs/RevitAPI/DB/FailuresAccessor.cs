@@ -3,14 +3,10 @@ using System.Collections.Generic;
 
 namespace Autodesk.Revit.DB
 {
-    /// <summary>The failures of a transaction being committed. The stand-in's model checks raise none.</summary>
+    /// <summary>The failures of a transaction being committed. The stand-in's host finds none, so it makes no accessor (see FailuresProcessingEventArgs).</summary>
     public class FailuresAccessor
     {
         private readonly List<FailureMessageAccessor> messages = new List<FailureMessageAccessor>();
-
-        internal FailuresAccessor()
-        {
-        }
 
         public IList<FailureMessageAccessor> GetFailureMessages()
         {

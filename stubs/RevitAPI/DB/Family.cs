@@ -6,10 +6,6 @@ namespace Autodesk.Revit.DB
         internal bool isInPlace;
         internal System.Collections.Generic.Dictionary<string, object> familyDocument;
 
-        internal Family()
-        {
-        }
-
         public bool IsInPlace => isInPlace;
     }
 }

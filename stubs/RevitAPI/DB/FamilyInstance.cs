@@ -17,10 +17,6 @@ namespace Autodesk.Revit.DB
         internal ElementId structuralMaterialId = ElementId.InvalidElementId;
         internal List<ElementId> subComponents = new List<ElementId>();
 
-        internal FamilyInstance()
-        {
-        }
-
         public FamilySymbol Symbol => doc.GetElement(typeId) as FamilySymbol;
 
         public Element Host => doc.GetElement(hostId);

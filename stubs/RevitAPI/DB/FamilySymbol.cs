@@ -6,10 +6,6 @@ namespace Autodesk.Revit.DB
     {
         internal ElementId familyId = ElementId.InvalidElementId;
 
-        internal FamilySymbol()
-        {
-        }
-
         public Family Family => doc.GetElement(familyId) as Family;
     }
 }

@@ -5,10 +5,6 @@ namespace Autodesk.Revit.DB
     {
         internal bool solidFill;
 
-        internal FillPatternElement()
-        {
-        }
-
         public FillPattern GetFillPattern()
         {
             return new FillPattern(solidFill);

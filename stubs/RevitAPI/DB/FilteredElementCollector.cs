@@ -41,11 +41,6 @@ namespace Autodesk.Revit.DB
             return WherePasses(new ElementCategoryFilter(category));
         }
 
-        public FilteredElementCollector OfCategoryId(ElementId categoryId)
-        {
-            return WherePasses(new ElementCategoryFilter(categoryId));
-        }
-
         public FilteredElementCollector WherePasses(ElementFilter filter)
         {
             items = items.Where(filter.Passes).ToList();
@@ -55,12 +50,6 @@ namespace Autodesk.Revit.DB
         public FilteredElementCollector WhereElementIsNotElementType()
         {
             items = items.Where(e => !(e is ElementType)).ToList();
-            return this;
-        }
-
-        public FilteredElementCollector WhereElementIsElementType()
-        {
-            items = items.Where(e => e is ElementType).ToList();
             return this;
         }
 
@@ -78,11 +67,6 @@ namespace Autodesk.Revit.DB
         public ICollection<ElementId> ToElementIds()
         {
             return items.Select(e => e.Id).ToList();
-        }
-
-        public Element FirstElement()
-        {
-            return items.FirstOrDefault();
         }
 
         public IEnumerator<Element> GetEnumerator()

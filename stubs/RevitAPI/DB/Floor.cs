@@ -3,10 +3,6 @@ namespace Autodesk.Revit.DB
 {
     public class Floor : CeilingAndFloor
     {
-        internal Floor()
-        {
-        }
-
         public FloorType FloorType => doc.GetElement(typeId) as FloorType;
 
         public SlabShapeEditor SlabShapeEditor => new SlabShapeEditor();

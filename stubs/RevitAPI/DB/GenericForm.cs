@@ -8,10 +8,6 @@ namespace Autodesk.Revit.DB
     {
         internal bool isSolid = true;
 
-        internal GenericForm()
-        {
-        }
-
         public bool IsSolid => isSolid;
 
         /// <summary>The shape's loops as a sketch on the plane of the first loop.</summary>

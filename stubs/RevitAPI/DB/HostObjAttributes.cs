@@ -6,10 +6,6 @@ namespace Autodesk.Revit.DB
     {
         internal CompoundStructure structure;
 
-        internal HostObjAttributes()
-        {
-        }
-
         public CompoundStructure GetCompoundStructure()
         {
             return structure?.Copy();

@@ -6,10 +6,6 @@ namespace Autodesk.Revit.DB
 {
     public class HostObject : Element
     {
-        internal HostObject()
-        {
-        }
-
         /// <summary>The elements hosted by this one: openings, embedded walls and other inserts, as asked.</summary>
         public IList<ElementId> FindInserts(bool addRectOpenings, bool includeShadows, bool includeEmbeddedWalls, bool includeSharedEmbeddedInserts)
         {

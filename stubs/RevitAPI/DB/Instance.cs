@@ -3,10 +3,6 @@ namespace Autodesk.Revit.DB
 {
     public class Instance : Element
     {
-        internal Instance()
-        {
-        }
-
         /// <summary>From the instance's coordinates to the model's: its location point and rotation about Z, or the start and direction of its location curve.</summary>
         public virtual Transform GetTotalTransform()
         {

@@ -19,8 +19,6 @@ namespace Autodesk.Revit.DB
 
         public void Append(IntersectionResult item) => items.Add(item);
 
-        public void Clear() => items.Clear();
-
         public IEnumerator GetEnumerator() => items.GetEnumerator();
     }
 }

@@ -5,10 +5,6 @@ namespace Autodesk.Revit.DB
     {
         internal double elevation;
 
-        internal Level()
-        {
-        }
-
         public double Elevation => elevation;
     }
 }

@@ -11,11 +11,6 @@ namespace Autodesk.Revit.DB
         {
         }
 
-        public LogicalAndFilter(ElementFilter filter1, ElementFilter filter2)
-            : base(new List<ElementFilter> { filter1, filter2 })
-        {
-        }
-
         internal override bool Passes(Element element)
         {
             return filters.All(f => f.Passes(element));

@@ -11,11 +11,6 @@ namespace Autodesk.Revit.DB
         {
         }
 
-        public LogicalOrFilter(ElementFilter filter1, ElementFilter filter2)
-            : base(new List<ElementFilter> { filter1, filter2 })
-        {
-        }
-
         internal override bool Passes(Element element)
         {
             return filters.Any(f => f.Passes(element));

@@ -6,12 +6,6 @@ namespace Autodesk.Revit.DB
     {
         internal ElementId systemId = ElementId.InvalidElementId;
 
-        internal MEPCurve()
-        {
-        }
-
-        public ConnectorManager ConnectorManager => new ConnectorManager(this);
-
         public MEPSystem MEPSystem => doc.GetElement(systemId) as MEPSystem;
     }
 }

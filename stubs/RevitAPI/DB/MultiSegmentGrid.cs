@@ -8,10 +8,6 @@ namespace Autodesk.Revit.DB
     {
         internal List<ElementId> gridIds = new List<ElementId>();
 
-        internal MultiSegmentGrid()
-        {
-        }
-
         public ICollection<ElementId> GetGridIds()
         {
             return new List<ElementId>(gridIds);

@@ -9,10 +9,6 @@ namespace Autodesk.Revit.DB
         internal List<XYZ> boundaryRect;
         internal List<XYZ> boundary;
 
-        internal Opening()
-        {
-        }
-
         public Element Host => doc.GetElement(hostId);
 
         public bool IsRectBoundary => boundaryRect != null;

@@ -11,8 +11,6 @@ namespace Autodesk.Revit.DB
             MaximumPoint = maximumPoint;
         }
 
-        public Outline(Outline outline) : this(outline.MinimumPoint, outline.MaximumPoint) { }
-
         public XYZ MinimumPoint { get; set; }
         public XYZ MaximumPoint { get; set; }
 

@@ -3,10 +3,6 @@ namespace Autodesk.Revit.DB
 {
     public class Panel : FamilyInstance
     {
-        internal Panel()
-        {
-        }
-
         /// <summary>The panel's own id: the model file's panels are not split.</summary>
         public ElementId FindHostPanel()
         {

@@ -8,8 +8,6 @@ namespace Autodesk.Revit.DB
     {
         private readonly List<Parameter> items = new List<Parameter>();
 
-        public int Size => items.Count;
-
         public bool Insert(Parameter item)
         {
             items.Add(item);

@@ -35,15 +35,5 @@ namespace Autodesk.Revit.DB
             XYZ x = Math.Abs(n.X) < 1.0 / 64 && Math.Abs(n.Y) < 1.0 / 64 ? XYZ.BasisY.CrossProduct(n) : XYZ.BasisZ.CrossProduct(n);
             return x.Normalize();
         }
-
-        /// <summary>The coordinates of <paramref name="point"/> in the plane's frame, and its signed distance from the plane.</summary>
-        internal UV ToUV(XYZ point, out double distance)
-        {
-            XYZ d = point - Origin;
-            distance = d.DotProduct(Normal);
-            return new UV(d.DotProduct(XVec), d.DotProduct(YVec));
-        }
-
-        internal XYZ FromUV(UV uv) => Origin + XVec * uv.U + YVec * uv.V;
     }
 }

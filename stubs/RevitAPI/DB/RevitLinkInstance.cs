@@ -7,10 +7,6 @@ namespace Autodesk.Revit.DB
         internal string linkPath;
         internal Document linkDocument;
 
-        internal RevitLinkInstance()
-        {
-        }
-
         public Document GetLinkDocument()
         {
             if (linkDocument == null && linkPath != null && System.IO.File.Exists(linkPath))

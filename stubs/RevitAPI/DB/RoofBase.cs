@@ -3,10 +3,6 @@ namespace Autodesk.Revit.DB
 {
     public class RoofBase : HostObject
     {
-        internal RoofBase()
-        {
-        }
-
         public RoofType RoofType
         {
             get { return doc.GetElement(typeId) as RoofType; }

@@ -4,9 +4,6 @@ namespace Autodesk.Revit.DB
 {
     public enum SetComparisonResult
     {
-        LeftEmpty = 2,
-        RightEmpty = 4,
-        BothEmpty = 8,
         Subset = 16,
         Superset = 32,
         Overlap = 64,

@@ -50,17 +50,6 @@ namespace Autodesk.Revit.DB
 
         public double SurfaceArea => faces.Sum(f => f.Area);
 
-        public XYZ ComputeCentroid()
-        {
-            double volume = Volume;
-            if (volume <= 0)
-                throw new InvalidOperationException("The solid is empty.");
-            XYZ sum = XYZ.Zero;
-            foreach (var p in prisms)
-                sum += p.Centroid * p.Volume;
-            return sum / volume;
-        }
-
         /// <summary>The box around the solid, as the host gives it: Transform moves to the box's centre, and Min and Max
         /// are the corners relative to that centre.</summary>
         public BoundingBoxXYZ GetBoundingBox()

@@ -3,7 +3,6 @@ namespace Autodesk.Revit.DB
 {
     public enum SolidCurveIntersectionMode
     {
-        CurveSegmentsInside,
-        CurveSegmentsOutside
+        CurveSegmentsInside
     }
 }

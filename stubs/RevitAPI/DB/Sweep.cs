@@ -3,10 +3,6 @@ namespace Autodesk.Revit.DB
 {
     public class Sweep : GenericForm
     {
-        internal Sweep()
-        {
-        }
-
         public Sketch ProfileSketch => ShapeSketch();
 
         /// <summary>The path: the shape's direction over its depth, from the first profile point.</summary>

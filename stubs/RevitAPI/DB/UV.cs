@@ -5,8 +5,6 @@ namespace Autodesk.Revit.DB
 {
     public class UV
     {
-        public UV() { }
-
         public UV(double u, double v)
         {
             U = u;
@@ -16,22 +14,11 @@ namespace Autodesk.Revit.DB
         public double U { get; }
         public double V { get; }
 
-        public static UV Zero => new UV(0, 0);
-
-        public UV Add(UV source) => new UV(U + source.U, V + source.V);
         public UV Subtract(UV source) => new UV(U - source.U, V - source.V);
-        public UV Multiply(double value) => new UV(U * value, V * value);
-        public UV Negate() => new UV(-U, -V);
         public double GetLength() => Math.Sqrt(U * U + V * V);
         public double DistanceTo(UV source) => Subtract(source).GetLength();
         public double DotProduct(UV source) => U * source.U + V * source.V;
         public double CrossProduct(UV source) => U * source.V - V * source.U;
-
-        public UV Normalize()
-        {
-            double len = GetLength();
-            return len < 1e-300 ? new UV(0, 0) : Multiply(1 / len);
-        }
 
         public bool IsAlmostEqualTo(UV source) => IsAlmostEqualTo(source, 1e-9);
 
@@ -40,12 +27,7 @@ namespace Autodesk.Revit.DB
             return Math.Abs(U - source.U) <= tolerance && Math.Abs(V - source.V) <= tolerance;
         }
 
-        public static UV operator +(UV left, UV right) => left.Add(right);
         public static UV operator -(UV left, UV right) => left.Subtract(right);
-        public static UV operator -(UV source) => source.Negate();
-        public static UV operator *(UV left, double value) => left.Multiply(value);
-        public static UV operator *(double value, UV right) => right.Multiply(value);
-        public static UV operator /(UV left, double value) => left.Multiply(1 / value);
 
         public override string ToString()
         {

@@ -69,11 +69,6 @@ namespace Autodesk.Revit.DB
                 hiddenCategories.Remove(categoryId);
         }
 
-        public bool GetCategoryHidden(ElementId categoryId)
-        {
-            return hiddenCategories.Contains(categoryId);
-        }
-
         public OverrideGraphicSettings GetElementOverrides(ElementId elementId)
         {
             return overrides.TryGetValue(elementId, out OverrideGraphicSettings o) ? new OverrideGraphicSettings(o) : new OverrideGraphicSettings();

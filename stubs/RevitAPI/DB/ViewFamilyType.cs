@@ -5,10 +5,6 @@ namespace Autodesk.Revit.DB
     {
         internal ViewFamily viewFamily = ViewFamily.ThreeDimensional;
 
-        internal ViewFamilyType()
-        {
-        }
-
         public ViewFamily ViewFamily => viewFamily;
     }
 }

@@ -8,10 +8,6 @@ namespace Autodesk.Revit.DB
         internal List<ElementId> stackedMembers = new List<ElementId>();
         internal bool[] joinDisallowed = new bool[2];
 
-        internal Wall()
-        {
-        }
-
         public WallType WallType
         {
             get { return doc.GetElement(typeId) as WallType; }

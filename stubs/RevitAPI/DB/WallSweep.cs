@@ -9,10 +9,6 @@ namespace Autodesk.Revit.DB
         internal List<ElementId> hostIds = new List<ElementId>();
         internal WallSweepInfo info;
 
-        internal WallSweep()
-        {
-        }
-
         public ICollection<ElementId> GetHostIds()
         {
             return new List<ElementId>(hostIds);

@@ -5,10 +5,6 @@ namespace Autodesk.Revit.DB
     {
         internal WallKind kind = WallKind.Basic;
 
-        internal WallType()
-        {
-        }
-
         public WallKind Kind => kind;
 
         public double Width => structure?.GetWidth() ?? get_Parameter(BuiltInParameter.WALL_ATTR_WIDTH_PARAM)?.AsDouble() ?? 0.0;

@@ -8,10 +8,6 @@ namespace Autodesk.Revit.DB.Architecture
     {
         internal List<Curve> path = new List<Curve>();
 
-        internal ContinuousRail()
-        {
-        }
-
         public IList<Curve> GetPath()
         {
             return new List<Curve>(path);

@@ -9,10 +9,6 @@ namespace Autodesk.Revit.DB.Architecture
     {
         internal List<Curve> path = new List<Curve>();
 
-        internal Railing()
-        {
-        }
-
         public ElementId TopRail => doc.elements.Values.OfType<TopRail>().FirstOrDefault(r => r.hostId.IntegerValue == id)?.Id ?? ElementId.InvalidElementId;
 
         public IList<Curve> GetPath()

@@ -5,10 +5,6 @@ namespace Autodesk.Revit.DB.Architecture
     {
         internal double topRailHeight;
 
-        internal RailingType()
-        {
-        }
-
         public double TopRailHeight => topRailHeight;
     }
 }

@@ -3,8 +3,5 @@ namespace Autodesk.Revit.DB.Architecture
 {
     public class TopRail : ContinuousRail
     {
-        internal TopRail()
-        {
-        }
     }
 }

@@ -40,11 +40,6 @@ namespace Autodesk.Revit.DB.Events
             return new List<ElementId>(deleted);
         }
 
-        public ICollection<ElementId> GetModifiedElementIds()
-        {
-            return new List<ElementId>(modified);
-        }
-
         public ICollection<ElementId> GetModifiedElementIds(ElementFilter filter)
         {
             return modified.Where(id => filter.Passes(document.GetElement(id))).ToList();

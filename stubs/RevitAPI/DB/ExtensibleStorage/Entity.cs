@@ -35,11 +35,6 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
             return Schema != null;
         }
 
-        public T Get<T>(string fieldName)
-        {
-            return Get<T>(FieldOf(fieldName));
-        }
-
         public T Get<T>(Field field)
         {
             CheckUnit(field, false);

@@ -3,8 +3,5 @@ namespace Autodesk.Revit.DB.Mechanical
 {
     public class Duct : MEPCurve
     {
-        internal Duct()
-        {
-        }
     }
 }

@@ -3,10 +3,6 @@ namespace Autodesk.Revit.DB.Plumbing
 {
     public class Pipe : MEPCurve
     {
-        internal Pipe()
-        {
-        }
-
         public PipeType PipeType => doc.GetElement(typeId) as PipeType;
     }
 }

@@ -1,7 +1,0 @@
-// Part of the stand-in for the host's API (Autodesk Revit).
-namespace Autodesk.Revit.DB
-{
-    public interface IFailuresPreprocessor
-    {
-    }
-}
