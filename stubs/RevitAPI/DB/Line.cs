@@ -26,7 +26,7 @@ namespace Autodesk.Revit.DB
         {
             double length = endpoint1.DistanceTo(endpoint2);
             if (length < ShortCurveTolerance)
-                throw new ArgumentException("Curve length is too small for the host's tolerance.");
+                throw new Autodesk.Revit.Exceptions.ArgumentsInconsistentException("Curve length is too small for the host's tolerance.");
             return new Line(endpoint1, (endpoint2 - endpoint1) / length, 0, length, true);
         }
 
