@@ -5,7 +5,6 @@ namespace System.Windows.Forms
     public enum CheckBoxesTypes
     {
         None,
-        Simple,
         Recursive
     }
 }

@@ -20,11 +20,5 @@ namespace Autodesk.Revit.UI
             get { return (System.Windows.Media.ImageSource)image; }
             set { image = value; }
         }
-
-        public System.Windows.Media.ImageSource LargeImage
-        {
-            get { return (System.Windows.Media.ImageSource)largeImage; }
-            set { largeImage = value; }
-        }
     }
 }

@@ -3,9 +3,6 @@ namespace Autodesk.Revit.UI
 {
     public enum ExternalEventRequest
     {
-        Accepted = 0,
-        Pending = 1,
-        Denied = 2,
-        TimedOut = 3
+        Accepted = 0
     }
 }

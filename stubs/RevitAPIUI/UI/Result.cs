@@ -4,7 +4,6 @@ namespace Autodesk.Revit.UI
     public enum Result
     {
         Succeeded = 0,
-        Failed = -1,
-        Cancelled = 1
+        Failed = -1
     }
 }

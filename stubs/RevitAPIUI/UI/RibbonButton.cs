@@ -14,12 +14,6 @@ namespace Autodesk.Revit.UI
             largeImage = data.largeImage;
         }
 
-        public System.Windows.Media.ImageSource Image
-        {
-            get { return (System.Windows.Media.ImageSource)image; }
-            set { image = value; }
-        }
-
         public System.Windows.Media.ImageSource LargeImage
         {
             get { return (System.Windows.Media.ImageSource)largeImage; }

@@ -19,18 +19,11 @@ namespace Autodesk.Revit.UI
 
         public bool Visible { get; set; } = true;
 
-        public bool Enabled { get; set; } = true;
-
         public RibbonItem AddItem(RibbonItemData itemData)
         {
             RibbonItem item = RibbonItem.Create(itemData);
             items.Add(item);
             return item;
-        }
-
-        public IList<RibbonItem> AddStackedItems(RibbonItemData item1, RibbonItemData item2)
-        {
-            return new List<RibbonItem> { AddItem(item1), AddItem(item2) };
         }
 
         public IList<RibbonItem> AddStackedItems(RibbonItemData item1, RibbonItemData item2, RibbonItemData item3)

@@ -4,7 +4,6 @@ namespace Autodesk.Revit.UI
     [System.Flags]
     public enum TaskDialogCommonButtons
     {
-        None = 0,
         Ok = 1,
         Yes = 2,
         No = 4,

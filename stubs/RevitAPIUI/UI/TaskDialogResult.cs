@@ -3,7 +3,6 @@ namespace Autodesk.Revit.UI
 {
     public enum TaskDialogResult
     {
-        None = 0,
         Ok = 1,
         Cancel = 2,
         Retry = 4,

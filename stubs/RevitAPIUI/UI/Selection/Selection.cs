@@ -12,11 +12,6 @@ namespace Autodesk.Revit.UI.Selection
 
         internal static ICollection<ElementId> selected = new List<ElementId>();
 
-        public ICollection<ElementId> GetElementIds()
-        {
-            return new List<ElementId>(selected);
-        }
-
         public void SetElementIds(ICollection<ElementId> elementIds)
         {
             selected = new List<ElementId>(elementIds);
