@@ -101,7 +101,7 @@ namespace Autodesk.Revit.DB
         {
             if (parameterId == BuiltInParameter.ELEM_TYPE_PARAM && typeId != ElementId.InvalidElementId)
             {
-                return new Parameter(this, parameterId.ToString(), parameterId, typeId, null, true);
+                return new Parameter(this, parameterId.ToString(), typeId, null, true);
             }
             return null;
         }

@@ -24,7 +24,7 @@ namespace Autodesk.Revit.DB
                 || parameterId == BuiltInParameter.FLOOR_ATTR_THICKNESS_PARAM
                 || parameterId == BuiltInParameter.ROOF_ATTR_THICKNESS_PARAM))
             {
-                return new Parameter(this, parameterId.ToString(), parameterId, structure.GetWidth(), null, true);
+                return new Parameter(this, parameterId.ToString(), structure.GetWidth(), null, true);
             }
             return base.BuiltInValue(parameterId);
         }

@@ -312,9 +312,7 @@ namespace Autodesk.Revit.DB
                 if (value is Dictionary<string, object> id) value = new ElementId(Convert.ToInt32(id["id"]));
                 else if (value is decimal || value is double) value = Convert.ToDouble(value, CultureInfo.InvariantCulture);
                 else if (value is long) value = Convert.ToInt32(value);
-                BuiltInParameter builtIn;
-                if (!System.Enum.TryParse(p.Key, out builtIn)) builtIn = BuiltInParameter.INVALID;
-                e.parameters[p.Key] = new Parameter(e, p.Key, builtIn, value, display, false);
+                e.parameters[p.Key] = new Parameter(e, p.Key, value, display, false);
             }
         }
 

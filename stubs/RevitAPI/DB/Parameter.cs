@@ -11,16 +11,14 @@ namespace Autodesk.Revit.DB
     {
         internal Element owner;
         internal readonly string key;
-        internal readonly BuiltInParameter builtIn;
         private object value;
         private string display;
         private readonly bool readOnly;
 
-        internal Parameter(Element owner, string key, BuiltInParameter builtIn, object value, string display, bool readOnly)
+        internal Parameter(Element owner, string key, object value, string display, bool readOnly)
         {
             this.owner = owner;
             this.key = key;
-            this.builtIn = builtIn;
             this.value = value;
             this.display = display;
             this.readOnly = readOnly;

@@ -17,7 +17,7 @@ namespace Autodesk.Revit.DB
             View3D view = new View3D { typeId = viewFamilyTypeId };
             document.AddElement(view);
             view.name = "3D View " + document.elements.Values.OfType<View3D>().Count();
-            view.parameters["VIEW_DISCIPLINE"] = new Parameter(view, "VIEW_DISCIPLINE", BuiltInParameter.VIEW_DISCIPLINE, 4095, null, false);
+            view.parameters["VIEW_DISCIPLINE"] = new Parameter(view, "VIEW_DISCIPLINE", 4095, null, false);
             return view;
         }
 
