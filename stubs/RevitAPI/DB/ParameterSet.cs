@@ -8,10 +8,9 @@ namespace Autodesk.Revit.DB
     {
         private readonly List<Parameter> items = new List<Parameter>();
 
-        public bool Insert(Parameter item)
+        internal void Insert(Parameter item)
         {
             items.Add(item);
-            return true;
         }
 
         public IEnumerator GetEnumerator()
