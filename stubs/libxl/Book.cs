@@ -8,8 +8,6 @@ namespace libxl
     public abstract class Book
     {
         private readonly IWorkbook m_workbook;
-        private string m_keyName;
-        private string m_key;
 
         protected Book(IWorkbook workbook)
         {
@@ -18,8 +16,6 @@ namespace libxl
 
         public void setKey(string name, string key)
         {
-            m_keyName = name;
-            m_key = key;
         }
 
         public Sheet addSheet(string name)

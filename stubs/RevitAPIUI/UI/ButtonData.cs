@@ -5,7 +5,6 @@ namespace Autodesk.Revit.UI
     public class ButtonData : RibbonItemData
     {
         internal object image;
-        internal object largeImage;
 
         internal ButtonData(string name, string text)
             : base(name)

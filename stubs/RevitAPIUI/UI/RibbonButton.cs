@@ -4,14 +4,11 @@ namespace Autodesk.Revit.UI
     /// <summary>A button. Images are WPF image sources, kept as objects so that no WPF type is loaded until a caller uses them.</summary>
     public class RibbonButton : RibbonItem
     {
-        private object image;
         private object largeImage;
 
         internal RibbonButton(ButtonData data)
             : base(data)
         {
-            image = data.image;
-            largeImage = data.largeImage;
         }
 
         public System.Windows.Media.ImageSource LargeImage
