@@ -2,6 +2,7 @@
 // Outside code (the GFC2 schema library) that is not available here; written from the add-in's calls.
 // Each attribute keeps its value in the object: setX stores it, getX returns it (a default, never
 // null, while unset), hasX tells whether it was set; list attributes have addX, getX(i), getXCount.
+// An attribute the add-in reads but never sets has only getX, which gives that default.
 // An attribute that refers to another entity holds the id its writing returned. When the entity is
 // written, the native writer stand-in (stubs/ObjectBuf) reads the set attributes back.
 using System.Collections.Generic;
