@@ -639,9 +639,19 @@ public class NGfc2FaceApron : NGfc2Entity
         return m_Material.HasValue;
     }
 
+    public void setOriginalMaterial(int value)
+    {
+        m_OriginalMaterial = value;
+    }
+
     public int getOriginalMaterial()
     {
         return m_OriginalMaterial.GetValueOrDefault();
+    }
+
+    public bool hasOriginalMaterial()
+    {
+        return m_OriginalMaterial.HasValue;
     }
 
     public void setThickness(double value)
@@ -704,9 +714,19 @@ public class NGfc2FaceBedding : NGfc2Entity
         return m_ConcType.GetValueOrDefault();
     }
 
+    public void setOriginalMaterial(int value)
+    {
+        m_OriginalMaterial = value;
+    }
+
     public int getOriginalMaterial()
     {
         return m_OriginalMaterial.GetValueOrDefault();
+    }
+
+    public bool hasOriginalMaterial()
+    {
+        return m_OriginalMaterial.HasValue;
     }
 
     public void setThickness(double value)
@@ -768,9 +788,19 @@ public class NGfc2FaceCanopy : NGfc2Entity
         return m_ConcType.GetValueOrDefault();
     }
 
+    public void setOriginalMaterial(int value)
+    {
+        m_OriginalMaterial = value;
+    }
+
     public int getOriginalMaterial()
     {
         return m_OriginalMaterial.GetValueOrDefault();
+    }
+
+    public bool hasOriginalMaterial()
+    {
+        return m_OriginalMaterial.HasValue;
     }
 
     public void setThickness(double value)
@@ -832,9 +862,19 @@ public class NGfc2FaceEave : NGfc2Entity
         return m_ConcType.GetValueOrDefault();
     }
 
+    public void setOriginalMaterial(int value)
+    {
+        m_OriginalMaterial = value;
+    }
+
     public int getOriginalMaterial()
     {
         return m_OriginalMaterial.GetValueOrDefault();
+    }
+
+    public bool hasOriginalMaterial()
+    {
+        return m_OriginalMaterial.HasValue;
     }
 
     public void setThickness(double value)
@@ -964,9 +1004,19 @@ public class NGfc2FaceFootStep : NGfc2Entity
         return m_Material.GetValueOrDefault();
     }
 
+    public void setOriginalMaterial(int value)
+    {
+        m_OriginalMaterial = value;
+    }
+
     public int getOriginalMaterial()
     {
         return m_OriginalMaterial.GetValueOrDefault();
+    }
+
+    public bool hasOriginalMaterial()
+    {
+        return m_OriginalMaterial.HasValue;
     }
 
     public void setTopElev(int value)
@@ -1064,9 +1114,19 @@ public class NGfc2FaceRaftFD : NGfc2Entity
         return m_ConcType.GetValueOrDefault();
     }
 
+    public void setOriginalMaterial(int value)
+    {
+        m_OriginalMaterial = value;
+    }
+
     public int getOriginalMaterial()
     {
         return m_OriginalMaterial.GetValueOrDefault();
+    }
+
+    public bool hasOriginalMaterial()
+    {
+        return m_OriginalMaterial.HasValue;
     }
 
     public void setThickness(double value)
@@ -1114,9 +1174,19 @@ public class NGfc2FaceSlab : NGfc2Entity
         return m_ConcType.GetValueOrDefault();
     }
 
+    public void setOriginalMaterial(int value)
+    {
+        m_OriginalMaterial = value;
+    }
+
     public int getOriginalMaterial()
     {
         return m_OriginalMaterial.GetValueOrDefault();
+    }
+
+    public bool hasOriginalMaterial()
+    {
+        return m_OriginalMaterial.HasValue;
     }
 
     public void setSlabType(NGfc2SlabType value)
@@ -1859,9 +1929,19 @@ public class NGfc2LineEave : NGfc2Entity
         return m_ConcType.GetValueOrDefault();
     }
 
+    public void setOriginalMaterial(int value)
+    {
+        m_OriginalMaterial = value;
+    }
+
     public int getOriginalMaterial()
     {
         return m_OriginalMaterial.GetValueOrDefault();
+    }
+
+    public bool hasOriginalMaterial()
+    {
+        return m_OriginalMaterial.HasValue;
     }
 
     public int getSection()
@@ -2074,9 +2154,19 @@ public class NGfc2LineHandrail : NGfc2Entity
         return m_Material.HasValue;
     }
 
+    public void setOriginalMaterial(int value)
+    {
+        m_OriginalMaterial = value;
+    }
+
     public int getOriginalMaterial()
     {
         return m_OriginalMaterial.GetValueOrDefault();
+    }
+
+    public bool hasOriginalMaterial()
+    {
+        return m_OriginalMaterial.HasValue;
     }
 
     public void setParapetSection(int value)
@@ -2181,9 +2271,19 @@ public class NGfc2LineInsulatingLayer : NGfc2Entity
         return m_Material.HasValue;
     }
 
+    public void setOriginalMaterial(int value)
+    {
+        m_OriginalMaterial = value;
+    }
+
     public int getOriginalMaterial()
     {
         return m_OriginalMaterial.GetValueOrDefault();
+    }
+
+    public bool hasOriginalMaterial()
+    {
+        return m_OriginalMaterial.HasValue;
     }
 
     public void setStartPtBtmElev(int value)
@@ -2384,9 +2484,19 @@ public class NGfc2LineParapet : NGfc2Entity
         return m_EndPtBottomElev.HasValue;
     }
 
+    public void setOriginalMaterial(int value)
+    {
+        m_OriginalMaterial = value;
+    }
+
     public int getOriginalMaterial()
     {
         return m_OriginalMaterial.GetValueOrDefault();
+    }
+
+    public bool hasOriginalMaterial()
+    {
+        return m_OriginalMaterial.HasValue;
     }
 
     public void setSection(int value)
@@ -2837,9 +2947,19 @@ public class NGfc2LineWallFaceFinish : NGfc2Entity
         return m_Material.HasValue;
     }
 
+    public void setOriginalMaterial(int value)
+    {
+        m_OriginalMaterial = value;
+    }
+
     public int getOriginalMaterial()
     {
         return m_OriginalMaterial.GetValueOrDefault();
+    }
+
+    public bool hasOriginalMaterial()
+    {
+        return m_OriginalMaterial.HasValue;
     }
 
     public void setStartPtBottomElev(int value)
@@ -3051,9 +3171,19 @@ public class NGfc2ParametricColumnBase : NGfc2Entity
         return m_IsEdge.HasValue;
     }
 
+    public void setOriginalMaterial(int value)
+    {
+        m_OriginalMaterial = value;
+    }
+
     public int getOriginalMaterial()
     {
         return m_OriginalMaterial.GetValueOrDefault();
+    }
+
+    public bool hasOriginalMaterial()
+    {
+        return m_OriginalMaterial.HasValue;
     }
 
     public void setSectionHeight1(int value)
@@ -3229,9 +3359,19 @@ public class NGfc2ParametricColumnCap : NGfc2Entity
         return m_IsEdge.HasValue;
     }
 
+    public void setOriginalMaterial(int value)
+    {
+        m_OriginalMaterial = value;
+    }
+
     public int getOriginalMaterial()
     {
         return m_OriginalMaterial.GetValueOrDefault();
+    }
+
+    public bool hasOriginalMaterial()
+    {
+        return m_OriginalMaterial.HasValue;
     }
 
     public void setSectionHeight1(int value)
@@ -3814,9 +3954,19 @@ public class NGfc2PointLintel : NGfc2Entity
         return m_Material.GetValueOrDefault();
     }
 
+    public void setOriginalMaterial(int value)
+    {
+        m_OriginalMaterial = value;
+    }
+
     public int getOriginalMaterial()
     {
         return m_OriginalMaterial.GetValueOrDefault();
+    }
+
+    public bool hasOriginalMaterial()
+    {
+        return m_OriginalMaterial.HasValue;
     }
 
     public void setPosition(NGfc2LintelPosition value)
