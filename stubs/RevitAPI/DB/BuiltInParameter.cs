@@ -3,7 +3,6 @@ namespace Autodesk.Revit.DB
 {
     public enum BuiltInParameter
     {
-        INVALID = -1,
         CONDUIT_DIAMETER = -1001001,
         ELEM_CATEGORY_PARAM = -1001002,
         ELEM_FAMILY_AND_TYPE_PARAM = -1001003,
