@@ -2,6 +2,7 @@
 // Outside code (the GFC2 schema library) that is not available here; written from the add-in's calls.
 // Each attribute keeps its value in the object: setX stores it, getX returns it (a default, never
 // null, while unset), hasX tells whether it was set; list attributes have addX, getX(i), getXCount.
+// An attribute the add-in reads but never sets has only getX, which gives that default.
 // An attribute that refers to another entity holds the id its writing returned. When the entity is
 // written, the native writer stand-in (stubs/ObjectBuf) reads the set attributes back.
 using System.Collections.Generic;
@@ -464,34 +465,14 @@ public class NGfc2CustomNormalFace : NGfc2Entity
     private int? m_ConcGrade;
     private double? m_Thickness;
 
-    public void setConcGrade(int value)
-    {
-        m_ConcGrade = value;
-    }
-
     public int getConcGrade()
     {
         return m_ConcGrade.GetValueOrDefault();
     }
 
-    public bool hasConcGrade()
-    {
-        return m_ConcGrade.HasValue;
-    }
-
-    public void setThickness(double value)
-    {
-        m_Thickness = value;
-    }
-
     public double getThickness()
     {
         return m_Thickness.GetValueOrDefault();
-    }
-
-    public bool hasThickness()
-    {
-        return m_Thickness.HasValue;
     }
 }
 
@@ -500,34 +481,14 @@ public class NGfc2CustomNormalLine : NGfc2Entity
     private int? m_ConcGrade;
     private int? m_Section;
 
-    public void setConcGrade(int value)
-    {
-        m_ConcGrade = value;
-    }
-
     public int getConcGrade()
     {
         return m_ConcGrade.GetValueOrDefault();
     }
 
-    public bool hasConcGrade()
-    {
-        return m_ConcGrade.HasValue;
-    }
-
-    public void setSection(int value)
-    {
-        m_Section = value;
-    }
-
     public int getSection()
     {
         return m_Section.GetValueOrDefault();
-    }
-
-    public bool hasSection()
-    {
-        return m_Section.HasValue;
     }
 }
 
@@ -536,34 +497,14 @@ public class NGfc2CustomNormalPoint : NGfc2Entity
     private int? m_ConcGrade;
     private int? m_Section;
 
-    public void setConcGrade(int value)
-    {
-        m_ConcGrade = value;
-    }
-
     public int getConcGrade()
     {
         return m_ConcGrade.GetValueOrDefault();
     }
 
-    public bool hasConcGrade()
-    {
-        return m_ConcGrade.HasValue;
-    }
-
-    public void setSection(int value)
-    {
-        m_Section = value;
-    }
-
     public int getSection()
     {
         return m_Section.GetValueOrDefault();
-    }
-
-    public bool hasSection()
-    {
-        return m_Section.HasValue;
     }
 }
 
@@ -678,19 +619,9 @@ public class NGfc2FaceApron : NGfc2Entity
         return m_ConcGrade.HasValue;
     }
 
-    public void setConcType(int value)
-    {
-        m_ConcType = value;
-    }
-
     public int getConcType()
     {
         return m_ConcType.GetValueOrDefault();
-    }
-
-    public bool hasConcType()
-    {
-        return m_ConcType.HasValue;
     }
 
     public void setMaterial(int value)
@@ -778,19 +709,9 @@ public class NGfc2FaceBedding : NGfc2Entity
         return m_ConcGrade.HasValue;
     }
 
-    public void setConcType(int value)
-    {
-        m_ConcType = value;
-    }
-
     public int getConcType()
     {
         return m_ConcType.GetValueOrDefault();
-    }
-
-    public bool hasConcType()
-    {
-        return m_ConcType.HasValue;
     }
 
     public void setOriginalMaterial(int value)
@@ -862,19 +783,9 @@ public class NGfc2FaceCanopy : NGfc2Entity
         return m_ConcGrade.HasValue;
     }
 
-    public void setConcType(int value)
-    {
-        m_ConcType = value;
-    }
-
     public int getConcType()
     {
         return m_ConcType.GetValueOrDefault();
-    }
-
-    public bool hasConcType()
-    {
-        return m_ConcType.HasValue;
     }
 
     public void setOriginalMaterial(int value)
@@ -946,19 +857,9 @@ public class NGfc2FaceEave : NGfc2Entity
         return m_ConcGrade.HasValue;
     }
 
-    public void setConcType(int value)
-    {
-        m_ConcType = value;
-    }
-
     public int getConcType()
     {
         return m_ConcType.GetValueOrDefault();
-    }
-
-    public bool hasConcType()
-    {
-        return m_ConcType.HasValue;
     }
 
     public void setOriginalMaterial(int value)
@@ -1098,19 +999,9 @@ public class NGfc2FaceFootStep : NGfc2Entity
         return m_Height.HasValue;
     }
 
-    public void setMaterial(int value)
-    {
-        m_Material = value;
-    }
-
     public int getMaterial()
     {
         return m_Material.GetValueOrDefault();
-    }
-
-    public bool hasMaterial()
-    {
-        return m_Material.HasValue;
     }
 
     public void setOriginalMaterial(int value)
@@ -1218,19 +1109,9 @@ public class NGfc2FaceRaftFD : NGfc2Entity
         return m_ConcGrade.HasValue;
     }
 
-    public void setConcType(int value)
-    {
-        m_ConcType = value;
-    }
-
     public int getConcType()
     {
         return m_ConcType.GetValueOrDefault();
-    }
-
-    public bool hasConcType()
-    {
-        return m_ConcType.HasValue;
     }
 
     public void setOriginalMaterial(int value)
@@ -1288,19 +1169,9 @@ public class NGfc2FaceSlab : NGfc2Entity
     private double? m_Thickness;
     private int? m_TopElev;
 
-    public void setConcType(int value)
-    {
-        m_ConcType = value;
-    }
-
     public int getConcType()
     {
         return m_ConcType.GetValueOrDefault();
-    }
-
-    public bool hasConcType()
-    {
-        return m_ConcType.HasValue;
     }
 
     public void setOriginalMaterial(int value)
@@ -1515,19 +1386,9 @@ public class NGfc2ForceNormalWall : NGfc2Entity
         return m_ConcGrade.HasValue;
     }
 
-    public void setConcType(int value)
-    {
-        m_ConcType = value;
-    }
-
     public int getConcType()
     {
         return m_ConcType.GetValueOrDefault();
-    }
-
-    public bool hasConcType()
-    {
-        return m_ConcType.HasValue;
     }
 
     public void setEndPtBtmElev(int value)
@@ -1620,34 +1481,14 @@ public class NGfc2ForceNormalWall : NGfc2Entity
         return m_Thickness.HasValue;
     }
 
-    public void setTieBar(int value)
-    {
-        m_TieBar = value;
-    }
-
     public int getTieBar()
     {
         return m_TieBar.GetValueOrDefault();
     }
 
-    public bool hasTieBar()
-    {
-        return m_TieBar.HasValue;
-    }
-
-    public void setVertDistributionBar(int value)
-    {
-        m_VertDistributionBar = value;
-    }
-
     public int getVertDistributionBar()
     {
         return m_VertDistributionBar.GetValueOrDefault();
-    }
-
-    public bool hasVertDistributionBar()
-    {
-        return m_VertDistributionBar.HasValue;
     }
 }
 
@@ -1765,34 +1606,14 @@ public class NGfc2LineBeam : NGfc2Entity
         return m_BeamType.HasValue;
     }
 
-    public void setConcGrade(int value)
-    {
-        m_ConcGrade = value;
-    }
-
     public int getConcGrade()
     {
         return m_ConcGrade.GetValueOrDefault();
     }
 
-    public bool hasConcGrade()
-    {
-        return m_ConcGrade.HasValue;
-    }
-
-    public void setConcType(int value)
-    {
-        m_ConcType = value;
-    }
-
     public int getConcType()
     {
         return m_ConcType.GetValueOrDefault();
-    }
-
-    public bool hasConcType()
-    {
-        return m_ConcType.HasValue;
     }
 
     public void setEndPtTopElev(int value)
@@ -1810,19 +1631,9 @@ public class NGfc2LineBeam : NGfc2Entity
         return m_EndPtTopElev.HasValue;
     }
 
-    public void setMaterial(int value)
-    {
-        m_Material = value;
-    }
-
     public int getMaterial()
     {
         return m_Material.GetValueOrDefault();
-    }
-
-    public bool hasMaterial()
-    {
-        return m_Material.HasValue;
     }
 
     public void setSection(int value)
@@ -1898,34 +1709,14 @@ public class NGfc2LineCoping : NGfc2Entity
         return m_AxisOffset.HasValue;
     }
 
-    public void setConcGrade(int value)
-    {
-        m_ConcGrade = value;
-    }
-
     public int getConcGrade()
     {
         return m_ConcGrade.GetValueOrDefault();
     }
 
-    public bool hasConcGrade()
-    {
-        return m_ConcGrade.HasValue;
-    }
-
-    public void setConcType(int value)
-    {
-        m_ConcType = value;
-    }
-
     public int getConcType()
     {
         return m_ConcType.GetValueOrDefault();
-    }
-
-    public bool hasConcType()
-    {
-        return m_ConcType.HasValue;
     }
 
     public void setEndPtTopElev(int value)
@@ -1943,24 +1734,9 @@ public class NGfc2LineCoping : NGfc2Entity
         return m_EndPtTopElev.HasValue;
     }
 
-    public void setMaterial(int value)
-    {
-        m_Material = value;
-    }
-
     public int getMaterial()
     {
         return m_Material.GetValueOrDefault();
-    }
-
-    public bool hasMaterial()
-    {
-        return m_Material.HasValue;
-    }
-
-    public void setMortarGrade(int value)
-    {
-        m_MortarGrade = value;
     }
 
     public int getMortarGrade()
@@ -1968,24 +1744,9 @@ public class NGfc2LineCoping : NGfc2Entity
         return m_MortarGrade.GetValueOrDefault();
     }
 
-    public bool hasMortarGrade()
-    {
-        return m_MortarGrade.HasValue;
-    }
-
-    public void setMortarType(int value)
-    {
-        m_MortarType = value;
-    }
-
     public int getMortarType()
     {
         return m_MortarType.GetValueOrDefault();
-    }
-
-    public bool hasMortarType()
-    {
-        return m_MortarType.HasValue;
     }
 
     public void setSection(int value)
@@ -2158,34 +1919,14 @@ public class NGfc2LineEave : NGfc2Entity
     private int? m_OriginalMaterial;
     private int? m_Section;
 
-    public void setConcGrade(int value)
-    {
-        m_ConcGrade = value;
-    }
-
     public int getConcGrade()
     {
         return m_ConcGrade.GetValueOrDefault();
     }
 
-    public bool hasConcGrade()
-    {
-        return m_ConcGrade.HasValue;
-    }
-
-    public void setConcType(int value)
-    {
-        m_ConcType = value;
-    }
-
     public int getConcType()
     {
         return m_ConcType.GetValueOrDefault();
-    }
-
-    public bool hasConcType()
-    {
-        return m_ConcType.HasValue;
     }
 
     public void setOriginalMaterial(int value)
@@ -2203,19 +1944,9 @@ public class NGfc2LineEave : NGfc2Entity
         return m_OriginalMaterial.HasValue;
     }
 
-    public void setSection(int value)
-    {
-        m_Section = value;
-    }
-
     public int getSection()
     {
         return m_Section.GetValueOrDefault();
-    }
-
-    public bool hasSection()
-    {
-        return m_Section.HasValue;
     }
 }
 
@@ -2245,34 +1976,14 @@ public class NGfc2LineFDBeam : NGfc2Entity
         return m_AxisOffset.HasValue;
     }
 
-    public void setConcGrade(int value)
-    {
-        m_ConcGrade = value;
-    }
-
     public int getConcGrade()
     {
         return m_ConcGrade.GetValueOrDefault();
     }
 
-    public bool hasConcGrade()
-    {
-        return m_ConcGrade.HasValue;
-    }
-
-    public void setConcType(int value)
-    {
-        m_ConcType = value;
-    }
-
     public int getConcType()
     {
         return m_ConcType.GetValueOrDefault();
-    }
-
-    public bool hasConcType()
-    {
-        return m_ConcType.HasValue;
     }
 
     public void setEndPtTopElev(int value)
@@ -2290,19 +2001,9 @@ public class NGfc2LineFDBeam : NGfc2Entity
         return m_EndPtTopElev.HasValue;
     }
 
-    public void setMaterial(int value)
-    {
-        m_Material = value;
-    }
-
     public int getMaterial()
     {
         return m_Material.GetValueOrDefault();
-    }
-
-    public bool hasMaterial()
-    {
-        return m_Material.HasValue;
     }
 
     public void setSection(int value)
@@ -2672,34 +2373,14 @@ public class NGfc2LineLinkBeam : NGfc2Entity
         return m_BeamSpans.Count;
     }
 
-    public void setConcGrade(int value)
-    {
-        m_ConcGrade = value;
-    }
-
     public int getConcGrade()
     {
         return m_ConcGrade.GetValueOrDefault();
     }
 
-    public bool hasConcGrade()
-    {
-        return m_ConcGrade.HasValue;
-    }
-
-    public void setConcType(int value)
-    {
-        m_ConcType = value;
-    }
-
     public int getConcType()
     {
         return m_ConcType.GetValueOrDefault();
-    }
-
-    public bool hasConcType()
-    {
-        return m_ConcType.HasValue;
     }
 
     public void setEndPtTopElev(int value)
@@ -2717,19 +2398,9 @@ public class NGfc2LineLinkBeam : NGfc2Entity
         return m_EndPtTopElev.HasValue;
     }
 
-    public void setMaterial(int value)
-    {
-        m_Material = value;
-    }
-
     public int getMaterial()
     {
         return m_Material.GetValueOrDefault();
-    }
-
-    public bool hasMaterial()
-    {
-        return m_Material.HasValue;
     }
 
     public void setSection(int value)
@@ -2788,34 +2459,14 @@ public class NGfc2LineParapet : NGfc2Entity
         return m_AxisOffset.HasValue;
     }
 
-    public void setConcGrade(int value)
-    {
-        m_ConcGrade = value;
-    }
-
     public int getConcGrade()
     {
         return m_ConcGrade.GetValueOrDefault();
     }
 
-    public bool hasConcGrade()
-    {
-        return m_ConcGrade.HasValue;
-    }
-
-    public void setConcType(int value)
-    {
-        m_ConcType = value;
-    }
-
     public int getConcType()
     {
         return m_ConcType.GetValueOrDefault();
-    }
-
-    public bool hasConcType()
-    {
-        return m_ConcType.HasValue;
     }
 
     public void setEndPtBottomElev(int value)
@@ -2883,19 +2534,9 @@ public class NGfc2LineRibbonWin : NGfc2Entity
 {
     private double? m_FrameThickness;
 
-    public void setFrameThickness(double value)
-    {
-        m_FrameThickness = value;
-    }
-
     public double getFrameThickness()
     {
         return m_FrameThickness.GetValueOrDefault();
-    }
-
-    public bool hasFrameThickness()
-    {
-        return m_FrameThickness.HasValue;
     }
 }
 
@@ -3077,24 +2718,9 @@ public class NGfc2LineStripFDUnit : NGfc2Entity
         return m_BottomElev.HasValue;
     }
 
-    public void setConcGrade(int value)
-    {
-        m_ConcGrade = value;
-    }
-
     public int getConcGrade()
     {
         return m_ConcGrade.GetValueOrDefault();
-    }
-
-    public bool hasConcGrade()
-    {
-        return m_ConcGrade.HasValue;
-    }
-
-    public void setConcType(int value)
-    {
-        m_ConcType = value;
     }
 
     public int getConcType()
@@ -3102,29 +2728,9 @@ public class NGfc2LineStripFDUnit : NGfc2Entity
         return m_ConcType.GetValueOrDefault();
     }
 
-    public bool hasConcType()
-    {
-        return m_ConcType.HasValue;
-    }
-
-    public void setMaterial(int value)
-    {
-        m_Material = value;
-    }
-
     public int getMaterial()
     {
         return m_Material.GetValueOrDefault();
-    }
-
-    public bool hasMaterial()
-    {
-        return m_Material.HasValue;
-    }
-
-    public void setMortarGrade(int value)
-    {
-        m_MortarGrade = value;
     }
 
     public int getMortarGrade()
@@ -3132,24 +2738,9 @@ public class NGfc2LineStripFDUnit : NGfc2Entity
         return m_MortarGrade.GetValueOrDefault();
     }
 
-    public bool hasMortarGrade()
-    {
-        return m_MortarGrade.HasValue;
-    }
-
-    public void setMortarType(int value)
-    {
-        m_MortarType = value;
-    }
-
     public int getMortarType()
     {
         return m_MortarType.GetValueOrDefault();
-    }
-
-    public bool hasMortarType()
-    {
-        return m_MortarType.HasValue;
     }
 
     public void setOffset(double value)
@@ -3208,34 +2799,14 @@ public class NGfc2LineTieBeam : NGfc2Entity
         return m_AxisOffset.HasValue;
     }
 
-    public void setConcGrade(int value)
-    {
-        m_ConcGrade = value;
-    }
-
     public int getConcGrade()
     {
         return m_ConcGrade.GetValueOrDefault();
     }
 
-    public bool hasConcGrade()
-    {
-        return m_ConcGrade.HasValue;
-    }
-
-    public void setConcType(int value)
-    {
-        m_ConcType = value;
-    }
-
     public int getConcType()
     {
         return m_ConcType.GetValueOrDefault();
-    }
-
-    public bool hasConcType()
-    {
-        return m_ConcType.HasValue;
     }
 
     public void setEndPtTopElev(int value)
@@ -3253,19 +2824,9 @@ public class NGfc2LineTieBeam : NGfc2Entity
         return m_EndPtTopElev.HasValue;
     }
 
-    public void setMaterial(int value)
-    {
-        m_Material = value;
-    }
-
     public int getMaterial()
     {
         return m_Material.GetValueOrDefault();
-    }
-
-    public bool hasMaterial()
-    {
-        return m_Material.HasValue;
     }
 
     public void setSection(int value)
@@ -3575,19 +3136,9 @@ public class NGfc2ParametricColumnBase : NGfc2Entity
         return m_ConcGrade.HasValue;
     }
 
-    public void setConcType(int value)
-    {
-        m_ConcType = value;
-    }
-
     public int getConcType()
     {
         return m_ConcType.GetValueOrDefault();
-    }
-
-    public bool hasConcType()
-    {
-        return m_ConcType.HasValue;
     }
 
     public void setHeight(double value)
@@ -3758,19 +3309,9 @@ public class NGfc2ParametricColumnCap : NGfc2Entity
         return m_ConcGrade.HasValue;
     }
 
-    public void setConcType(int value)
-    {
-        m_ConcType = value;
-    }
-
     public int getConcType()
     {
         return m_ConcType.GetValueOrDefault();
-    }
-
-    public bool hasConcType()
-    {
-        return m_ConcType.HasValue;
     }
 
     public void setHeight1(int value)
@@ -3979,24 +3520,9 @@ public class NGfc2ParametricIsolatedFDUnit : NGfc2Entity
         return m_ConcGrade.HasValue;
     }
 
-    public void setConcType(int value)
-    {
-        m_ConcType = value;
-    }
-
     public int getConcType()
     {
         return m_ConcType.GetValueOrDefault();
-    }
-
-    public bool hasConcType()
-    {
-        return m_ConcType.HasValue;
-    }
-
-    public void setMaterial(int value)
-    {
-        m_Material = value;
     }
 
     public int getMaterial()
@@ -4004,39 +3530,14 @@ public class NGfc2ParametricIsolatedFDUnit : NGfc2Entity
         return m_Material.GetValueOrDefault();
     }
 
-    public bool hasMaterial()
-    {
-        return m_Material.HasValue;
-    }
-
-    public void setMortarGrade(int value)
-    {
-        m_MortarGrade = value;
-    }
-
     public int getMortarGrade()
     {
         return m_MortarGrade.GetValueOrDefault();
     }
 
-    public bool hasMortarGrade()
-    {
-        return m_MortarGrade.HasValue;
-    }
-
-    public void setMortarType(int value)
-    {
-        m_MortarType = value;
-    }
-
     public int getMortarType()
     {
         return m_MortarType.GetValueOrDefault();
-    }
-
-    public bool hasMortarType()
-    {
-        return m_MortarType.HasValue;
     }
 
     public void setParams(int value)
@@ -4096,24 +3597,9 @@ public class NGfc2ParametricPileCapUnit : NGfc2Entity
         return m_ConcGrade.HasValue;
     }
 
-    public void setConcType(int value)
-    {
-        m_ConcType = value;
-    }
-
     public int getConcType()
     {
         return m_ConcType.GetValueOrDefault();
-    }
-
-    public bool hasConcType()
-    {
-        return m_ConcType.HasValue;
-    }
-
-    public void setMaterial(int value)
-    {
-        m_Material = value;
     }
 
     public int getMaterial()
@@ -4121,39 +3607,14 @@ public class NGfc2ParametricPileCapUnit : NGfc2Entity
         return m_Material.GetValueOrDefault();
     }
 
-    public bool hasMaterial()
-    {
-        return m_Material.HasValue;
-    }
-
-    public void setMortarGrade(int value)
-    {
-        m_MortarGrade = value;
-    }
-
     public int getMortarGrade()
     {
         return m_MortarGrade.GetValueOrDefault();
     }
 
-    public bool hasMortarGrade()
-    {
-        return m_MortarGrade.HasValue;
-    }
-
-    public void setMortarType(int value)
-    {
-        m_MortarType = value;
-    }
-
     public int getMortarType()
     {
         return m_MortarType.GetValueOrDefault();
-    }
-
-    public bool hasMortarType()
-    {
-        return m_MortarType.HasValue;
     }
 
     public void setOriginalMaterial(int value)
@@ -4258,34 +3719,14 @@ public class NGfc2PointColumn : NGfc2Entity
         return m_ConcGrade.HasValue;
     }
 
-    public void setConcType(int value)
-    {
-        m_ConcType = value;
-    }
-
     public int getConcType()
     {
         return m_ConcType.GetValueOrDefault();
     }
 
-    public bool hasConcType()
-    {
-        return m_ConcType.HasValue;
-    }
-
-    public void setNodeHoopBar(int value)
-    {
-        m_NodeHoopBar = value;
-    }
-
     public int getNodeHoopBar()
     {
         return m_NodeHoopBar.GetValueOrDefault();
-    }
-
-    public bool hasNodeHoopBar()
-    {
-        return m_NodeHoopBar.HasValue;
     }
 
     public void setSection(int value)
@@ -4483,34 +3924,14 @@ public class NGfc2PointLintel : NGfc2Entity
         return m_CenterAxisOffSet.HasValue;
     }
 
-    public void setConcGrade(int value)
-    {
-        m_ConcGrade = value;
-    }
-
     public int getConcGrade()
     {
         return m_ConcGrade.GetValueOrDefault();
     }
 
-    public bool hasConcGrade()
-    {
-        return m_ConcGrade.HasValue;
-    }
-
-    public void setConcType(int value)
-    {
-        m_ConcType = value;
-    }
-
     public int getConcType()
     {
         return m_ConcType.GetValueOrDefault();
-    }
-
-    public bool hasConcType()
-    {
-        return m_ConcType.HasValue;
     }
 
     public void setEndPtLenInWall(double value)
@@ -4528,19 +3949,9 @@ public class NGfc2PointLintel : NGfc2Entity
         return m_EndPtLenInWall.HasValue;
     }
 
-    public void setMaterial(int value)
-    {
-        m_Material = value;
-    }
-
     public int getMaterial()
     {
         return m_Material.GetValueOrDefault();
-    }
-
-    public bool hasMaterial()
-    {
-        return m_Material.HasValue;
     }
 
     public void setOriginalMaterial(int value)
@@ -4779,19 +4190,9 @@ public class NGfc2PointSlabHole : NGfc2Entity
 {
     private int? m_Section;
 
-    public void setSection(int value)
-    {
-        m_Section = value;
-    }
-
     public int getSection()
     {
         return m_Section.GetValueOrDefault();
-    }
-
-    public bool hasSection()
-    {
-        return m_Section.HasValue;
     }
 }
 
@@ -4818,19 +4219,9 @@ public class NGfc2PointTieColumn : NGfc2Entity
         return m_ConcGrade.HasValue;
     }
 
-    public void setConcType(int value)
-    {
-        m_ConcType = value;
-    }
-
     public int getConcType()
     {
         return m_ConcType.GetValueOrDefault();
-    }
-
-    public bool hasConcType()
-    {
-        return m_ConcType.HasValue;
     }
 
     public void setSection(int value)
@@ -5088,19 +4479,9 @@ public class NGfc2SectionIsolatedFDUnit : NGfc2Entity
         return m_ConcGrade.HasValue;
     }
 
-    public void setConcType(int value)
-    {
-        m_ConcType = value;
-    }
-
     public int getConcType()
     {
         return m_ConcType.GetValueOrDefault();
-    }
-
-    public bool hasConcType()
-    {
-        return m_ConcType.HasValue;
     }
 
     public void setHeight(double value)
@@ -5118,24 +4499,9 @@ public class NGfc2SectionIsolatedFDUnit : NGfc2Entity
         return m_Height.HasValue;
     }
 
-    public void setMaterial(int value)
-    {
-        m_Material = value;
-    }
-
     public int getMaterial()
     {
         return m_Material.GetValueOrDefault();
-    }
-
-    public bool hasMaterial()
-    {
-        return m_Material.HasValue;
-    }
-
-    public void setMortarGrade(int value)
-    {
-        m_MortarGrade = value;
     }
 
     public int getMortarGrade()
@@ -5143,24 +4509,9 @@ public class NGfc2SectionIsolatedFDUnit : NGfc2Entity
         return m_MortarGrade.GetValueOrDefault();
     }
 
-    public bool hasMortarGrade()
-    {
-        return m_MortarGrade.HasValue;
-    }
-
-    public void setMortarType(int value)
-    {
-        m_MortarType = value;
-    }
-
     public int getMortarType()
     {
         return m_MortarType.GetValueOrDefault();
-    }
-
-    public bool hasMortarType()
-    {
-        return m_MortarType.HasValue;
     }
 
     public void setSection(int value)
@@ -5221,19 +4572,9 @@ public class NGfc2SectionPileCapUnit : NGfc2Entity
         return m_ConcGrade.HasValue;
     }
 
-    public void setConcType(int value)
-    {
-        m_ConcType = value;
-    }
-
     public int getConcType()
     {
         return m_ConcType.GetValueOrDefault();
-    }
-
-    public bool hasConcType()
-    {
-        return m_ConcType.HasValue;
     }
 
     public void setHeight(double value)
@@ -5251,24 +4592,9 @@ public class NGfc2SectionPileCapUnit : NGfc2Entity
         return m_Height.HasValue;
     }
 
-    public void setMaterial(int value)
-    {
-        m_Material = value;
-    }
-
     public int getMaterial()
     {
         return m_Material.GetValueOrDefault();
-    }
-
-    public bool hasMaterial()
-    {
-        return m_Material.HasValue;
-    }
-
-    public void setMortarGrade(int value)
-    {
-        m_MortarGrade = value;
     }
 
     public int getMortarGrade()
@@ -5276,24 +4602,9 @@ public class NGfc2SectionPileCapUnit : NGfc2Entity
         return m_MortarGrade.GetValueOrDefault();
     }
 
-    public bool hasMortarGrade()
-    {
-        return m_MortarGrade.HasValue;
-    }
-
-    public void setMortarType(int value)
-    {
-        m_MortarType = value;
-    }
-
     public int getMortarType()
     {
         return m_MortarType.GetValueOrDefault();
-    }
-
-    public bool hasMortarType()
-    {
-        return m_MortarType.HasValue;
     }
 
     public void setOriginalMaterial(int value)
@@ -5353,24 +4664,9 @@ public class NGfc2SectionSump : NGfc2Entity
         return m_BottomSlabThick.HasValue;
     }
 
-    public void setConcGrade(int value)
-    {
-        m_ConcGrade = value;
-    }
-
     public int getConcGrade()
     {
         return m_ConcGrade.GetValueOrDefault();
-    }
-
-    public bool hasConcGrade()
-    {
-        return m_ConcGrade.HasValue;
-    }
-
-    public void setConcType(int value)
-    {
-        m_ConcType = value;
     }
 
     public int getConcType()
@@ -5378,24 +4674,9 @@ public class NGfc2SectionSump : NGfc2Entity
         return m_ConcType.GetValueOrDefault();
     }
 
-    public bool hasConcType()
-    {
-        return m_ConcType.HasValue;
-    }
-
-    public void setMaterial(int value)
-    {
-        m_Material = value;
-    }
-
     public int getMaterial()
     {
         return m_Material.GetValueOrDefault();
-    }
-
-    public bool hasMaterial()
-    {
-        return m_Material.HasValue;
     }
 
     public void setOutside(double value)
@@ -5482,19 +4763,9 @@ public class NGfc2SectionlPile : NGfc2Entity
         return m_ConcGrade.HasValue;
     }
 
-    public void setConcType(int value)
-    {
-        m_ConcType = value;
-    }
-
     public int getConcType()
     {
         return m_ConcType.GetValueOrDefault();
-    }
-
-    public bool hasConcType()
-    {
-        return m_ConcType.HasValue;
     }
 
     public void setHeight(double value)

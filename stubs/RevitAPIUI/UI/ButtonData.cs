@@ -5,7 +5,6 @@ namespace Autodesk.Revit.UI
     public class ButtonData : RibbonItemData
     {
         internal object image;
-        internal object largeImage;
 
         internal ButtonData(string name, string text)
             : base(name)
@@ -19,12 +18,6 @@ namespace Autodesk.Revit.UI
         {
             get { return (System.Windows.Media.ImageSource)image; }
             set { image = value; }
-        }
-
-        public System.Windows.Media.ImageSource LargeImage
-        {
-            get { return (System.Windows.Media.ImageSource)largeImage; }
-            set { largeImage = value; }
         }
     }
 }
