@@ -14,6 +14,8 @@ namespace Autodesk.Revit.DB
         OST_Stairs = -2000120,
         OST_StairsRailing = -2000126,
         OST_GenericModel = -2000151,
+        OST_CurtainWallPanels = -2000170,
+        OST_CurtainWallMullions = -2000171,
         OST_Ramps = -2000180,
         OST_Grids = -2000220,
         OST_Levels = -2000240,
