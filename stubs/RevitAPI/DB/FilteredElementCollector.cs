@@ -24,11 +24,12 @@ namespace Autodesk.Revit.DB
             items = elementIds.Select(document.GetElement).Where(e => e != null).Distinct().OrderBy(e => e.id).ToList();
         }
 
-        /// <summary>The elements shown in the view: model elements with a category, not hidden in it.</summary>
+        /// <summary>The elements shown in the view: model elements with a category, neither they nor their category hidden in it.</summary>
         public FilteredElementCollector(Document document, ElementId viewId)
         {
             View view = (View)document.GetElement(viewId);
-            items = document.elements.Values.Where(e => e.categoryId != -1 && !(e is ElementType) && !view.hidden.Contains(e.Id)).ToList();
+            items = document.elements.Values.Where(e => e.categoryId != -1 && !(e is ElementType) && !view.hidden.Contains(e.Id)
+                && !view.hiddenCategories.Contains(new ElementId(e.categoryId))).ToList();
         }
 
         public FilteredElementCollector OfClass(Type type)
