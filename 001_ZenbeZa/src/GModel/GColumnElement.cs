@@ -126,14 +126,36 @@ namespace ZenbeZa.GModel
                 // Both values null counts as a match. object.Equals would already treat it so.
                 if (v1 == null && v2 == null)
                     continue;
-                // Collection values such as BarSectionInfo are compared through their Equals,
-                // which for List means reference identity.
+                // Collection values such as BarSectionInfo are compared element by element.
+                if (v1 is System.Collections.IEnumerable && v2 is System.Collections.IEnumerable && !(v1 is string))
+                {
+                    if (!SequenceEquals((System.Collections.IEnumerable)v1, (System.Collections.IEnumerable)v2))
+                        return false;
+                    continue;
+                }
                 if (!object.Equals(v1, v2))
                 {
                     return false;
                 }
             }
             return true;
+        }
+
+        private static bool SequenceEquals(System.Collections.IEnumerable a, System.Collections.IEnumerable b)
+        {
+            System.Collections.IEnumerator ea = a.GetEnumerator();
+            System.Collections.IEnumerator eb = b.GetEnumerator();
+            while (true)
+            {
+                bool ma = ea.MoveNext();
+                bool mb = eb.MoveNext();
+                if (ma != mb)
+                    return false;
+                if (!ma)
+                    return true;
+                if (!object.Equals(ea.Current, eb.Current))
+                    return false;
+            }
         }
     }
 }
