@@ -122,16 +122,16 @@ namespace ZenbeZa.GModel.Structure
 
             if (pElement.GGJType.Equals(GGJType))
             {
-                // The bar strings are compared through Equals on the other element's values, so a
-                // null there throws.
+                // The bar strings are compared through the static string.Equals, so null values
+                // compare without throwing.
                 if (pElement.SpanCount.Equals(SpanCount) &&
                     Math.Abs(pElement.SectionWidth_JZBZ - SectionWidth_JZBZ) < 0.001 &&
                     Math.Abs(pElement.SectionHeight_JZBZ - SectionHeight_JZBZ) < 0.001 &&
-                    pElement.TopThroughBar.Equals(TopThroughBar) &&
-                    pElement.BottomThroughBar.Equals(BottomThroughBar) &&
-                    pElement.SideBar
-                            .Equals(SideBar) &&
-                    pElement.HoopBar.Equals(HoopBar))
+                    string.Equals(pElement.TopThroughBar, TopThroughBar) &&
+                    string.Equals(pElement.BottomThroughBar, BottomThroughBar) &&
+                    string.Equals(pElement.SideBar,
+                            SideBar) &&
+                    string.Equals(pElement.HoopBar, HoopBar))
                 {
                     bEqual = true;
                 }
