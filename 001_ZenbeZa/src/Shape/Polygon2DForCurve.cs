@@ -119,12 +119,11 @@ namespace ZenbeZa.Shape
                 return false;
             }
             Polygon2DForCurve pPoly = obj as Polygon2DForCurve;
-            // Only the curve counts are compared, so two polygons with the same number of curves
-            // are equal whatever their geometry.
+            // The curve counts are compared first, then the geometry as given by ToString.
             if(pPoly.m_CurveList.Count != m_CurveList.Count)
                return false;
 
-            return true;
+            return pPoly.ToString() == ToString();
         }
     }
 }
