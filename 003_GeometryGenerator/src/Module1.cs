@@ -294,13 +294,16 @@ internal partial class Module1
 
             FaceBoundaryies pFaceBoundary;
             // Boundaries are built once per face and cached in the dictionary. The cache entry is
-            // stored before its curves are filled in. When the dictionary is null, the else branch
-            // indexes it.
-            if (pDictBoundaries!=null && !(pDictBoundaries.ContainsKey(pFace)))
+            // stored before its curves are filled in. When the dictionary is null, the boundaries
+            // are built without caching.
+            if (pDictBoundaries==null || !(pDictBoundaries.ContainsKey(pFace)))
             {
                 pFaceBoundary = new FaceBoundaryies();
                 // 查找是否是退化边界
-                pDictBoundaries[pFace] = pFaceBoundary;
+                if (pDictBoundaries != null)
+                {
+                    pDictBoundaries[pFace] = pFaceBoundary;
+                }
 
                 List<XYZ> pts = null;
                 List<XYZ> pts1 = null;
