@@ -669,7 +669,7 @@ namespace Revit2GFCCore.ElementTransformation
 
                                 if (!string.IsNullOrEmpty(sortTempType))
                                 {
-                                    transedGldType = PossibleGldTable.First();
+                                    transedGldType = sortTempType;
                                     transedProfession = tempType;
                                     transedSubGldType = GetSubGldType(transedGldType);
                                     return;
@@ -690,7 +690,7 @@ namespace Revit2GFCCore.ElementTransformation
 
                             if (!string.IsNullOrEmpty(sortTempType))
                             {
-                                transedGldType = PossibleGldTable.First();
+                                transedGldType = sortTempType;
                                 transedProfession = tempType;
                                 transedSubGldType = GetSubGldType(transedGldType);
                                 return;
