@@ -957,8 +957,8 @@ namespace Revit2GFCCore
                     return new List<Element>();
                 }
 
-                List<BoundingBoxIsInsideFilter> insideFilters = new List<BoundingBoxIsInsideFilter>();
-                List<BoundingBoxIntersectsFilter> intersectFilters = new List<BoundingBoxIntersectsFilter>();
+                Dictionary<RevitData, BoundingBoxIsInsideFilter> insideFilters = new Dictionary<RevitData, BoundingBoxIsInsideFilter>();
+                Dictionary<RevitData, BoundingBoxIntersectsFilter> intersectFilters = new Dictionary<RevitData, BoundingBoxIntersectsFilter>();
                 // The element's box is moved into host coordinates, then back into each model's
                 // local coordinates to build that model's filter.
                 Outline outline = new Outline(
@@ -974,20 +974,20 @@ namespace Revit2GFCCore
 
                     if (!subOutline.IsEmpty)
                     {
-                        insideFilters.Add(new BoundingBoxIsInsideFilter(subOutline, 0.05));
-                        intersectFilters.Add(new BoundingBoxIntersectsFilter(subOutline, 0.10));
+                        insideFilters[itemA] = new BoundingBoxIsInsideFilter(subOutline, 0.05);
+                        intersectFilters[itemA] = new BoundingBoxIntersectsFilter(subOutline, 0.10);
                     }
                 }
 
                 List<Element> tempSet = new List<Element>();
                 foreach (var item in listData)
                 {
-                    // Candidate IDs come from every model but are collected against each document
-                    // in turn.
-                    List<ElementId> elemIds = allElements
+                    // Candidate IDs come from this model only and are collected against its own
+                    // document.
+                    List<ElementId> elemIds = item.FilterElementByGLDType_All(strParent)
                         .Select(element => element.Id).ToList();
 
-                    foreach (BoundingBoxIsInsideFilter filter in insideFilters)
+                    foreach (BoundingBoxIsInsideFilter filter in insideFilters.Where(f => f.Key == item).Select(f => f.Value))
                     {
                         if ((elemIds.Any()))
                         {
@@ -1001,7 +1001,7 @@ namespace Revit2GFCCore
                         }
                     }
 
-                    foreach (BoundingBoxIntersectsFilter filter in intersectFilters)
+                    foreach (BoundingBoxIntersectsFilter filter in intersectFilters.Where(f => f.Key == item).Select(f => f.Value))
                     {
                         if ((elemIds.Any()))
                         {
