@@ -328,10 +328,18 @@ namespace ModelCheck
             {
                 foreach (CheckResult result in top.Value)
                 {
-                    elems1.Add(doc.GetElement(new ElementId(result.CurElement.Id)));
+                    Element checkedElem = doc.GetElement(new ElementId(result.CurElement.Id));
+                    if (checkedElem != null)
+                    {
+                        elems1.Add(checkedElem);
+                    }
                     foreach (ElementId id in result.RelationIDs())
                     {
-                        elems1.Add(doc.GetElement(id));
+                        Element relatedElem = doc.GetElement(id);
+                        if (relatedElem != null)
+                        {
+                            elems1.Add(relatedElem);
+                        }
                     }
                 }
             }
@@ -438,10 +446,18 @@ namespace ModelCheck
             {
                 foreach (CheckResult result in top.Value)
                 {
-                    elems1.Add(doc.GetElement(new ElementId(result.CurElement.Id)));
+                    Element checkedElem = doc.GetElement(new ElementId(result.CurElement.Id));
+                    if (checkedElem != null)
+                    {
+                        elems1.Add(checkedElem);
+                    }
                     foreach (ElementId id in result.RelationIDs())
                     {
-                        elems1.Add(doc.GetElement(id));
+                        Element relatedElem = doc.GetElement(id);
+                        if (relatedElem != null)
+                        {
+                            elems1.Add(relatedElem);
+                        }
                     }
                 }
             }
