@@ -39,7 +39,7 @@ namespace ModelCheck.GChecker
                 result.State = RepairState.Manual;
                 result.Perfect = false;
                 result.CurElement = new CheckObject(obj.Origin.RvtEle.Id.IntegerValue, obj.Origin.DocId, type);
-                result.CheckKind = CheckKind.OpenningAndHost;
+                result.CheckKind = CheckKind.SurfaceAndStructureLayer;
                 result.Content = CheckKindUtil.ToString(result.CheckKind);
                 result.Descript = ToDescript(obj, "无主体");
                 results.Add(result);
