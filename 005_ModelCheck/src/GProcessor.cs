@@ -144,6 +144,7 @@ namespace ModelCheck
                         {
                             t.RollBack();
                         }
+                        return false;
                     }
                 }
 
