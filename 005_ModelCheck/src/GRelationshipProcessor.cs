@@ -76,14 +76,14 @@ namespace ModelCheck
             BoundingBoxXYZ box = source.get_BoundingBox(null);
            
             //查找附近相关的父类构件。
-            var datas = from e in RevitModel.Current().RevitDataCollection where ((RevitData)e).UniqueID == obj.Id select e;
+            var datas = from e in RevitModel.Current().RevitDataCollection where ((RevitData)e).UniqueID == obj.Document select e;
             // Neighbours are searched only when the model data holds an entry whose UniqueID
-            // equals the element id; otherwise only the element itself is returned.
+            // equals the element's document id; otherwise only the element itself is returned.
             if (datas.Count() > 0)
             {
                 Revit2GFCModel.RevitData revitData = datas.First();
                 IList<Element> parentElems = revitData.FilterElementByGLDType(slParents.ToArray());
-                parentElems.Select(e => e.Id).ToList();
+                var parentIds = parentElems.Select(e => e.Id).ToList();
                 FilteredElementCollector collector = new FilteredElementCollector(doc);
 
                 Outline outline = new Outline(box.Min, box.Max);
@@ -99,15 +99,14 @@ namespace ModelCheck
                         boundFilter
                     });
                 IList<Element> eParents = 
-                        collector.WherePasses(intersectOrFilter).WherePasses(intersectFilter).ToElements();
-                // Each neighbour is converted with the element type of the source element, not of
-                // the neighbour.
+                        collector.WherePasses(intersectOrFilter).WherePasses(intersectFilter).ToElements().Where(e => parentIds.Contains(e.Id)).ToList();
+                // Each neighbour is converted with its own element type.
                 foreach (Element parentElem in eParents)
                 {
                     GCacheObject objeParentCache = new GCacheObject();
                     objeParentCache.DocId = obj.Document;
                     objeParentCache.ElementType = GElementTypeConvertor.Current().ToElementType(
-                        revitData.GetGLDType(source)).First();
+                        revitData.GetGLDType(parentElem)).First();
                     objeParentCache.RvtEle = parentElem;
                     objeParentCache.Transform = trans;
                     GConverter converterParent = GConvertExecutor.Instance().QueryConverter(objeParentCache.ElementType);
