@@ -209,15 +209,21 @@ namespace ModelCheck
                         }
                         catch (Exception)
                         {
-                            // A failure while creating the view leaves view null or uncommitted;
+                            // A failure while creating the view leaves view null;
                             // the null check below then aborts the locate.
                             if (tx.GetStatus() == TransactionStatus.Started)
                             {
                                 tx.RollBack();
                             }
+                            view = null;
                         }
 
                     }
+                }
+
+                if (view == null)
+                {
+                    return false;
                 }
 
                 // Switching the active view opens it, so its UIView can only be found afterwards.
