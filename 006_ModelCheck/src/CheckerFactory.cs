@@ -173,6 +173,7 @@ namespace ModelCheck
 
             //处理中使用事务组防止修改Revit中内容
             TransactionGroup tg = new TransactionGroup(curdata.Document);
+            bool bFailed = false;
             try
             {
                 //第一步,模型清理
@@ -235,10 +236,12 @@ namespace ModelCheck
             {
                 // On failure the group is rolled back here, and the finally repeats the check so
                 // the rollback happens only once.
+                bFailed = true;
                 if (tg.GetStatus() == TransactionStatus.Started)
                 {
                     tg.RollBack();
                 }
+                throw;
             }
             finally
             {
@@ -246,9 +249,12 @@ namespace ModelCheck
                 {
                     tg.RollBack();
                 }
-                // Results are written to the document on every exit path, including cancel and
-                // error, after the rollback.
-                CheckResultController.WriteData2Document(curResultModel);
+                // Results are written to the document on every exit path except error, including
+                // cancel, after the rollback.
+                if (!bFailed)
+                {
+                    CheckResultController.WriteData2Document(curResultModel);
+                }
             }
 
         }
