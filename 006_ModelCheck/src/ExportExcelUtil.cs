@@ -33,7 +33,12 @@ namespace ModelCheck
                 objSheet = objWorkbook.Worksheets[1];
                 // An empty result list returns false before any header is written, and nothing is
                 // saved.
-                if (list.Count == 0) return false;
+                if (list.Count == 0)
+                {
+                    objWorkbook.Close(false);
+                    objApp.Quit();
+                    return false;
+                }
                 ProgressBarForm progress = new ProgressBarForm();
                 // excelType 0 gives the eight-column check layout; every other value gets the
                 // three-column report header.
