@@ -95,9 +95,8 @@ namespace ModelCheck
             }
             try
             {
-                // Handle's result is thrown away and both paths return null, so overflow beyond
-                // the host is never reported from Check.
-                Handle(element, host as Wall);
+                // Handle's result is returned; an exception during the check yields null.
+                return Handle(element, host as Wall);
             }
             catch
             {
