@@ -171,7 +171,8 @@ namespace ModelCheck
             {
                 // Only the stored related ids are re-tested, not the whole model, so a new overlap
                 // will not clear or extend this result.
-                var isIntersectElement = GetRelationElement(curElement, result.RelationIDs());
+                List<ElementId> relationIds = result.RelationIDs().Where(id => null != curDoc.GetElement(id)).ToList();
+                var isIntersectElement = 0 == relationIds.Count ? null : GetRelationElement(curElement, relationIds);
                 if (null == isIntersectElement || 0 == isIntersectElement.Count)
                     isFinished = true;
             }
