@@ -73,6 +73,10 @@ namespace ModelCheck
             {
                 elementIds.Add(nativeElement.Id);
             }
+            if (elementIds.Count == 0)
+            {
+                return new List<Element>();
+            }
             // The inside and intersect tests both use a 0.1 tolerance in internal units, so hosts
             // that just touch the box still qualify.
             BoundingBoxIsInsideFilter insideFilter = new BoundingBoxIsInsideFilter(outline, 0.1);
@@ -140,8 +144,8 @@ namespace ModelCheck
             {
                 foreach (Wall hostCandidate in potentialWalls)
                 {
-                    // A finish that is not a Wall arrives as null, gets double.MaxValue distance
-                    // and can never find a host.
+                    // A finish that is not a Wall arrives as null, which canBeHost rejects, so
+                    // it can never find a host.
                     if (canBeHost(element as Wall, hostCandidate))
                     {
                         hasHost = true;
@@ -166,7 +170,7 @@ namespace ModelCheck
         {
             // Example: widths 0.2 and 0.8 allow a centre distance up to 0.5 plus 0.01 tolerance.
             // At 0.52 the walls are apart; at 0.50 they touch.
-            if (GetDistanceBetweenWall(surface, host) - (surface.Width + host.Width) / 2 > 0.01)
+            if (null == surface || GetDistanceBetweenWall(surface, host) - (surface.Width + host.Width) / 2 > 0.01)
             {
                 return false;
             }
