@@ -25,8 +25,10 @@ namespace ModelCheck
             Wall wall = element as Wall;
             if (null == wall)
                 return null;
-            // This assumes the wall type has a compound structure.
+            // Wall types without a compound structure are not checked.
             CompoundStructure compoundStructure = wall.WallType.GetCompoundStructure();
+            if (null == compoundStructure)
+                return null;
             int coreLevelIndex = compoundStructure.GetFirstCoreLayerIndex();
             // Only the first core layer is tested; other core layers can still lack a material.
             if (compoundStructure.GetMaterialId(coreLevelIndex).IntegerValue != ElementId.InvalidElementId.IntegerValue)
