@@ -374,7 +374,7 @@ namespace Revit2GFCCore
                 if (RevitModel.Current().ProductName == "GMP")
                 {
                     XmlNodeList gtjNodeList = doc.SelectNodes("KeywordConfig/ElementKeyword/Type");
-                    if (gtjNodeList == null || gtjNodeList.Count == 0)
+                    if ((gtjNodeList == null || gtjNodeList.Count == 0) && string.Compare(strCfg, Global.Current().WorkPath + "\\Keywords.xml", true) != 0)
                     {
                         File.Delete(strCfg);
                     }
@@ -383,9 +383,12 @@ namespace Revit2GFCCore
             }
             catch (Exception)
             {
-                // On a load failure the file at strCfg is deleted. This can be the work-path
-                // default when no user copy exists.
-                File.Delete(strCfg);
+                // On a load failure the user copy at strCfg is deleted. The work-path default is
+                // kept when no user copy exists.
+                if (string.Compare(strCfg, Global.Current().WorkPath + "\\Keywords.xml", true) != 0)
+                {
+                    File.Delete(strCfg);
+                }
                 return false;
             }
             XmlNodeList gtjTypeNodeList = doc.SelectNodes("KeywordConfig/ElementKeyword/Type");
