@@ -609,9 +609,13 @@ namespace Revit2GFCCore.ElementTransformation
                 return;
             }
             // Null means PreliminaryTrans already settled the result, so the outputs are left
-            // untouched.
+            // untouched apart from the accessory marker.
             if(PreliminaryTransNormerixTable == null)
             {
+                if (NoProfessionElements.Contains(GetSimpleNormerixTypeName(transedNormerixType)))
+                {
+                    transedProfession = AccessoriesProfession;
+                }
                 return;
             }
             if (string.IsNullOrEmpty(transedProfession))
