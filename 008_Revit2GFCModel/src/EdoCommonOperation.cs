@@ -657,10 +657,9 @@ namespace Revit2GFCModel
 		}
 		public int GetHashCode(Curve obj)
 		{
-			// The hash uses reference identity, while Equals matches endpoints within tolerance.
-			// Two distinct curve objects with the same endpoints usually land in different
-			// buckets, so hashed lookups will not treat them as equal.
-			return (obj as object).GetHashCode();
+			// The hash is constant, because Equals matches endpoints within tolerance and in either
+			// direction. All curves share one bucket, so hashed lookups fall back to Equals.
+			return 0;
 		}
 	}
 	public class ElementCategoryComparer : IComparer<Element>
@@ -703,9 +702,9 @@ namespace Revit2GFCModel
 			int index_x = typeSequence.IndexOf(x.Category.Id.IntegerValue);
 			int index_y = typeSequence.IndexOf(y.Category.Id.IntegerValue);
 
-			// This never returns 0, even when x and y are the same category. A category missing
+			// This returns 0 when x and y have the same index. A category missing
 			// from typeSequence gets index -1, so it sorts ahead of every listed category.
-			return (index_x < index_y ? -1 : 1);
+			return index_x.CompareTo(index_y);
 		}
 	}
 
