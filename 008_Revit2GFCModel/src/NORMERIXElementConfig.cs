@@ -4,8 +4,8 @@ using System.Collections.Generic;
 namespace Revit2GFCModel
 {
     /// <summary>
-    /// The comparer relies on Equals, which matches Category ignoring case. GetHashCode is not
-    /// overridden, so use in a hash set or dictionary will not merge equal configs.
+    /// The comparer relies on Equals, which matches Category ignoring case. GetHashCode hashes
+    /// Category ignoring case, so use in a hash set or dictionary merges equal configs.
     /// </summary>
     public class NORMERIXElementConfigComparer : IEqualityComparer<NORMERIXElementConfig>
     {
@@ -18,7 +18,7 @@ namespace Revit2GFCModel
 
         public int GetHashCode(NORMERIXElementConfig obj)
         {
-            return obj.GetHashCode();
+            return obj.Category == null ? 0 : StringComparer.OrdinalIgnoreCase.GetHashCode(obj.Category);
         }
     }
 
