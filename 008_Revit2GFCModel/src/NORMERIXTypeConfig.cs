@@ -4,8 +4,8 @@ namespace Revit2GFCModel
 {
     /// <summary>
     /// Equality is delegated to NORMERIXTypeConfig.Equals, which compares CategoryName only.
-    /// GetHashCode still comes from the reference, so hashed collections can treat equal configs as
-    /// different.
+    /// GetHashCode is derived from CategoryName with the same case-insensitive rule, so equal configs
+    /// hash alike.
     /// </summary>
     internal class NORMERIXTypeConfigComparer : IEqualityComparer<NORMERIXTypeConfig>
     {
@@ -18,7 +18,7 @@ namespace Revit2GFCModel
 
         public int GetHashCode(NORMERIXTypeConfig obj)
         {
-            return obj.GetHashCode();
+            return obj.CategoryName == null ? 0 : System.StringComparer.CurrentCultureIgnoreCase.GetHashCode(obj.CategoryName);
         }
     }
 }
