@@ -286,7 +286,7 @@ namespace Revit2GFCModel
             {
                 var entry = symbolTable.ElementAt(i);
                 // A type is dropped only when none of its elements are valid. A partly deleted
-                // type keeps its invalid elements in its set.
+                // type keeps only its valid elements in its set.
                 var temp = entry.Value.Where(p =>
                 {
                     return p.IsValidObject;
@@ -348,6 +348,10 @@ namespace Revit2GFCModel
                     // Stepping back after the removal re-examines the entry that shifted into
                     // position i.
                     i--;
+                }
+                else if (temp.Count < entry.Value.Count)
+                {
+                    symbolTable[entry.Key] = new HashSet<Element>(temp, ElementComparer.Comparer);
                 }
             }
 
