@@ -198,13 +198,15 @@ namespace RevitExport.FENSALIX
         }
 
         /// <summary>
-        /// Sorts by elevation descending: a lower left floor ranks after the right one. It never
-        /// returns 0, so floors at equal elevation keep no fixed order.
+        /// Sorts by elevation descending: a lower left floor ranks after the right one. Floors at
+        /// equal elevation compare as equal, so their relative order is not fixed.
         /// </summary>
         public int FloorComparison(GFloor left, GFloor right)
         {
-            if (left != null && right != null && left.Elevation < right.Elevation) return 1;
-            else return -1;
+            if (ReferenceEquals(left, right)) return 0;
+            if (left == null) return -1;
+            if (right == null) return 1;
+            return right.Elevation.CompareTo(left.Elevation);
         }
     }
 }
