@@ -81,7 +81,10 @@ namespace Revit2GFCModel
             if (x.Elevation > y.Elevation)
                 return 1;
 
-            return -1;
+            if (x.Elevation < y.Elevation)
+                return -1;
+
+            return 0;
         }
 
         /// <summary>
@@ -95,7 +98,10 @@ namespace Revit2GFCModel
             if (x.Elevation < y.Elevation)
                 return 1;
 
-            return -1;
+            if (x.Elevation > y.Elevation)
+                return -1;
+
+            return 0;
         }
 
         /// <summary>
