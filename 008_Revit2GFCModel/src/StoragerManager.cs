@@ -513,7 +513,7 @@ namespace Revit2GFCModel
                     {
                         //检测数据结构是否变化
                         Dictionary<string, object> preDataStruct = GetExtensiveDataBySchema(schema);
-                        if (preDataStruct.Count != 0)
+                        if (preDataStruct != null && preDataStruct.Count != 0)
                         {
                             // Only added or removed keys count as a change. A key whose value type
                             // changed is not detected here.
@@ -943,7 +943,7 @@ namespace Revit2GFCModel
 
         /// <summary>
         /// Returns null when either the storage element or the entity is missing.
-        /// WriteExtensiveData takes Count on this result, so it needs a stored entity to exist.
+        /// WriteExtensiveData treats a null result as having no earlier data.
         /// </summary>
         Dictionary<string, object> GetExtensiveDataBySchema(Schema schema)
         {
