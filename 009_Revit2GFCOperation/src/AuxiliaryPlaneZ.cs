@@ -109,7 +109,7 @@ namespace Revit2GFCOperation
             {
                 // The edges are brought into the plane's local frame so the 2D ray test works in
                 // its XY.
-                cvArray.Append(cv.CreateTransformed(trInverse.Inverse));
+                cvArray.Append(cv.CreateTransformed(_trForm).CreateTransformed(trInverse.Inverse));
             }
             return PolygonUtils.IsInside(trInverse.Inverse.OfPoint(pt), cvArray);
         }
