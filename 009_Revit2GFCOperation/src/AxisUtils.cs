@@ -339,11 +339,11 @@ namespace Revit2GFCOperation
                 }
                 else
                 {
-                    // horDatas[i] is the item added just before this arc, one slot behind because
-                    // of the origin item. The first arc stores its full radius and later arcs
-                    // store their increment. For example, radii 3000 and 5000 give 3000, then
-                    // 2000.
-                    axisData.distance = UnitConverter.CovertFromAPI(arcBegin.Radius, "Millimeters") - horDatas[i].distance;
+                    // The previous arc's radius is subtracted from this arc's radius. The first arc
+                    // stores its full radius and later arcs store their increment. For example,
+                    // radii 3000 and 5000 give 3000, then 2000.
+                    Arc arcPrev = axis.GetAt(i - 1, GridArrayType.eParalle).Curve as Arc;
+                    axisData.distance = UnitConverter.CovertFromAPI(arcBegin.Radius, "Millimeters") - UnitConverter.CovertFromAPI(arcPrev.Radius, "Millimeters");
                 }
                 horDatas.Add(axisData);
             }
