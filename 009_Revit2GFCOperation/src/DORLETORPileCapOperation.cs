@@ -130,7 +130,7 @@ namespace Revit2GFCOperation
                     Height = Height
                 };
             }
-            else if (arrTemp.Size == 1 && arrTemp[0] is Arc)
+            else if (IsCircleLoop(arrTemp))
             {
                 Arc arc = arrTemp[0] as Arc;
                 section = new CircleSection()
@@ -148,6 +148,18 @@ namespace Revit2GFCOperation
             // rectangles and circles.
             section.BoundaryUV = ConvertXYZ2UV(arrTemp);
             return section;
+        }
+
+        private static bool IsCircleLoop(CurveArray curves)
+        {
+            if (curves.Size == 0 || !(curves[0] is Arc first)) return false;
+            double total = 0;
+            foreach (Curve curve in curves)
+            {
+                if (!(curve is Arc arc) || !arc.Center.IsAlmostEqualTo(first.Center) || Math.Abs(arc.Radius - first.Radius) > 0.001) return false;
+                total += arc.Length;
+            }
+            return Math.Abs(total - 2 * Math.PI * first.Radius) < 0.001;
         }
 
         private static List<List<UV>> ConvertXYZ2UV(CurveArray curves)
