@@ -14,6 +14,7 @@ namespace Revit2GFCOperation
         public static Element GetHostFloor(Element element, RevitData data)
         {
             List<ElementId> listFloor = data.FilterElementByNORMERIXType(new string[] { "现浇板" }).Select(curEle => curEle.Id).ToList();
+            if (listFloor.Count < 1) return null;
             BoundingBoxXYZ bbox = element.get_BoundingBox(null);
             Outline outline = new Outline(bbox.Min, bbox.Max);
             // The 0.1 tolerance on both filters lets slabs that only touch the part's box within
