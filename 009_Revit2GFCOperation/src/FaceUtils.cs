@@ -31,10 +31,9 @@ namespace Revit2GFCOperation
             // minimum.
             if (cost_costform <= cost_costform2)
             {
-                // If the right face lies wholly inside the left face's range, this returns the
-                // left top minus the right bottom. That can be larger than the right face's own
-                // height.
-                num = cost_costform1 - cost_costform2;
+                // The overlap ends at the lower of the two tops, so a right face lying wholly
+                // inside the left face's range gives the right face's own height.
+                num = Math.Min(cost_costform1, cost_costform3) - cost_costform2;
               
                 if (!(num < 0))
                 {
@@ -47,7 +46,7 @@ namespace Revit2GFCOperation
             }
             else
             {
-                double num2 = cost_costform3 - cost_costform;
+                double num2 = Math.Min(cost_costform1, cost_costform3) - cost_costform;
                 if (!(num2 < 0))
                 {
                     result = num2;
@@ -1022,9 +1021,8 @@ namespace Revit2GFCOperation
             {
                 return 0.0;
             }
-            // GetCompoundStructure may return null for types without layers. The other thickness
-            // helpers check for this case, but this call does not.
-            return (elementType as HostObjAttributes).GetCompoundStructure().GetWidth();
+            // GetCompoundStructure may return null for types without layers, which gives 0.
+            return (elementType as HostObjAttributes).GetCompoundStructure()?.GetWidth() ?? 0.0;
         }
 
         public static double GetExteriorLayersThickness(Element elem)
@@ -1156,11 +1154,11 @@ namespace Revit2GFCOperation
                 XYZ ftSurMax = surfaceTransform.OfPoint(tBox.Max);
                 XYZ ftSurMin = surfaceTransform.OfPoint(tBox.Min);
                 // 转换element的节点坐标
-                XYZ ftElemMax = surfaceTransform.OfPoint(eBox.Max);
-                XYZ ftElemMin = surfaceTransform.OfPoint(eBox.Min);
+                XYZ ftElemMax = elemTransform.OfPoint(eBox.Max);
+                XYZ ftElemMin = elemTransform.OfPoint(eBox.Min);
 
-                // Both boxes are mapped through surfaceTransform, and the element is not mapped
-                // through elemTransform. Mapping only the Min and Max corners assumes the
+                // The surface box is mapped through surfaceTransform, and the element box is
+                // mapped through elemTransform. Mapping only the Min and Max corners assumes the
                 // transform keeps the boxes axis-aligned.
                 XYZ ftPoint = new XYZ((ftSurMin.X + ftSurMax.X) / 2, (ftSurMin.Y + ftSurMax.Y) / 2, (ftElemMin.Z + ftElemMax.Z) / 2);
 
