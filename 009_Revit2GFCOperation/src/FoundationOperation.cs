@@ -488,9 +488,9 @@ namespace Revit2GFCOperation
                 //按顺序遍历两个水平面之间的面
                 for (int i = indexs1 + 1; i < indexs2; ++i)
                 {
-                    // The test <= 4 lets a fifth face into upFaces, so with eight side faces
-                    // upFaces.Count becomes 5 and the element is rejected below.
-                    if (upFaces.Count <= 4)
+                    // The test < 4 keeps the first four side faces in upFaces and puts the rest
+                    // into downFaces.
+                    if (upFaces.Count < 4)
                     { 
                         upFaces.Add(faces.ElementAt(i));
                     }
@@ -566,7 +566,7 @@ namespace Revit2GFCOperation
                         //异常
                         return false;
                     }
-                    if (!IsRectOverlap(width2, length2, width2, length2, upW1, upLen1, downW1, downLen1))
+                    if (!IsRectOverlap(width2, length2, width2, length2, upW2, upLen2, downW2, downLen2))
                     {
                         //异常
                         return false;
@@ -687,9 +687,8 @@ namespace Revit2GFCOperation
                         retVal = AnalysisFaces(faces.ElementAt(indexs1), faces.ElementAt(indexs2), faceStack, ref width, ref length, ref width1, ref heightReal, ref height);
                         if (!retVal)
                         {
-                            // When AnalysisFaces fails, the whole parse returns true and info
-                            // keeps only the levels read so far.
-                            return true;
+                            // When AnalysisFaces fails, the whole parse fails.
+                            return false;
                         }
                         if (!IsRectOverlap(topWidth, topLength, bottomWidth, bottomLength, width, length, width1, heightReal))
                         {
