@@ -58,7 +58,16 @@ namespace Revit2GFCOperation
             };
             GeometryElement gElem = element.get_Geometry(opt);
             List<double> eleZValues = new List<double>();
-            foreach (GeometryObject geoObj in gElem)
+            List<GeometryObject> geoObjs = new List<GeometryObject>();
+            foreach (GeometryObject g in gElem)
+            {
+                GeometryInstance gi = g as GeometryInstance;
+                if (gi != null)
+                    geoObjs.AddRange(gi.GetInstanceGeometry());
+                else
+                    geoObjs.Add(g);
+            }
+            foreach (GeometryObject geoObj in geoObjs)
             {
                 if (geoObj == null || !(geoObj is Solid))
                 {
