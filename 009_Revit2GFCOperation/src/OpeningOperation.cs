@@ -209,6 +209,7 @@ namespace Revit2GFCOperation
                 return null;
             }
             PolySection sec = null;
+            Exception failure = null;
             //to get bounding structure
             Autodesk.Revit.DB.Transaction ta = new Autodesk.Revit.DB.Transaction(doc, "Set The ElementType");
             FailureHandlingOptions failureOption = ta.GetFailureHandlingOptions();
@@ -247,7 +248,7 @@ namespace Revit2GFCOperation
                     //to fix GT PM将门窗的lca类型门窗获取的位置不正确的BUG，修正到矢量左
                     Element host = maxIntervalOpening.Host;
                     // Only wall-hosted openings are handled. Any other host throws, and the catch
-                    // below turns that into a null result.
+                    // below passes that on to the caller once the family document is closed.
                     if (host == null || !(host is Wall))
                     {
                         throw new InvalidOperationException("获取门窗洞截面信息失败!");
@@ -339,10 +340,11 @@ namespace Revit2GFCOperation
                     sec.Edges = curveAry;
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                // On any exception the result stays null, or whatever section was already
-                // assigned. The exception is not passed on to the caller.
+                // On any exception the transaction is rolled back. The exception is passed on
+                // to the caller after the family document is closed.
+                failure = ex;
                 if (ta.GetStatus() == TransactionStatus.Started)
                 {
                     ta.RollBack();
@@ -356,6 +358,10 @@ namespace Revit2GFCOperation
                 }
             }
             doc.Close(false);
+            if (failure != null)
+            {
+                throw failure;
+            }
             return sec;
         }
 
