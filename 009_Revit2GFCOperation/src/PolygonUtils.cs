@@ -128,7 +128,7 @@ namespace Revit2GFCOperation
             ///射线法 降射线从点到无限远 如果射线不经过顶点和该射线的交点个数为 2n条件下 点再多边形外 若有交点为奇数 在多边形内
             for (double i = -1; i < 1.1; i += 0.1)
             {
-                XYZ dir = new XYZ(1, 1, 0).Normalize();
+                XYZ dir = new XYZ(1, i, 0).Normalize();
                 var rayEnd = pt + dir * int.MaxValue;
                 Line ray = Line.CreateBound(pt, rayEnd);
                 
@@ -152,8 +152,8 @@ namespace Revit2GFCOperation
                                 }
                             }
                         }
-                        // Each overlapping edge counts once, however many points it returns.
-                        interCount++;
+                        // Each intersection point the edge returns counts once.
+                        interCount += reslutArray != null ? reslutArray.Size : 1;
                     }
                 }
                 if (!vertextInter && interCount % 2 != 0)
