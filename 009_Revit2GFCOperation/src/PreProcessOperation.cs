@@ -264,6 +264,8 @@ namespace Revit2GFCOperation
                 IList<Element> allElemnt = new List<Element>();
 
                 #region 幕墙处理
+                try
+                {
                 List<Wall> curtainwalls = revitData.FilterElementByNORMERIXType(normerixTypes)
                     .OfType<Wall>()
                     .Where(e => revitData.ExistInDocument(e))
@@ -281,8 +283,8 @@ namespace Revit2GFCOperation
                     .OfType<WallType>()
                     .Where(e => e.Kind == WallKind.Basic);
                 rewallType = basicWallTypes.FirstOrDefault();
-                // This throws if the document has no basic wall type. The outer catch then rolls
-                // back the whole preprocessing step.
+                // This throws if the document has no basic wall type. The catch around this
+                // region then skips the curtain step.
                 walltype = rewallType.Duplicate(
                     Guid.NewGuid().ToString()) as WallType;
                 walltype.SetCompoundStructure(
@@ -306,8 +308,8 @@ namespace Revit2GFCOperation
                 var roofCandidateTypes
                     = roofcollector.OfClass(typeof(RoofType)).ToElements();
                 // Only a roof type that already has a compound structure can be duplicated into a
-                // layered solid type. If none exists, roofType is null and the whole step rolls
-                // back.
+                // layered solid type. If none exists, roofType is null and the curtain step is
+                // skipped.
                 var roofType = roofCandidateTypes.OfType<RoofType>()
                     .Where(e => e.GetCompoundStructure() != null)
                     .FirstOrDefault();
@@ -360,6 +362,10 @@ namespace Revit2GFCOperation
                             .GetTransformed(Transform.Identity));
                 }
 
+                }
+                catch
+                {
+                }
                 #endregion
                 #region 墙扩展表
                 foreach (var ele in revitData.FilterElementByNORMERIXType(normerixTypes))
