@@ -359,10 +359,10 @@ namespace Revit2GFCOperation
                     return intersectionXyz;
                 }
                 XYZ intersectionPoint = intersectionResult.XYZPoint;
-                // The result always takes the start point's Z, even for the end point case. If no
+                // The result takes the Z of the matching end. If no
                 // single crossing is found, the given point is returned with the Z of the matching
                 // end.
-                intersectionPoint = new XYZ(intersectionPoint.X, intersectionPoint.Y, actualCurveStartXyz.Z);
+                intersectionPoint = new XYZ(intersectionPoint.X, intersectionPoint.Y, intersectionXyz.Z);
                 return intersectionPoint;
             }
             catch (Exception)
@@ -689,7 +689,9 @@ namespace Revit2GFCOperation
             // left; with 5 it stops once 3 are left.
             while (otherCurves.Count > count / 2)
             {
-                bool bNoSame = false;
+                // This flag stays set unless an edge touching the current one is found in this
+                // pass; if none is found, the outer loop stops.
+                bool bNoSame = true;
                 for (int i = 0; i < otherCurves.Count; i++)
                 {
                     if (pstCurve == otherCurves[i])
@@ -706,12 +708,9 @@ namespace Revit2GFCOperation
                         pstCurve = otherCurves[i];
                         bottomCurves.Add(pstCurve);
                         otherCurves.RemoveAt(i);
+                        bNoSame = false;
                         break;
                     }
-                    // This flag is set as soon as any edge fails to touch the current one, and
-                    // then the outer loop stops after this pass. So a chain only goes on while the
-                    // first edge checked connects or is the current one.
-                    bNoSame = true;
                 }
                 if (bNoSame)
                 {
