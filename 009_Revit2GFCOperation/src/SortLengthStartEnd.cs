@@ -63,7 +63,7 @@ namespace Revit2GFCOperation
 			try
 			{
 				// A parallel grid gives no intersection, so indexing pResult throws and the catch
-				// below returns -1.
+				// below places grids without a crossing point after those that have one.
 				tLine.Intersect(line1, out pResult);
 				var point = pResult[0].XYZPoint;
 
@@ -95,9 +95,10 @@ namespace Revit2GFCOperation
 			}
 			catch (Exception)
 			{
-				// On any failure lhs is placed first, which can make the ordering inconsistent
-				// when several grids fail.
-				isIntersect = -1;
+				// Grids without a crossing point sort after those with one and equal to each other.
+				bool lhsHit = tLine.Intersect(line1) == SetComparisonResult.Overlap;
+				bool rhsHit = tLine.Intersect(line2) == SetComparisonResult.Overlap;
+				isIntersect = lhsHit == rhsHit ? 0 : (lhsHit ? -1 : 1);
 			}
 
 			return isIntersect;
