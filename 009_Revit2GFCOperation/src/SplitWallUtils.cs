@@ -383,13 +383,12 @@ namespace Revit2GFCOperation
         }
 
         /// <summary>
-        /// The hash truncates the coordinate sum. Points within IsAlmostEqualTo tolerance that
-        /// straddle an integer boundary hash differently, so such near-equal points may not be
-        /// treated as equal in sets.
+        /// The hash is constant, so points within IsAlmostEqualTo tolerance always share a bucket
+        /// and Equals alone decides whether they are treated as equal in sets.
         /// </summary>
         public int GetHashCode(XYZ obj)
         {
-            return (int)(obj.X + obj.Y + obj.Z);
+            return 0;
         }
     }
 }
