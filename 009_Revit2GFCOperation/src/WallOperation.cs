@@ -50,6 +50,8 @@ namespace Revit2GFCOperation
             if (element is Wall w)
             {
                 CompoundStructure cs = w.WallType.GetCompoundStructure();
+                if (cs == null)
+                    return "现浇混凝土";
                 // A negative index means the structure has no core layers, so there is no layer to
                 // read a material from.
                 int coreLayersStart = cs.GetFirstCoreLayerIndex();
