@@ -41,9 +41,9 @@ namespace Revit2GFCWriterGQI
                             sheet.writeStr(row, col, value);
                             col++;
                         }
-                        // Other properties follow the dictionary's own order, from column 7 since
-                        // there are six common columns.
-                        foreach (var prop in data)
+                        // Other properties follow the header's order (the first component's keys),
+                        // from column 7 since there are six common columns.
+                        foreach (var prop in item.Value.First())
                         {
                             if (commomProp.Contains(prop.Key))
                             {
@@ -51,13 +51,13 @@ namespace Revit2GFCWriterGQI
                             }
                             else
                             {
-                                if (prop.Value == null)
+                                if (!data.ContainsKey(prop.Key) || data[prop.Key] == null)
                                 {
                                     sheet.writeStr(row, col, string.Empty);
                                 }
                                 else
                                 {
-                                    sheet.writeStr(row, col, prop.Value.ToString());
+                                    sheet.writeStr(row, col, data[prop.Key].ToString());
                                 }
                                 col++;
                             }
@@ -71,6 +71,7 @@ namespace Revit2GFCWriterGQI
             }
             catch (System.Exception)
             {
+                throw;
             }
 
         }
