@@ -86,9 +86,9 @@ namespace RevitExport.GALMEDEX
             }
             else if(Node.Shape==ConnectorProfileType.Rectangular)
             {
-                // Unlike the round case, height and width are rounded without any unit conversion.
-                result.Height = Convert.ToInt32(Node.Height);
-                result.Width = Convert.ToInt32(Node.Width);
+                // Like the round case, height and width are converted from feet to millimetres.
+                result.Height = Convert.ToInt32(Node.Height*304.8);
+                result.Width = Convert.ToInt32(Node.Width*304.8);
             }
            
             return result;
