@@ -44,12 +44,13 @@ namespace RevitExport.GALMEDEX
                 ExportDistribution();
                 ExportElectricalEquipment();
                 ExportElectricalOtherEnts();
-                // Any exception leaves the electrical export partly written and is not passed to
+                // Any exception leaves the electrical export partly written and is passed on to
                 // the caller.
                 ExportCable<GfcElectricityPipeExporter, GfcCablePipeExporter>();
             }
             catch (Exception)
             {
+                throw;
             }
         }
 
