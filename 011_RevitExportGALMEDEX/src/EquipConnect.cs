@@ -235,10 +235,10 @@ namespace RevitExport.GALMEDEX
                                             }
                                             else if (unit.Node.Shape == ConnectorProfileType.Rectangular)
                                             {
-                                                // Height and Width are converted without any unit
-                                                // change, unlike the diameter.
-                                                temp.Height = System.Convert.ToInt32(unit.Node.Height);
-                                                temp.Width = System.Convert.ToInt32(unit.Node.Width);
+                                                // Height and Width are converted from feet to mm,
+                                                // like the diameter.
+                                                temp.Height = System.Convert.ToInt32(unit.Node.Height * 304.8);
+                                                temp.Width = System.Convert.ToInt32(unit.Node.Width * 304.8);
                                             }
                                             setExtend.Add(temp);
                                         }
@@ -303,10 +303,9 @@ namespace RevitExport.GALMEDEX
                                     Line newLine = null;
                                     XYZ InsPt = null;
 
-                                    // The pipe length is taken off dis, which already had it
-                                    // removed when CanCreatePipe is true. The extension then
-                                    // applies this reduced value.
-                                    newLine = GeometryUtil.ExtendLine(projectPoint, dis - unit.GetLength(), curLine, ref InsPt);
+                                    // dis already had the pipe length removed when CanCreatePipe
+                                    // is true. The extension then applies this reduced value.
+                                    newLine = GeometryUtil.ExtendLine(projectPoint, dis, curLine, ref InsPt);
 
                                     MEPCurveExtend ele = new MEPCurveExtend(unit.ConnectCurve, newLine.GetEndPoint(0), newLine.GetEndPoint(1));
                                     if (dicExtendArgu.ContainsKey(unit.ConnectCurve))
@@ -327,8 +326,8 @@ namespace RevitExport.GALMEDEX
                                         }
                                         else if (unit.Node.Shape == ConnectorProfileType.Rectangular)
                                         {
-                                            temp.Height = System.Convert.ToInt32(unit.Node.Height);
-                                            temp.Width = System.Convert.ToInt32(unit.Node.Width);
+                                            temp.Height = System.Convert.ToInt32(unit.Node.Height * 304.8);
+                                            temp.Width = System.Convert.ToInt32(unit.Node.Width * 304.8);
                                         }
                                         setExtend.Add(temp);
                                     }
