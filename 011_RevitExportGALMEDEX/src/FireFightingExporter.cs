@@ -86,7 +86,7 @@ namespace RevitExport.GALMEDEX
             }
             catch (Exception)
             {
-
+                throw;
             }
         }
 
