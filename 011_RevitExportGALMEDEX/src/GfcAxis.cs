@@ -204,7 +204,7 @@ namespace RevitExport.GALMEDEX
             }
             if (gridArrayType == GridArrayType.gatIntersection)
             {
-                if (nIndex == m_parallelGrids.Count())
+                if (nIndex == m_IntersectionGrids.Count())
                 {
                     m_IntersectionGrids.Add(grid);
                 }
@@ -245,8 +245,8 @@ namespace RevitExport.GALMEDEX
                 double pi = 3.1415926;
                 XYZ center = null;
 
-                // The arc loop fills in center, so the radial sort below needs at least two arcs
-                // in the parallel set.
+                // The center is taken from the arcs, so the radial sort below needs at least one
+                // arc in the parallel set.
                 int count = m_parallelGrids.Count;
                 for (int i = count; i > 0; i--)
                 {
@@ -270,6 +270,9 @@ namespace RevitExport.GALMEDEX
                             center = arc1.Center;
                     }
                 }
+
+                if ((object)center == null && m_parallelGrids.Count > 0)
+                    center = (m_parallelGrids[0].Curve as Arc).Center;
 
                 count = m_IntersectionGrids.Count;
                 for (int i = count; i > 0; i--)
@@ -296,12 +299,12 @@ namespace RevitExport.GALMEDEX
                             endpoint = GeometryUtil.GetEndPoint(line2, 1);
                         }
 
-                        // Math.Atan only returns values from -π/2 to π/2. A point that lies more
+                        // Math.Atan2 returns values from -π to π. A point that lies more
                         // than 1 unit below the center has 2π added so it sorts after the others.
-                        // For example, a point at (1, -2) from the center gives atan(-2) ≈ -1.107,
+                        // For example, a point at (1, -2) from the center gives atan2(-2, 1) ≈ -1.107,
                         // which becomes ≈ 5.176.
-                        double angle1 = Math.Atan((startpoint.Y - center.Y) / (startpoint.X - center.X));
-                        // A vertical line divides by zero, and Atan of ±infinity gives ±π/2. The
+                        double angle1 = Math.Atan2(startpoint.Y - center.Y, startpoint.X - center.X);
+                        // For a vertical line Atan2 gives ±π/2. The
                         // case pointing downward is set to 1.5π.
                         if (MathUtil.IsAlmostEqual(startpoint.X, center.X, 1e-06))
                         {
@@ -312,15 +315,15 @@ namespace RevitExport.GALMEDEX
                         {
                             angle1 = angle1 + pi * 2;
                         }
-                        double angle2 = Math.Atan((endpoint.Y - center.Y) / (endpoint.X - center.X));
+                        double angle2 = Math.Atan2(endpoint.Y - center.Y, endpoint.X - center.X);
                         if (MathUtil.IsAlmostEqual(endpoint.X, center.X, 1e-06))
                         {
                             if ((Math.Abs(center.Y - endpoint.Y) > 1) && (endpoint.Y < center.Y))
                                 angle2 = 1.5 * pi;
                         }
-                        if ((Math.Abs(center.Y - endpoint.Y) > 1) && (endpoint.Y < center.Y))
+                        else if ((Math.Abs(center.Y - endpoint.Y) > 1) && (endpoint.Y < center.Y))
                         {
-                            angle2 = angle1 + pi * 2;
+                            angle2 = angle2 + pi * 2;
                         }
                         // Swapping on a greater angle sorts the radial lines by increasing angle.
                         if (angle1 > angle2)
@@ -384,7 +387,7 @@ namespace RevitExport.GALMEDEX
                         XYZ intersecPoint2 = itsSet[0].XYZPoint;
                         if (intersecPoint2.Y < intersecPoint1.Y)
                         {
-                            Grid temp = m_parallelGrids[j];
+                            Grid temp = axis[j];
                             axis[j] = grid2;
                             axis[j + 1] = grid1;
                         }
@@ -423,7 +426,7 @@ namespace RevitExport.GALMEDEX
                     XYZ intersecPoint2 = itsSet[0].XYZPoint;
                     if (intersecPoint2.X < intersecPoint1.X)
                     {
-                        Grid temp = m_parallelGrids[j];
+                        Grid temp = axis[j];
                         axis[j] = grid2;
                         axis[j + 1] = grid1;
                     }
