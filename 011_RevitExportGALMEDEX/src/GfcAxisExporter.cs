@@ -353,6 +353,16 @@ namespace RevitExport.GALMEDEX
                     }
                 }
             }
+            // Grids of accepted axes stay claimed, even if a rejected group gave them back.
+            foreach (GfcAxis oAxis in axisArray)
+            {
+                foreach (Grid oGrid in oAxis.GetParalleGrids())
+                    if (!m_oGridBufList.Exists(x => x.Id == oGrid.Id))
+                        m_oGridBufList.Add(oGrid);
+                foreach (Grid oGrid in oAxis.GetIntersectionGrids())
+                    if (!m_oGridBufList.Exists(x => x.Id == oGrid.Id))
+                        m_oGridBufList.Add(oGrid);
+            }
             return axisArray;
         }
 
@@ -753,14 +763,14 @@ namespace RevitExport.GALMEDEX
         }
         /// <summary>
         /// Compares line directions modulo pi, so opposite directions count as parallel. If the
-        /// second curve is not a Line, the cast gives null. Any source curve other than a Line
+        /// second curve is not a Line, this returns false. Any source curve other than a Line
         /// returns false.
         /// </summary>
         public bool isTowCurveParallel(Curve oSrcCurve, Curve oDestCurve)
         {
             if (oSrcCurve is Line)
             {
-                if (!(oSrcCurve is Line))
+                if (!(oDestCurve is Line))
                 {
                     return false;
                 }
