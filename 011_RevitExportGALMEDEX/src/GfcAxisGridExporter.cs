@@ -228,7 +228,7 @@ namespace RevitExport.GALMEDEX
             gStartAxisline1.Intersect(gStartAxisline2, out pPoints);
             // If the two first axes do not meet, the insertion point stays at the origin set by
             // Initvariables.
-            if (!pPoints.IsEmpty)
+            if (pPoints != null && !pPoints.IsEmpty)
             {
                 aInteractPt = pPoints.get_Item(0);
                 // Revit internal units are feet; 304.8 turns them into millimetres, so 10 ft
@@ -256,12 +256,13 @@ namespace RevitExport.GALMEDEX
                     // Spacing is measured along the first axis of the other group, between where
                     // it crosses this axis and the next one, so slanted axes give the true offset
                     // along it.
-                    gStartAxisline2.Intersect(gAxis, out ptInteraction);
+                    Autodesk.Revit.DB.Line gStartUnbound2 = Autodesk.Revit.DB.Line.CreateUnbound(gStartAxisline2.GetEndPoint(0), gStartAxisline2.Direction);
+                    gStartUnbound2.Intersect(gAxis, out ptInteraction);
                     XYZ interactionPt = ptInteraction.get_Item(0).XYZPoint;
 
 
 
-                    gStartAxisline2.Intersect(nextJS, out ptInteraction);
+                    gStartUnbound2.Intersect(nextJS, out ptInteraction);
                     double nDistance = ptInteraction.get_Item(0).XYZPoint.DistanceTo(interactionPt);
                     // Adding 0.5 before the cast rounds a positive millimetre value to the nearest
                     // integer: 1999.6 becomes 2000.
@@ -316,10 +317,11 @@ namespace RevitExport.GALMEDEX
                 {
                     Autodesk.Revit.DB.Line nextKJ = axisKJ[nIndex + 1].Curve as Autodesk.Revit.DB.Line;
                     IntersectionResultArray ptInteraction = new IntersectionResultArray();
-                    gStartAxisline1.Intersect(gAxis, out ptInteraction);
+                    Autodesk.Revit.DB.Line gStartUnbound1 = Autodesk.Revit.DB.Line.CreateUnbound(gStartAxisline1.GetEndPoint(0), gStartAxisline1.Direction);
+                    gStartUnbound1.Intersect(gAxis, out ptInteraction);
                     XYZ interactionPt = ptInteraction.get_Item(0).XYZPoint;
 
-                    gStartAxisline1.Intersect(nextKJ, out ptInteraction);
+                    gStartUnbound1.Intersect(nextKJ, out ptInteraction);
 
                     double nDistance = ptInteraction.get_Item(0).XYZPoint.DistanceTo(interactionPt);
                     pAxisInfo.nDistance = (Int32)(nDistance * 304.8 + 0.5);
