@@ -44,7 +44,7 @@ namespace RevitExport.GALMEDEX
                 // of 0.0125, which offsets the top or bottom elevation.
                 double size = 0;
                 string diameter = RevitPublicFun.OutputPara(element, BuiltInParameter.RBS_REFERENCE_LINE_DIAMETER);
-                // When only the conduit diameter is available, size stays 0 here and the offset
+                // When only the conduit diameter is available, size stays 0 here and the
                 // fallback below takes over.
                 if (diameter.Equals(""))
                 {
@@ -65,10 +65,10 @@ namespace RevitExport.GALMEDEX
                 }
                 fireCablePipe.setEntHeight(Convert.ToDouble(height));
 
-                // Fallback size taken from the offset. For example, 2000 gives a size of 1.0.
+                // Fallback size taken from the conduit diameter. For example, 25 gives a size of 0.0125.
                 if (RevitPublicFun.IsAlmostEqual(size, 0))
                 {
-                    size = Convert.ToDouble(height) / 2000.0;
+                    size = Convert.ToDouble(diameter) / 2000.0;
                 }
 
                 double startIDPt = RevitPublicFun.InchConvert2Meter(start.Z);
