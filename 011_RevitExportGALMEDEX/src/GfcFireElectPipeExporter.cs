@@ -45,7 +45,7 @@ namespace RevitExport.GALMEDEX
             double size = 0;
             string diameter = RevitPublicFun.OutputPara(element, BuiltInParameter.RBS_REFERENCE_LINE_DIAMETER);
             // With no reference diameter the conduit diameter is read instead, but size stays 0
-            // here and is derived from the offset further down.
+            // here and is derived from that diameter further down.
             if (diameter.Equals(""))
             {
                 diameter = RevitPublicFun.OutputPara(element, BuiltInParameter.CONDUIT_DIAMETER);
@@ -66,11 +66,11 @@ namespace RevitExport.GALMEDEX
             }
             fireElecPipe.setEntHeight(Convert.ToDouble(height));
 
-            // Only reached when no reference diameter was found. For example, an offset of 3000
-            // gives a size of 1.5.
+            // Only reached when no reference diameter was found. For example, a conduit diameter
+            // of 100 gives a size of 0.05.
             if (RevitPublicFun.IsAlmostEqual(size, 0))
             {
-                size = Convert.ToDouble(height) / 2000.0;
+                size = Convert.ToDouble(diameter) / 2000.0;
             }
 
             // Z is converted to metres. The floor is looked up from the lower end so that both end
