@@ -222,9 +222,8 @@ namespace RevitExport.GALMEDEX
             {
                 return true;
             }
-            // The bounding-box match reports success but never records the duct in
-            // dicTerminal2Duct, so such a grille is not in setTerrminalsNoHost and is not exported
-            // by HandleTerminals either.
+            // The bounding-box match records the first overlapping managed duct in
+            // dicTerminal2Duct, so HandleTerminals exports such a grille with that host.
             BoundingBoxXYZ bbxyz = terminal.get_BoundingBox(null);
             BoundingBoxIntersectsFilter bbiFilter = new BoundingBoxIntersectsFilter(new Outline(bbxyz.Min, bbxyz.Max));
             IList<Element> elements = new FilteredElementCollector(m_doc).WherePasses(bbiFilter).ToElements();
@@ -234,6 +233,7 @@ namespace RevitExport.GALMEDEX
                 if (elem is MEPCurve && setMEPCurves.Contains(elem as MEPCurve))
                 {
                     list.Add(elem as MEPCurve);
+                    dicTerminal2Duct[fi] = elem as MEPCurve;
                     find = true;
                     break;
                 }
