@@ -101,6 +101,7 @@ namespace RevitExport.GALMEDEX
             }
             catch (Exception e)
             {
+                throw;
             }
         }
 
