@@ -71,6 +71,7 @@ namespace RevitExport.GALMEDEX
             }
             catch (Exception)
             {
+                throw;
             }
         }
 
