@@ -29,7 +29,7 @@ namespace RevitExport.GALMEDEX
         }
         /// <summary>
         /// Cables are exported last so the segments added to setNewExtend by the device exports are
-        /// included; any exception ends the export silently.
+        /// included; any exception ends the export and is passed to the caller.
         /// </summary>
         public override void Export()
         {
@@ -46,6 +46,7 @@ namespace RevitExport.GALMEDEX
             }
             catch (Exception e)
             {
+                throw;
             }
         }
         /// <summary>
