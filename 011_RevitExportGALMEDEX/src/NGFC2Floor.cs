@@ -83,8 +83,10 @@ namespace RevitExport.GALMEDEX
             // floor that lies at or below the elevation, and the last entry is the lowest floor.
             if(left.getStructuralElevation() < right.getStructuralElevation())
                 return 1;
-            else
+            else if(left.getStructuralElevation() > right.getStructuralElevation())
                 return -1;
+            else
+                return 0;
         }
 
         /// <summary>
@@ -114,9 +116,10 @@ namespace RevitExport.GALMEDEX
             {
                 BoundingBoxXYZ bbox = element.get_BoundingBox(null);
 
-                // get_BoundingBox(null) can return null for elements with no geometry; nothing
-                // here checks for that.
-                elevation = (bbox.Min.Z + bbox.Max.Z) / 2 * 0.3048;
+                // get_BoundingBox(null) can return null for elements with no geometry; the
+                // elevation then stays double.MinValue.
+                if (bbox != null)
+                    elevation = (bbox.Min.Z + bbox.Max.Z) / 2 * 0.3048;
             }
             else
                 if (element.Location is LocationPoint)
@@ -238,7 +241,8 @@ namespace RevitExport.GALMEDEX
             {
                 BoundingBoxXYZ bbox = element.get_BoundingBox(null);
 
-                elevation = (bbox.Min.Z + bbox.Max.Z) / 2 * 0.3048;
+                if (bbox != null)
+                    elevation = (bbox.Min.Z + bbox.Max.Z) / 2 * 0.3048;
             }
             else
                 if (element.Location is LocationPoint)
