@@ -98,7 +98,7 @@ namespace RevitExport.GALMEDEX
             }
             catch (System.Exception)
             {
-
+                throw;
             }
         }
         /// <summary>
