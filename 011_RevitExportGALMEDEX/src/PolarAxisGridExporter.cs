@@ -303,12 +303,11 @@ namespace RevitExport.GALMEDEX
                         Pt1 = GeometryUtil.GetEndPoint(line, 1);
                     }
 
-                    // Atan covers only -90 to 90 degrees, so points below the center more than 1
+                    // Atan2 covers -180 to 180 degrees, so points below the center more than 1
                     // ft away are moved up by a whole turn.
-                    double dAngel1 = Math.Atan((Pt1.Y - center.Y) / (Pt1.X - center.X));
+                    double dAngel1 = Math.Atan2(Pt1.Y - center.Y, Pt1.X - center.X);
 
-                    // Near a vertical line the slope division is unstable, so a downward line is
-                    // set to 3π/2.
+                    // Within Eps of a vertical line, a line pointing downward is set to 3π/2.
                     if (MathUtil.IsAlmostEqual(Pt1.X, center.X, Eps))
                     {
                         if (Math.Abs(center.Y - Pt1.Y) > 1 && Pt1.Y < center.Y)
@@ -331,7 +330,7 @@ namespace RevitExport.GALMEDEX
                         Pt2 = GeometryUtil.GetEndPoint(nextLine, 1);
                     }
 
-                    double dAngel2 = Math.Atan((Pt2.Y - center.Y) / (Pt2.X - center.X));
+                    double dAngel2 = Math.Atan2(Pt2.Y - center.Y, Pt2.X - center.X);
 
                     if (MathUtil.IsAlmostEqual(Pt2.X, center.X, Eps))
                     {
@@ -348,9 +347,9 @@ namespace RevitExport.GALMEDEX
                         }
                     }
                     
-                    // Gap between consecutive radial axes in whole degrees, truncated, e.g. 0.5236
+                    // Gap between consecutive radial axes in whole degrees, rounded, e.g. 0.5236
                     // rad becomes 30.
-                    xkjItem.nDistance = (int)((dAngel2 - dAngel1) * 180 / PI); 
+                    xkjItem.nDistance = (int)Math.Round((dAngel2 - dAngel1) * 180 / PI); 
                 }
 
                 GridType gridType = axisGrid.GetGridType();
