@@ -202,10 +202,10 @@ namespace RevitExport.GALMEDEX
         public static int WritePoint2d(RevitGeometryUtil.Pt2D pt)
         {
             NGfc2Vector2d nGfc2Vector2d = new NGfc2Vector2d();
-            nGfc2Vector2d.setX(pt.X + xyz.X);
-            // These coordinates are added to the offset without the feet-to-millimetre scaling
-            // applied to XYZ points.
-            nGfc2Vector2d.setY(pt.Y + xyz.Y);
+            nGfc2Vector2d.setX(pt.X + xyz.X * ProjectSetting.LinearScale);
+            // These coordinates are already in millimetres; the offset is in feet and is scaled
+            // before it is added.
+            nGfc2Vector2d.setY(pt.Y + xyz.Y * ProjectSetting.LinearScale);
 
             return g_Writer.writeEntity(nGfc2Vector2d);
         }
