@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using Autodesk.Revit.DB;
 
@@ -97,19 +98,19 @@ namespace RevitExport.GALMEDEX
                 gfcFireDistribution.setClass(RevitWriter.WriteString(element.Name));
             }
 
-            int width = 0;
-            // A missing or non-integer parameter leaves the value at 0, because TryParse writes 0
-            // on failure. Fractional values such as "600.5" also give 0.
-            int.TryParse(RevitPublicFun.GetParameterValueByName(element, "Width"), out width);
-            gfcFireDistribution.setCalcWidth(width);
+            double width = 0;
+            // A missing or non-numeric parameter leaves the value at 0, because TryParse writes 0
+            // on failure. Fractional values such as "600.5" are rounded to the nearest integer.
+            double.TryParse(RevitPublicFun.GetParameterValueByName(element, "Width"), out width);
+            gfcFireDistribution.setCalcWidth((int)Math.Round(width));
 
-            int height = 0;
-            int.TryParse(RevitPublicFun.GetParameterValueByName(element, "Height"), out height);
-            gfcFireDistribution.setSelfHeight(height);
+            double height = 0;
+            double.TryParse(RevitPublicFun.GetParameterValueByName(element, "Height"), out height);
+            gfcFireDistribution.setSelfHeight((int)Math.Round(height));
 
-            int thickness = 0;
-            int.TryParse(RevitPublicFun.GetParameterValueByName(element, "Depth"), out thickness);
-            gfcFireDistribution.setThickness(thickness);
+            double thickness = 0;
+            double.TryParse(RevitPublicFun.GetParameterValueByName(element, "Depth"), out thickness);
+            gfcFireDistribution.setThickness((int)Math.Round(thickness));
 
             // Lay type and system type come from parts 2 and 0 of the element name.
             gfcFireDistribution.setLayType(RevitWriter.WriteString(GfcEntityExporter.FindString(element.Name, 2)));
