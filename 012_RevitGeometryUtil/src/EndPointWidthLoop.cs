@@ -90,17 +90,19 @@ namespace RevitGeometryUtil
         /// <returns>1->左侧大于右侧 -1->右侧大于左侧</returns>
         private int ComparePtWidthNormal(Pt3D pt1, Pt3D pt2, Pt2D normal)
         {
-            // Equal points give a zero vector, whose normalizing is left to Pt2D.
+            // Equal points are reported equal before any normalizing.
+            if (MathUtil.IsAlmostEqual(pt1.X, pt2.X, 0.000001) && MathUtil.IsAlmostEqual(pt1.Y, pt2.Y, 0.000001))
+                return 0;
             Pt2D widthDirection = new Pt2D(pt2.X - pt1.X, pt2.Y - pt1.Y);
             widthDirection.NormalSelf();//变成法向量
 
-            if (!MathUtil.IsAlmostEqual(widthDirection.X, normal.X, 0.000001) || !MathUtil.IsAlmostEqual(widthDirection.Y, normal.Y, 0.000001))
+            double projection = widthDirection.X * normal.X + widthDirection.Y * normal.Y;
+            if (MathUtil.IsAlmostEqual(projection, 0.0, 0.000001))
             {
-                // Returns 1 for any direction not matching the normal, and never 0, so items are
-                // never reported equal.
-                return 1;
+                // Points level along the normal are reported equal.
+                return 0;
             }
-            return -1;
+            return projection > 0 ? -1 : 1;
         }
     }
 }
