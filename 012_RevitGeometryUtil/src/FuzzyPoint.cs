@@ -62,7 +62,7 @@ namespace RevitGeometryUtil
                 return false;
             }
             // Objects of other types reach the operator as FuzzyPoint nulls and compare unequal.
-            return this == obj;
+            return this == (obj as FuzzyPoint);
         }
 
 
