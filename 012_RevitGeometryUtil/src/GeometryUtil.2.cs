@@ -116,14 +116,14 @@ namespace RevitGeometryUtil
                 return -1;
 
             // The angle to the normal splits D into parallel and perpendicular parts. The value
-            // returned is dlen * sin(angle), the length of D's component lying in the plane.
+            // returned is |dlen * cos(angle)|, the length of D's component along the normal.
             XYZ D = pPlanFace.Origin.Subtract(pt);
             var dlen = D.GetLength();
             var normal = MultiVersionFunctions.GetPlanceFaceNormal(pPlanFace);
             //求出平面的法矢量，与直线方向矢量的点积，即为余弦值
             var cosine = D.DotProduct(normal) / dlen;
 
-            var dis = dlen * Math.Sqrt(1 - cosine * cosine);
+            var dis = Math.Abs(D.DotProduct(normal.Normalize()));
             return dis;
         }
         #endregion
