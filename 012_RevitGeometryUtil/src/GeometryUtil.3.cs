@@ -455,11 +455,12 @@ namespace RevitGeometryUtil
 		//获取此构件最低的平面
 		public static PlanarFace GetLowestFace(List<PlanarFace> tbface)
 		{
-			// dmin is seeded from the first line edge of face 0. Later faces replace fmin only
+			// dmin is seeded from the first line edge found. Later faces replace fmin only
 			// when strictly lower, so on a tie the earlier face wins.
 			double dmin = 0.00;
 			int fmin = 0;
 			int iEdge = 0;
+			bool bSeeded = false;
 
 			for (int i = 0; i < tbface.Count(); i++)
 			{
@@ -489,19 +490,17 @@ namespace RevitGeometryUtil
 							}
 
 
-							if (i == 0)
+							if (!bSeeded)
 							{
-								if (iEdge == 0)
+								dmin = dTmp;
+								fmin = i;
+								bSeeded = true;
+							}
+							else if (i == 0)
+							{
+								if (dmin > dTmp)
 								{
 									dmin = dTmp;
-									fmin = 0;
-								}
-								else
-								{
-									if (dmin > dTmp)
-									{
-										dmin = dTmp;
-									}
 								}
 
 							}
@@ -539,7 +538,7 @@ namespace RevitGeometryUtil
 																true);
 
 			// Uses only the first solid.
-			if (tbSolids.Count != 1 && tbMeshs.Count == 0)
+			if (tbSolids.Count == 0 || (tbSolids.Count != 1 && tbMeshs.Count == 0))
 			{
 				return null;
 			}
@@ -742,9 +741,9 @@ namespace RevitGeometryUtil
 				return;
 			//首先从Geo中获取向上的层面                 
 			List<Autodesk.Revit.DB.Face> errNormalUpFaces = new List<Autodesk.Revit.DB.Face>();
-			// A null Options is passed straight to get_Geometry; the faces found are those whose
+			// Default Options are passed to get_Geometry; the faces found are those whose
 			// triangle normal points into the solid.
-			GetElementFacesByDirToSolid(errNormalUpFaces, elem, null);
+			GetElementFacesByDirToSolid(errNormalUpFaces, elem, new Options());
 			//结合Geo中的方向向上的面和Solid中的面
 
 
@@ -764,7 +763,7 @@ namespace RevitGeometryUtil
 					double anglez = (MultiVersionFunctions.GetPlanceFaceNormal(pl)).AngleTo(XYZ.BasisZ);
 					bisfind = false;
 
-					foreach (PlanarFace plfc in errNormalUpFaces)
+					foreach (PlanarFace plfc in errNormalUpFaces.OfType<PlanarFace>())
 					{
 						// A face is matched against the inward list by normal and origin, not by
 						// reference, because the two geometry reads give separate face objects.
