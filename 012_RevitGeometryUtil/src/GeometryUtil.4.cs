@@ -619,9 +619,9 @@ namespace RevitGeometryUtil
                         / (normal.X * normal.X + normal.Y * normal.Y + normal.Z * normal.Z));
 
             // ptProj is written field by field, so the caller must pass an existing Pt3D.
-            ptProj.X = pt.X + normal.X * t;
-            ptProj.Y = pt.Y + normal.Y * t;
-            ptProj.Z = pt.Z + normal.Z * t;
+            ptProj.X = pt.X - normal.X * t;
+            ptProj.Y = pt.Y - normal.Y * t;
+            ptProj.Z = pt.Z - normal.Z * t;
         }
 
 
@@ -868,12 +868,12 @@ namespace RevitGeometryUtil
 
                     // If the final pair fails to merge, curCurve is appended here as well, so it
                     // is not lost.
+                    loopCombainedCurveArray.Append(prevCurve);
                     if (i == curves.Size - 2)
                     {
                         loopCombainedCurveArray.Append(curCurve);
                     }
 
-                    loopCombainedCurveArray.Append(prevCurve);
                     i++;
                     break;
                 }
@@ -922,8 +922,10 @@ namespace RevitGeometryUtil
 
             var vertex0 = pts[0];
             double area = 0;
-            // This is a fan from vertex0. Each step adds |v1||v2|sinθ, which is twice the triangle
-            // area, and the total is halved. Example: for the unit square (0,0),(1,0),(1,1),(0,1)
+            XYZ areaVec = XYZ.Zero;
+            // This is a fan from vertex0. Each step adds the cross product v1×v2, whose length
+            // |v1||v2|sinθ is twice the triangle area; opposite orientations cancel, and the
+            // length of the sum is halved. Example: for the unit square (0,0),(1,0),(1,1),(0,1)
             // both triangles give 1, so the sum is 2 and the area is 1.
             for (int i = 1; i < pts.Count - 1; i++)
             {
@@ -939,9 +941,9 @@ namespace RevitGeometryUtil
                 // Rounding can push theta² slightly above 1, so the value is clamped at 0 before
                 // the square root.
                 double sinTheta = Math.Sqrt(1 - theta * theta < 0 ? 0 : 1 - theta * theta);
-                area += Math.Abs(vec1.GetLength() * vec2.GetLength() * sinTheta); ;
+                areaVec += vec1.CrossProduct(vec2);
             }
-            area *= 0.5;
+            area = areaVec.GetLength() * 0.5;
             return Math.Abs(area);
         }
 
@@ -1218,7 +1220,10 @@ namespace RevitGeometryUtil
                                 }
                             }
 
-                            CombinSameDirPoint(loopRes[i + 1]);
+                            if (loopRes.Count > i + 1)
+                            {
+                                CombinSameDirPoint(loopRes[i + 1]);
+                            }
                         }
                     }
                 }
@@ -1300,6 +1305,11 @@ namespace RevitGeometryUtil
             }
             else
             {
+                if (faceLoops.Count == 0)
+                {
+                    return;
+                }
+
                 // Sorting puts the loop at the last index in the final position. Its area sign
                 // decides the classification below.
                 var comparer = new LoopWithAreaComparer();
@@ -1338,7 +1348,7 @@ namespace RevitGeometryUtil
                 if (inLoop.Count == 1)//修改程序2024-8-11 开孔个数只能有1个
                 {
                     var curLines2D = faceLoops[inLoop[0]].GetLoop();
-                    foreach (var loopCur in curLines2D)
+                    foreach (var loopCur in reverseInOut ? Enumerable.Reverse(curLines2D) : curLines2D)
                     {
                         AddPointToLoops(loopRecords[0].Pts, loopCur, trans, needReverse);
                     }
@@ -1349,7 +1359,7 @@ namespace RevitGeometryUtil
                     for (int i = 0; i < outLoop.Count; i++)
                     {
                         var curLines2DOut = faceLoops[outLoop[i]].GetLoop();
-                        foreach (var loopCur in curLines2DOut)
+                        foreach (var loopCur in reverseInOut ? Enumerable.Reverse(curLines2DOut) : curLines2DOut)
                         {
                             if (loopRecords.Count > i + 1)
                             {
@@ -1358,8 +1368,11 @@ namespace RevitGeometryUtil
                         }
 
                         // NPos keeps each loop's index from before the sort.
-                        loopRecords[i + 1].NPos = faceLoops[outLoop[i]].GetPos();
-                        CombinSameDirPoint(loopRecords[i + 1].Pts);
+                        if (loopRecords.Count > i + 1)
+                        {
+                            loopRecords[i + 1].NPos = faceLoops[outLoop[i]].GetPos();
+                            CombinSameDirPoint(loopRecords[i + 1].Pts);
+                        }
                     }
                 }
             }
