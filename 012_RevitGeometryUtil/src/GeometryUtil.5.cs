@@ -493,9 +493,10 @@ namespace RevitGeometryUtil
                     Family tFamily = pSymbol.Family;
                     if (tFamily != null)
                     {
+                        Document famDoc = null;
                         try
                         {
-                            Document famDoc = tFamily.Document.EditFamily(tFamily);
+                            famDoc = tFamily.Document.EditFamily(tFamily);
                             if (famDoc != null)
                             {
                                 FilteredElementCollector fec = new FilteredElementCollector(famDoc);
@@ -503,11 +504,15 @@ namespace RevitGeometryUtil
                                 IList<Element> elems = fec.ToElements();
                                 if (elems.Count == 1)
                                 {
-                                    GetSweepValues(elems[0] as Sweep, ref profile, ref path, ref transf);
-                                    if (profile == null)
+                                    CurveArrArray pro = null;
+                                    CurveArrArray pth = null;
+                                    GetSweepValues(elems[0] as Sweep, ref pro, ref pth, ref transf);
+                                    if (pro == null)
                                     {
                                         return false;
                                     }
+                                    AppendCurves(pro, profile);
+                                    AppendCurves(pth, path);
                                     return true;
                                 }
                                 else if (elems.Count > 1)
@@ -536,11 +541,15 @@ namespace RevitGeometryUtil
                                     // false.
                                     if (deNum == elems.Count - 1 && sweep != null)
                                     {
-                                        GetSweepValues(sweep, ref profile, ref path, ref transf);
-                                        if (profile == null)
+                                        CurveArrArray pro = null;
+                                        CurveArrArray pth = null;
+                                        GetSweepValues(sweep, ref pro, ref pth, ref transf);
+                                        if (pro == null)
                                         {
                                             return false;
                                         }
+                                        AppendCurves(pro, profile);
+                                        AppendCurves(pth, path);
                                         return true;
                                     }
                                 }
@@ -549,6 +558,13 @@ namespace RevitGeometryUtil
                         catch
                         {
                             return false;
+                        }
+                        finally
+                        {
+                            if (famDoc != null)
+                            {
+                                famDoc.Close(false);
+                            }
                         }
                     }
                 }
@@ -569,9 +585,10 @@ namespace RevitGeometryUtil
                     Family tFamily = pSymbol.Family;
                     if (tFamily != null)
                     {
+                        Document famDoc = null;
                         try
                         {
-                            Document famDoc = tFamily.Document.EditFamily(tFamily);
+                            famDoc = tFamily.Document.EditFamily(tFamily);
                             if (famDoc != null)
                             {
                                 FilteredElementCollector fec = new FilteredElementCollector(famDoc);
@@ -581,11 +598,13 @@ namespace RevitGeometryUtil
                                 {
                                     // Only a family with exactly one extrusion is read. Zero or
                                     // several extrusions return false.
-                                    GetExtrusionValues(elems[0] as Extrusion, ref profile, ref transf);
-                                    if (profile == null)
+                                    CurveArrArray pro = null;
+                                    GetExtrusionValues(elems[0] as Extrusion, ref pro, ref transf);
+                                    if (pro == null)
                                     {
                                         return false;
                                     }
+                                    AppendCurves(pro, profile);
                                     return true;
                                 }
                             }
@@ -593,6 +612,13 @@ namespace RevitGeometryUtil
                         catch
                         {
                             return false;
+                        }
+                        finally
+                        {
+                            if (famDoc != null)
+                            {
+                                famDoc.Close(false);
+                            }
                         }
                     }
                 }
@@ -611,10 +637,39 @@ namespace RevitGeometryUtil
             Sweep sweep = elem as Sweep;
             if (sweep != null)
             {
-                GetSweepValues(sweep, ref profile, ref path, ref transf);
+                CurveArrArray pro = null;
+                CurveArrArray pth = null;
+                Transform tf = null;
+                GetSweepValues(sweep, ref pro, ref pth, ref tf);
+                AppendCurves(pro, profile);
+                AppendCurves(pth, path);
+                if (tf != null && transf != null)
+                {
+                    transf.Origin = tf.Origin;
+                    transf.BasisX = tf.BasisX;
+                    transf.BasisY = tf.BasisY;
+                    transf.BasisZ = tf.BasisZ;
+                }
                 return true;
             }
             return false;
+        }
+
+        private static void AppendCurves(CurveArrArray src, CurveArrArray dst)
+        {
+            if (src == null || dst == null)
+            {
+                return;
+            }
+            foreach (CurveArray ca in src)
+            {
+                CurveArray copy = new CurveArray();
+                foreach (Curve cv in ca)
+                {
+                    copy.Append(cv.Clone());
+                }
+                dst.Append(copy);
+            }
         }
 
         public static void GetSweepValues(Sweep sweep, ref CurveArrArray profile, ref CurveArrArray path, ref Transform transf)
@@ -759,7 +814,7 @@ namespace RevitGeometryUtil
             // by pi/2 gives (0, -1, 5) up to rounding.
             XYZ p = new XYZ(pt.X, pt.Y, 0);
             //求与X轴之间夹角
-            double ang = p.AngleTo(XYZ.BasisX);
+            double ang = Math.Atan2(p.Y, p.X);
             return new XYZ(p.GetLength() * Math.Cos(ang - angle), p.GetLength() * Math.Sin(ang - angle), pt.Z);
         }
 
