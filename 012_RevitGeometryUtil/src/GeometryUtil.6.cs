@@ -831,6 +831,7 @@ namespace RevitGeometryUtil
 
 
                     MeshTriangle tri = mesh.get_Triangle(triId);
+                    HashSet<int> solvedBefore = new HashSet<int>(solvedTris);
 
                     // Create a new polygonal facet starting with the triangle we found up top.
                     // We will try to add edge-adjacent triangles to this list until we can't
@@ -955,7 +956,7 @@ namespace RevitGeometryUtil
                         // We did not find a valence 3 or 4 polygon
                         // Add all triangles as quads into the selected list
 
-                        foreach (int id in solvedTris)
+                        foreach (int id in solvedTris.Except(solvedBefore))
                         {
                             MeshTriangle triTemp = mesh.get_Triangle(id);
                             LinkedList<int> faceArray = new LinkedList<int>();
@@ -1160,6 +1161,7 @@ namespace RevitGeometryUtil
                     }
 
                     MeshTriangle tri = mesh.get_Triangle(triId);
+                    HashSet<int> solvedBefore = new HashSet<int>(solvedTris);
 
                     // Create a new polygonal facet starting with the triangle we found up top.
                     // We will try to add edge-adjacent triangles to this list until we can't
@@ -1280,7 +1282,7 @@ namespace RevitGeometryUtil
                         // We did not find a valence 3 or 4 polygon
                         // Add all triangles as quads into the selected list
 
-                        foreach (int id in solvedTris)
+                        foreach (int id in solvedTris.Except(solvedBefore))
                         {
                             MeshTriangle triTemp = mesh.get_Triangle(id);
                             LinkedList<int> faceArray = new LinkedList<int>();
