@@ -27,7 +27,8 @@ namespace RevitGeometryUtil
                 UV point3 = points[2];
                 UV point4 = points[3];
                 // Z is fixed at zero, so the Outline checks work as a 2D box test on U and V.
-                Outline outline = new Outline(new XYZ(point1.U, point1.V, 0), new XYZ(point2.U, point3.V, 0));
+                Outline outline = new Outline(new XYZ(point1.U, point1.V, 0), new XYZ(point1.U, point1.V, 0));
+                outline.AddPoint(new XYZ(point2.U, point2.V, 0));
                 outline.AddPoint(new XYZ(point3.U, point3.V, 0));
                 outline.AddPoint(new XYZ(point4.U, point4.V, 0));
                 for (int i = 4; i < points.Count; i++)
