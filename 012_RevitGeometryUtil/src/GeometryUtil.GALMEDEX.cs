@@ -197,7 +197,7 @@ namespace RevitGeometryUtil
                     if (trans != null)
                     {
                         XYZ offset = point.Subtract(ptInsert);
-                        points.Add(trans.OfPoint(offset));
+                        points.Add(trans.OfVector(offset));
                     }
                     else
                     {
