@@ -88,13 +88,13 @@ namespace RevitGeometryUtil
                 opt.IncludeNonVisibleObjects = true;
             }
             GeometryElement geomElem = elem.get_Geometry(opt);
-            geomElem = geomElem.GetTransformed(transform);
             if (elem is FamilyInstance)
             {
                 var inst = elem as FamilyInstance;
                 geomElem = inst.GetOriginalGeometry(opt);
                 geomElem = geomElem.GetTransformed(inst.GetTotalTransform());
             }
+            if (geomElem != null) geomElem = geomElem.GetTransformed(transform);
             if (geomElem != null) GeometryUtil.CollectSolidAndMesh(geomElem, ref solids, ref meshs, bSymbolGeometry);
         }
 
