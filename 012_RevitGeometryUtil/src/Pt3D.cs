@@ -79,7 +79,8 @@ namespace RevitGeometryUtil
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            // Equals compares with a tolerance, so equal points can differ slightly in every coordinate.
+            return 0;
         }
 
         public bool IsAlmostEqual(Autodesk.Revit.DB.XYZ xyz)
