@@ -16,8 +16,8 @@ namespace RevitGeometryUtil
         }
 
         /// <summary>
-        /// count is shared across mesh triangles, and each top-level call lowers it by one. With
-        /// count 10, only the first nine triangles add output, and later triangles add nothing.
+        /// Each mesh triangle gets its own copy of count, which limits the subdivision depth of
+        /// that triangle only.
         /// </summary>
         public static IList<IList<XYZ>> Triangulate(Mesh mesh, int count = 10)
         {
@@ -31,7 +31,8 @@ namespace RevitGeometryUtil
                 vertices.Add(meshTriangle.get_Vertex(1));
                 vertices.Add(meshTriangle.get_Vertex(2));
 
-                Triangulate(vertices, ref xyzs, ref count);
+                int tmp = count;
+                Triangulate(vertices, ref xyzs, ref tmp);
             }
             return xyzs;
         }
@@ -97,7 +98,7 @@ namespace RevitGeometryUtil
                     int tmp2 = count;
                     Triangulate(ps2, ref xyzs, ref tmp2);
                     IList<XYZ> ps4 = new List<XYZ>();
-                    ps4.Add(p); ps4.Add(q); ps4.Add(o);
+                    ps4.Add(q); ps4.Add(r); ps4.Add(o);
                     xyzs.Add(ps4);
                     int tmp4 = count;
                     Triangulate(ps4, ref xyzs,ref tmp4);
