@@ -265,7 +265,7 @@ namespace RevitGeometryUtil
                 case "KilowattHours":
                     return 2.58064e-08;
                 case "Kips":
-                    return 0.224808943099711;
+                    return 6.85217658567918e-05;
                 case "KipsPerCubicFoot":
                     return 6.85217658567918e-05;
                 case "KipsPerCubicInch":
@@ -297,13 +297,13 @@ namespace RevitGeometryUtil
                 case "Meganewtons":
                     return 3.048e-07;
                 case "MeganewtonMetersPerMeter":
-                    return 0.0000010000000000000000;
+                    return 3.048e-07;
                 case "MeganewtonsPerSquareMeter":
                     return 3.28083989501312e-06;
                 case "MeganewtonMeters":
                     return 9.290304e-08;
                 case "MeganewtonsPerMeter":
-                    return 3.048e-07;
+                    return 0.0000010000000000000000;
                 case "Megapascals":
                     return 3.28083989501312e-06;
                 case "Meters":
@@ -343,7 +343,7 @@ namespace RevitGeometryUtil
                 case "Percentage":
                     return 100.00000000000000;
                 case "PoundsForce":
-                    return 224.80894309971;
+                    return 0.0685217658567918;
                 case "PoundsForcePerCubicFoot":
                     return 0.0685217658567918;
                 case "PoundsForcePerFoot":
