@@ -112,7 +112,7 @@ namespace Revit2GFCControls.ElementTransRule.ViewModels
 		/// </summary>
 		public void WriteXML(string strFileFullPath)
 		{
-			// Every failure is swallowed, so a failed save shows no message to the user.
+			// A failed save is reported to the user in a message box.
 			try
 			{
 				if (File.Exists(strFileFullPath))
@@ -162,6 +162,7 @@ namespace Revit2GFCControls.ElementTransRule.ViewModels
 			}
 			catch (Exception exp)
 			{
+				MessageBox.Show(exp.Message);
 			}
 		}
 		
@@ -194,8 +195,9 @@ namespace Revit2GFCControls.ElementTransRule.ViewModels
 		    }
 
 
-			// Still runs when the dialog is cancelled, with an empty path; File.Exists then
-			// returns false and Save throws, and the catch swallows that error.
+			// Nothing is written when the dialog is cancelled.
+			if (string.IsNullOrEmpty(FileLocation))
+				return;
 			this.WriteXML(FileLocation);
 		}
 
@@ -292,6 +294,7 @@ namespace Revit2GFCControls.ElementTransRule.ViewModels
             }
 	        catch (Exception exp)
 	        {
+	            MessageBox.Show(exp.Message);
 	            
 	        }
 	    }
@@ -329,9 +332,8 @@ namespace Revit2GFCControls.ElementTransRule.ViewModels
 			FileLocation = FileLocation + @"\" + "Keywords.xml";
 			if (!File.Exists(FileLocation))
 			{
-				// When WorkPath is set, this repeats the same path, so nothing changes. When it is
-				// empty and UserPath has no file, the path becomes "\Keywords.xml".
-				FileLocation = Global.Current().WorkPath + @"\" + "Keywords.xml";
+				// When WorkPath has no keyword file, fall back to the one under UserPath.
+				FileLocation = Global.Current().UserPath + @"\" + "Keywords.xml";
 			}
 
 			this.ReadXml(FileLocation);
