@@ -18,6 +18,7 @@ namespace Revit2GFCControls.ElementTransRule.Views
     public partial class ElementTransRuleGTJ : Window
     {
         private Step2 mainFrm;
+        private bool bOkFailed;
 
         public ElementTransRuleGTJ(Step2 parentFrm)
         {
@@ -78,6 +79,8 @@ namespace Revit2GFCControls.ElementTransRule.Views
                 return;
 
             BtnOk(true);
+            if (bOkFailed)
+                return;
             Close();
         }
 
@@ -95,6 +98,7 @@ namespace Revit2GFCControls.ElementTransRule.Views
         /// </summary>
         private void BtnOk(bool bSave=true)
         {
+            bOkFailed = false;
             try
             {
                 string strWallRef = txtWallRef.Text.Trim();
@@ -181,6 +185,8 @@ namespace Revit2GFCControls.ElementTransRule.Views
             }
             catch (Exception ex)
             {
+                bOkFailed = true;
+                System.Windows.Forms.MessageBox.Show("保存失败：" + ex.Message, "提示");
             }
         }
 
