@@ -110,7 +110,10 @@ namespace Revit2GFCControls.ElementVisibility
                             }
                         }
 
-                        av.UnhideElements(showIds);
+                        if (showIds.Count > 0)
+                        {
+                            av.UnhideElements(showIds);
+                        }
                     }
 
                     #endregion
@@ -139,7 +142,10 @@ namespace Revit2GFCControls.ElementVisibility
                             }
                         }
 
-                        av.HideElements(hideIds);
+                        if (hideIds.Count > 0)
+                        {
+                            av.HideElements(hideIds);
+                        }
                     }
 
                     #endregion
