@@ -83,7 +83,7 @@ namespace Revit2GFCControls.ModelCheck
 
             // Errors already in the report panel are shown again as they are. No new check runs,
             // so the user sees the report they were working on.
-            if (ModelCheckReportView.MCReportMainViewModel.ErrorInfos.Count > 0) {
+            if (ModelCheckReportView.MCReportMainViewModel != null && ModelCheckReportView.MCReportMainViewModel.ErrorInfos.Count > 0) {
                 pane.Show();
                 return;
             }
@@ -180,6 +180,8 @@ namespace Revit2GFCControls.ModelCheck
                         result = true;
                     else
                         result = false;
+                } else {
+                    result = false;
                 }
             }
             return result;
