@@ -261,6 +261,7 @@ namespace Revit2GFCControls.ModelCheckReport.ViewModels
             bool sucess = false;
             if (uiDoc != null)
             {
+                Transaction ts = null;
                 try
                 {
                     if (currentResult != null)
@@ -283,7 +284,7 @@ namespace Revit2GFCControls.ModelCheckReport.ViewModels
                                     // ShowElements and the selection change run inside their own
                                     // transaction, named "ShowElements". It is committed once both
                                     // have been done.
-                                    Transaction ts = new Transaction(uiDoc.Document);
+                                    ts = new Transaction(uiDoc.Document);
                                     ts.Start("ShowElements");
                                     uiDoc.ShowElements(ids);
                                     //支持Revit2014多选定位
@@ -315,6 +316,8 @@ namespace Revit2GFCControls.ModelCheckReport.ViewModels
                 }
                 catch (Exception)
                 {
+                    if (ts != null && ts.GetStatus() == TransactionStatus.Started)
+                        ts.RollBack();
                 }
             }
             // A null document, a null result or any exception leaves sucess false, and the same
@@ -564,8 +567,8 @@ namespace Revit2GFCControls.ModelCheckReport.ViewModels
                     if (ts.GetStatus() == TransactionStatus.Started)
                         ts.Commit();
                 }
-                ApplicationEventResponse.GetInstance().Enable = true;
             }
+            ApplicationEventResponse.GetInstance().Enable = true;
         }
 
         /// <summary>
