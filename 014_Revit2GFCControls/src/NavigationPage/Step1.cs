@@ -100,6 +100,7 @@ namespace Revit2GFCControls.NavigationPage
         {
             this.cboElevType.Items.Clear();
             this.cboElevType.Items.AddRange(new object[] { StructureLevel, BuildLevel, AllLevel });
+            FloorModel.Current().BuildRFloor(RevitController.GetDocLinkIds());
             loadElevType(FloorModel.Current().RFloors);
             loadData();
             FloorModel.Current().CurFloorType = RevitModel.Current().DocStorager.GetFloorType();
@@ -175,7 +176,7 @@ namespace Revit2GFCControls.NavigationPage
                 DataGridViewCell cell = this.floorSetting.CurrentRow.Cells["ProLayerThickne"];
                 // The value before editing is kept so an invalid entry can be rolled back in
                 // CellEndEdit.
-                m_nPreThickness = int.Parse(cell.Value.ToString());
+                int.TryParse(Convert.ToString(cell.Value), out m_nPreThickness);
             }
         }
 
@@ -229,7 +230,7 @@ namespace Revit2GFCControls.NavigationPage
                     Object kValue = elementSetNode.GetProperty(strColumnName);
                     // Only properties whose stored value differs from the cell text are written.
                     // If nothing differs, the model update below is skipped.
-                    if (!kValue.Equals(strColumnValue))
+                    if (!Object.Equals(kValue, strColumnValue))
                     {
                         isChanged = true;
                         elementSetNode.UpdateProperty(strColumnName, strColumnValue);
@@ -374,6 +375,10 @@ namespace Revit2GFCControls.NavigationPage
         private void AsDefalutSetting_Click(object sender, EventArgs e)
         {
             DataGridViewRow row = this.floorGridView.CurrentRow;
+            if (row == null)
+            {
+                return;
+            }
             DataGridViewCell cell = row.Cells[this.LiveID.Name];
             if (cell != null)
             {
