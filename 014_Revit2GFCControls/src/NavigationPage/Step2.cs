@@ -214,6 +214,9 @@ namespace Revit2GFCControls.NavigationPage
             Pen pen = new Pen(brush, 1f);
             Graphics graphics = curTreeListView.CreateGraphics();
             graphics.DrawRectangle(pen, dragCell);
+            graphics.Dispose();
+            pen.Dispose();
+            brush.Dispose();
         }
 
         /// <summary>
@@ -256,11 +259,14 @@ namespace Revit2GFCControls.NavigationPage
                     pen.DashStyle = System.Drawing.Drawing2D.DashStyle.Dash;
                     Graphics graphics = curTreeListView.CreateGraphics();
                     graphics.DrawRectangle(pen, drawCellBound);
+                    graphics.Dispose();
                 }
                 else
                 {
                     RevertFrame(drawCellBound);
                 }
+                pen.Dispose();
+                brush.Dispose();
             }
             catch (Exception)
             {
@@ -1966,7 +1972,7 @@ namespace Revit2GFCControls.NavigationPage
             {
                 bool hasConcGrade = false;
                 string normerixCategory = Utility.GetNormerixCategory(curItem.SubItems[3].Text, ref hasConcGrade);
-                if (!hasConcGrade || m_cbNormerixType.Text == "砌体墙")
+                if (!hasConcGrade || curItem.SubItems[3].Text == "砌体墙")
                 {
                     curItem.SubItems[4].Text = "";
                 }
@@ -2078,6 +2084,7 @@ namespace Revit2GFCControls.NavigationPage
                 }
                 else
                 {
+                    string oldName = curItem.SubItems[0].Text;
                     curItem.SubItems[0].Text = m_tbName.Text;
                     Transaction transaction = new Transaction(RevitModel.Current().CurDocument, "Change Single elementType name");
                     FamilyTag symbolTag = null;
@@ -2103,6 +2110,8 @@ namespace Revit2GFCControls.NavigationPage
                         {
                             transaction.RollBack();
                         }
+                        curItem.SubItems[0].Text = oldName;
+                        symbolTag = null;
                     }
                     finally
                     {
@@ -2292,7 +2301,6 @@ namespace Revit2GFCControls.NavigationPage
                 {
                     foreach (TreeListViewItem item in middleItem.Items)
                     {
-                        Dictionary<string, string> info = new Dictionary<string, string>();
                         string categoryName = "";
                         string familyName = "";
                         string symbolName = "";
@@ -2317,7 +2325,9 @@ namespace Revit2GFCControls.NavigationPage
                                 {
                                     isModified = "是";
                                 }
+                                SendSymbolTrackingInfo(serializer, subCode, sessionId, categoryName, familyName, symbolName, revitMaterial, normerixCategory, normerixType, concGrade, isModified);
                             }
+                            symbolName = "";
                         }
                         else
                         {
@@ -2334,22 +2344,29 @@ namespace Revit2GFCControls.NavigationPage
                                 isModified = "是";
                             }
                         }
-                        if (!string.IsNullOrEmpty(symbolName))
-                        {
-                            info["revit族类别（可筛选）"] = categoryName;
-                            info["revit族名称（可筛选）"] = familyName;
-                            info["revit族类型名称"] = symbolName;
-                            info["revit原材质"] = revitMaterial;
-                            info["算量类型（可筛选）"] = normerixCategory;
-                            info["算量子类型（可筛选）"] = normerixType;
-                            info["混凝土标号"] = concGrade;
-                            info["是否手动修改"] = isModified;
-                            string json = serializer.Serialize(info);
-                            UserTrackingAction.GetInstance().SendTrackingInfo(RevitModel.Current().CurDocument, subCode, json, sessionId);
-                        }
+                        SendSymbolTrackingInfo(serializer, subCode, sessionId, categoryName, familyName, symbolName, revitMaterial, normerixCategory, normerixType, concGrade, isModified);
                     }
                 }
             }
+        }
+
+        private void SendSymbolTrackingInfo(JavaScriptSerializer serializer, string subCode, string sessionId, string categoryName, string familyName, string symbolName, string revitMaterial, string normerixCategory, string normerixType, string concGrade, string isModified)
+        {
+            if (string.IsNullOrEmpty(symbolName))
+            {
+                return;
+            }
+            Dictionary<string, string> info = new Dictionary<string, string>();
+            info["revit族类别（可筛选）"] = categoryName;
+            info["revit族名称（可筛选）"] = familyName;
+            info["revit族类型名称"] = symbolName;
+            info["revit原材质"] = revitMaterial;
+            info["算量类型（可筛选）"] = normerixCategory;
+            info["算量子类型（可筛选）"] = normerixType;
+            info["混凝土标号"] = concGrade;
+            info["是否手动修改"] = isModified;
+            string json = serializer.Serialize(info);
+            UserTrackingAction.GetInstance().SendTrackingInfo(RevitModel.Current().CurDocument, subCode, json, sessionId);
         }
 
         public void ObtainExportElement()
