@@ -98,6 +98,7 @@ namespace Revit2GFCControls.NavigationPage
                 }
             }
 
+            List<string> failedMessages = new List<string>();
             ProgressBarForm progress = new ProgressBarForm();
             progress.Text = "楼层转化";
             progress.Max = totalCount;
@@ -205,8 +206,9 @@ namespace Revit2GFCControls.NavigationPage
                             }
                         }
                     }
-                    catch (Exception)
+                    catch (Exception ex)
                     {
+                        failedMessages.Add(ex.Message);
                     }
                     // Stepping outside the try lets the bar reach Max even when tags fail.
                     progress.Step(1);
@@ -223,6 +225,11 @@ namespace Revit2GFCControls.NavigationPage
                 }
             }
             progress.Close();
+            if (failedMessages.Count > 0)
+            {
+                System.Windows.Forms.MessageBox.Show("部分构件楼层归属失败：" + Environment.NewLine +
+                    string.Join(Environment.NewLine, failedMessages.Distinct().ToArray()), m_stepName);
+            }
         }
 
         public void CancelOperation()
