@@ -240,10 +240,9 @@ namespace Revit2GFCControls.NavigationPage
                                                 break;
                                         }
 
-                                        // Only the first matching row is updated; the method
-                                        // returns at once, so later rows with the same key keep
-                                        // their old text.
-                                        return;
+                                        // The search goes on, so every row with the same key
+                                        // gets the new text.
+                                        continue;
                                     }
                                 }
                             }
@@ -268,7 +267,7 @@ namespace Revit2GFCControls.NavigationPage
                                         item3.SubItems[4].Text = refItem.SubItems[4].Text;
                                         break;
                                 }
-                                return;
+                                continue;
                             }
                         }
                     }
@@ -324,8 +323,7 @@ namespace Revit2GFCControls.NavigationPage
                                                 item4.SubItems[4].Text = refItem.SubItems[4].Text;
                                                 break;
                                         }
-                                        // As in SetTreeItemFromRefItem, syncing stops after the
-                                        // first matching row.
+                                        // Syncing stops after the first matching row.
                                         return;
                                     }
                                 }
