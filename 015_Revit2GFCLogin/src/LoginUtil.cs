@@ -605,7 +605,7 @@ namespace Revit2GFCLogin
                         break;
                     }
                 }
-                return userNick.Substring(0, iIndex) + "...";
+                return iIndex == 0 ? userNick : userNick.Substring(0, iIndex) + "...";
             }
             catch (Exception)
             {
@@ -707,7 +707,7 @@ namespace Revit2GFCLogin
                         aboutData.Image = GetBitmapImage(aboutPath);
                     }
                     IList<RibbonItem> loginButs = ribbonPanel.AddStackedItems(specData, helpData, aboutData);
-                    if (dictPath.ContainsKey("量筋合一"))
+                    if (!string.IsNullOrEmpty(dictPath["量筋合一"]))
                     {
                         loginButs[0].Enabled = false;
                     }
