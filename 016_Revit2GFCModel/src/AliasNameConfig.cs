@@ -68,7 +68,7 @@ namespace Revit2GFCModel
     }
 
     /// <summary>
-    /// Hashing is by reference, as QCElementInfo keeps the default GetHashCode.
+    /// Hashing is by category ignoring case, to agree with QCElementInfo.Equals.
     /// </summary>
     public class QCElementInfoComparer : IEqualityComparer<QCElementInfo>
     {
@@ -87,7 +87,7 @@ namespace Revit2GFCModel
 
         public int GetHashCode(QCElementInfo obj)
         {
-            return obj.GetHashCode();
+            return obj.Category == null ? 0 : StringComparer.OrdinalIgnoreCase.GetHashCode(obj.Category);
         }
 
         #endregion
@@ -177,7 +177,7 @@ namespace Revit2GFCModel
 
         public int GetHashCode(KeywordConfig obj)
         {
-            return obj.GetHashCode();
+            return obj.GLDType == null ? 0 : StringComparer.CurrentCultureIgnoreCase.GetHashCode(obj.GLDType);
         }
 
         #endregion
@@ -240,7 +240,7 @@ namespace Revit2GFCModel
 
          public int GetHashCode(SubKeywordConfig obj)
          {
-             return obj.GetHashCode();
+             return obj.GLDType == null ? 0 : StringComparer.CurrentCultureIgnoreCase.GetHashCode(obj.GLDType);
          }
 
          #endregion
