@@ -74,6 +74,10 @@ namespace Revit2GFCModel.DataStorager
             else if (dataType.Equals(typeof(Dictionary<string, object>)))
             {
                 Schema subSchema = CreateSchemaByName(name, value as Dictionary<string, object>);
+                if (null == subSchema)
+                {
+                    return;
+                }
                 // The parent field holds an Entity and is tied to the sub-schema by its GUID.
                 fieldBuilder = builder.AddSimpleField(name, typeof(Entity));
                 fieldBuilder.SetSubSchemaGUID(subSchema.GUID);
