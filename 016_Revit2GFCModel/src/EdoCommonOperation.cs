@@ -677,9 +677,19 @@ namespace Revit2GFCModel
                 {
                     string jsonFormat = tag.SystemTypeName.Substring(index + 1);
                     JavaScriptSerializer bb = new JavaScriptSerializer();
-                    // Malformed JSON makes Deserialize throw, and that exception is not caught
-                    // here.
-                    FamilyTag jsonTag = bb.Deserialize<FamilyTag>(jsonFormat);
+                    // Text that does not deserialize leaves jsonTag null, so the full type name
+                    // is kept.
+                    FamilyTag jsonTag = null;
+                    try
+                    {
+                        jsonTag = bb.Deserialize<FamilyTag>(jsonFormat);
+                    }
+                    catch (ArgumentException)
+                    {
+                    }
+                    catch (InvalidOperationException)
+                    {
+                    }
                     if (null != jsonTag)
                     {
                         Type = tag.SystemTypeName.Remove(index);
@@ -765,9 +775,9 @@ namespace Revit2GFCModel
 
         public int GetHashCode(Curve obj)
         {
-            // The reference-based hash does not match the geometric equality, so hashed
-            // collections will seldom group equal curves.
-            return obj.GetHashCode();
+            // Equality uses a tolerance, so only a constant hash stays consistent with it; hashed
+            // collections then fall back to Equals for every curve.
+            return 0;
         }
 
         public static CurveComparer Comparer = new CurveComparer();
@@ -810,16 +820,19 @@ namespace Revit2GFCModel
         {
             int orderX = this.typeSequence.IndexOf(x.Category.Id.IntegerValue);
             int orderY = this.typeSequence.IndexOf(y.Category.Id.IntegerValue);
-            // Never returns 0, so equal categories are unordered and the comparer is not
-            // consistent when the two arguments are swapped; List.Sort can then give an unstable
-            // order.
+            // Returns 0 for equal categories; List.Sort is not stable, so their relative order
+            // may change.
             if (orderX < orderY)
             {
                 return -1;
             }
-            else
+            else if (orderX > orderY)
             {
                 return 1;
+            }
+            else
+            {
+                return 0;
             }
         }
         public static ElementCategoryComparer Comparer = new ElementCategoryComparer();
