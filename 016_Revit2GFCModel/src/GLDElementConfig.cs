@@ -36,8 +36,8 @@ namespace Revit2GFCModel
     }
 
     /// <summary>
-    /// This comparer hashes with GetHashCode, which GLDElementConfig does not override, so objects
-    /// that are equal by category can still miss each other in a hash set.
+    /// This comparer hashes by category, ignoring case, so objects
+    /// that are equal by category find each other in a hash set.
     /// </summary>
     public class GLDElementConfigComparer : IEqualityComparer<GLDElementConfig>
     {
@@ -56,7 +56,7 @@ namespace Revit2GFCModel
 
         public int GetHashCode(GLDElementConfig obj)
         {
-            return obj.GetHashCode();
+            return obj.Category == null ? 0 : StringComparer.OrdinalIgnoreCase.GetHashCode(obj.Category);
         }
 
         #endregion
