@@ -39,7 +39,7 @@ namespace Revit2GFCModel
     }
 
     /// <summary>
-    /// Hashing is by reference, so equal professions may still land in separate hash buckets.
+    /// Hashing follows Profession ignoring case, matching Equals.
     /// </summary>
     public class PressionPartitionComparer : IEqualityComparer<PressionPartition>
     {
@@ -58,7 +58,7 @@ namespace Revit2GFCModel
 
         public int GetHashCode(PressionPartition obj)
         {
-            return obj.GetHashCode();
+            return obj.Profession == null ? 0 : StringComparer.CurrentCultureIgnoreCase.GetHashCode(obj.Profession);
         }
 
         #endregion
