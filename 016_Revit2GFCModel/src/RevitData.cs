@@ -167,6 +167,7 @@ namespace Revit2GFCModel
                     newELoC.Add(elementType, tableSet);
                 }
             }
+            List<KeyValuePair<HashSet<int>, int>> floorMembers = new List<KeyValuePair<HashSet<int>, int>>();
             foreach (var sp in newELoC)
             {
                 // Entries are removed while looping, so the loop indexes with ElementAt instead of
@@ -240,8 +241,8 @@ namespace Revit2GFCModel
                     }
                 }
 
-                // The renamed elements are also taken out of every floor set. AddEvent does not
-                // put them back into those sets.
+                // The renamed elements are also taken out of every floor set. A rename does not
+                // move an element to another floor, so those sets are restored after AddEvent.
                 foreach (var element in sp.Value)
                 {
                     Element el = element;
@@ -249,6 +250,7 @@ namespace Revit2GFCModel
                     {
                         if (fbt.Value.Contains(el.Id.IntegerValue))
                         {
+                            floorMembers.Add(new KeyValuePair<HashSet<int>, int>(fbt.Value, el.Id.IntegerValue));
                             fbt.Value.Remove(el.Id.IntegerValue);
                         }
                     }
@@ -258,6 +260,10 @@ namespace Revit2GFCModel
             // The renamed elements are registered again under the type they report now. A type not
             // seen before starts with an empty target type.
             AddEvent(ids);
+            foreach (var fm in floorMembers)
+            {
+                fm.Key.Add(fm.Value);
+            }
         }
 
         public List<FamilyTag> DeleteEvent(IList<ElementId> ids)
@@ -265,12 +271,17 @@ namespace Revit2GFCModel
             HashSet<FamilyTag> relatedItemTags = new HashSet<FamilyTag>(FamilyTagComparer.Comparer);
 
             // Deleted elements are found by IsValidObject, not by matching ids. A type is dropped
-            // only when none of its elements is valid any more. If only some are invalid, the set
-            // stays as it is.
+            // only when none of its elements is valid any more. If only some are invalid, only
+            // those are taken out of the set.
             for (int i = 0; i < symbolTable.Count; i++)
             {
                 var cSp = symbolTable.ElementAt(i);
                 var list = cSp.Value.Where((Element p) => { return p.IsValidObject; }).ToList();
+                if (list.Count < cSp.Value.Count)
+                {
+                    cSp.Value.Clear();
+                    cSp.Value.UnionWith(list);
+                }
                 if (list.Count < 1)
                 {
                     for (int j = 0; j < familyTable.Count; j++)
@@ -341,9 +352,9 @@ namespace Revit2GFCModel
             foreach (ElementId nid in ids)
             {
                 Element element = Document.GetElement(nid);
-                // Elements outside the categories tracked by the current model are ignored. A null
-                // Category would throw here.
-                if (!RevitModel.Current().Categories.Contains((BuiltInCategory)element.Category.Id.IntegerValue))
+                // Elements outside the categories tracked by the current model are ignored, as are
+                // elements with no Category.
+                if (element.Category == null || !RevitModel.Current().Categories.Contains((BuiltInCategory)element.Category.Id.IntegerValue))
                 {
                     continue;
                 }
