@@ -133,7 +133,7 @@ namespace Revit2GFCModel
                 if ((obj as RevitLinkInstance).GetLinkDocument() == null)
                     continue;
                 Element typeObj = doc.GetElement(obj.GetTypeId());
-                revitLinkTable[new FamilyTag(typeObj.Name,obj.Id.IntegerValue)] = obj;
+                revitLinkTable[new FamilyTag(typeObj.Name, typeObj.Id.IntegerValue)] = obj;
             }
         }
 
