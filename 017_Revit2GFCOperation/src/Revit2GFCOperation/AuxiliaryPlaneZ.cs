@@ -115,7 +115,7 @@ namespace Revit2GFCOperation
             CurveArray newCvArray = new CurveArray();
             foreach (Curve cv in _edges)
             {
-                newCvArray.Append(cv.CreateTransformed(trBasic.Inverse));
+                newCvArray.Append(cv.CreateTransformed(_trForm).CreateTransformed(trBasic.Inverse));
             }
 
             XYZ pt2 = trBasic.Inverse.OfPoint(pt);
