@@ -91,6 +91,7 @@ namespace Revit2GFCOperation
                 // linked document is classified without the merge step.
                 if (!Doc.IsLinked)        // 编辑文档
                 {
+                    List<ElementId> gridIds = gridLists.Select(e => e.Id).ToList();
                     Transaction tran = new Transaction(Doc, "PreProcessing");
                     try
                     {
@@ -104,6 +105,7 @@ namespace Revit2GFCOperation
                         // started, meaning one that was not rolled back.
                         if (tran.HasStarted())
                             tran.RollBack();
+                        gridLists = gridIds.Select(id => Doc.GetElement(id)).ToList();
                     }
                     finally
                     {
