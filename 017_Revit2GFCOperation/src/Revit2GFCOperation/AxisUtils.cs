@@ -423,7 +423,7 @@ namespace Revit2GFCOperation
             emptyAxisItem = new AxisDataItem();
             emptyAxisItem.axisName = "";
             // A blank leading entry is added to horDatas. Because of it, horDatas[i] is the item
-            // that belongs to arc i-1, which is what the radius difference below depends on.
+            // that belongs to arc i-1.
             if (RevitModel.Current().ProductType.CompareTo("DORLETOR") == 0)  //复构GCL
             {
                 emptyAxisItem.distance = 0;
@@ -460,9 +460,13 @@ namespace Revit2GFCOperation
                 }
                 else
                 {
-                    // horDatas[i] is the previous arc's increment, not its radius, so the
-                    // subtraction matches the radius difference only for i == 1.
-                    item.distance = UnitConverter.CovertFromAPI(arcCircle.Radius, DisplayUnitType.DUT_MILLIMETERS) - horDatas[i].distance;
+                    // The previous arc's radius is subtracted to get the increment.
+                    Arc arcPre = axis.GetAt(i - 1, GridArrayType.eParalle).Curve as Arc;
+                    if (!mat.IsIdentity)
+                    {
+                        arcPre = arcPre.CreateTransformed(mat) as Arc;
+                    }
+                    item.distance = UnitConverter.CovertFromAPI(arcCircle.Radius, DisplayUnitType.DUT_MILLIMETERS) - UnitConverter.CovertFromAPI(arcPre.Radius, DisplayUnitType.DUT_MILLIMETERS);
                 }
                 horDatas.Add(item);
             }
