@@ -1240,7 +1240,7 @@ namespace Revit2GFCOperation
             XYZ endPoint_tmp = GeometryUtil.GetTopEdgeCenter(sideFace);
             // The end point takes the start point's Z, so the rebuilt path is always horizontal
             // even when the far face sits higher or lower.
-            XYZ endPoint = new XYZ(endPoint_tmp.X, endPoint_tmp.Y, stPoint.Z);
+            XYZ endPoint = (null != stPoint && null != endPoint_tmp) ? new XYZ(endPoint_tmp.X, endPoint_tmp.Y, stPoint.Z) : null;
 
             if (null != stPoint && null != endPoint)
             {
