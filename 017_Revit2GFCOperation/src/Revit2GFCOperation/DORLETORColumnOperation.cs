@@ -26,7 +26,7 @@ namespace Revit2GFCOperation
             List<Mesh> meshes = new List<Mesh>();
             GeometryUtil.GetSolidsAndMeshs(element, ref solids, ref meshes);
             // Solids with no volume or no faces are left out before counting.
-            var newsolids = solids.TakeWhile(s => s.Volume > 0 && s.Faces.Size > 0).ToList();
+            var newsolids = solids.Where(s => s.Volume > 0 && s.Faces.Size > 0).ToList();
             if (newsolids.Count != 1)
             {
                 return false;
