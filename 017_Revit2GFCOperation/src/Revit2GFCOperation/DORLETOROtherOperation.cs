@@ -20,6 +20,10 @@ namespace Revit2GFCOperation
             {
                 ids.Add(ele.Id);
             }
+            if (ids.Count == 0)
+            {
+                return null;
+            }
             var collecter = new FilteredElementCollector(data.Document, ids);
             var box = element.get_BoundingBox(null);
             var outline = new Outline(box.Min, box.Max);
