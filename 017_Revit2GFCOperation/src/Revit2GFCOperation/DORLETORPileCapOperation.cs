@@ -147,7 +147,10 @@ namespace Revit2GFCOperation
                 (section as RectSection).Width = width;
                 (section as RectSection).Height = height;
             }
-            else if (curves.Size == 1 && curves[0] is Arc)
+            else if ((curves.Size == 1 && curves[0] is Arc)
+                || (curves.Size == 2 && curves[0] is Arc && curves[1] is Arc
+                    && (curves[0] as Arc).Center.IsAlmostEqualTo((curves[1] as Arc).Center)
+                    && Math.Abs((curves[0] as Arc).Radius - (curves[1] as Arc).Radius) < 0.001))
             {
                 var arc = curves[0] as Arc;
                 section = new CircleSection();
