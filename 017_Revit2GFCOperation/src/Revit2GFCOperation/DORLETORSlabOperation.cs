@@ -133,6 +133,10 @@ namespace Revit2GFCOperation
             IList<Element> bEndElems = data.FilterElementByGLDType(new string[] { "现浇板" });
             // Candidates are limited to elements already classified as 现浇板.
             var eEndElementIds = bEndElems.Select(curEle => curEle.Id).ToList();
+            if (eEndElementIds.Count == 0)
+            {
+                return null;
+            }
             //1.获取过滤器，先不考虑z，质量提高。只要和板求交即可找到
             BoundingBoxXYZ box = element.get_BoundingBox(null);
             Outline outLine = new Outline(box.Min, box.Max);
