@@ -552,7 +552,7 @@ namespace Revit2GFCOperation
                     {
                         return false;
                     }
-                    bIsRect = IsRectOverlap(dRefDownWidth, dRefDownLength, dRefDownWidth, dRefDownLength, fCurWidth, fCurLength, fRefWidth, fRefLength);
+                    bIsRect = IsRectOverlap(dRefDownWidth, dRefDownLength, dRefDownWidth, dRefDownLength, fTempUpWidth, fTempUpLength, fTempHigherWidth, fTempHighLength);
                     if (!bIsRect)
                     {
                         return false;
@@ -663,9 +663,9 @@ namespace Revit2GFCOperation
                         bool bAnalysis = AnalysisFaces(faces.ElementAt(cur), faces.ElementAt(next), refFaces, ref fUpWidth, ref fUpLength, ref fDownWidth, ref fDownLength, ref fHeight);
                         if (!bAnalysis)
                         {
-                            // A failed fit of the side faces here returns success and leaves the
-                            // records gathered so far in place.
-                            return true;
+                            // A failed fit of the side faces here means the shape cannot be
+                            // parsed.
+                            return false;
                         }
                         bool bOverLap = IsRectOverlap(fRefWidth, fRefLength, fCurWidth, fCurLength, fUpWidth, fUpLength, fDownWidth, fDownLength);
                         if (bOverLap)
