@@ -45,20 +45,20 @@ namespace Revit2GFCOperation
             }
             catch { }
 
-            // AngleTo returns 0..π, so a rotation above π is folded into that range; for example
-            // 3π/2 becomes π/2.
+            // Angles are signed in -π..π, so a rotation above π is shifted into that range; for
+            // example 3π/2 becomes -π/2.
             if (windowRotateAngle > Math.PI)
             {
-                windowRotateAngle = 2 * Math.PI - windowRotateAngle;
+                windowRotateAngle = windowRotateAngle - 2 * Math.PI;
             }
 
-            // The two wall directions are opposite, so their angles to the X axis sum to π; the
+            // The two wall directions are opposite, so their signed angles from the X axis differ by π; the
             // window faces whichever one its rotation is closer to.
-            double wallStartAngle = (wallCurve.GetEndPoint(1) - wallCurve.GetEndPoint(0)).Normalize().AngleTo(XYZ.BasisX);
-            double wallEndAngle = (wallCurve.GetEndPoint(0) - wallCurve.GetEndPoint(1)).Normalize().AngleTo(XYZ.BasisX);
+            double wallStartAngle = Math.Atan2(wallCurve.GetEndPoint(1).Y - wallCurve.GetEndPoint(0).Y, wallCurve.GetEndPoint(1).X - wallCurve.GetEndPoint(0).X);
+            double wallEndAngle = Math.Atan2(wallCurve.GetEndPoint(0).Y - wallCurve.GetEndPoint(1).Y, wallCurve.GetEndPoint(0).X - wallCurve.GetEndPoint(1).X);
 
-            double startDis = Math.Abs(wallStartAngle - windowRotateAngle);
-            double endDis = Math.Abs(wallEndAngle - windowRotateAngle);
+            double startDis = Math.Abs(Math.IEEERemainder(wallStartAngle - windowRotateAngle, 2 * Math.PI));
+            double endDis = Math.Abs(Math.IEEERemainder(wallEndAngle - windowRotateAngle, 2 * Math.PI));
 
             // A tie (within 1e-06) counts as forward.
             if (startDis > endDis || MathUtil.IsAlmostEqual(startDis, endDis, 1e-06))
@@ -265,8 +265,7 @@ namespace Revit2GFCOperation
 
                     Element host = matchOpening.Host;
                     // Only a wall-hosted opening gives a wall direction for the section axes;
-                    // anything else throws and is swallowed by the catch below, so the result
-                    // stays null.
+                    // anything else throws and is passed on to the caller by the catch below.
                     if (host == null || !(host is Wall))
                     {
                         throw new InvalidOperationException("获取门窗洞截面信息失败!");
@@ -375,12 +374,13 @@ namespace Revit2GFCOperation
             }
             catch (Exception)
             {
-                // Exceptions are swallowed, so a partly built section can be returned, or null if
-                // the failure came before assignment.
+                // Exceptions are passed on to the caller after rolling back and closing the family.
                 if (action.GetStatus() == TransactionStatus.Started)
                 {
                     action.RollBack();
                 }
+                familyDoc.Close(false);
+                throw;
             }
             finally
             {
