@@ -150,6 +150,7 @@ namespace Revit2GFCOperation
                         panelIDs[elem.Id.IntegerValue] = ids;
                     }
                 }
+                lstHostToChild.Clear();
                 lstHostToChild.AddRange(curData.FilterElementByGLDType_All("门;窗;墙洞".Split(';')));
                 foreach (Element curElem in lstHostToChild)
                 {
