@@ -95,13 +95,13 @@ namespace Revit2GFCOperation
                 pts.Add(cv.GetEndPoint(0));
                 pts.Add(cv.GetEndPoint(1));
             }
-            // Tries the test up to 21 times; the ray is always the same diagonal, so repeats give
-            // identical results.
+            // Tries the test up to 21 times; each try turns the ray to a new direction, so a
+            // vertex hit on one ray can be avoided on the next.
             for (double iCount = -1; iCount < 1.1; iCount += 0.1)
             {
                 XYZ ptStart = pt;
-                // The ray runs in the +X+Y diagonal, long enough to leave any model extent.
-                XYZ ptEnd = ptStart + new XYZ(1, 1, 0).Normalize() * int.MaxValue;
+                // The ray runs toward +X with a Y slope of iCount, long enough to leave any model extent.
+                XYZ ptEnd = ptStart + new XYZ(1, iCount, 0).Normalize() * int.MaxValue;
                 Line lineTest = Line.CreateBound(pt, ptEnd);
                 bool bVertices = false;
                 int iInNum = 0;
