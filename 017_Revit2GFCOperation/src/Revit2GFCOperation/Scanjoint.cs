@@ -42,12 +42,16 @@ namespace Revit2GFCOperation
 
         public int comparsionNode(ScanNode left, ScanNode right)
         {
-            // Ascending Y order. The method never returns 0.
+            // Ascending Y order. Equal Y returns 0.
             if (left.Vertex.Y > right.Vertex.Y)
             {
                 return 1;
             }
-            return -1;
+            if (left.Vertex.Y < right.Vertex.Y)
+            {
+                return -1;
+            }
+            return 0;
         }
 
         /// <summary>
@@ -64,16 +68,21 @@ namespace Revit2GFCOperation
                 {
                     return 1;
                 }
-                else
+                else if (m_left.Y < m_right.Y)
                 {
                     return -1;
                 }
+                return 0;
             }
             else if(left.GetEndPoint(0).Y  > right.GetEndPoint(0).Y)
             {
                 return 1;
             }
-            return -1;
+            else if (left.GetEndPoint(0).Y < right.GetEndPoint(0).Y)
+            {
+                return -1;
+            }
+            return 0;
         }
 
         /// <summary>
