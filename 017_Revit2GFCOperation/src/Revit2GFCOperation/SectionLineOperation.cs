@@ -520,12 +520,12 @@ namespace Revit2GFCOperation
         {
             XYZ basePoint = (curve.BasePoint + otherCurve.BasePoint) / 2;
             double dRadius = (curve.Radius + otherCurve.Radius) / 2;
-            XYZ startPoint = curve.ComputeDerivatives(curve.GetEndParameter(0), false).BasisX;
-            XYZ endPoint = curve.ComputeDerivatives(curve.GetEndParameter(1), false).BasisX;
-            // Start and end angles are measured around Z from the X axis using the points of the
-            // first helix.
-            double dStartAngle = startPoint.AngleOnPlaneTo(XYZ.BasisX, XYZ.BasisZ);
-            double dEndAngle = endPoint.AngleOnPlaneTo(XYZ.BasisX, XYZ.BasisZ);
+            XYZ startPoint = curve.ComputeDerivatives(curve.GetEndParameter(0), false).Origin;
+            XYZ endPoint = curve.ComputeDerivatives(curve.GetEndParameter(1), false).Origin;
+            // Start and end angles are measured around the helix axis from its X vector using the
+            // points of the first helix.
+            double dStartAngle = curve.XVector.AngleOnPlaneTo(startPoint - curve.BasePoint, curve.ZVector);
+            double dEndAngle = curve.XVector.AngleOnPlaneTo(endPoint - curve.BasePoint, curve.ZVector);
             return CylindricalHelix.Create(basePoint, dRadius, curve.XVector, curve.ZVector, curve.Pitch, dStartAngle, dEndAngle);
         }
 
