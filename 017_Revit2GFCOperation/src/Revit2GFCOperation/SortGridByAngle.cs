@@ -33,7 +33,7 @@ namespace Revit2GFCOperation
             // get line of grid.
             Line lhsLine = lhsGrid.Curve as Line;
             Line rhsLine = rhsGrid.Curve as Line;
-            if (!_mat.IsIdentity)
+            if (!_mat.IsIdentity && null != lhsLine && null != rhsLine)
             {
                 lhsLine = lhsLine.CreateTransformed(_mat) as Line;
                 rhsLine = rhsLine.CreateTransformed(_mat) as Line;
