@@ -19,12 +19,11 @@ namespace Revit2GFCOperation
         }
 
         /// <summary>
-        /// Summing and truncating puts close points in the same bucket in most cases, though points
-        /// straddling an integer boundary can hash apart and be missed by the tolerant Equals.
+        /// All points share one bucket, so the tolerant Equals decides every match.
         /// </summary>
         public int GetHashCode(XYZ obj)
         {
-            return (int)(obj.X + obj.Y + obj.Z);
+            return 0;
         }
     }
 }
