@@ -25,6 +25,11 @@ namespace Revit2GFCOperation
                 WallType type = wall.WallType;
                 CompoundStructure compoundStructure = type.GetCompoundStructure();
 
+                if (compoundStructure == null)
+                {
+                    return "现浇混凝土";
+                }
+
                 int firstCoreIndex = compoundStructure.GetFirstCoreLayerIndex();
 
                 // A negative index means the type has no core layer. The default name is returned
@@ -86,6 +91,12 @@ namespace Revit2GFCOperation
             }
 
             CompoundStructure compoundStructure = type.GetCompoundStructure();
+
+            if (compoundStructure == null)
+            {
+                return 0.0;
+            }
+
             int firstCoreIndex = compoundStructure.GetFirstCoreLayerIndex();
             int lastCoreIndex = compoundStructure.GetLastCoreLayerIndex();
 
@@ -101,6 +112,11 @@ namespace Revit2GFCOperation
             if (layers == null)
             {
                 throw new InvalidOperationException("获取墙体厚度失败!");
+            }
+
+            if (firstCoreIndex < 0)
+            {
+                return 0.0;
             }
 
             if (firstCoreIndex == lastCoreIndex)
@@ -158,6 +174,11 @@ namespace Revit2GFCOperation
             }
 
             CompoundStructure compoundStructure = type.GetCompoundStructure();
+
+            if (compoundStructure == null)
+            {
+                return curveOri;
+            }
 
             double dOffset = 0.0;
 
@@ -226,6 +247,11 @@ namespace Revit2GFCOperation
             }
 
             CompoundStructure compoundStructure = type.GetCompoundStructure();
+
+            if (compoundStructure == null)
+            {
+                return curveOri;
+            }
 
             double dOffset = 0.0;
 
@@ -350,6 +376,10 @@ namespace Revit2GFCOperation
                     Curve curveLeft = lc.Curve;
 
                     Wall wParent = el as Wall;
+                    if (wParent == null)
+                    {
+                        continue;
+                    }
                     LocationCurve lc1 = wParent.Location as LocationCurve;
                     Curve curveRight = lc1.Curve;
 
