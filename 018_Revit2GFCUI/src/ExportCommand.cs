@@ -164,12 +164,14 @@ namespace Revit2GFCUI
               }
               catch (Exception e)
               {
-                // If any stage throws, the shared progress bar is released. Execution still goes
-                // on to save data and report success.
+                // If any stage throws, the shared progress bar is released and the command
+                // reports failure without saving data.
                 if (ExportProgressBar.instanceSingle() != null)
                 {
                   ExportProgressBar.releaseSingle();
                 }
+                messages = e.Message;
+                return Result.Failed;
               }
               saveData(doc);
               // A TimeSpan string starts "hh:mm:ss", so the first 8 characters give the whole
