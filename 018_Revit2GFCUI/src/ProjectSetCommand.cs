@@ -57,12 +57,14 @@ namespace Revit2GFCUI
         wizardFrom.ShowDialog();
         return Result.Succeeded;
       }
-      catch
+      catch (System.Exception ex)
       {
         if (transactionGroup.GetStatus() == TransactionStatus.Started)
         {
           transactionGroup.RollBack();
         }
+        messages = ex.Message;
+        return Result.Failed;
       }
       finally
       {
