@@ -158,8 +158,8 @@ namespace RevitAnalyzer
                         foreach (var id in ids)
                         {
                             Element e = doc.GetElement(id);
-                            // Contains uses the default comparer of the list, not ElementComparer.
-                            if (elements.Contains(e))
+                            // Contains uses ElementComparer, so wrappers fetched again by id still match.
+                            if (elements.Contains(e, Revit2GFCModel.ElementComparer.Comparer))
                             {
                                 isContained = true;
                                 break;
@@ -169,7 +169,7 @@ namespace RevitAnalyzer
                     else if (ele is Opening)
                     {
                         Opening opening = ele as Opening;
-                        if (opening.Host != null && elements.Contains(opening.Host))
+                        if (opening.Host != null && elements.Contains(opening.Host, Revit2GFCModel.ElementComparer.Comparer))
                         {
                             isContained = true;
                         }
@@ -178,7 +178,7 @@ namespace RevitAnalyzer
                     else if (ele is FamilyInstance)
                     {
                         FamilyInstance instance = ele as FamilyInstance;
-                        if (instance.Host != null && elements.Contains(instance.Host))
+                        if (instance.Host != null && elements.Contains(instance.Host, Revit2GFCModel.ElementComparer.Comparer))
                         {
                             isContained = true;
                         }
@@ -452,9 +452,10 @@ namespace RevitAnalyzer
 
         public void Analysis()
         {
-            // Added for the whole run and removed at the end; if an exception is thrown the
-            // handler stays attached.
+            // Added for the whole run and removed at the end, even if an exception is thrown.
             RevitModel.Current().CurDocument.Application.FailuresProcessing += Application_FailuresProcessing;
+            try
+            {
             /// clear database to refresh database
             /// !一般来说，分析一定会重新读取模型并转换，为了避免重复转换，这时把数据库清空
             GDatabase database = GDatabase.Instance();
@@ -468,10 +469,13 @@ namespace RevitAnalyzer
             read();
             /// convert
             convert();
-
+            }
+            finally
+            {
             // Removing the same handler that was added leaves the application as it was before the
             // analysis.
             RevitModel.Current().CurDocument.Application.FailuresProcessing -= Application_FailuresProcessing;
+            }
         }
     }
 }
