@@ -69,12 +69,15 @@ namespace RevitAnalyzer.PreProcess
                 // The source type must already have a compound structure, since the new
                 // single-layer structure replaces it.
                 Autodesk.Revit.DB.RoofType _roofType = _collector2.OfClass(typeof(Autodesk.Revit.DB.RoofType)).ToElements().OfType<Autodesk.Revit.DB.RoofType>().Where(e => null != e.GetCompoundStructure()).FirstOrDefault();
-                _roofType = _roofType.Duplicate(Guid.NewGuid().ToString()) as Autodesk.Revit.DB.RoofType;
-                _roofType.SetCompoundStructure(Autodesk.Revit.DB.CompoundStructure.CreateSingleLayerCompoundStructure(Autodesk.Revit.DB.MaterialFunctionAssignment.Structure, 0.03280839895013123, _material.Id));
+                if (null != _roofType)
+                {
+                    _roofType = _roofType.Duplicate(Guid.NewGuid().ToString()) as Autodesk.Revit.DB.RoofType;
+                    _roofType.SetCompoundStructure(Autodesk.Revit.DB.CompoundStructure.CreateSingleLayerCompoundStructure(Autodesk.Revit.DB.MaterialFunctionAssignment.Structure, 0.03280839895013123, _material.Id));
+                }
 
                 // This is re-checked against the live type. Roofs are retyped only here, after the
                 // new type exists.
-                var _curtain_roofs = _eles.OfType<Autodesk.Revit.DB.RoofBase>().Where(e => null == e.RoofType.GetCompoundStructure());
+                var _curtain_roofs = _eles.OfType<Autodesk.Revit.DB.RoofBase>().Where(e => null != _roofType && null == e.RoofType.GetCompoundStructure());
 
                 foreach (Autodesk.Revit.DB.RoofBase _roof in _curtain_roofs)
                 {
