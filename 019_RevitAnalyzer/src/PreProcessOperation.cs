@@ -434,13 +434,17 @@ namespace RevitAnalyzer
 
                 FilteredElementCollector eleCollectorWall = new FilteredElementCollector(doc);
                 WallType curWallType = eleCollectorWall.OfClass(typeof(WallType)).ToElements().OfType<WallType>().Where(e => e.Kind == WallKind.Basic).FirstOrDefault();
-                // Throws when the document has no basic wall type; the outer catch then ends the
-                // whole pass. The random GUID name avoids clashing with existing type names.
-                curWallType = curWallType.Duplicate(System.Guid.NewGuid().ToString()) as WallType;
-                // 100 / 304.8 turns 100 mm into Revit's internal feet, about 0.328 ft. MatelType
-                // is the first material found, and a null here throws.
-                curWallType.SetCompoundStructure(CompoundStructure.CreateSingleLayerCompoundStructure(MaterialFunctionAssignment.Structure, 100 / (double)304.8, MatelType.Id));
+                // Skipped when the document has no basic wall type. The random GUID name avoids
+                // clashing with existing type names.
+                if (null != curWallType)
+                {
+                    curWallType = curWallType.Duplicate(System.Guid.NewGuid().ToString()) as WallType;
+                    // 100 / 304.8 turns 100 mm into Revit's internal feet, about 0.328 ft. MatelType
+                    // is the first material found, and a null here throws.
+                    curWallType.SetCompoundStructure(CompoundStructure.CreateSingleLayerCompoundStructure(MaterialFunctionAssignment.Structure, 100 / (double)304.8, MatelType.Id));
+                }
 
+                if (null != curWallType)
                 foreach (Wall curtainWall in curCurtainWallList)
                 {
                     try
@@ -459,15 +463,19 @@ namespace RevitAnalyzer
                 FilteredElementCollector eleCollectorRoof = new FilteredElementCollector(doc);
                 IList<RoofType> roofTypes = eleCollectorRoof.OfClass(typeof(RoofType)).ToElements().OfType<RoofType>().ToList();
                 IList<RoofType> curRoofTypes = roofTypes.Where(e => null != e.GetCompoundStructure()).ToList();
-                // Throws when no roof type has a compound structure.
+                // Skipped when no roof type has a compound structure.
                 RoofType curRoofType = curRoofTypes.FirstOrDefault() as RoofType;
-                curRoofType = curRoofType.Duplicate(System.Guid.NewGuid().ToString()) as RoofType;
-                curRoofType.SetCompoundStructure(CompoundStructure.CreateSingleLayerCompoundStructure(MaterialFunctionAssignment.Structure, 100 / (double)304.8, MatelType.Id));
+                if (null != curRoofType)
+                {
+                    curRoofType = curRoofType.Duplicate(System.Guid.NewGuid().ToString()) as RoofType;
+                    curRoofType.SetCompoundStructure(CompoundStructure.CreateSingleLayerCompoundStructure(MaterialFunctionAssignment.Structure, 100 / (double)304.8, MatelType.Id));
+                }
 
                 eleCollectorRoof = new FilteredElementCollector(doc);
                 // Curtain roofs are taken from the whole document, not limited to the selection.
                 IList<RoofBase> curCurtainRoofs = eleCollectorRoof.OfCategory(BuiltInCategory.OST_Roofs).Where(e => e is RoofBase && IsCurtainRoof(e as RoofBase)).OfType<RoofBase>().ToList();
 
+                if (null != curRoofType)
                 foreach (RoofBase curCurtainRoof in curCurtainRoofs)
                 {
                     try
