@@ -256,7 +256,9 @@ namespace RevitAnalyzer.RevitConverter.Converter
                                 {
                                     overlap = MultiVersionFunctions.ReverseCurve(overlap);
                                 }
-                                GDado dado = new GDado(obj, gos1);
+                                T dado = new T();
+                                dado.SetOrigin(obj);
+                                dado.Geometries.AddRange(gos1);
                                 dado.Height = out1.MaximumPoint.Z - out1.MinimumPoint.Z;
                                 var stPt = overlap.GetEndPoint(0);
                                 var edPt = overlap.GetEndPoint(1);
@@ -404,12 +406,14 @@ namespace RevitAnalyzer.RevitConverter.Converter
                 var prj1 = double.MinValue;
                 foreach (var item in tmp)
                 {
-                    var prj = line.Project(item.GetEndPoint(0));
+                    var sPt = item.GetEndPoint(0);
+                    sPt = new XYZ(sPt.X, sPt.Y, 0);
+                    var prj = line.Project(sPt);
                     var prjPt = prj.XYZPoint;
                     if (prj1 < prj.Distance)
                     {
                         prj1 = prj.Distance;
-                        ret = (item.GetEndPoint(0) - prj.XYZPoint).Normalize();
+                        ret = (sPt - prj.XYZPoint).Normalize();
                     }
                 }
             }
