@@ -473,9 +473,9 @@ namespace RevitAnalyzer.RevitConverter.Converter
                     GeometryElement ge = element.get_Geometry(op);
                     if (ge != null)
                     {
-                        // GetTransformed returns a new element, and its result is not used, so the
-                        // solids below keep the element's own coordinates.
-                        ge.GetTransformed(_curObj.Transform);
+                        // GetTransformed returns a new element, which replaces ge, so the solids
+                        // below are in the transformed coordinates.
+                        ge = ge.GetTransformed(_curObj.Transform);
                         List<GSolid> solidlist = new List<GSolid>();
                         foreach (GeometryObject go in ge)
                         {
@@ -761,14 +761,14 @@ namespace RevitAnalyzer.RevitConverter.Converter
 
             #region RoofBase
             // For link-instance roof bases the face points are in the link's own coordinates and
-            // are moved by the instance transform. The normal is moved with OfPoint, so the
-            // translation is added to it as well.
+            // are moved by the instance transform. The normal is a direction and is moved with
+            // OfVector.
             if (isLinkInstanceRoofBase(_curObj.RvtEle))
             {
                 pointMinBottom = _curObj.Transform.OfPoint(pointMinBottom);
                 pointMinTop = _curObj.Transform.OfPoint(pointMinTop);
                 pointMaxTop = _curObj.Transform.OfPoint(pointMaxTop);
-                gSlab.TopfaceNormal = _curObj.Transform.OfPoint(gSlab.TopfaceNormal);
+                gSlab.TopfaceNormal = _curObj.Transform.OfVector(gSlab.TopfaceNormal);
             }
 
             #endregion
@@ -1604,6 +1604,14 @@ namespace RevitAnalyzer.RevitConverter.Converter
             // read; then only the slab loop and elevations are set, from the unmodified arcs.
             if (null == sideFaceLoops)
             {
+                if (null == topArc)
+                {
+                    return;
+                }
+                if (null == decorateExtraInfo)
+                {
+                    decorateExtraInfo = new GArcSlabExtraInfo();
+                }
                 Transform mat = null;
                 Autodesk.Revit.DB.Line axisLine = null;
                 gSlab.CurveLoops = getArcSlabLoops(topArc, extnedTransVec, ref mat, ref axisLine);
@@ -1705,8 +1713,8 @@ namespace RevitAnalyzer.RevitConverter.Converter
 
             }
             // The bottom finish lies between the trimmed bottom arc and the original bottom arc
-            // and takes its type from the last decorate surface. It shares childExtraInfo with the
-            // top finish, so its BaseLine overwrites the top finish's one.
+            // and takes its type from the last decorate surface. It gets its own childExtraInfo,
+            // apart from the top finish's one.
             if (bottomLayerThickness > 0.000001)
             {
                 SurfaceInfo surface = null;
@@ -1724,6 +1732,7 @@ namespace RevitAnalyzer.RevitConverter.Converter
                 Transform bottomChildObjMat = null;
                 Autodesk.Revit.DB.Line axisLineRight = null;
                 IList<CurveLoop> bottomnewGlobelLoops = getArcSlabLoops(newBottomArc, extnedTransVec, ref bottomChildObjMat, ref axisLineRight);
+                childExtraInfo = new GArcSlabExtraInfo();
                 childExtraInfo.BaseLine = axisLineRight;
 
                 switch (surface.Style)
@@ -1798,9 +1807,8 @@ namespace RevitAnalyzer.RevitConverter.Converter
             {
                 foreach (CurveLoop loop in FaceUtils.GetLoopsbyFace(topFace, _curObj.RvtEle, Transform.Identity, true))
                 {
-                    // First throws when a loop has no arc, so the null check after it never sees a
-                    // missing arc.
-                    Arc arc = loop.First(curve => curve.GetType() == typeof(Arc)) as Arc;
+                    // FirstOrDefault gives null when a loop has no arc, and such a loop is skipped.
+                    Arc arc = loop.FirstOrDefault(curve => curve.GetType() == typeof(Arc)) as Arc;
                     if (null != arc)
                     {
                         if (null == topArc)
@@ -1872,7 +1880,7 @@ namespace RevitAnalyzer.RevitConverter.Converter
                 XYZ maxPoint = _curObj.Transform.OfPoint(bounding.Max);
                 XYZ minPoint = _curObj.Transform.OfPoint(bounding.Min);
                 double thickness = 0;
-                Parameter param = _curObj.RvtEle.get_Parameter(BuiltInParameter.FLOOR_ATTR_THICKNESS_PARAM);
+                Parameter param = _curObj.RvtEle.get_Parameter(BuiltInParameter.FLOOR_ATTR_THICKNESS_PARAM) ?? _curObj.RvtEle.get_Parameter(BuiltInParameter.ROOF_ATTR_THICKNESS_PARAM);
                 if (null != param)
                 {
                     thickness = param.AsDouble();
@@ -2100,12 +2108,15 @@ namespace RevitAnalyzer.RevitConverter.Converter
                             }
                         }
                         // For a link-instance roof base the same slab object is filled again from
-                        // its top and bottom face and added a second time, so it can appear twice
-                        // in the result when the side-face branch above also ran.
+                        // its top and bottom face and added only if the side-face branch above has
+                        // not added it already.
                         if (isLinkInstanceRoofBase(_curObj.RvtEle))
                         {
                             getRoofBaseArcSlab(curProfileInfo.TopFaces.First(), curProfileInfo.BottomFaces.First(), _curObj.Transform, ref globalSlab);
-                            chileObjs.Add(globalSlab);
+                            if (!chileObjs.Any(o => ReferenceEquals(o, globalSlab)))
+                            {
+                                chileObjs.Add(globalSlab);
+                            }
                         }
                         continue;
                     case SlabGeoType.eConeSlab:
