@@ -422,11 +422,11 @@ namespace RevitAnalyzer.RevitConverter.Converter
                         // middle point to keep the arc on the same circle.
                         if (p1.IsAlmostEqualTo(curve.GetEndPoint(0)))
                         {
-                            return Arc.Create(curve.GetEndPoint(0), curve.GetEndPoint(1), p2);
+                            return Arc.Create(curve.GetEndPoint(0), p2, curve.GetEndPoint(1));
                         }
                         else
                         {
-                            return Arc.Create(p1, curve.GetEndPoint(0), p2);
+                            return Arc.Create(p1, p2, curve.GetEndPoint(0));
                         }
                     }
                 default:
