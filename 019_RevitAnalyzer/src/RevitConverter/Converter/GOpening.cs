@@ -564,7 +564,7 @@ namespace RevitAnalyzer.RevitConverter.Converter
             trf.Origin = section.InsertPt;
             foreach (Curve curve in newArray)
             {
-                section.Edges.Add(curve.CreateTransformed(trf));
+                section.Edges.Add(curve.CreateTransformed(trf.Inverse));
             }
             var ret = new T();
             ret.Profile = section;
