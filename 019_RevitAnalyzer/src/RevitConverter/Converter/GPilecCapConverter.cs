@@ -172,7 +172,7 @@ namespace RevitAnalyzer.RevitConverter.Converter
                             {
                                 return false;
                             }
-                            isOverlay = FoundationOperation.IsRectOverlap(length2, width2, length2, width2, length, width, height, top);
+                            isOverlay = FoundationOperation.IsRectOverlap(length2, width2, length2, width2, l, w, h, t);
                             if (!isOverlay)
                             {
                                 return false;
@@ -364,6 +364,10 @@ namespace RevitAnalyzer.RevitConverter.Converter
             {
                 // Sloped first segment: after dropping it, exactly one vertical segment must
                 // remain. The cone is then built from the merged seven-value tuple.
+                if (isTopFaces.Count == 0)
+                {
+                    return false;
+                }
                 if (!isTopFaces.First())
                 {
                     //remove the lost one
