@@ -332,23 +332,34 @@ namespace RevitAnalyzer.RevitConverter.Converter
                         if (ok)
                         {
                             IList<GDrawObject> results = new List<GDrawObject>();
+                            GSlab parent = null;
                             foreach (var list in reg)
                             {
-                                // A group of more than three objects merges to null and is
-                                // dropped. In that case the indexes in results no longer line up
-                                // with reg, and results[intersectIndex] may point to another group
-                                // or lie out of range.
+                                // A group of more than three objects merges to null, and its
+                                // objects are kept unmerged. The parent is the merged result of
+                                // the intersecting group.
                                 GDrawObject obj = processMerge(list);
                                 if (null != obj)
                                 {
                                     results.Add(obj);
+                                    if (list == reg[intersectIndex])
+                                    {
+                                        parent = obj as GSlab;
+                                    }
+                                }
+                                else
+                                {
+                                    foreach (GDrawObject item in list)
+                                    {
+                                        results.Add(item);
+                                    }
                                 }
                             }
 
                             // The element's stored draw objects are replaced by the merged slabs.
                             database.RemoveDrawObject(uniqueId);
                             database.AddDrawObject(results);
-                            return results[intersectIndex] as GSlab;
+                            return parent;
                         }
                     }
                 }
@@ -434,8 +445,12 @@ namespace RevitAnalyzer.RevitConverter.Converter
         protected override List<GDrawObject> getSlabChild(List<GDrawObject> converterObjs)
         {
             List<GDrawObject> results = new List<GDrawObject>();
-            // Reads the family type from the first object, so an empty list would throw here. All
-            // ceilings get the same decorate name, and non-slab objects are dropped.
+            // An empty list gives no ceilings; otherwise the family type is read from the first
+            // object. All ceilings get the same decorate name, and non-slab objects are dropped.
+            if (converterObjs.Count == 0)
+            {
+                return results;
+            }
             FamilyTag familytag = RevitController.ElementType(converterObjs.First().Origin.RvtEle);
             foreach (GDrawObject converterObj in converterObjs)
             {
