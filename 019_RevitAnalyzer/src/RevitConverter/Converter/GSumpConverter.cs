@@ -67,12 +67,12 @@ namespace RevitAnalyzer.RevitConverter.Converter
                 hash.Add(curve.GetEndPoint(1));
             }
 
-            // The loop runs about 21 times, but the ray direction never changes with d, so every
-            // pass casts the same diagonal ray.
+            // The loop runs about 21 times, and the ray direction turns with d, so each pass
+            // casts a different ray.
             for (double d = -1.0; d < 1.1; d = d + 0.1)
             {
                 XYZ pc = pt;
-                XYZ pc1 = pc + new XYZ(1, 1, 0).Normalize()*int.MaxValue;
+                XYZ pc1 = pc + new XYZ(1, d, 0).Normalize()*int.MaxValue;
                 Line li = Line.CreateBound(pt, pc1);
                 bool isIntersect = false;
                 int num = 0;
@@ -86,7 +86,7 @@ namespace RevitAnalyzer.RevitConverter.Converter
                         {
                             foreach (IntersectionResult ir in resultArray)
                             {
-                                if (hash.Contains(ir.XYZPoint))
+                                if (hash.Any(p => p.IsAlmostEqualTo(ir.XYZPoint)))
                                 {//投影汇交点
                                     isIntersect = true;
                                     break;
