@@ -380,9 +380,8 @@ namespace RevitAnalyzer.RevitConverter.Converter
                     wallProfiles.Sort(GWallProfile.CompareProfile);
                 }
 
-                // Walk from the end of the sorted list so that removing a merged profile at index
-                // j, which is always below i, never shifts the element at i or any index still to
-                // be visited by the outer loop.
+                // Walk from the end of the sorted list. Removing a merged profile at index j,
+                // which is always below i, shifts the current profile down by one, so i follows it.
                 for (int i = wallProfiles.Count - 1; i > -1; i--)
                 {
                     var profile = wallProfiles[i];
@@ -396,6 +395,7 @@ namespace RevitAnalyzer.RevitConverter.Converter
                         {
                             profile.Children.Add(profile_j);
                             wallProfiles.RemoveAt(j);
+                            i--;
                         }
                     }
                 }
@@ -807,7 +807,7 @@ namespace RevitAnalyzer.RevitConverter.Converter
                     // The offset is the distance in millimetres from the section's min-U edge to
                     // the start point of the location curve. For example, a 200 mm section whose
                     // axis starts 50 mm from one side gives 50.
-                    XYZ eccentricity = transform.OfVector(profile.GetEndPoint(0));
+                    XYZ eccentricity = transform.OfPoint(profile.GetEndPoint(0));
                     UV start = new UV(eccentricity.X, eccentricity.Y);
                     axis_offset = UnitConverter.CovertFromAPI(start.U - minxv, DisplayUnitType.DUT_MILLIMETERS);
                     var maxxv22 = UnitConverter.CovertFromAPI(maxxv - minxv, DisplayUnitType.DUT_MILLIMETERS);
