@@ -384,7 +384,7 @@ namespace RevitAnalyzer.RevitConverter.Converter
             // 2 to 5 give 1.
             double min = Math.Max(left.MinimumPoint.Z, right.MinimumPoint.Z);
             double max = Math.Min(left.MaximumPoint.Z, right.MaximumPoint.Z);
-            return Math.Abs(max - min);
+            return Math.Max(0, max - min);
         }
     }
 }
