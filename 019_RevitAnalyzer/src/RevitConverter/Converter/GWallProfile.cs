@@ -80,14 +80,7 @@ namespace RevitAnalyzer.RevitConverter.Converter
         {
             try
             {
-                if (left.Area() > right.Area())
-                {
-                    return 1;
-                }
-                else
-                {
-                    return -1;
-                }
+                return left.Area().CompareTo(right.Area());
             }
             catch
             {
