@@ -13,8 +13,8 @@ namespace RevitAnalyzer.RevitConverter.Entity
         public static GDrawObjectComparer Comparer = new GDrawObjectComparer();
 
         /// <summary>
-        /// Equality is by UniqueId, but hashing uses the object's own hash code. Hash-based
-        /// collections may therefore never compare two distinct instances that share a UniqueId.
+        /// Equality and hashing are both by UniqueId, so hash-based collections treat
+        /// two distinct instances that share a UniqueId as equal.
         /// </summary>
         public bool Equals(GDrawObject x, GDrawObject y)
         {
@@ -23,7 +23,8 @@ namespace RevitAnalyzer.RevitConverter.Entity
 
         public int GetHashCode(GDrawObject obj)
         {
-            return obj.GetHashCode();
+            object id = obj.UniqueId;
+            return id == null ? 0 : id.GetHashCode();
         }
     }
 }
