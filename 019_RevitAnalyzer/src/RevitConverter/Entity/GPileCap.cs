@@ -59,8 +59,8 @@ namespace RevitAnalyzer.RevitConverter.Entity
                 maxPoint = GeometrySerializer.DeserializePoint(info["顶面顶标高"]);
             }
             System.Web.Script.Serialization.JavaScriptSerializer serializer = new System.Web.Script.Serialization.JavaScriptSerializer();
-            // The "Unit" key is required here, and a missing key throws KeyNotFoundException.
-            IList<string> infoUnits = serializer.Deserialize<IList<string>>(info["Unit"]);
+            // The "截面信息" key is required here, and a missing key throws KeyNotFoundException.
+            IList<string> infoUnits = serializer.Deserialize<IList<string>>(info["截面信息"]);
             // Units are appended to any existing list, so deserializing twice into the same object
             // duplicates them.
             if (this._units == null)
