@@ -37,6 +37,7 @@ namespace RevitAnalyzer.RevitConverter.Entity
 
         public override void Deserialize(Dictionary<string, string> info)
         {
+            base.Deserialize(info);
             System.Web.Script.Serialization.JavaScriptSerializer serializer = new System.Web.Script.Serialization.JavaScriptSerializer();
             // The profile is rebuilt from its stored type name. Profile stays null if the name is
             // missing or the instance is not a GSectionProfile.
@@ -82,10 +83,11 @@ namespace RevitAnalyzer.RevitConverter.Entity
 
         public override void Deserialize(Dictionary<string, string> info)
         {
+            base.Deserialize(info);
             System.Web.Script.Serialization.JavaScriptSerializer serializer = new System.Web.Script.Serialization.JavaScriptSerializer();
-            // Deserialize, however, requires the Parameter key, so a unit written with a null
-            // Parameter cannot be read back and throws KeyNotFoundException.
-            Dictionary<string, string> infoParamster = serializer.Deserialize<Dictionary<string, string>>(info["Parameter"]);
+            // Deserialize treats a missing Parameter key as an empty parameter set, so a unit
+            // written with a null Parameter is read back without one.
+            Dictionary<string, string> infoParamster = info.ContainsKey("Parameter") ? serializer.Deserialize<Dictionary<string, string>>(info["Parameter"]) : new Dictionary<string, string>();
             Assembly assembly = Assembly.GetExecutingAssembly();
             if (infoParamster.ContainsKey("分析数据结构名"))
             {
