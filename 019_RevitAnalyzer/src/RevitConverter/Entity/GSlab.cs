@@ -96,9 +96,9 @@ public class GSlab : GDrawObject
 
         if (this.TopfaceNormal != null)
         {
-            // The normal is transformed with OfPoint, so translation is applied to it as well as
-            // rotation.
-            TopfaceNormal = mat.OfPoint(this.TopfaceNormal);
+            // The normal is transformed with OfVector, so only rotation is applied to it, not
+            // translation.
+            TopfaceNormal = mat.OfVector(this.TopfaceNormal);
         }
         //变换顶面底标高
         XYZ xyzMax = new XYZ(0, 0, this.TopFaceMaxElev);
