@@ -72,9 +72,10 @@ namespace RevitAnalyzer.RevitConverter.Entity
         }
         public virtual bool IsEqual(SlabExtraInfo compareInfo)
         {
-            // Thickness is compared first. The arc test then dereferences both arcs, so neither
-            // may be null.
-            if (this.Thickness.IsAlmostEqual(compareInfo.Thickness) && IsArcSimilar(_topArc,compareInfo.TopArc))
+            // Thickness is compared first. Two missing arcs count as similar; the arc test is
+            // only run when both arcs exist.
+            if (this.Thickness.IsAlmostEqual(compareInfo.Thickness) &&
+                (null == _topArc ? null == compareInfo.TopArc : null != compareInfo.TopArc && IsArcSimilar(_topArc,compareInfo.TopArc)))
             {
                 return true;
             }
