@@ -60,7 +60,7 @@ namespace RevitAnalyzer.RevitMonitor.Entity
         public GElementType CurElementType { get; set; }
 
         /// <summary>
-        /// Never set in the constructor or copied by Clone; it only gets a value from outside or
+        /// Never set in the constructor; besides Clone copying it, it only gets a value from outside or
         /// from Deserialize, so Serialize may write a null transform.
         /// </summary>
         public Transform linkMat { get; set; }//链接模型的转换矩阵，用于将链接模型转换到宿主模型空间坐标系
@@ -145,6 +145,7 @@ namespace RevitAnalyzer.RevitMonitor.Entity
             obj.ConcGradeDesc = ConcGradeDesc;
             obj.CurElementType = CurElementType;
             obj.CurObj = CurObj;
+            obj.linkMat = linkMat;
             return obj;
         }
 
