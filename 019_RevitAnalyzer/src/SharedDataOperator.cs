@@ -228,8 +228,12 @@ namespace RevitAnalyzer
             // draw objects keyed by identity. The third is per-element monitor objects keyed by
             // identity.
             JavaScriptSerializer jsSerializer = new JavaScriptSerializer();
+            // Without the link instance (an empty monitor list) there is no element to store on.
+            if (!(_curElement is RevitLinkInstance))
             {
-                // This runs unconditionally and expects _curElement to be a RevitLinkInstance.
+                return;
+            }
+            {
                 var linkinstance = _curElement as RevitLinkInstance;
                 RevitMonitor.Entity.GMonitorObject monitor = new RevitAnalyzer.RevitMonitor.Entity.GMonitorObject();
                 monitor.linkMat = linkinstance.GetTransform();
@@ -417,7 +421,8 @@ namespace RevitAnalyzer
                     if (analysisData.Value.ContainsKey("分析数据结构名"))
                     {
                         string typeEntityName = analysisData.Value["分析数据结构名"];
-                        object valueObj = createInstance(assembly, typeEntityName, pms);
+                        object valueObj = assembly.CreateInstance(string.Format("RevitAnalyzer.RevitMonitor.Entity.{0}", typeEntityName), true,
+                            System.Reflection.BindingFlags.Default, null, pms, null, null);
                         var drawObject = valueObj as RevitMonitor.Entity.GMonitorObject;
                         if (drawObject != null)
                         {
@@ -449,9 +454,10 @@ namespace RevitAnalyzer
                 Dictionary<string, Dictionary<string, string>> dataDict = storageManager.ReadModelAnalysisData();
                 if (dataDict == null)
                     return null;
-                // The transform and DocId are taken from the first entry of RevitDataCollection,
-                // not from the entry matching linkElement.
-                var revitData = RevitModel.Current().RevitDataCollection.First();
+                // The transform and DocId are taken from the entry of RevitDataCollection
+                // matching linkElement.
+                var revitData = RevitModel.Current().RevitDataCollection.FirstOrDefault(x =>
+                    x.UniqueID == linkElement.Id.IntegerValue);
                 // GElementType.None is used because this object stands for the link instance
                 // itself, not a categorized element.
                 GCacheObject cacheObj = new GCacheObject(GElementType.None);
@@ -466,7 +472,8 @@ namespace RevitAnalyzer
                     if (analysisData.Value.ContainsKey("分析数据结构名"))
                     {
                         string typeEntityName = analysisData.Value["分析数据结构名"];
-                        object valueObj = createInstance(assembly, typeEntityName, pms);
+                        object valueObj = assembly.CreateInstance(string.Format("RevitAnalyzer.RevitMonitor.Entity.{0}", typeEntityName), true,
+                            System.Reflection.BindingFlags.Default, null, pms, null, null);
                         var drawObject = valueObj as RevitMonitor.Entity.GMonitorObject;
                         if (drawObject != null)
                         {
