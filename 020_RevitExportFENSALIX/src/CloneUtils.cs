@@ -38,7 +38,7 @@ namespace RevitExport.FENSALIX
                         }
                         else
                         {
-                            field.SetValue(result, Clone(value));
+                            field.SetValue(result, value == null ? null : Clone(value));
                         }
                     }
                     else if (member.MemberType == MemberTypes.Property)
@@ -56,7 +56,7 @@ namespace RevitExport.FENSALIX
                             }
                             else
                             {
-                                property.SetValue(result, Clone(value), null);
+                                property.SetValue(result, value == null ? null : Clone(value), null);
                             }
                         }
                     }
