@@ -33,7 +33,7 @@ namespace RevitExport.FENSALIX
                         && method.GetParameters().Count() <= 0)
                     {
                         object[] noArgs = new object[0];
-                        if (!method.Invoke(left, noArgs).Equals(method.Invoke(right, noArgs)))
+                        if (!object.Equals(method.Invoke(left, noArgs), method.Invoke(right, noArgs)))
                         {
                             return false;
                         }
