@@ -22,8 +22,8 @@ namespace RevitExport.FENSALIX
 
         public void Export(RevitData data)
         {
-            // One try covers all three categories; the first exception skips everything after it,
-            // and no error is reported.
+            // Each element is exported in its own try, so a failing element is traced and skipped;
+            // the outer try covers the remaining work.
             try
             {
                 IList<Element> eleallLstForFilter = null;
@@ -38,8 +38,15 @@ namespace RevitExport.FENSALIX
                 foreach (Element element in eleallLstForFilter)
                 {
                     progress.UpdateProgressBar(++index, "正在导出吊顶...");
-                    context = new GfcHungCeilingExportContext(element, m_ModelExporter);
-                    context.Export();
+                    try
+                    {
+                        context = new GfcHungCeilingExportContext(element, m_ModelExporter);
+                        context.Export();
+                    }
+                    catch (Exception ex)
+                    {
+                        System.Diagnostics.Trace.TraceError("Export of element " + element.Id.IntegerValue + " failed: " + ex);
+                    }
                 }
 
                 eleallLstForFilter = data.FilterElementByGLDType(new string[] { "楼地面" });
@@ -50,8 +57,15 @@ namespace RevitExport.FENSALIX
                 foreach (Element element in eleallLstForFilter)
                 {
                     progress.UpdateProgressBar(++index, "正在导出楼地面...");
-                    context = new GfcFloorFinishExportContext(element, m_ModelExporter);
-                    context.Export();
+                    try
+                    {
+                        context = new GfcFloorFinishExportContext(element, m_ModelExporter);
+                        context.Export();
+                    }
+                    catch (Exception ex)
+                    {
+                        System.Diagnostics.Trace.TraceError("Export of element " + element.Id.IntegerValue + " failed: " + ex);
+                    }
                 }
 
                 eleallLstForFilter = data.FilterElementByGLDType(new string[] { "天棚" });
@@ -72,8 +86,15 @@ namespace RevitExport.FENSALIX
                         }
                     }
 
-                    context = new GfcCeilingExportContext(element, m_ModelExporter);
-                    context.Export();
+                    try
+                    {
+                        context = new GfcCeilingExportContext(element, m_ModelExporter);
+                        context.Export();
+                    }
+                    catch (Exception ex)
+                    {
+                        System.Diagnostics.Trace.TraceError("Export of element " + element.Id.IntegerValue + " failed: " + ex);
+                    }
                 }
             }
             catch (Exception ex)
