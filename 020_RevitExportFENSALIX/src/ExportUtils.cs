@@ -237,11 +237,15 @@ namespace RevitExport.FENSALIX
 
             Document doc = element.Document;
             Parameter curPara = element.get_Parameter(BuiltInParameter.ELEM_TYPE_PARAM);
-            // Assumes the element has a type parameter; curPara is not checked for null here.
-            if (curPara.StorageType==StorageType.ElementId)
+            // The element may lack a type parameter; curPara is checked for null here.
+            if (curPara != null && curPara.StorageType==StorageType.ElementId)
             {
                 ElementId curId = curPara.AsElementId();
                 Element curEle = doc.GetElement(curId);
+                if (curEle == null)
+                {
+                    return calResult;
+                }
                 foreach (Parameter para in curEle.Parameters)
                 {
                     if (para.Definition.Name.Equals(strName))
@@ -282,10 +286,14 @@ namespace RevitExport.FENSALIX
 
             Document doc = element.Document;
             Parameter curPara = element.get_Parameter(BuiltInParameter.ELEM_TYPE_PARAM);
-            if (curPara.StorageType == StorageType.ElementId)
+            if (curPara != null && curPara.StorageType == StorageType.ElementId)
             {
                 ElementId curId = curPara.AsElementId();
                 Element curEle = doc.GetElement(curId);
+                if (curEle == null)
+                {
+                    return calResult;
+                }
                 foreach (Parameter para in curEle.Parameters)
                 {
                     if (para.Definition.Name.Contains(strName))
