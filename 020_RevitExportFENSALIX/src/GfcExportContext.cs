@@ -31,8 +31,8 @@ namespace RevitExport.FENSALIX
                 try
                 {
                     // switchExporter runs from the base constructor, so a derived constructor body
-                    // has not yet run; GfcAssitAxisContext therefore always sees bSetPos as true
-                    // here, whatever isSetPos is passed.
+                    // has not yet run; GfcAssitAxisContext therefore rebuilds its exporter once
+                    // bSetPos is assigned.
                     m_Exporter = switchExporter();
                     // A null from switchExporter throws here and lands in the general catch, so an
                     // unsupported element is reported as an export error and counted.
@@ -102,6 +102,11 @@ namespace RevitExport.FENSALIX
             : base(element, modelExporter)
         {
             bSetPos = isSetPos;
+            if (m_Exporter != null)
+            {
+                m_Exporter = switchExporter();
+                m_Exporter.AttachProperty = m_Property;
+            }
         }
 
         protected override IGfcExporter switchExporter()
