@@ -94,17 +94,17 @@ namespace RevitExport.FENSALIX
             if (wallType != null)
             {
                 int wallFunc = wallType.get_Parameter(BuiltInParameter.FUNCTION_PARAM).AsInteger();
-                // Function values 0 and 5 are written as outer with OutFlag false; all others as
-                // inner with OutFlag true.
-                if (wallFunc == 0 || wallFunc == 5)
+                // Function values other than 0 and 5 are written as outer with OutFlag true; 0 and 5
+                // as inner with OutFlag false.
+                if (wallFunc != 0 && wallFunc != 5)
                 {
                     m_GfcElement.setInnerOuterFlag(NGfc2InnerOuterFlag.NGfc2InnerOuterFlag_Outter);
-                    this.OutFlag = false;
+                    this.OutFlag = true;
                 }
                 else
                 {
                     m_GfcElement.setInnerOuterFlag(NGfc2InnerOuterFlag.NGfc2InnerOuterFlag_Inner);
-                    this.OutFlag = true;
+                    this.OutFlag = false;
                 }
             }
         }
