@@ -658,8 +658,8 @@ namespace RevitExport.FENSALIX
             }
             else
             {
-                // The radius is in feet here while the span is in millimetres.
-                spiralLine2d.setRadiusCoef((pSrc.Radius) / Math.Abs(dmax - dmin));
+                // The radius and the span are both in millimetres here.
+                spiralLine2d.setRadiusCoef(UnitConverter.CovertFromAPI(pSrc.Radius, DisplayUnitType.DUT_MILLIMETERS) / Math.Abs(dmax - dmin));
             }
             return pWriter.WriteEntity(spiralLine2d);
         }
