@@ -316,7 +316,7 @@ namespace RevitExport.FENSALIX
                 var curve = item.Location;
                 // Surfaces are turned to run the same way as the wall curve, so start and end
                 // elevations on the decoration match those of the wall.
-                if (!RevitGeometryUtil.GeometryUtil.IsDirectionSame(curve, this.m_WallCurve))
+                if (!RevitGeometryUtil.GeometryUtil.IsDirectionSame(curve, this.m_WallCurve ?? this.Extend.ActualCurve))
                     item.Location = MultiVersionFunctions.ReverseCurve(curve);
             }
             return surfaces;
@@ -440,11 +440,13 @@ namespace RevitExport.FENSALIX
                     var max = new XYZ(bounding.Max.X, bounding.Max.Y, 0);
                     Line curve = Line.CreateBound(min, max);
                     var length = RevitGeometryUtil.CurveUtils.CalCurveOverlayLength(curCurve, curve);
-                    // The mesh branch has no zero-height guard, so a flat mesh makes CreateBound
-                    // throw.
+                    // A flat mesh has no height and is skipped, since CreateBound rejects zero
+                    // length.
                     if (length > 0.1 * 3.2808399)
                     {
                         //line的高度不能为0
+                        if (Math.Abs(bounding.Max.Z - bounding.Min.Z) < 0.001)
+                            continue;
                         Line highCutLine = Line.CreateBound(bounding.Min,
                             bounding.Min + XYZ.BasisZ * (bounding.Max.Z - bounding.Min.Z));
                         var highLength =
