@@ -48,6 +48,7 @@ namespace RevitExport.FENSALIX
             // m_EdoIds is cleared first so ids from a previous element are never reported for this
             // one.
             m_EdoIds.Clear();
+            m_Height = -1;
             List<int> edoIds = new List<int>();
             initialize(element);
             try
@@ -170,8 +171,8 @@ namespace RevitExport.FENSALIX
         }
         protected override void createElement(Element element, GFloor gFloor)
         {
-            // Height is only measured when not yet known, so values from an earlier call are
-            // reused.
+            // Height is only measured when not yet known for the element being exported, so
+            // values from an earlier call on the same element are reused.
             if (m_Height < 0)
             {
                 getTopBottom(element);
