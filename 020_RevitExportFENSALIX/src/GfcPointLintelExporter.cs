@@ -41,20 +41,21 @@ namespace RevitExport.FENSALIX
 
             // Tangents are sampled at the curve midpoint (normalized parameter 0.5), so a lintel
             // curve running against the wall is detected even when the curves differ in length.
-            XYZ wallDirection = m_HostCurve.ComputeDerivatives(0.5, true).BasisX;
+            XYZ wallDirection = m_HostCurve?.ComputeDerivatives(0.5, true).BasisX;
             XYZ lintelDirection = m_ActualCurve.ComputeDerivatives(0.5, true).BasisX;
 
             // An angle above 90 degrees means the lintel runs opposite to the wall; reversing it
             // keeps the in-wall start and end lengths measured from the same wall end.
-            if (wallDirection.AngleTo(lintelDirection) > Math.PI / 2)
+            if (wallDirection != null && wallDirection.AngleTo(lintelDirection) > Math.PI / 2)
             {
                 m_ActualCurve = m_ActualCurve.CreateReversed();
             }
 
             this.m_GfcElement.setSection(this.GetSection(element));
             // The reversal has to happen before this call, because the start and end lengths
-            // depend on the curve's direction.
-            DORLETORBeamOperation.GetLintelInWallInfo(this.m_HostWidth, this.m_HostInsertPt, this.m_ActualCurve,
+            // depend on the curve's direction. Without a host the lengths stay 0.
+            if (m_HostInsertPt != null)
+                DORLETORBeamOperation.GetLintelInWallInfo(this.m_HostWidth, this.m_HostInsertPt, this.m_ActualCurve,
                 ref startPtLenInWall, ref endPtLenInWall);
             this.m_GfcElement.setStartPtLenInWall(startPtLenInWall);
             this.m_GfcElement.setEndPtLenInWall(endPtLenInWall);
