@@ -182,9 +182,9 @@ namespace RevitExport.FENSALIX
                     transform = FaceUtils.CreateTransformByXyzs(pt1XYZ, pt2XYZ, pt4XYZ);
                 }
             }
-            // The origin is lowered by the offset in millimetres converted to metres here, then
+            // The origin is lowered by the offset in millimetres converted to feet here, then
             // the whole origin is multiplied by 304.8 when written.
-            transform.Origin = new XYZ(transform.Origin.X, transform.Origin.Y, transform.Origin.Z - offset / 1000);
+            transform.Origin = new XYZ(transform.Origin.X, transform.Origin.Y, transform.Origin.Z - offset / 304.8);
             int coordIndex = GfcGeometryExporter.ExportCoordinates3d(writer, transform.BasisX, transform.BasisY,
                                                                      transform.BasisZ,
                                                                      transform.Origin * 304.8);
