@@ -820,8 +820,8 @@ namespace Revit2GFCCore
                 {
                     return new List<Element>();
                 }
-                List<BoundingBoxIsInsideFilter> filterIn = new List<BoundingBoxIsInsideFilter>();
-                List<BoundingBoxIntersectsFilter> filterIntersect = new List<BoundingBoxIntersectsFilter>();
+                Dictionary<RevitData, BoundingBoxIsInsideFilter> filterIn = new Dictionary<RevitData, BoundingBoxIsInsideFilter>();
+                Dictionary<RevitData, BoundingBoxIntersectsFilter> filterIntersect = new Dictionary<RevitData, BoundingBoxIntersectsFilter>();
                 // The element box is put into world coordinates using its own document's
                 // transform.
                 var boxInWorld = new Outline(
@@ -837,15 +837,15 @@ namespace Revit2GFCCore
                     {
                         // The tolerances are in Revit internal units (feet). The intersect test is
                         // looser, so elements that only touch the box are also taken as parents.
-                        filterIn.Add(new BoundingBoxIsInsideFilter(BoundingBox, 0.05));
-                        filterIntersect.Add(new BoundingBoxIntersectsFilter(BoundingBox, 0.1));
+                        filterIn[itemData] = new BoundingBoxIsInsideFilter(BoundingBox, 0.05);
+                        filterIntersect[itemData] = new BoundingBoxIntersectsFilter(BoundingBox, 0.1);
                     }
                 }
                 List<Element> insideElements = new List<Element>();
                 foreach (var itemData in listData)
                 {
-                    List<ElementId> ids = listExist.Select(element => element.Id).ToList();
-                    foreach (var FilterIn in filterIn)
+                    List<ElementId> ids = itemData.FilterElementByGLDType_All(strParent).Select(element => element.Id).ToList();
+                    foreach (var FilterIn in filterIn.Where(f => f.Key == itemData).Select(f => f.Value))
                     {
                         if (ids.Any())
                         {
@@ -856,7 +856,7 @@ namespace Revit2GFCCore
                             }
                         }
                     }
-                    foreach (var BoundingBoxIntersectsFilter in filterIntersect)
+                    foreach (var BoundingBoxIntersectsFilter in filterIntersect.Where(f => f.Key == itemData).Select(f => f.Value))
                     {
                         if (ids.Any())
                         {
