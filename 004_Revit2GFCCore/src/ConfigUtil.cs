@@ -353,7 +353,7 @@ namespace Revit2GFCCore
                 if (Revit2GFCModel.RevitModel.Current().ProductType == "GMP")
                 {
                     XmlNodeList nodeList = doc.SelectNodes("KeywordConfig/ElementKeyword/Type");
-                    if (nodeList == null || nodeList.Count == 0)
+                    if ((nodeList == null || nodeList.Count == 0) && string.Compare(pathName, Global.Current().WorkPath + "\\" + "Keywords.xml", true) != 0)
                     {
                         File.Delete(pathName);                        
                     }
@@ -364,8 +364,11 @@ namespace Revit2GFCCore
             {
                 // A file that fails to load is deleted before returning false, so a corrupt user
                 // copy is removed and the next call falls back to the work-folder Keywords.xml; if
-                // the failing file was the work-folder copy itself, that copy is deleted too.
-                File.Delete(pathName);
+                // the failing file was the work-folder copy itself, that copy is kept.
+                if (string.Compare(pathName, Global.Current().WorkPath + "\\" + "Keywords.xml", true) != 0)
+                {
+                    File.Delete(pathName);
+                }
                 return false;
             }
 
