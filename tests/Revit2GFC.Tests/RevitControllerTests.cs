@@ -86,5 +86,20 @@ namespace Revit2GFC.Tests
             Assert.Equal(12, floors.GetFloorSettingInfo(11).Count);
             Assert.Equal(20, floors.GetFloorSettingInfo("柱", 11).GetProperty("ProLayerThickne"));
         }
+
+        [Fact]
+        public void ParentRelation_TakesEachModelsParentsOnlyFromThatModel()
+        {
+            // Linked.json: a wall 101 from 0 to 10 m along X, a column 104 at X = 100 ft, and a link
+            // placed at X = 100 ft whose wall 301 runs from the column along X.
+            Document doc = TestModels.OpenCopy("Linked.json");
+            File.Copy(Path.Combine(TestModels.Root, "tests", "Revit2GFC.Tests", "Models", "LinkedWall.json"), Path.Combine(Path.GetDirectoryName(doc.PathName), "LinkedWall.json"));
+            TestModels.InitWorkPath();
+            RevitController.Start(doc, true);
+
+            var parents = RevitController.GetParentRelation(doc.GetElement(new ElementId(104)), RevitModel.Current().RevitDataCollection, new[] { "剪力墙" });
+
+            Assert.Equal(new[] { 301 }, parents.Select(e => e.Id.IntegerValue));
+        }
     }
 }
