@@ -33,9 +33,7 @@ namespace ModelCheck.GChecker
                 result.State = RepairState.Manual;
                 result.Perfect = false;
                 result.CurElement = new CheckObject(obj.Origin.RvtEle.Id.IntegerValue, obj.Origin.DocId, result.GLDType);
-                // The finding is filed under the opening-and-host kind even though it is
-                // registered under the surface-layer key.
-                result.CheckKind = CheckKind.OpenningAndHost;
+                result.CheckKind = CheckKind.SurfaceAndStructureLayer;
                 result.Content = CheckKindUtil.ToString(result.CheckKind);
                 result.Descript = ToDescript(obj, "无主体");
                 results.Add(result);
