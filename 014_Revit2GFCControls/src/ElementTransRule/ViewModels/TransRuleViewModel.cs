@@ -759,7 +759,7 @@ namespace Revit2GFCControls.ElementTransRule.ViewModels
 
         /// <summary>
         /// Reset reads Keywords.xml from WorkPath, or from UserPath when WorkPath is empty. If that
-        /// file does not exist it tries WorkPath again. When neither exists the Load in ReadXml
+        /// file does not exist it tries UserPath. When neither exists the Load in ReadXml
         /// throws after the tables were cleared.
         /// </summary>
         private void ResetCommandExecute()
@@ -772,7 +772,7 @@ namespace Revit2GFCControls.ElementTransRule.ViewModels
             filePath = filePath + "\\Keywords.xml";
             if (!System.IO.File.Exists(filePath))
             {
-                filePath = Global.Current().WorkPath + "\\Keywords.xml";
+                filePath = Global.Current().UserPath + "\\Keywords.xml";
             }
 
             ReadXml(filePath);
