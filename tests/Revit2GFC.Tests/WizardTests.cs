@@ -85,6 +85,22 @@ namespace Revit2GFC.Tests
             Assert.Equal(2, chosen.Count(x => x.Value));
         }
 
+        /// <summary>Models/Levels.json: one building-only and one structural-only level.</summary>
+        [Fact]
+        public void FloorPageStillOffersEveryLevelTypeWhenReloadedAfterOneIsChosen()
+        {
+            Open(TestModels.OpenCopy("Levels.json").PathName);
+            Step1 page = new Step1();
+            page.Step1_Load(page, EventArgs.Empty);
+            ComboBox levelType = Find<ComboBox>(page, "cboElevType");
+            levelType.SelectedIndex = levelType.Items.IndexOf("结构标高");
+
+            // What DoShow does when the project settings changed while the page was hidden.
+            page.Step1_Load(page, EventArgs.Empty);
+
+            Assert.Equal(new object[] { "结构标高", "建筑标高", "全部标高" }, levelType.Items.Cast<object>());
+        }
+
         [Fact]
         public void FloorOwnershipPageStoresEachElementOnItsFloor()
         {
