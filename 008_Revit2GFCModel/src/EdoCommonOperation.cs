@@ -478,7 +478,17 @@ namespace Revit2GFCModel
 				{
 					string subSysTypeName = tag.SystemTypeName.Substring(lastIndex + 1);
 					JavaScriptSerializer jsSerializer = new JavaScriptSerializer();
-					FamilyTag sysTypeTag = jsSerializer.Deserialize<FamilyTag>(subSysTypeName);
+					FamilyTag sysTypeTag = null;
+					try
+					{
+						sysTypeTag = jsSerializer.Deserialize<FamilyTag>(subSysTypeName);
+					}
+					catch (ArgumentException)
+					{
+					}
+					catch (InvalidOperationException)
+					{
+					}
 					if (sysTypeTag != null)
 					{
 						sysTypeName = tag.SystemTypeName.Remove(lastIndex);
