@@ -4,8 +4,8 @@ using System.Collections.Generic;
 namespace Revit2GFCModel
 {
     /// <summary>
-    /// Delegates to GLDTypeConfig's own Equals and GetHashCode; the shared static instance is used
-    /// wherever a comparer is needed.
+    /// Delegates to GLDTypeConfig's own Equals and hashes CategoryName ignoring case to match it;
+    /// the shared static instance is used wherever a comparer is needed.
     /// </summary>
     class GLDTypeConfigComparer : IEqualityComparer<GLDTypeConfig>
     {
@@ -23,7 +23,7 @@ namespace Revit2GFCModel
 
         public int GetHashCode(GLDTypeConfig obj)
         {
-            return obj.GetHashCode();
+            return obj.CategoryName == null ? 0 : StringComparer.CurrentCultureIgnoreCase.GetHashCode(obj.CategoryName);
         }
 
         #endregion
