@@ -18,7 +18,7 @@ namespace Revit2GFCModel
 
         public int GetHashCode(QCElementDetail obj)
         {
-            return obj.GetHashCode();
+            return obj.Name == null ? 0 : StringComparer.OrdinalIgnoreCase.GetHashCode(obj.Name);
         }
 
         #endregion
@@ -110,7 +110,7 @@ namespace Revit2GFCModel
 
         public int GetHashCode(DetailNameConfig obj)
         {
-            return obj.GetHashCode();
+            return obj.Name == null ? 0 : StringComparer.OrdinalIgnoreCase.GetHashCode(obj.Name);
         }
 
         #endregion
