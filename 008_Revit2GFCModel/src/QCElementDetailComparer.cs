@@ -4,7 +4,7 @@ using System.Collections.Generic;
 namespace Revit2GFCModel
 {
     /// <summary>
-    /// Matches on Name ignoring case, but hashing uses object identity, so hashed lookups do not
+    /// Matches on Name ignoring case, and hashing uses Name ignoring case, so hashed lookups
     /// find name-equal instances.
     /// </summary>
     public class QCElementDetailComparer : IEqualityComparer<QCElementDetail>
@@ -19,7 +19,7 @@ namespace Revit2GFCModel
 
         public int GetHashCode(QCElementDetail obj)
         {
-            return obj.GetHashCode();
+            return obj.Name == null ? 0 : StringComparer.OrdinalIgnoreCase.GetHashCode(obj.Name);
         }
     }
 }
