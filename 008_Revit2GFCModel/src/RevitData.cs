@@ -379,15 +379,15 @@ namespace Revit2GFCModel
         }
 
         /// <summary>
-        /// Elements whose category is not in RevitModel.Current().Categories are skipped. Every id
-        /// passed here must resolve to an element with a non-null Category.
+        /// Elements whose category is not in RevitModel.Current().Categories are skipped, as are
+        /// elements with no Category.
         /// </summary>
         public void AddEvent(IList<ElementId> ids)
         {
             foreach (var id in ids)
             {
                 var element = Document.GetElement(id);
-                if (!RevitModel.Current().Categories.Contains((BuiltInCategory)element.Category.Id.IntegerValue)) continue;
+                if (element.Category == null || !RevitModel.Current().Categories.Contains((BuiltInCategory)element.Category.Id.IntegerValue)) continue;
                 var key = RevitModel.ElementType(element);
                 if (symbolTable.ContainsKey(key))
                 {
