@@ -272,17 +272,15 @@ namespace RevitExport.FENSALIX
         }
 
         /// <summary>
-        /// Orders storeys from highest to lowest elevation; it never returns 0, so equal or null
-        /// entries are ordered arbitrarily.
+        /// Orders storeys from highest to lowest elevation; equal entries compare as 0, so their
+        /// relative order is not fixed, and a null entry sorts first.
         /// </summary>
         public int FloorComparison(GFloor left, GFloor right)
         {
-            if (left != null && right != null)
-            {
-                if (left.Elevation < right.Elevation)
-                    return 1;
-            }
-            return -1;
+            if (ReferenceEquals(left, right)) return 0;
+            if (left == null) return -1;
+            if (right == null) return 1;
+            return right.Elevation.CompareTo(left.Elevation);
         }
     }
 }
