@@ -47,16 +47,20 @@ namespace Revit2GFCModel
         {
             if (x.Elevation > y.Elevation)
                 return 1;
-            else
+            else if (x.Elevation < y.Elevation)
                 return -1;
+            else
+                return 0;
         }
 
         public static int OrderByBigger(RFloor x, RFloor y)
         {
             if (x.Elevation < y.Elevation)
                 return 1;
-            else
+            else if (x.Elevation > y.Elevation)
                 return -1;
+            else
+                return 0;
         }
 
         #region -define-
