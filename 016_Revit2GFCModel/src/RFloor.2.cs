@@ -10,8 +10,10 @@ namespace Revit2GFCModel
         {
             if (left.Elevation < right.Elevation)
                 return -1;
-            else
+            else if (left.Elevation > right.Elevation)
                 return 1;
+            else
+                return 0;
         }
     }
     public class RFloorEqualityComparer : IEqualityComparer<RFloor>
