@@ -128,8 +128,10 @@ namespace Revit2GFCModel.Floor
         {
             if (x.Elevation<y.Elevation)
                 return -1;
-            else
+            else if (x.Elevation>y.Elevation)
                 return 1;
+            else
+                return 0;
         }
         /// <summary>
         /// 从大到小排序
@@ -139,8 +141,10 @@ namespace Revit2GFCModel.Floor
 
             if (x.Elevation > y.Elevation)
                 return -1;
-            else
+            else if (x.Elevation < y.Elevation)
                 return 1;
+            else
+                return 0;
         }
         public static GFloorInfoComparer FloorComparer = new GFloorInfoComparer();
 
