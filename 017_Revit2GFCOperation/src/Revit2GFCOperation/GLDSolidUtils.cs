@@ -69,8 +69,21 @@ namespace Revit2GFCOperation
             opt.IncludeNonVisibleObjects = true;
             GeometryElement geomElem = element.get_Geometry(opt);
             List<double> listDoubleValue = new List<double>();
+            List<GeometryObject> listGeoObj = new List<GeometryObject>();
+            foreach (GeometryObject geoObj in geomElem)
+            {
+                GeometryInstance geoIns = geoObj as GeometryInstance;
+                if (geoIns != null)
+                {
+                    listGeoObj.AddRange(geoIns.GetInstanceGeometry());
+                }
+                else
+                {
+                    listGeoObj.Add(geoObj);
+                }
+            }
 
-            foreach (GeometryObject obj in geomElem)
+            foreach (GeometryObject obj in listGeoObj)
             {
                 if (obj != null && obj is Solid)
                 {
