@@ -101,9 +101,10 @@ namespace Revit2GFCOperation
             }
             catch (Exception)
             {
-                // Any failure ranks lhs first, even when both arguments are swapped, so the order
-                // of parallel grids depends on the sort's call pattern.
-                result = -1;
+                // Grids without a crossing point sort after those with one and equal to each other.
+                bool lhsHit = refLine.Intersect(lhsLine) == SetComparisonResult.Overlap;
+                bool rhsHit = refLine.Intersect(rhsLine) == SetComparisonResult.Overlap;
+                result = lhsHit == rhsHit ? 0 : (lhsHit ? -1 : 1);
             }
             return result;
         }
