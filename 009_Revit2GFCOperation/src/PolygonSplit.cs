@@ -232,9 +232,9 @@ namespace Revit2GFCOperation
 
         public int GetHashCode(XYZ obj)
         {
-            // Truncated X as the hash; points just either side of an integer X fall into different
-            // buckets and are not merged.
-            return (int)obj.X;
+            // The hash is constant, so points whose X lie within the tolerance always share a
+            // bucket and Equals alone decides whether they are merged.
+            return 0;
         }
 
         public int Compare(XYZ left, XYZ right)
