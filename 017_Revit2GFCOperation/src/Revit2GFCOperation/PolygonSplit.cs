@@ -323,8 +323,8 @@ namespace Revit2GFCOperation
     }
 
     /// <summary>
-    /// Equality and hashing both use X only. The hash truncates X to an int, which keeps values
-    /// within 0.001 of each other in the same bucket except across integer boundaries.
+    /// Equality uses X only. The hash is constant, so values within 0.001 of each other always
+    /// share a bucket and Equals alone decides whether they are merged.
     /// </summary>
     internal class ScanXYZComparer : IEqualityComparer<XYZ>, IComparer<XYZ>
     {
@@ -344,7 +344,7 @@ namespace Revit2GFCOperation
 
         public int GetHashCode(XYZ obj)
         {
-            return (int)obj.X;
+            return 0;
         }
 
         public int Compare(XYZ left, XYZ right)
