@@ -32,5 +32,17 @@ namespace Revit2GFC.Tests
             Assert.Equal(new[] { 10.0, 30.0, 0.0, 10.0 }, extents[1].Select(v => Math.Round(v, 9)));
             Assert.Equal(new[] { 250.0, 200.0 }, pieces.OrderBy(p => p.Cast<Curve>().Min(c => c.GetEndPoint(0).X)).Select(p => Math.Round(PolygonUtils.ComputePolygonArea(p), 9)));
         }
+
+        [Fact]
+        public void CornersOnAWholeFootWithRoundingError_AreOneCut()
+        {
+            // The inner corner's two ends lie at X = 10 ft, one a hair above and one a hair below.
+            XYZ[] pts = { new XYZ(0, 0, 0), new XYZ(30, 0, 0), new XYZ(30, 10, 0), new XYZ(10 + 1e-9, 10, 0), new XYZ(10 - 1e-9, 25, 0), new XYZ(0, 25, 0) };
+            List<Line> outline = pts.Select((p, i) => Line.CreateBound(p, pts[(i + 1) % pts.Length])).ToList();
+
+            IList<CurveArray> pieces = new PolygonSplit().Split(outline);
+
+            Assert.Equal(new[] { 250.0, 200.0 }, pieces.OrderBy(p => p.Cast<Curve>().Min(c => c.GetEndPoint(0).X)).Select(p => Math.Round(PolygonUtils.ComputePolygonArea(p), 6)));
+        }
     }
 }
