@@ -49,15 +49,15 @@ namespace Revit2GFCOperation
             {
 
             }
-            // Folds rotations above pi back into 0..pi, since AngleTo only returns angles in
-            // 0..pi. For example, 3pi/2 becomes pi/2.
-            if (rotation > Math.PI) rotation = 2 * Math.PI - rotation;
+            // Shifts rotations above pi into -pi..pi, the range of the signed angles below. For
+            // example, 3pi/2 becomes -pi/2.
+            if (rotation > Math.PI) rotation = rotation - 2 * Math.PI;
             XYZ p1 = (wallCurve.GetEndPoint(1) - wallCurve.GetEndPoint(0)).Normalize();
             XYZ p2 = (wallCurve.GetEndPoint(0) - wallCurve.GetEndPoint(1)).Normalize();
-            // Each arg is how far one wall direction is, measured from the X axis, from the
-            // instance rotation. The smaller arg is the better match.
-            double arg1 = Math.Abs(p1.AngleTo(XYZ.BasisX) - rotation);
-            double arg2 = Math.Abs(p2.AngleTo(XYZ.BasisX) - rotation);
+            // Each arg is how far one wall direction's signed angle from the X axis is from the
+            // instance rotation, taken round the circle. The smaller arg is the better match.
+            double arg1 = Math.Abs(Math.IEEERemainder(Math.Atan2(p1.Y, p1.X) - rotation, 2 * Math.PI));
+            double arg2 = Math.Abs(Math.IEEERemainder(Math.Atan2(p2.Y, p2.X) - rotation, 2 * Math.PI));
             // A tie within 1e-6 counts as true, so a rotation exactly halfway between the two
             // directions picks the end-to-start direction.
             if (arg1 > arg2 || MathUtil.IsAlmostEqual(arg1, arg2, 1e-06))
