@@ -448,12 +448,12 @@ namespace Revit2GFCOperation
         {
             XYZ basePoint = (curve.BasePoint + otherCurve.BasePoint) / 2;
             double radius = (curve.Radius + otherCurve.Radius) / 2;
-            XYZ startPointD = curve.ComputeDerivatives(curve.GetEndParameter(0), false).BasisX;
-            XYZ endPointD = curve.ComputeDerivatives(curve.GetEndParameter(1), false).BasisX;
-            // The start and end angles are measured in the XY plane from BasisX, using the tangent
-            // directions at the ends of the first helix.
-            double startPointP = startPointD.AngleOnPlaneTo(XYZ.BasisX, XYZ.BasisZ);
-            double endPointP = endPointD.AngleOnPlaneTo(XYZ.BasisX, XYZ.BasisZ);
+            XYZ startPoint = curve.ComputeDerivatives(curve.GetEndParameter(0), false).Origin;
+            XYZ endPoint = curve.ComputeDerivatives(curve.GetEndParameter(1), false).Origin;
+            // The start and end angles are measured around the helix axis from its X vector, using
+            // the end points of the first helix.
+            double startPointP = curve.XVector.AngleOnPlaneTo(startPoint - curve.BasePoint, curve.ZVector);
+            double endPointP = curve.XVector.AngleOnPlaneTo(endPoint - curve.BasePoint, curve.ZVector);
             return CylindricalHelix.Create(basePoint, radius, curve.XVector, curve.ZVector, curve.Pitch, startPointP, endPointP);
         }
 
