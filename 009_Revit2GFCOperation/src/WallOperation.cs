@@ -84,8 +84,8 @@ namespace Revit2GFCOperation
                 throw new Exception("获取墙体厚度失败!");
             }
             double coreThickness = 0.0;
-            // Elements whose type is not a WallType, and curtain walls, have no layered core and
-            // report a thickness of zero rather than failing.
+            // Elements whose type is not a WallType, curtain walls and types without a layered
+            // core (such as stacked walls) report a thickness of zero rather than failing.
             if (!(elem.Document.GetElement(elem.GetTypeId()) is WallType wallType))
             {
                 return 0.0;
@@ -95,6 +95,10 @@ namespace Revit2GFCOperation
                 return 0.0;
             }
             var cs = wallType.GetCompoundStructure();
+            if (cs == null || cs.GetFirstCoreLayerIndex() < 0)
+            {
+                return 0.0;
+            }
             int iStIndex = cs.GetFirstCoreLayerIndex();
             int iEndIndex = cs.GetLastCoreLayerIndex();
             // A last core index below the first means there is no usable core range.
@@ -157,6 +161,10 @@ namespace Revit2GFCOperation
                 return orig;
             }
             var cs = wallType.GetCompoundStructure();
+            if (cs == null)
+            {
+                return orig;
+            }
             var shift = 0.0;
             int iStIndex = cs.GetFirstCoreLayerIndex();
             double coreThickness = WallOperation.GetCoreLayersThickness(elem);
@@ -270,14 +278,18 @@ namespace Revit2GFCOperation
             var parentWalls = new List<Wall>();
             foreach (var ele in eles1)
             {
-                // Skip the element itself. Every candidate must be a Wall with a LocationCurve, or
-                // the casts below throw.
+                // Skip the element itself and any candidate that is not a Wall, such as an
+                // in-place wall. Every Wall must have a LocationCurve, or the cast below throws.
                 if (ele.Id.IntegerValue == elem.Id.IntegerValue)
                 {
                     continue;
                 }
                 var elemCurve = (elem.Location as LocationCurve).Curve;
                 var wall = ele as Wall;
+                if (wall == null)
+                {
+                    continue;
+                }
                 var wallCurve = (wall.Location as LocationCurve).Curve;
                 // Only curves of the same kind are compared (line with line, arc with arc). They
                 // must also be parallel in plan before distance and overlap are measured.
