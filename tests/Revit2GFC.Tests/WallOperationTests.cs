@@ -11,6 +11,8 @@ namespace Revit2GFC.Tests
     /// WallOperation.GetSurfaceInfo gives the finish outside the core on one side with its location.
     /// Models/Wall.json holds a straight wall 20 ft long and 10 ft high along X: its exterior side
     /// (its Orientation, +Y) has a 20 mm finish, then a 200 mm core and a 15 mm interior finish.
+    /// A second wall of that type, 5 ft along +Y, stands from 2 ft to 5 ft (WallOperation.GetHostWall
+    /// compares the heights of neighbouring walls' exterior faces).
     /// </summary>
     public class WallOperationTests
     {
@@ -48,6 +50,18 @@ namespace Revit2GFC.Tests
             Assert.Equal("石膏", inside.Name);
             Assert.Equal(15.0, inside.Thickness * 304.8, 6);
             AssertPoint(new XYZ(0, -102.5 / 304.8, 0), inside.Location.GetEndPoint(0));
+        }
+
+        [Fact]
+        public void LowWallBesideTallWall_OverlapsByItsOwnHeight()
+        {
+            Document doc = TestModels.OpenCopy("Wall.json");
+            Wall tall = (Wall)doc.GetElement(new ElementId(1001));
+            Wall low = (Wall)doc.GetElement(new ElementId(1002));
+
+            // The low wall stands 2 ft to 5 ft, wholly inside the tall wall's 0 ft to 10 ft.
+            Assert.Equal(3.0, WallOperation.GetWallVerOverlayLenght(tall, low), 9);
+            Assert.Equal(3.0, WallOperation.GetWallVerOverlayLenght(low, tall), 9);
         }
     }
 }
