@@ -111,7 +111,7 @@ namespace Revit2GFCOperation
 
 			if (gridArrayType == GridArrayType.eIntersection)
 			{
-				if (nIndex == ParallelGrids.Count())
+				if (nIndex == IntersectionGrids.Count())
 					IntersectionGrids.Add(grid);
 				else
 					IntersectionGrids.Insert(nIndex, grid);
