@@ -317,18 +317,18 @@ namespace RevitExport.GALMEDEX
             else
                 entity.setClass(RevitWriter.WriteString(element.Name));
            
-            int iWidth = 0;
-            // A missing or non-integer value leaves the size at 0, which also takes part in
-            // duplicate matching. A value such as "600.5" fails to parse and becomes 0.
-            int.TryParse(RevitPublicFun.GetParameterValueByName(element, "Width"), out iWidth);
-            entity.setCalcWidth(iWidth);
-            int iHeight = 0;
-            int.TryParse(RevitPublicFun.GetParameterValueByName(element, "Height"), out iHeight);
-            entity.setSelfHeight(iHeight);
+            double iWidth = 0;
+            // A missing or non-numeric value leaves the size at 0, which also takes part in
+            // duplicate matching. A value such as "600.5" is rounded to the nearest integer.
+            double.TryParse(RevitPublicFun.GetParameterValueByName(element, "Width"), out iWidth);
+            entity.setCalcWidth((int)Math.Round(iWidth));
+            double iHeight = 0;
+            double.TryParse(RevitPublicFun.GetParameterValueByName(element, "Height"), out iHeight);
+            entity.setSelfHeight((int)Math.Round(iHeight));
             string strDepth = RevitPublicFun.GetParameterValueByName(element, "Depth");
-            int iDepth = 0;
-            int.TryParse(strDepth, out iDepth);
-            entity.setThickness(iDepth);
+            double iDepth = 0;
+            double.TryParse(strDepth, out iDepth);
+            entity.setThickness((int)Math.Round(iDepth));
 
             entity.setLayType(RevitWriter.WriteString(FindString(element.Name, 2)));
 
