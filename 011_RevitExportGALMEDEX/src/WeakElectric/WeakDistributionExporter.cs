@@ -55,21 +55,21 @@ namespace RevitExport.GALMEDEX.WeakElectric
 			}
 
 			//config
-			int calcWidth = 0;
-			// A missing or non-integer width leaves 0, since TryParse sets its output to 0 on
-			// failure. A decimal string such as "600.5" also gives 0.
-			int.TryParse(RevitPublicFun.GetParameterValueByName(element, "宽度"), out calcWidth);
-			entity.setCalcWidth(calcWidth);
+			double calcWidth = 0;
+			// A missing or non-numeric width leaves 0, since TryParse sets its output to 0 on
+			// failure. A decimal string such as "600.5" is rounded to the nearest integer.
+			double.TryParse(RevitPublicFun.GetParameterValueByName(element, "宽度"), out calcWidth);
+			entity.setCalcWidth((int)System.Math.Round(calcWidth));
 
-			int selfHeight = 0;
-			// Height follows the same rule: any text that is not an integer becomes 0.
-			int.TryParse(RevitPublicFun.GetParameterValueByName(element, "高度"), out selfHeight);
-			entity.setSelfHeight(selfHeight);
+			double selfHeight = 0;
+			// Height follows the same rule: any text that is not a number becomes 0.
+			double.TryParse(RevitPublicFun.GetParameterValueByName(element, "高度"), out selfHeight);
+			entity.setSelfHeight((int)System.Math.Round(selfHeight));
 
-			int thickness = 0;
+			double thickness = 0;
 			// Depth is stored as thickness, again 0 when it cannot be parsed.
-			int.TryParse(RevitPublicFun.GetParameterValueByName(element, "深度"), out thickness);
-			entity.setThickness(thickness);
+			double.TryParse(RevitPublicFun.GetParameterValueByName(element, "深度"), out thickness);
+			entity.setThickness((int)System.Math.Round(thickness));
 
 			//system
 			entity.setLayType(RevitWriter.WriteString(GfcEntityExporter.FindString(element.Name, 2)));
