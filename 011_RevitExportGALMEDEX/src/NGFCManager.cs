@@ -193,6 +193,8 @@ namespace RevitExport.GALMEDEX
             }
             catch (Exception)
             {
+                ExportProgressBar.releaseSingle();
+                throw;
             }
             finally
             {
