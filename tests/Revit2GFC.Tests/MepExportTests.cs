@@ -27,9 +27,12 @@ namespace Revit2GFC.Tests
             public readonly Dictionary<int, Dictionary<string, string>> Entities = new Dictionary<int, Dictionary<string, string>>();
             public readonly List<CheckResult> Reported;
 
-            public ExportedFile()
+            public ExportedFile() : this(TestModels.OpenCopy("Mep.json"))
             {
-                Document doc = TestModels.OpenCopy("Mep.json");
+            }
+
+            internal ExportedFile(Document doc)
+            {
                 Global.Current().Init(Path.Combine(TestModels.Root, "install-mep"));
                 RevitController.Start(doc, true);
                 foreach (RevitData data in RevitModel.Current().RevitDataCollection)
@@ -124,6 +127,24 @@ namespace Revit2GFC.Tests
             Assert.Equal("'1F'", FloorName(duct.Key));
             Assert.Equal("'1F'", FloorName(device.Key));
             Assert.Contains(Point(Entity(device.Value["Shape"])["InsertPt"]), LineOf(duct.Value));
+        }
+
+        [Fact]
+        public void Export_WritesAFireDistributionBoxWithItsFractionalWidthRounded()
+        {
+            // The box 120, its type mapped to the fire distribution box, with a width of 600.6.
+            string q = "\\\\\\\"";
+            string text = File.ReadAllText(Path.Combine(TestModels.Root, "tests", "Revit2GFC.Tests", "Models", "Mep.json"))
+                .Replace("\"point\": [5.0, 10.0, 0.0], \"rotation\": 0.0,", "\"point\": [5.0, 10.0, 0.0], \"rotation\": 0.0, \"parameters\": {\"Width\": \"600.6\"},")
+                .Replace(q + "OriginalMaterial" + q + ":" + q + q, q + "OriginalMaterial" + q + ":" + q + "杂物箱" + q)
+                .Replace(q + "NormerixType" + q + ":" + q + q, q + "NormerixType" + q + ":" + q + "Distribution Box(Fire)" + q);
+            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json");
+            File.WriteAllText(path, text);
+            var file = new ExportedFile(TestModels.Open(path));
+
+            var box = Assert.Single(file.Entities.Values, e => e["Entity"] == "NGfc2FireDistribution" && e.ContainsKey("Shape"));
+            Assert.Equal("120", box["OwnerID"]);
+            Assert.Equal("601", box["CalcWidth"]);
         }
 
         [Fact]
