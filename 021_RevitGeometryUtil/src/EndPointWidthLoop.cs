@@ -64,17 +64,19 @@ namespace RevitGeometryUtil
         }
 
         /// <summary>
-        /// Returns -1 only when pt1 to pt2 points along normal within 1e-06 per component, else 1;
-        /// it never returns 0, so equal points give 1 both ways round. Normal must be unit length
-        /// for the match to succeed.
+        /// Returns -1 when pt2 lies further along normal than pt1, 1 when it lies behind, and 0
+        /// for equal points or points level along normal.
         /// </summary>
         private int ComparePtWidthNormal(Pt3D pt1, Pt3D pt2, Pt2D normal)
         {
+            if (MathUtil.IsAlmostEqual(pt1.X, pt2.X, 1e-06) && MathUtil.IsAlmostEqual(pt1.Y, pt2.Y, 1e-06))
+                return 0;
             Pt2D normalvec = new Pt2D(pt2.X - pt1.X, pt2.Y - pt1.Y);
             normalvec.NormalSelf();
+            double projection = normalvec.X * normal.X + normalvec.Y * normal.Y;
             int nret = 0;
-            nret = (MathUtil.IsAlmostEqual(normalvec.X, normal.X, 1e-06)
-                && MathUtil.IsAlmostEqual(normalvec.Y, normal.Y, 1e-06)) ? -1 : 1;
+            if (!MathUtil.IsAlmostEqual(projection, 0.0, 1e-06))
+                nret = projection > 0 ? -1 : 1;
             return nret;
         }
 
