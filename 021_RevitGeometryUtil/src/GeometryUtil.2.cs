@@ -242,11 +242,9 @@ namespace RevitGeometryUtil
                 return -1;
             }
 
-            // The result is the length of vec times the sine of its angle to the face normal. If
-            // pt equals Origin the length is zero and the division gives NaN.
+            // The result is the length of vec's component along the face normal.
             XYZ vec = pPlanFace.Origin.Subtract(pt);
-            double cosVal = vec.DotProduct(MultiVersionFunctions.GetPlanceFaceNormal(pPlanFace)) / vec.GetLength();
-            return vec.GetLength() * Math.Sqrt(1 - cosVal * cosVal);
+            return Math.Abs(vec.DotProduct(MultiVersionFunctions.GetPlanceFaceNormal(pPlanFace).Normalize()));
         }
         /// <summary>
         /// 计算转角的法向量--通过右手坐标系(已经使用到)
