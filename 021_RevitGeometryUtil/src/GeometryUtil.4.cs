@@ -755,7 +755,6 @@ namespace RevitGeometryUtil
                 EdgeArrayArray edgeArry = plFGet.EdgeLoops;
                 for (int j = 0; j < edgeArry.Size; j++)
                 {
-                    nFlag = 0;
                     foreach (Edge edge in edgeArry[j])
                     {
                         Curve curve = edge.AsCurve();
@@ -774,17 +773,12 @@ namespace RevitGeometryUtil
                                 {
                                     dZ1 = pt2.Z;
                                 }
-                                if (0 == i)
+                                // nFlag tells whether dZ has been seeded from a line edge yet.
+                                if (0 == nFlag)
                                 {
-                                    if (0 == nFlag)
-                                    {
-                                        dZ = dZ1;
-                                        nIndexOfListCU = 0;
-                                    }
-                                    else if (dZ > dZ1)
-                                    {
-                                        dZ = dZ1;
-                                    }
+                                    dZ = dZ1;
+                                    nIndexOfListCU = i;
+                                    nFlag = 1;
                                 }
                                 else if (dZ > dZ1)
                                 {
@@ -793,7 +787,6 @@ namespace RevitGeometryUtil
                                 }
                             }
                         }
-                        nFlag++;
                     }
                 }
             }//一个循环找到Z值重最低的面 
@@ -808,9 +801,9 @@ namespace RevitGeometryUtil
             List<Mesh> tMe = new List<Mesh>();
             List<GeometryElement> tElem = new List<GeometryElement>();
             CollectSolidMeshGeometry(elem.get_Geometry(op), tSo, tMe, tElem, false, true);
-            // Null is returned only when the solid count is not exactly one and no mesh was
-            // collected. Otherwise the first collected solid is used.
-            if (1 != tSo.Count && 0 == tMe.Count)
+            // Null is returned when no solid was collected, or when the solid count is not
+            // exactly one and no mesh was collected. Otherwise the first collected solid is used.
+            if (0 == tSo.Count || (1 != tSo.Count && 0 == tMe.Count))
             {
                 return null;
             }
@@ -825,7 +818,7 @@ namespace RevitGeometryUtil
             CollectSolidMeshGeometry(elem.get_Geometry(op), tSo, tMe, tElem, false, true);
             // The same rule as GetSolid applies: the faces of the first collected solid are
             // returned.
-            if (1 != tSo.Count && 0 == tMe.Count)
+            if (0 == tSo.Count || (1 != tSo.Count && 0 == tMe.Count))
             {
                 return null;
             }
