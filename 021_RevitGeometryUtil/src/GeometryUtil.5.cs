@@ -134,8 +134,7 @@ namespace RevitGeometryUtil
 
             //  首先取得法线指向wall中心的面
             List<Face> faceToSolid = new List<Face>();
-            // The foreach below reads faceToSolid as PlanarFace, so a non-planar entry would throw
-            // InvalidCastException.
+            // The foreach below reads only the PlanarFace entries of faceToSolid.
             GeometryUtil.GetElementFacesByDirToSolid(faceToSolid, elem, null, false );
 
             // 从图元工具类得到图元的几何
@@ -162,7 +161,7 @@ namespace RevitGeometryUtil
                 // bStored is reset for each face, so a match for one face does not carry over to
                 // the next.
                 bStored = false;
-                foreach(PlanarFace planeFace in faceToSolid )
+                foreach(PlanarFace planeFace in faceToSolid.OfType<PlanarFace>() )
                 {
                     // Faces are matched by value: both the normal and the origin must be almost
                     // equal.
