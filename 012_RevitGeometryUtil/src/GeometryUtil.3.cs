@@ -559,7 +559,7 @@ namespace RevitGeometryUtil
 			false,
 			true);
 
-			if (tbSolids.Count != 1 && tbMeshs.Count == 0)
+			if (tbSolids.Count == 0 || (tbSolids.Count != 1 && tbMeshs.Count == 0))
 			{
 				return null;
 			}
