@@ -1138,10 +1138,11 @@ namespace RevitGeometryUtil
                 pts.Add(item.GetEndPoint(0));
             }
             Autodesk.Revit.DB.XYZ point0 = pts[0];
-            double dResult = 0d;
-            // The loop is split into a fan of triangles from pts[0]. Each adds |v1||v2|sinθ, which
-            // is twice its area. Example, unit square (0,0), (1,0), (1,1), (0,1): the two
-            // triangles add 1 each, and halving gives 1.
+            Autodesk.Revit.DB.XYZ vResult = Autodesk.Revit.DB.XYZ.Zero;
+            // The loop is split into a fan of triangles from pts[0]. Each adds the cross product
+            // v1×v2, whose length |v1||v2|sinθ is twice its area; triangles of opposite
+            // orientation cancel, so a concave loop is not overcounted. Example, unit square
+            // (0,0), (1,0), (1,1), (0,1): the two triangles add 1 each, and halving gives 1.
             for (int i = 1; i < pts.Count - 1; i++)
             {
                 Autodesk.Revit.DB.XYZ v1 = point0.Subtract(pts[i]);
@@ -1149,18 +1150,10 @@ namespace RevitGeometryUtil
                 // Triangles whose two sides are parallel have no area and are skipped.
                 if (!v1.IsAlmostEqualTo(v2) && !(v1.IsAlmostEqualTo(v2.Negate())))
                 {
-                    double cosVal = v1.DotProduct(v2) / (v1.GetLength() * v2.GetLength());
-                    // Rounding can push cos² slightly above 1, and the clamp keeps Sqrt off a
-                    // negative argument. A point equal to pts[0] makes cosVal NaN. The comparison
-                    // then fails and sinVal is 0, so that term adds nothing.
-                    double sinVal = Math.Sqrt((1 - cosVal * cosVal) >= 0 ? (1 - cosVal * cosVal): 0) ;
-                    // Every term is added as positive. The sum matches the enclosed area when the
-                    // fan triangles do not overlap, as for a convex loop.
-                    dResult += Math.Abs( v1.GetLength() * v2.GetLength() * sinVal);
+                    vResult = vResult.Add(v1.CrossProduct(v2));
                 }
             }
-            dResult *= 0.5 ;
-            return Math.Abs( dResult );
+            return vResult.GetLength() * 0.5;
         }
     }
 }
