@@ -1,6 +1,7 @@
 using GLDRevitAPI;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 using Autodesk.Revit.DB;
 using Autodesk.Revit.Attributes;
@@ -278,7 +279,10 @@ namespace RevitGeometryUtil
                                         }
                                     }
                                 }
-                                CombinSameDirPoint(loopRes[i + 1]);
+                                if (loopRes.Count > i + 1)
+                                {
+                                    CombinSameDirPoint(loopRes[i + 1]);
+                                }
                             }
                         }
                     }
@@ -356,7 +360,7 @@ namespace RevitGeometryUtil
                     loopRecords[0].NPos = lst[0].GetPos();
                     CombinSameDirPoint(loopRecords[0].Pts);
                 }
-                else
+                else if (lst.Count > 0)
                 {
                     // 将所有回路按照面积大小排序，取面积最大的回路为顺时针
                     LoopWithAreaComparer comp = new LoopWithAreaComparer();
@@ -396,9 +400,9 @@ namespace RevitGeometryUtil
                     {
                         List<XYZ> ptLst = lst[plusIndexLst[0]].GetLoop();
 
-                        // Unlike the overload above, loops here are added in stored order with no
-                        // reversal, so their winding is whatever SetLoop found.
-                        foreach (XYZ pt in ptLst)
+                        // As in the overload above, loops are reversed when the outer loop is
+                        // negative.
+                        foreach (XYZ pt in plus ? Enumerable.Reverse(ptLst) : ptLst)
                         {
                             AddPointToLoops(loopRecords[0].Pts, pt, trans, needReverse);
                         }
@@ -410,7 +414,7 @@ namespace RevitGeometryUtil
                         for (int i = 0; i < minusIndexLst.Count; i++)
                         {
                             List<XYZ> ptLst2 = lst[minusIndexLst[i]].GetLoop();
-                            foreach (XYZ pt in ptLst2)
+                            foreach (XYZ pt in plus ? Enumerable.Reverse(ptLst2) : ptLst2)
                             {
                                 if (loopRecords.Count > i + 1)
                                 {
@@ -418,8 +422,11 @@ namespace RevitGeometryUtil
                                 }
                             }
 
-                            loopRecords[i + 1].NPos = lst[minusIndexLst[i]].GetPos();
-                            CombinSameDirPoint(loopRecords[i + 1].Pts);
+                            if (loopRecords.Count > i + 1)
+                            {
+                                loopRecords[i + 1].NPos = lst[minusIndexLst[i]].GetPos();
+                                CombinSameDirPoint(loopRecords[i + 1].Pts);
+                            }
                         }
                     }
                 }
