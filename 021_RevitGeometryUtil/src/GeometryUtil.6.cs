@@ -884,9 +884,10 @@ namespace RevitGeometryUtil
                     Family f = fs.Family;
                     if (f != null)
                     {
+                        Document famDoc = null;
                         try
                         {
-                            Document famDoc = f.Document.EditFamily(f);
+                            famDoc = f.Document.EditFamily(f);
                             if (famDoc != null)
                             {
                                 FilteredElementCollector fec = new FilteredElementCollector(famDoc);
@@ -896,14 +897,17 @@ namespace RevitGeometryUtil
                                 if (col.Count == 1)
                                 {
                                     Sweep s = col[0] as Sweep;
-                                    GetSweepValues(s, ref profile, ref path, ref transf);
-                                    // Success requires profile to be non-null after
-                                    // GetSweepValues. Any exception while opening or reading the
-                                    // family gives false.
-                                    if (profile == null)
+                                    CurveArrArray pro = null;
+                                    CurveArrArray pth = null;
+                                    GetSweepValues(s, ref pro, ref pth, ref transf);
+                                    // Success requires a profile from GetSweepValues. Any
+                                    // exception while opening or reading the family gives false.
+                                    if (pro == null)
                                     {
                                         return false;
                                     }
+                                    AppendCurves(pro, profile);
+                                    AppendCurves(pth, path);
                                     return true;
                                 }
                                 else if (col.Count > 1)
@@ -939,11 +943,15 @@ namespace RevitGeometryUtil
                                     }
                                     if (num == (col.Count - 1) && se != null)
                                     {
-                                        GetSweepValues(se, ref profile, ref path, ref transf);
-                                        if (profile == null)
+                                        CurveArrArray pro = null;
+                                        CurveArrArray pth = null;
+                                        GetSweepValues(se, ref pro, ref pth, ref transf);
+                                        if (pro == null)
                                         {
                                             return false;
                                         }
+                                        AppendCurves(pro, profile);
+                                        AppendCurves(pth, path);
                                         return true;
                                     }
                                 }
@@ -952,6 +960,13 @@ namespace RevitGeometryUtil
                         catch
                         {
                             return false;
+                        }
+                        finally
+                        {
+                            if (famDoc != null)
+                            {
+                                famDoc.Close(false);
+                            }
                         }
                     }
                 }
