@@ -23,11 +23,12 @@ namespace RevitGeometryUtil
                     Family family = sym.Family;
                     if (null != family)
                     {
+                        Document editDoc = null;
                         try
                         {
                             // EditFamily opens the family as its own document. Any exception from
                             // here on makes the method return false.
-                            Document editDoc = family.Document.EditFamily(family);
+                            editDoc = family.Document.EditFamily(family);
                             if (null != editDoc)
                             {
                                 FilteredElementCollector collector = new FilteredElementCollector(editDoc);
@@ -39,14 +40,14 @@ namespace RevitGeometryUtil
                                 {
                                     Extrusion extrusion = eles[0] as Extrusion;
                                     //拉伸值
-                                    GetExtrusionValues(extrusion, ref profile,ref transf);
-                                    // GetExtrusionValues leaves profile as it was when the
-                                    // extrusion or its sketch is null, so in that case the result
-                                    // depends on the argument passed in.
-                                    if (null == profile)
+                                    CurveArrArray pro = null;
+                                    GetExtrusionValues(extrusion, ref pro,ref transf);
+                                    // pro stays null when the extrusion or its sketch is null.
+                                    if (null == pro)
                                     {
                                         return false;
                                     }
+                                    AppendCurves(pro, profile);
                                     return true;
                                 }
 
@@ -56,6 +57,13 @@ namespace RevitGeometryUtil
                         catch
                         {
                             return false;
+                        }
+                        finally
+                        {
+                            if (null != editDoc)
+                            {
+                                editDoc.Close(false);
+                            }
                         }
                     }
                 }
@@ -69,11 +77,43 @@ namespace RevitGeometryUtil
             Sweep sweep = elem as Sweep;
             if(null != sweep)
             {
-                GetSweepValues(sweep, ref profile, ref path, ref transf);
+                CurveArrArray pro = null;
+                CurveArrArray pth = null;
+                Transform tf = null;
+                GetSweepValues(sweep, ref pro, ref pth, ref tf);
+                AppendCurves(pro, profile);
+                AppendCurves(pth, path);
+                if (null != tf && null != transf)
+                {
+                    transf.Origin = tf.Origin;
+                    transf.BasisX = tf.BasisX;
+                    transf.BasisY = tf.BasisY;
+                    transf.BasisZ = tf.BasisZ;
+                }
                 // This returns true for any Sweep, whether or not GetSweepValues found a profile.
                 return true;
             }
             return false;
+        }
+
+        /// <summary>
+        /// Appends copies of the curves of src to dst, so the caller's arrays receive the result.
+        /// </summary>
+        private static void AppendCurves(CurveArrArray src, CurveArrArray dst)
+        {
+            if (null == src || null == dst)
+            {
+                return;
+            }
+            foreach (CurveArray ca in src)
+            {
+                CurveArray copy = new CurveArray();
+                foreach (Curve cv in ca)
+                {
+                    copy.Append(cv.Clone());
+                }
+                dst.Append(copy);
+            }
         }
 
         public static void GetSweepValues(Sweep sweep, ref CurveArrArray profile,ref CurveArrArray path, ref Transform transf)
@@ -198,7 +238,7 @@ namespace RevitGeometryUtil
                 return null;
             }
             XYZ xyOri = new XYZ(pt.X, pt.Y, 0);
-            double xAxisAngle = xyOri.AngleTo(XYZ.BasisX);
+            double xAxisAngle = Math.Atan2(xyOri.Y, xyOri.X);
             return new XYZ(xyOri.GetLength() * Math.Cos(xAxisAngle + angle), xyOri.GetLength() * Math.Sin(xAxisAngle + angle), pt.Z);
         }
 
@@ -212,7 +252,7 @@ namespace RevitGeometryUtil
                 return null;
             }
             XYZ xyOri = new XYZ(pt.X, pt.Y, 0);
-            double xAxisAngle = xyOri.AngleTo(XYZ.BasisX);
+            double xAxisAngle = Math.Atan2(xyOri.Y, xyOri.X);
             return new XYZ(xyOri.GetLength() * Math.Cos(xAxisAngle - angle), xyOri.GetLength() * Math.Sin(xAxisAngle - angle), pt.Z);
 
         }
