@@ -800,7 +800,7 @@ namespace RevitGeometryUtil
             // length of the XY projection.
             XYZ p = new XYZ(pt.X, pt.Y, 0);
             //求与X轴之间夹角
-            double ang = p.AngleTo(XYZ.BasisX);
+            double ang = Math.Atan2(p.Y, p.X);
             return new XYZ(p.GetLength() * Math.Cos(ang + angle), p.GetLength() * Math.Sin(ang + angle), pt.Z);
         }
 
