@@ -513,7 +513,8 @@ namespace RevitGeometryUtil
                 UV point2 = points[1];
                 UV point3 = points[2];
                 UV point4 = points[3];
-                Outline pOutline = new Outline(new XYZ(point1.U, point1.V, 0), new XYZ(point2.U, point3.V, 0));
+                Outline pOutline = new Outline(new XYZ(point1.U, point1.V, 0), new XYZ(point1.U, point1.V, 0));
+                pOutline.AddPoint(new XYZ(point2.U, point2.V, 0));
                 pOutline.AddPoint(new XYZ(point3.U, point3.V, 0));
                 pOutline.AddPoint(new XYZ(point4.U, point4.V, 0));
                 for (int i = 4; i < points.Count; i++)
