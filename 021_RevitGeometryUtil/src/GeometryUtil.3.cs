@@ -240,7 +240,7 @@ namespace RevitGeometryUtil
                     if (null != trans)
                     {
                         XYZ vecTemp = ptTemp.Subtract(ptInsert);
-                        polygon2D.Add(trans.OfPoint(vecTemp));
+                        polygon2D.Add(trans.OfVector(vecTemp));
                     }
                     else
                     {
