@@ -82,13 +82,14 @@ namespace RevitGeometryUtil
             bool includeNonVisibleObjects = elem is Opening ? true : false;
             ops.IncludeNonVisibleObjects = includeNonVisibleObjects;
             var ge = elem.get_Geometry(ops);
-            ge = ge.GetTransformed(transform);
             if (elem is FamilyInstance)
             {
                 var fc = elem as FamilyInstance;
                 ge = fc.GetOriginalGeometry(ops);
                 ge = ge.GetTransformed(fc.GetTotalTransform());
             }
+            if (ge != null)
+                ge = ge.GetTransformed(transform);
             if (ge != null)
                 CollectSolidAndMesh(ge, ref solids, ref meshs, bSymbolGeometry);
         }
