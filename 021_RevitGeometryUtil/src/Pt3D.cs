@@ -72,7 +72,8 @@ namespace RevitGeometryUtil
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            // Equals compares with a tolerance, so equal points can differ slightly in every coordinate.
+            return 0;
         }
 
         public bool IsAlmostEqual(XYZ xyz)
