@@ -26,7 +26,9 @@ namespace RevitGeometryUtil
                 xyzList.Add(mt.get_Vertex(0));
                 xyzList.Add(mt.get_Vertex(1));
                 xyzList.Add(mt.get_Vertex(2));
-                Triangulate(xyzList, ref xyzs, ref count);
+                // Each mesh triangle gets its own copy of count, so it limits depth per triangle.
+                var meshCount = count;
+                Triangulate(xyzList, ref xyzs, ref meshCount);
             }
             return xyzs;
 
