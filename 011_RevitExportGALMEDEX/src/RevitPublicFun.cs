@@ -383,11 +383,15 @@ namespace RevitExport.GALMEDEX
             //For Family Symbol,has to search by FamilyName
             Document doc = element.Document;
             Parameter paraType = element.get_Parameter(BuiltInParameter.ELEM_TYPE_PARAM);
-            // Looks the name up on the element's type when the instance has no match; assumes
+            // Looks the name up on the element's type when the instance has no match, if
             // ELEM_TYPE_PARAM exists and refers to an element.
-            if (paraType.StorageType == StorageType.ElementId)
+            if (paraType != null && paraType.StorageType == StorageType.ElementId)
             {
                 ElementId paraId = paraType.AsElementId();
+                if (doc.GetElement(paraId) == null)
+                {
+                    return strValue;
+                }
                 foreach (Parameter para2 in doc.GetElement(paraId).Parameters)
                 {
                     if (para2.Definition.Name.Equals(strName))
@@ -427,9 +431,13 @@ namespace RevitExport.GALMEDEX
             //For Family Symbol,has to search by FamilyName
             Document doc = element.Document;
             Parameter paraType = element.get_Parameter(BuiltInParameter.ELEM_TYPE_PARAM);
-            if (paraType.StorageType == StorageType.ElementId)
+            if (paraType != null && paraType.StorageType == StorageType.ElementId)
             {
                 ElementId paraId = paraType.AsElementId();
+                if (doc.GetElement(paraId) == null)
+                {
+                    return strValue;
+                }
                 foreach (Parameter para2 in doc.GetElement(paraId).Parameters)
                 {
                     if (para2.Definition.Name.Contains(strName))
