@@ -64,17 +64,17 @@ namespace RevitExport.FENSALIX
             {
                 // 获取墙位置（内、外）
                 int wallFunc = wallType.get_Parameter(BuiltInParameter.FUNCTION_PARAM).AsInteger();
-                // Function values 0 and 5 map to the outer flag; every other value maps to inner.
+                // Function values 0 and 5 map to the inner flag; every other value maps to outer.
                 if (wallFunc == 0 || wallFunc == 5)
                 {
-                    m_GfcElement.setInnerOuterFlag(NGfc2InnerOuterFlag.NGfc2InnerOuterFlag_Outter);
-                    // OutFlag is set opposite to the written flag: false for outer walls and true
-                    // for inner ones.
+                    m_GfcElement.setInnerOuterFlag(NGfc2InnerOuterFlag.NGfc2InnerOuterFlag_Inner);
+                    // OutFlag follows the written flag: false for inner walls and true for outer
+                    // ones.
                     this.OutFlag = false;
                 }
                 else
                 {
-                    m_GfcElement.setInnerOuterFlag(NGfc2InnerOuterFlag.NGfc2InnerOuterFlag_Inner);
+                    m_GfcElement.setInnerOuterFlag(NGfc2InnerOuterFlag.NGfc2InnerOuterFlag_Outter);
                     this.OutFlag = true;
                 }
             }
