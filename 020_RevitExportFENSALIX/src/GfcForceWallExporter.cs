@@ -49,15 +49,15 @@ namespace RevitExport.FENSALIX
             Wall wall = element as Wall;
             if (wall != null)
             {
-                // Function values 0 and 5 give the outer flag; all other values give inner.
+                // Function values 0 and 5 give the inner flag; all other values give outer.
                 int wallFunc = wall.WallType.get_Parameter(BuiltInParameter.FUNCTION_PARAM).AsInteger();
                 if (wallFunc == 0 || wallFunc == 5)
                 {
-                    m_GfcElement.setInnerOuterFlag(NGfc2InnerOuterFlag.NGfc2InnerOuterFlag_Outter);
+                    m_GfcElement.setInnerOuterFlag(NGfc2InnerOuterFlag.NGfc2InnerOuterFlag_Inner);
                 }
                 else
                 {
-                    m_GfcElement.setInnerOuterFlag(NGfc2InnerOuterFlag.NGfc2InnerOuterFlag_Inner);
+                    m_GfcElement.setInnerOuterFlag(NGfc2InnerOuterFlag.NGfc2InnerOuterFlag_Outter);
                 }
             }
         }
