@@ -55,15 +55,15 @@ namespace RevitExport.FENSALIX
             Wall wall = element as Wall;
             if (wall != null)
             {
-                // Function values 0 and 5 give outer; all others give inner.
+                // Function values 0 and 5 give inner; all others give outer.
                 int wallFunc = wall.WallType.get_Parameter(BuiltInParameter.FUNCTION_PARAM).AsInteger();
                 if (wallFunc == 0 || wallFunc == 5)
                 {
-                    this._gfcElement.setInnerOuterFlag(NGfc2InnerOuterFlag.NGfc2InnerOuterFlag_Outter);
+                    this._gfcElement.setInnerOuterFlag(NGfc2InnerOuterFlag.NGfc2InnerOuterFlag_Inner);
                 }
                 else
                 {
-                    this._gfcElement.setInnerOuterFlag(NGfc2InnerOuterFlag.NGfc2InnerOuterFlag_Inner);
+                    this._gfcElement.setInnerOuterFlag(NGfc2InnerOuterFlag.NGfc2InnerOuterFlag_Outter);
                 }
             }
         }
