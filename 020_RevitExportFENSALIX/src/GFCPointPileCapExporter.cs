@@ -32,6 +32,7 @@ namespace RevitExport.FENSALIX
         protected override List<Int32> export(Element element, GFloor gFloor)
         {
             m_EdoIds.Clear();
+            m_Height = -1;
             List<Int32> edoIds = new List<int>();
             initialize(element);
             try
