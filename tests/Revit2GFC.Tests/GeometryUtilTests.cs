@@ -165,6 +165,18 @@ namespace Revit2GFC.Tests
         }
 
         [Fact]
+        public void GetOutPoints_KeepsTheCornersOfAnOutlineWhoseTopPointComesSecond()
+        {
+            // A five-point outline, its highest point second; the fifth point lies inside the box
+            // of the first four and replaces none of them.
+            var points = new List<UV> { new UV(0, 0), new UV(5, 10), new UV(10, 0), new UV(10, 5), new UV(5, 8) };
+
+            List<UV> outPoints = GeometryUtil.GetOutPoints(points);
+
+            Assert.Equal(points.Take(4).Select(p => new[] { p.U, p.V }), outPoints.Select(p => new[] { p.U, p.V }));
+        }
+
+        [Fact]
         public void UnitConverter_TurnsInternalFeetIntoTheDisplayUnitTheCallerNames_AndBack()
         {
             Assert.Equal(304.8, UnitConverter.CovertFromAPI(1.0), 9);
