@@ -214,9 +214,8 @@ namespace RevitAnalyzer.RevitConverter.Converter
             data = null;
 
             var solids = getGeometryObjects(element, transform);
-            // TakeWhile stops at the first solid with zero volume or no faces, so any valid solids
-            // after it are dropped, not just skipped.
-            var listSolids = solids.TakeWhile(s => s.Volume > 0 && s.Faces.Size > 0).ToList();
+            // Solids with zero volume or no faces are skipped before counting.
+            var listSolids = solids.Where(s => s.Volume > 0 && s.Faces.Size > 0).ToList();
             // Anything other than exactly one usable solid after splitting is treated as an
             // abnormal column; returning true means the element is not recorded in the cache.
             if (listSolids.Count != 1)
