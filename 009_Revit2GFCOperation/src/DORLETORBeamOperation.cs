@@ -762,7 +762,7 @@ namespace Revit2GFCOperation
             XYZ endMid = GeometryUtil.GetTopEdgeCenter(bottomFace);
             // The end point is moved to the section face's top-edge height, so the recovered line
             // stays level whatever the slope of the other face.
-            endMid = new XYZ(endMid.X, endMid.Y, startMid.Z);
+            endMid = (null != startMid && null != endMid) ? new XYZ(endMid.X, endMid.Y, startMid.Z) : null;
 
             if ((startMid != null) && (endMid != null))
             {
