@@ -272,7 +272,11 @@ namespace Revit2GFCOperation
             {
                 return 1;
             }
-            return -1;
+            if (left.Vertex.Y < right.Vertex.Y)
+            {
+                return -1;
+            }
+            return 0;
         }
 
         public int Comparison(Line left, Line right)
@@ -287,13 +291,21 @@ namespace Revit2GFCOperation
                 {
                     return 1;
                 }
-                return -1;
+                else if (left_new.Y < right_new.Y)
+                {
+                    return -1;
+                }
+                return 0;
             }
             else if (left.GetEndPoint(0).Y > right.GetEndPoint(0).Y)
             {
                 return 1;
             }
-            return -1;
+            else if (left.GetEndPoint(0).Y < right.GetEndPoint(0).Y)
+            {
+                return -1;
+            }
+            return 0;
         }
         public IList<CurveArray> GenerateLoop()
         {
