@@ -41,5 +41,26 @@ namespace Revit2GFC.Tests
             Assert.Equal(0.0, offsetAngle, 9);
             Assert.True(insertPt.IsAlmostEqualTo(new UV(0, 0)));
         }
+
+        [Fact]
+        public void PolarGridWithThreeArcs_GivesEachArcItsRadiusIncrement()
+        {
+            // Models/PolarAxis.json: arcs A-C of radius 10, 20 and 40 ft about the origin, and
+            // radial grids 1 and 2 along +X and +Y.
+            Document doc = TestModels.OpenCopy("PolarAxis.json");
+            RevitModel.Current().ProductType = "GMP";
+            AxisExporter exporter = new AxisExporter(doc);
+            exporter.Analysis();
+
+            GfcAxis axis = Assert.Single(exporter.PolarAxisArray);
+            List<AxisDataItem> ver = new List<AxisDataItem>();
+            List<AxisDataItem> hor = new List<AxisDataItem>();
+            double startAngle = 0;
+            UV insertPt = new UV(0, 0);
+            AxisUtils.AnalysisPolarAxisData(axis, ref ver, ref hor, ref startAngle, ref insertPt, Transform.Identity);
+
+            Assert.Equal(new[] { "A", "B", "C" }, hor.Skip(1).Select(i => i.axisName));
+            Assert.Equal(new[] { 3048.0, 3048.0, 6096.0 }, hor.Skip(1).Select(i => Math.Round(i.distance, 6)));
+        }
     }
 }
