@@ -13,6 +13,7 @@ namespace Revit2GFC.Tests
     /// (its Orientation, +Y) has a 20 mm finish, then a 200 mm core and a 15 mm interior finish.
     /// A second wall of that type, 5 ft along +Y, stands from 2 ft to 5 ft (WallOperation.GetHostWall
     /// compares the heights of neighbouring walls' exterior faces).
+    /// Wall 1003, 50 ft away, is a stacked wall, whose type has no layers of its own.
     /// </summary>
     public class WallOperationTests
     {
@@ -62,6 +63,18 @@ namespace Revit2GFC.Tests
             // The low wall stands 2 ft to 5 ft, wholly inside the tall wall's 0 ft to 10 ft.
             Assert.Equal(3.0, WallOperation.GetWallVerOverlayLenght(tall, low), 9);
             Assert.Equal(3.0, WallOperation.GetWallVerOverlayLenght(low, tall), 9);
+        }
+
+        [Fact]
+        public void StackedWall_HasNoCoreThickness_AndItsCoreAxisIsItsLocationLine()
+        {
+            Document doc = TestModels.OpenCopy("Wall.json");
+            Wall wall = (Wall)doc.GetElement(new ElementId(1003));
+
+            Assert.Equal(0.0, WallOperation.GetCoreLayersThickness(wall));
+            Curve axis = WallOperation.GetWallCoreLocation(wall);
+            AssertPoint(new XYZ(0, 50, 0), axis.GetEndPoint(0));
+            AssertPoint(new XYZ(20, 50, 0), axis.GetEndPoint(1));
         }
     }
 }
