@@ -47,13 +47,16 @@ namespace RevitAnalyzer.PreProcess
                 Autodesk.Revit.DB.WallType _wallType = _collector2.OfClass(typeof(Autodesk.Revit.DB.WallType)).ToElements().OfType<Autodesk.Revit.DB.WallType>().Where(e => e.Kind == Autodesk.Revit.DB.WallKind.Basic).FirstOrDefault();
 
                 // A freshly named duplicate is edited so existing types and their other instances
-                // stay unchanged. This throws if the document has no basic wall type.
-                _wallType = _wallType.Duplicate(Guid.NewGuid().ToString()) as Autodesk.Revit.DB.WallType;
+                // stay unchanged. Skipped if the document has no basic wall type.
+                if (null != _wallType)
+                {
+                    _wallType = _wallType.Duplicate(Guid.NewGuid().ToString()) as Autodesk.Revit.DB.WallType;
 
-                // The thickness is in Revit internal feet: 0.0328084 ft is 10 mm.
-                _wallType.SetCompoundStructure(Autodesk.Revit.DB.CompoundStructure.CreateSingleLayerCompoundStructure(Autodesk.Revit.DB.MaterialFunctionAssignment.Structure, 0.03280839895013123, _material.Id));
+                    // The thickness is in Revit internal feet: 0.0328084 ft is 10 mm.
+                    _wallType.SetCompoundStructure(Autodesk.Revit.DB.CompoundStructure.CreateSingleLayerCompoundStructure(Autodesk.Revit.DB.MaterialFunctionAssignment.Structure, 0.03280839895013123, _material.Id));
+                }
 
-                var _curtain_walls = _eles.OfType<Autodesk.Revit.DB.Wall>().Where(e => e.WallType.Kind == Autodesk.Revit.DB.WallKind.Curtain);
+                var _curtain_walls = _eles.OfType<Autodesk.Revit.DB.Wall>().Where(e => null != _wallType && e.WallType.Kind == Autodesk.Revit.DB.WallKind.Curtain);
 
                 foreach(Autodesk.Revit.DB.Wall _wall in _curtain_walls)
                 {
