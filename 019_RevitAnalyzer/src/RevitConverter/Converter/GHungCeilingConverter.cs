@@ -11,7 +11,11 @@ namespace RevitAnalyzer.RevitConverter.Converter
         protected override List<GDrawObject> getSlabChild(List<GDrawObject> converterObjs)
         {
             List<GDrawObject> res = new List<GDrawObject>();
-            // The first object's type names every ceiling in the list; an empty list throws here.
+            // The first object's type names every ceiling in the list; an empty list gives none.
+            if (converterObjs.Count == 0)
+            {
+                return res;
+            }
             var flrFshTag = RevitController.ElementType(converterObjs.First().Origin.RvtEle);
             foreach (var item in converterObjs)
             {
