@@ -12,7 +12,11 @@ namespace RevitAnalyzer.RevitConverter.Converter
         {
             List<GDrawObject> converterRoofs = new List<GDrawObject>();
             // The element type name is read from the first element only, so every roof in this
-            // batch gets that one name; an empty list throws here.
+            // batch gets that one name; an empty list gives no roofs.
+            if (converterObjs.Count == 0)
+            {
+                return converterRoofs;
+            }
             var tag = Revit2GFCCore.RevitController.ElementType(converterObjs.First().Origin.RvtEle);
             foreach (var converterObj in converterObjs)
             {
