@@ -13,7 +13,11 @@ namespace RevitAnalyzer.RevitConverter.Converter
         {
             List<GDrawObject> res = new List<GDrawObject>();
             // The type is read from the first object only, so every finish in the list gets that
-            // type's name; an empty list throws here.
+            // type's name; an empty list gives no finishes.
+            if (converterObjs.Count == 0)
+            {
+                return res;
+            }
             var flrFshTag = RevitController.ElementType(converterObjs.First().Origin.RvtEle);
             foreach (var item in converterObjs)
             {
