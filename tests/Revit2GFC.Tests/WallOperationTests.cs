@@ -1,6 +1,9 @@
 using System.Collections.Generic;
 using Autodesk.Revit.DB;
+using Revit2GFCCore;
+using Revit2GFCModel;
 using Revit2GFCOperation;
+using RevitAnalyzer;
 using Xunit;
 
 namespace Revit2GFC.Tests
@@ -75,6 +78,23 @@ namespace Revit2GFC.Tests
             Curve axis = WallOperation.GetWallCoreLocation(wall);
             AssertPoint(new XYZ(0, 50, 0), axis.GetEndPoint(0));
             AssertPoint(new XYZ(20, 50, 0), axis.GetEndPoint(1));
+        }
+
+        /// <summary>The model has no roof type: the curtain step finds none, and the wall pass still runs.</summary>
+        [Fact]
+        public void PreProcess_RecordsTheWallExtends_InAModelWithoutRoofTypes()
+        {
+            Document doc = TestModels.OpenCopy("Wall.json");
+            TestModels.InitWorkPath();
+            RevitController.Start(doc, false);
+            RevitData data = RevitModel.Current().CurRevitData;
+            data.SelectElement.Clear();
+            data.SelectElement.AddRange(data.Elements);
+            GlobalDocumentVar.curWallExtendTable.Clear();
+
+            PreProcessOperation.PreProcess(data, data.GetGLDType(doc.GetElement(new ElementId(1001))));
+
+            Assert.True(GlobalDocumentVar.curWallExtendTable.ContainsKey(1001));
         }
     }
 }
