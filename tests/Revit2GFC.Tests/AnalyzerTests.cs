@@ -99,5 +99,20 @@ namespace Revit2GFC.Tests
                 Assert.NotNull(SharedDataOperator.ReadMonitorObject(cacheObj));
             }
         }
+
+        /// <summary>Models/LinkedAnalyzer.json links AnalyzerModel.json at (100, 0, 0); it is opened in place and not saved.</summary>
+        [Fact]
+        public void StoredLinkTransform_IsReadBack()
+        {
+            Document doc = TestModels.Open(System.IO.Path.Combine(TestModels.Root, "tests", "Revit2GFC.Tests", "Models", "LinkedAnalyzer.json"));
+            Analyse(doc);
+            Element link = doc.GetElement(new ElementId(900));
+
+            GDatabaseStorage.UnifyWriteExtensiveData();
+
+            var monitor = SharedDataOperator.ReadLinkMonitorObject(link);
+            Assert.NotNull(monitor);
+            Assert.True(new XYZ(100, 0, 0).IsAlmostEqualTo(monitor.linkMat.Origin));
+        }
     }
 }

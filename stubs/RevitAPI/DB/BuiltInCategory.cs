@@ -32,6 +32,7 @@ namespace Autodesk.Revit.DB
         OST_StructuralFraming = -2001320,
         OST_StructuralColumns = -2001330,
         OST_SpecialityEquipment = -2001350,
+        OST_RvtLinks = -2001352,
         OST_DuctCurves = -2008000,
         OST_DuctFitting = -2008010,
         OST_DuctTerminal = -2008013,
