@@ -355,7 +355,7 @@ namespace RevitExport.FENSALIX
         protected override void createElement(Element element, GFloor gFloor)
         {
             m_GfcElement.setMaterial(GfcCommonExporter.ExportString(this.m_ModelExporter.Writer, String.Empty));
-            if (element == null || element.GetType() == typeof(Wall))
+            if (element == null || element.GetType() != typeof(Wall))
                 return;
             Wall wall = element as Wall;
             if (wall != null)
@@ -395,7 +395,7 @@ namespace RevitExport.FENSALIX
         protected override void createElement()
         {
             var elem = DrawObj.Origin.RvtEle;
-            if (elem == null || elem.GetType() == typeof(Wall))
+            if (elem == null || elem.GetType() != typeof(Wall))
                 return;
             Wall wall = elem as Wall;
             if (wall != null)
@@ -476,7 +476,7 @@ namespace RevitExport.FENSALIX
         protected override void createElement(Element element, GFloor gFloor)
         {
             m_GfcElement.setMaterial(GfcCommonExporter.ExportString(this.m_ModelExporter.Writer, String.Empty));
-            if (element == null || element.GetType() == typeof(Wall))
+            if (element == null || element.GetType() != typeof(Wall))
                 return;
             Wall wall = element as Wall;
             if (wall != null)
@@ -597,7 +597,7 @@ namespace RevitExport.FENSALIX
         protected override void createElement()
         {
             var elem = DrawObj.Origin.RvtEle;
-            if (elem == null || elem.GetType() == typeof(Wall))
+            if (elem == null || elem.GetType() != typeof(Wall))
                 return;
             Wall wall = elem as Wall;
             if (wall != null)
