@@ -44,7 +44,7 @@ namespace RevitExport.FENSALIX
                     // the column type passed in.
                     context = new GfcColumnExportContext(element, NGfc2ColumnType.EN_COLUMNTYPE_COLUMN, m_ModelExporter);
 
-                    ExportElement(context, element);
+                    context.ExportOrReport("柱");
                 }
                 //框支柱
                 elements = data.FilterElementByGLDType(new string[] { "框支柱" });
@@ -55,7 +55,7 @@ namespace RevitExport.FENSALIX
                 {
                     export.UpdateProgressBar(++i, "正在导出框支柱...");
                     context = new GfcColumnExportContext(element, NGfc2ColumnType.EN_COLUMNTYPE_STIRRUP, m_ModelExporter);
-                    ExportElement(context, element);
+                    context.ExportOrReport("柱");
                 }
                 //暗柱
                 elements = data.FilterElementByGLDType(new string[] { "暗柱" });
@@ -66,7 +66,7 @@ namespace RevitExport.FENSALIX
                 {
                     export.UpdateProgressBar(++i, "正在导出暗柱...");
                     context = new GfcColumnExportContext(element, NGfc2ColumnType.EN_COLUMNTYPE_HIDDEN, m_ModelExporter);
-                    ExportElement(context, element);
+                    context.ExportOrReport("柱");
                 }
                 //端柱
                 elements = data.FilterElementByGLDType(new string[] { "端柱" });
@@ -77,7 +77,7 @@ namespace RevitExport.FENSALIX
                 {
                     export.UpdateProgressBar(++i, "正在导出端柱...");
                     context = new GfcColumnExportContext(element, NGfc2ColumnType.EN_COLUMNTYPE_SIDE, m_ModelExporter);
-                    ExportElement(context, element);
+                    context.ExportOrReport("柱");
                 }
                 //构造柱
                 elements = data.FilterElementByGLDType(new string[] { "构造柱" });
@@ -88,7 +88,7 @@ namespace RevitExport.FENSALIX
                 {
                     export.UpdateProgressBar(++i, "正在导出构造柱...");
                     context = new GfcTieColumnContext(element, m_ModelExporter);
-                    ExportElement(context, element);
+                    context.ExportOrReport("柱");
                 }
                 //砌体柱
                 elements = data.FilterElementByGLDType(new string[] { "砌体柱" });
@@ -99,33 +99,16 @@ namespace RevitExport.FENSALIX
                 {
                     export.UpdateProgressBar(++i, "正在导出砌体柱...");
                     context = new GfcMasonryColumnContext(element, m_ModelExporter);
-                    ExportElement(context, element);
+                    context.ExportOrReport("柱");
                 }
             }
             catch (Exception ex)
             {
-                // A failing column is reported by ExportElement and the export goes on; what
+                // A failing column is reported by ExportOrReport and the export goes on; what
                 // lands here ends the remaining column export.
                 string str = ex.Message;
             }
         }
         #endregion
-
-        /// <summary>
-        /// Exports one column; a failure is listed in the export report, and the export goes on
-        /// with the next element.
-        /// </summary>
-        private static void ExportElement(GfcExportContext context, Element element)
-        {
-            try
-            {
-                context.Export();
-            }
-            catch (Exception ex)
-            {
-                ExportReportUtil.Exceptions.Add(new GfcExportException("导出异常", "柱", element.Document.IsLinked,
-                    "RevitID:" + element.Id.IntegerValue + ex.Message, element.Id.IntegerValue));
-            }
-        }
     }
 }

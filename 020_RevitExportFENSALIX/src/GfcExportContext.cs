@@ -86,6 +86,28 @@ namespace RevitExport.FENSALIX
             }
         }
 
+        public void ExportOrReport(string kind)
+        {
+            ExportOrReport(m_Element, kind, Export);
+        }
+
+        /// <summary>
+        /// Runs export for the element; a failure is listed in the export report under kind, and
+        /// the caller goes on with the next element.
+        /// </summary>
+        public static void ExportOrReport(Element element, string kind, Action export)
+        {
+            try
+            {
+                export();
+            }
+            catch (Exception ex)
+            {
+                ExportReportUtil.Exceptions.Add(new GfcExportException("导出异常", kind, element.Document.IsLinked,
+                    "RevitID:" + element.Id.IntegerValue + ex.Message, element.Id.IntegerValue));
+            }
+        }
+
         protected abstract IGfcExporter switchExporter();
 
         virtual protected bool IsAbnormitySolid()
