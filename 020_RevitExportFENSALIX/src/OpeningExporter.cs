@@ -37,7 +37,7 @@ namespace RevitExport.FENSALIX
                     // classes.Count, which fills the bar exactly.
                     progressBar.UpdateProgressBar(++pIndex, "正在导出带形窗...");
                     context = new GfcRibbonWinExportContext(element, m_ModelExporter);
-                    context.Export();
+                    context.ExportOrReport("带形窗");
                 }
 
                 // Reusing classes and context is safe because each loop completes before they are
@@ -50,7 +50,7 @@ namespace RevitExport.FENSALIX
                 {
                     progressBar.UpdateProgressBar(++pIndex, "正在导出飘窗...");
                     context = new GfcSwingWinExportContext(element, m_ModelExporter);
-                    context.Export();
+                    context.ExportOrReport("飘窗");
                 }
 
                 classes = data.FilterElementByGLDType("老虎窗");
@@ -61,13 +61,13 @@ namespace RevitExport.FENSALIX
                 {
                     progressBar.UpdateProgressBar(++pIndex, "正在导出老虎窗...");
                     context = new GfcDormerExportContext(element, m_ModelExporter);
-                    context.Export();
+                    context.ExportOrReport("老虎窗");
                 }
             }
             catch (Exception e)
             {
-                // A failure in any element skips the rest of that type and all later types, with
-                // no report.
+                // A failing window is reported by ExportOrReport and the export goes on; what
+                // lands here ends the remaining window export.
                 string err = e.Message;
             }
         }
