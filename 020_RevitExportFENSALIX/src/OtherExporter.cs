@@ -21,8 +21,8 @@ namespace RevitExport.FENSALIX
         private GfcModelExporter m_ModelExporter;
 
         /// <summary>
-        /// One try wraps every category, so an exception in any element stops all later elements
-        /// and categories. The exception is swallowed, and the caller is never told.
+        /// A failing element is reported by ExportOrReport and the export goes on; one try wraps
+        /// every category, so what lands there ends the remaining categories.
         /// </summary>
         public void Export(RevitData data)
         {
@@ -43,7 +43,7 @@ namespace RevitExport.FENSALIX
                     // element; an empty category never updates it.
                     progress.UpdateProgressBar(++index, "正在导出栏杆扶手...");
                     context = new GfcHandrailExportContext(element, m_ModelExporter);
-                    context.Export();
+                    context.ExportOrReport("栏杆扶手");
                 }
 
                 eleallLstForFilter = data.FilterElementByGLDType(new string[] { "散水" });
@@ -54,7 +54,7 @@ namespace RevitExport.FENSALIX
                 {
                     progress.UpdateProgressBar(++index, "正在导出散水...");
                     context = new GfcApronExportContext(element, m_ModelExporter);
-                    context.Export();
+                    context.ExportOrReport("散水");
                 }
 
                 eleallLstForFilter = data.FilterElementByGLDType(new string[] { "台阶" });
@@ -65,7 +65,7 @@ namespace RevitExport.FENSALIX
                 {
                     progress.UpdateProgressBar(++index, "正在导出台阶...");
                     context = new GfcFootStepExportContext(element, m_ModelExporter);
-                    context.Export();
+                    context.ExportOrReport("台阶");
                 }
 
                 eleallLstForFilter = data.FilterElementByGLDType(new string[] { "挑檐" });
@@ -76,7 +76,7 @@ namespace RevitExport.FENSALIX
                 {
                     progress.UpdateProgressBar(++index, "正在导出挑檐...");
                     context = new GfcEaveExportContext(element, m_ModelExporter);
-                    context.Export();
+                    context.ExportOrReport("挑檐");
                 }
 
                 eleallLstForFilter = data.FilterElementByGLDType(new string[] { "栏板" });
@@ -87,7 +87,7 @@ namespace RevitExport.FENSALIX
                 {
                     progress.UpdateProgressBar(++index, "正在导出栏板...");
                     context = new GfcParapetExportContext(element, m_ModelExporter);
-                    context.Export();
+                    context.ExportOrReport("栏板");
                 }
 
                 // This type string must match the text FilterElementByGLDType compares against,
@@ -100,7 +100,7 @@ namespace RevitExport.FENSALIX
                 {
                     progress.UpdateProgressBar(++index, "正在导出雨蓬...");
                     context = new GfcCanopyExportContext(element, m_ModelExporter);
-                    context.Export();
+                    context.ExportOrReport("雨蓬");
                 }
 
                 eleallLstForFilter = data.FilterElementByGLDType(new string[] { "压顶" });
@@ -111,7 +111,7 @@ namespace RevitExport.FENSALIX
                 {
                     progress.UpdateProgressBar(++index, "正在导出压顶...");
                     context = new GfcCopingExportContext(element, m_ModelExporter);
-                    context.Export();
+                    context.ExportOrReport("压顶");
                 }
 
                 eleallLstForFilter = data.FilterElementByGLDType(new string[] { "坡道" });
@@ -122,7 +122,7 @@ namespace RevitExport.FENSALIX
                 {
                     progress.UpdateProgressBar(++index, "正在导出坡道...");
                     context = new GfcRampExportContext(element, m_ModelExporter);
-                    context.Export();
+                    context.ExportOrReport("坡道");
                 }
             }
             catch (Exception ex)
