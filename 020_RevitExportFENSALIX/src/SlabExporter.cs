@@ -41,8 +41,8 @@ namespace RevitExport.FENSALIX
 
         public void Export(RevitData data)
         {
-            // An exception from any column cap ends the loop and is swallowed, so later caps are
-            // skipped with no error shown to the caller.
+            // A failing column cap is reported by ExportOrReport and the export goes on with the
+            // next.
             try
             {
                 IList<Element> eleallLstForFilter = null;
@@ -58,7 +58,7 @@ namespace RevitExport.FENSALIX
                 {
                     progress.UpdateProgressBar(++index, "正在导出柱帽...");
                     context = new GfcColumnCapExportContext(element, m_ModelExporter);
-                    context.Export();
+                    context.ExportOrReport("柱帽");
                 }
             }
             catch (Exception ex)
