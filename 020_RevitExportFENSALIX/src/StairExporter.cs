@@ -8,8 +8,8 @@ using System.Linq;
 namespace RevitExport.FENSALIX
 {
     /// <summary>
-    /// Exports stairs with the shared progress bar. Any exception is swallowed, which stops the
-    /// remaining stairs without reporting an error.
+    /// Exports stairs with the shared progress bar. A failing stair is reported by
+    /// ExportOrReport and the export goes on with the next.
     /// </summary>
     public class StairExporter : ICommonExporter
     {
@@ -37,7 +37,7 @@ namespace RevitExport.FENSALIX
                 {
                     progress.UpdateProgressBar(++index, "正在导出楼梯...");
                     context = new GfcStairExportContext(element, m_ModelExporter);
-                    context.Export();
+                    context.ExportOrReport("楼梯");
                 }
             }
             catch (Exception ex)
