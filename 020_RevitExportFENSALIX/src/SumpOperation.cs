@@ -81,14 +81,14 @@ namespace RevitExport.FENSALIX
                             {
                                 // A ray through a vertex may count a crossing twice or not at all,
                                 // so that ray's count is not trusted.
-                                if (endPts.Contains(item.XYZPoint))
+                                if (endPts.Any(e => e.IsAlmostEqualTo(item.XYZPoint)))
                                 {
                                     exsitEndPt = true;
                                     break;
                                 }
                             }
                         }
-                        intersectCount++;
+                        intersectCount += reusltArray != null ? reusltArray.Size : 1;
                     }
                 }
                 // The even-odd rule: an odd crossing count on a ray that touched no vertex means
