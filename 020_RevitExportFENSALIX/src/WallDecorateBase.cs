@@ -532,7 +532,13 @@ namespace RevitExport.FENSALIX
                     {
                         dist += WallOperation.GetCoreLayersThickness(wall) / 2;
                     }
-                    XYZ dir = new XYZ();
+                    XYZ boxCenter = box.Transform.OfPoint((box.Min + box.Max) / 2);
+                    Curve hostAxis = m_HostCurve.Clone();
+                    if (hostAxis is Line)
+                    {
+                        hostAxis.MakeUnbound();
+                    }
+                    XYZ dir = boxCenter - hostAxis.Project(boxCenter).XYZPoint;
                     dir = new XYZ(dir.X, dir.Y, 0).Normalize();
                     curve = WallOperation.TransformCurve(m_HostCurve, dir, dist);
              
