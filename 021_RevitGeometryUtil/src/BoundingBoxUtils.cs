@@ -22,10 +22,11 @@ namespace RevitGeometryUtil
                 return null;
             }
 
-            // Only the two corners are transformed; under a rotation the results may not stay the
-            // minimum and maximum and the box does not enclose the rotated one.
-            XYZ minPt = transfom.OfPoint(box.Min);
-            XYZ maxPt = transfom.OfPoint(box.Max);
+            // All eight corners are transformed and the per-axis minimum and maximum are taken, so
+            // the box encloses the rotated or mirrored one.
+            List<XYZ> pts = Vertexes(box).Select(p => transfom.OfPoint(p)).ToList();
+            XYZ minPt = new XYZ(pts.Min(p => p.X), pts.Min(p => p.Y), pts.Min(p => p.Z));
+            XYZ maxPt = new XYZ(pts.Max(p => p.X), pts.Max(p => p.Y), pts.Max(p => p.Z));
 
             return new BoundingBoxXYZ()
             {
@@ -41,7 +42,7 @@ namespace RevitGeometryUtil
         /// </summary>
         public static BoundingBoxXYZ Intersect(BoundingBoxXYZ left, BoundingBoxXYZ right, double tolerance = 0.0)
         {
-            // With no overlap, or fewer than two shared corners, this default box is returned, not
+            // With no overlap, this default box is returned, not
             // null, so callers cannot tell no overlap from an overlap by null.
             BoundingBoxXYZ result = new BoundingBoxXYZ();
             Outline leftOutline = new Outline(left.Min, left.Max);
@@ -51,7 +52,7 @@ namespace RevitGeometryUtil
                 List<XYZ> interctPts = new List<XYZ>(); // 相交得到的点
                 // The overlap box is taken as the span of corners of each box lying inside the
                 // other. Boxes that cross without either holding a corner of the other, such as a
-                // plus-shaped crossing, yield fewer than two points.
+                // plus-shaped crossing, yield fewer than two points; then the per-axis overlap is used.
                 foreach (XYZ vertex in Vertexes(rightOutline))
                 {
                     if (leftOutline.Contains(vertex, tolerance))
@@ -68,6 +69,8 @@ namespace RevitGeometryUtil
                 }
                 if (interctPts.Count < 2)
                 {
+                    result.Min = new XYZ(Math.Max(left.Min.X, right.Min.X), Math.Max(left.Min.Y, right.Min.Y), Math.Max(left.Min.Z, right.Min.Z));
+                    result.Max = new XYZ(Math.Min(left.Max.X, right.Max.X), Math.Min(left.Max.Y, right.Max.Y), Math.Min(left.Max.Z, right.Max.Z));
                     return result;
                 }
 
