@@ -241,7 +241,7 @@ namespace RevitGeometryUtil
                 XYZ thirdPt = (startPt + endPt) / 2;
                 if (thirdPt.IsAlmostEqualTo((right as Arc).Center))
                 {
-                    thirdPt = startPt + (startPt + endPt) / 3;
+                    thirdPt = startPt + (endPt - startPt) / 3;
                 }
                 ret = right.Project(thirdPt);
                 thirdPt = ret.XYZPoint;
