@@ -176,7 +176,7 @@ namespace RevitGeometryUtil
                 // list.
                 if(bStored)
                 {
-                    if(MathUtil.IsGreater( a , Math.PI))
+                    if(MathUtil.IsLess( b , 0.087266462599716474))
                     {
                         vecTopFaces.Add(pFace);
                     }
@@ -189,7 +189,7 @@ namespace RevitGeometryUtil
                 }
                 else
                 {
-                    if (MathUtil.IsGreater(a, Math.PI))
+                    if (MathUtil.IsLess(b, 0.087266462599716474))
                     {
                         vecBottomFaces.Add(pFace);
                     }
@@ -329,12 +329,12 @@ namespace RevitGeometryUtil
         public static bool IsPtCutBox( XYZ pt , BoundingBoxXYZ box )
         {
             // The Pt3D overload repeats these six comparisons; keep the two in step.
-            return (MathUtil.IsLessAndEqual(box.Max.X, pt.X)
-                && MathUtil.IsGraterAndEqual(box.Min.X, pt.X)
-                && MathUtil.IsLessAndEqual(box.Max.Y, pt.Y)
-                && MathUtil.IsGraterAndEqual(box.Min.Y, pt.Y)
-                && MathUtil.IsLessAndEqual(box.Max.Z, pt.Z)
-                && MathUtil.IsGraterAndEqual(box.Min.Z, pt.Z));
+            return (MathUtil.IsLessAndEqual(box.Min.X, pt.X)
+                && MathUtil.IsGraterAndEqual(box.Max.X, pt.X)
+                && MathUtil.IsLessAndEqual(box.Min.Y, pt.Y)
+                && MathUtil.IsGraterAndEqual(box.Max.Y, pt.Y)
+                && MathUtil.IsLessAndEqual(box.Min.Z, pt.Z)
+                && MathUtil.IsGraterAndEqual(box.Max.Z, pt.Z));
         }
         
         /// <summary>
@@ -345,12 +345,12 @@ namespace RevitGeometryUtil
         /// <returns>判断返回是否在容器里面</returns>
         public static bool IsPtCutBox(Pt3D pt, BoundingBoxXYZ box)
         {
-            return (MathUtil.IsLessAndEqual(box.Max.X, pt.X)
-                && MathUtil.IsGraterAndEqual(box.Min.X, pt.X)
-                && MathUtil.IsLessAndEqual(box.Max.Y, pt.Y)
-                && MathUtil.IsGraterAndEqual(box.Min.Y, pt.Y)
-                && MathUtil.IsLessAndEqual(box.Max.Z, pt.Z)
-                && MathUtil.IsGraterAndEqual(box.Min.Z, pt.Z));
+            return (MathUtil.IsLessAndEqual(box.Min.X, pt.X)
+                && MathUtil.IsGraterAndEqual(box.Max.X, pt.X)
+                && MathUtil.IsLessAndEqual(box.Min.Y, pt.Y)
+                && MathUtil.IsGraterAndEqual(box.Max.Y, pt.Y)
+                && MathUtil.IsLessAndEqual(box.Min.Z, pt.Z)
+                && MathUtil.IsGraterAndEqual(box.Max.Z, pt.Z));
         }
 
         /// <summary>
@@ -365,7 +365,7 @@ namespace RevitGeometryUtil
             // The box is built once and reused; its Max also places the far end of the ray in each
             // branch.
             BoundingBoxXYZ box = GetLoopBox3D(loop);
-            if (IsPtCutBox(pt, box))
+            if (!IsPtCutBox(pt, box))
             {
                 return false;
             }
@@ -626,7 +626,7 @@ namespace RevitGeometryUtil
             // normal is not normalized because only the relative size of its components picks the
             // plane.
             BoundingBoxXYZ box = GetLoopBox3D(loop);
-            if (IsPtCutBox(pt, box))
+            if (!IsPtCutBox(pt, box))
             {
                 return false;
             }
@@ -863,9 +863,9 @@ namespace RevitGeometryUtil
             // rather than an exception.
             double p1 = -(normal.X * ptOnPlane.X + normal.Y * ptOnPlane.Y + normal.Z * ptOnPlane.Z);
             double dbPm = (normal.X * pt.X + normal.Y * pt.Y + normal.Z * pt.Z + p1) / (normal.X * normal.X + normal.Y * normal.Y + normal.Z * normal.Z);
-            ptProj.X = pt.X + normal.X * dbPm;
-            ptProj.Y = pt.Y + normal.Y * dbPm;
-            ptProj.Z = pt.Z + normal.Z * dbPm;
+            ptProj.X = pt.X - normal.X * dbPm;
+            ptProj.Y = pt.Y - normal.Y * dbPm;
+            ptProj.Z = pt.Z - normal.Z * dbPm;
         }
 
         /// <summary>
