@@ -380,7 +380,7 @@ namespace RevitGeometryUtil
 
             // Orders by absolute area, ascending, so the winding of a loop does not affect its
             // place.
-            nRet = (Math.Abs(x.GetArea()) < Math.Abs(y.GetArea())) ? -1 : 1;
+            nRet = Math.Abs(x.GetArea()).CompareTo(Math.Abs(y.GetArea()));
 
             return nRet;
         }
