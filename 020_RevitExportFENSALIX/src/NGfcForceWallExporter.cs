@@ -44,10 +44,9 @@ namespace RevitExport.FENSALIX
         /// </summary>
         protected override void createElement()
         {
-            // Null and exact Wall instances return with no flag; only Wall subclasses get the
-            // inner/outer flag.
+            // Null elements return with no flag; walls get the inner/outer flag.
             var element = this.DrawObj.Origin.RvtEle;
-            if (element == null || element.GetType() == typeof(Wall))
+            if (element == null)
             {
                 return;
             }
