@@ -39,9 +39,8 @@ namespace RevitExport.FENSALIX
                 m_GfcElement.setConcGrade(concGrade);
             }
 
-            // The exact Wall type and null return before the flag step, so only Wall subclasses
-            // reach it.
-            if (element == null || element.GetType() == typeof(Wall))
+            // Null returns before the flag step; walls get the inner/outer flag.
+            if (element == null)
             {
                 return;
             }
