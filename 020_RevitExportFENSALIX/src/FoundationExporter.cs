@@ -35,7 +35,7 @@ namespace RevitExport.FENSALIX
                 {
                     progress.UpdateProgressBar(++index, "正在导出独立基础...");
                     context = new GfcIsolatedFDExportContext(element, m_ModelExporter);
-                    context.Export();
+                    context.ExportOrReport("独立基础");
                 }
 
                 eleallLstForFilter = data.FilterElementByGLDType(new string[] { "条形基础" });
@@ -46,7 +46,7 @@ namespace RevitExport.FENSALIX
                 {
                     progress.UpdateProgressBar(++index, "正在导出条形基础...");
                     context = new GfcStripFDExportContext(element, m_ModelExporter);
-                    context.Export();
+                    context.ExportOrReport("条形基础");
                 }
             }
             catch (Exception ex)
