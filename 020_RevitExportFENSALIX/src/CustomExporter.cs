@@ -30,7 +30,7 @@ namespace RevitExport.FENSALIX
                 foreach (Element element in eleallLstForFilter)
                 {
                     progress.UpdateProgressBar(++index, "正在导出自定义点...");
-                    new GfcCustomPointExporter(m_ModelExporter).Export(element);
+                    GfcExportContext.ExportOrReport(element, "自定义点", () => new GfcCustomPointExporter(m_ModelExporter).Export(element));
                 }
             }
             catch (Exception ex)
