@@ -210,7 +210,7 @@ namespace RevitGeometryUtil
                 // A chord midpoint at the center cannot be projected onto the arc to a unique
                 // point, so it is moved away before projecting.
                 if(tessellate.IsAlmostEqualTo((right as Arc).Center))
-                    tessellate = start + (start+end)/3; 
+                    tessellate = start + (end-start)/3; 
                 tessellate = right.Project(tessellate).XYZPoint;
                 Curve curve;
                 try
