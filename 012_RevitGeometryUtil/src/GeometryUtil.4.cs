@@ -17,11 +17,11 @@ namespace RevitGeometryUtil
         /// <returns></returns>
         public static bool IsPtCutBox(XYZ pt, BoundingBoxXYZ box)
         {
-            return MathUtil.IsLessAndEqual(box.Max.X, pt.X) && MathUtil.IsGraterAndEqual(box.Min.X, pt.X)
-                                                            && MathUtil.IsLessAndEqual(box.Max.Y, pt.Y) &&
-                                                            MathUtil.IsGraterAndEqual(box.Min.Y, pt.Y)
-                                                            && MathUtil.IsLessAndEqual(box.Max.Z, pt.Z) &&
-                                                            MathUtil.IsGraterAndEqual(box.Min.Z, pt.Z);
+            return MathUtil.IsLessAndEqual(box.Min.X, pt.X) && MathUtil.IsGraterAndEqual(box.Max.X, pt.X)
+                                                            && MathUtil.IsLessAndEqual(box.Min.Y, pt.Y) &&
+                                                            MathUtil.IsGraterAndEqual(box.Max.Y, pt.Y)
+                                                            && MathUtil.IsLessAndEqual(box.Min.Z, pt.Z) &&
+                                                            MathUtil.IsGraterAndEqual(box.Max.Z, pt.Z);
         }
 
         
@@ -34,8 +34,8 @@ namespace RevitGeometryUtil
         /// <returns></returns>
         public static bool IsPtCutBox(Pt3D pt, BoundingBoxXYZ box)
         {
-            return MathUtil.IsLessAndEqual(box.Max.X, pt.X) && MathUtil.IsGraterAndEqual(box.Min.X, pt.X) && MathUtil.IsLessAndEqual(box.Max.Y, pt.Y) &&
-                MathUtil.IsGraterAndEqual(box.Min.Y, pt.Y) && MathUtil.IsLessAndEqual(box.Max.Z, pt.Z) && MathUtil.IsGraterAndEqual(box.Min.Z, pt.Z);
+            return MathUtil.IsLessAndEqual(box.Min.X, pt.X) && MathUtil.IsGraterAndEqual(box.Max.X, pt.X) && MathUtil.IsLessAndEqual(box.Min.Y, pt.Y) &&
+                MathUtil.IsGraterAndEqual(box.Max.Y, pt.Y) && MathUtil.IsLessAndEqual(box.Min.Z, pt.Z) && MathUtil.IsGraterAndEqual(box.Max.Z, pt.Z);
         }
 
         /// <summary>
@@ -49,7 +49,7 @@ namespace RevitGeometryUtil
         {
             // A bounding-box check decides early, before any edge is examined.
             BoundingBoxXYZ box = GetLoopBox3D(loop);
-            if (IsPtCutBox(pt, box))
+            if (!IsPtCutBox(pt, box))
             {
                 return false;
             }            
@@ -340,7 +340,7 @@ namespace RevitGeometryUtil
             // Same algorithm as the XYZ overload. Here the normal is passed in, and the box is
             // built from Pt3D points.
             BoundingBoxXYZ box = GetLoopBox3D(loop);
-            if (IsPtCutBox(pt, box))
+            if (!IsPtCutBox(pt, box))
             {
                 return false;
             }
