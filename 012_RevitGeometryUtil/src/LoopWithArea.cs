@@ -53,11 +53,7 @@ namespace RevitGeometryUtil
         public int Compare(LoopWithArea x, LoopWithArea y)
         {
             // Sorts ascending by absolute area, so the sign from loop orientation is ignored.
-            // Equal areas return 1 and never 0.
-            if (Math.Abs(x.GetArea()) < Math.Abs(y.GetArea()))
-                return -1;
-            else
-                return 1;
+            return Math.Abs(x.GetArea()).CompareTo(Math.Abs(y.GetArea()));
         }
     }
 }
