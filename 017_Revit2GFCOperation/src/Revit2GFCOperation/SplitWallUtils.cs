@@ -301,16 +301,11 @@ namespace Revit2GFCOperation
         }
 
         /// <summary>
-        /// Never returns 0, so equal areas order arbitrarily; List.Sort tolerates this but the
-        /// order is not stable.
+        /// Orders loops by ascending area; equal areas compare as 0.
         /// </summary>
         private Int32 compareLoop(SplitLoop left ,SplitLoop right)
         {
-            if (left.Area < right.Area)
-            {
-                return -1;
-            }
-            return 1;
+            return left.Area.CompareTo(right.Area);
         }
 
         /// <summary>
