@@ -53,17 +53,12 @@ namespace RevitAnalyzer.RevitConverter.Converter {
         }
 
         /// <summary>
-        /// Sorts by descending area: the larger outline comes first. Equal areas still return 1, so
-        /// the result is never 0 and is not symmetric.
+        /// Sorts by descending area: the larger outline comes first. Equal areas return 0.
         /// </summary>
         public static int CurveArrayComparison(CurveArray x, CurveArray y){
             IList<Curve> cXs = CurveUtils.ToCurves(x);
             IList<Curve> cYs = CurveUtils.ToCurves(y);
-            if (Area(cXs) > Area(cYs)) {
-                return -1;
-            } else {
-                return 1;
-            }
+            return Area(cYs).CompareTo(Area(cXs));
         }
 
 
