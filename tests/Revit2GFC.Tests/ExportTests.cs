@@ -61,9 +61,9 @@ namespace Revit2GFC.Tests
             }
         }
 
-        private static Document SetUpProject()
+        private static Document SetUpProject(string model = "Export.json")
         {
-            Document doc = TestModels.OpenCopy("Export.json");
+            Document doc = TestModels.OpenCopy(model);
             TestModels.InitWorkPath();
             RevitController.Start(doc, true);
             new AutoExport().Auto_Export();
@@ -215,6 +215,19 @@ namespace Revit2GFC.Tests
             {
                 Assert.Contains(OfType("NGfc2RelNests"), r => r.Attrs["RelatingObject"] == wall.Id.ToString() && r.Attrs["RelatedObjects"] == "(" + opening.Id + ")");
             }
+        }
+
+        /// <summary>
+        /// Models/SlantedWalls.json holds two slanted brick walls, of interior (0) and exterior (1)
+        /// function. A slanted wall has no side faces along its orientation, so the analysis
+        /// keeps it whole and NGfcBrickWallExporter writes it as a solid, with its inner/outer flag.
+        /// </summary>
+        [Fact]
+        public void Export_WritesASolidBrickWallsInnerOuterFlagFromItsFunction()
+        {
+            _entities = Export(SetUpProject("SlantedWalls.json"), true);
+            var flags = Placed().Where(p => p.Type == "NGfc2BrickWall").ToDictionary(w => Text(w.Attrs["Name"]), w => w.Attrs.TryGetValue("InnerOuterFlag", out string f) ? f : null);
+            Assert.Equal(new Dictionary<string, string> { { "砌体内墙 200", ".NGfc2InnerOuterFlag_Inner." }, { "砌体外墙 200", ".NGfc2InnerOuterFlag_Outter." } }, flags);
         }
 
         [Fact]
