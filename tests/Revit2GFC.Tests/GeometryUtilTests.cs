@@ -8,7 +8,7 @@ using Xunit;
 namespace Revit2GFC.Tests
 {
     /// <summary>
-    /// The geometry helpers of 021_RevitGeometryUtil, on loops, faces and solids built here.
+    /// The geometry helpers of RevitGeometryUtil, on loops, faces and solids built here.
     /// Lengths are in feet, the host's internal unit.
     /// </summary>
     public class GeometryUtilTests
