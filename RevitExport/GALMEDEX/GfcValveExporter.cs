@@ -1,65 +1,128 @@
+using Revit2GFCModel;
+using System;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.DB.Plumbing;
+using Autodesk.Revit.DB.Structure;
+using Autodesk.Revit.DB.Mechanical;
+using Autodesk.Revit.UI;
+
 namespace RevitExport.GALMEDEX
 {
-    using System.Collections.Generic;
-    using Autodesk.Revit.DB;
-    using Autodesk.Revit.DB.Plumbing;
-    using braletor.objectbufnet;
-
     /// <summary>
-    /// Valve definitions match on name, material, class and specification.
+    /// Exports a valve or flange that sits on a host line; the host is reached through parent,
+    /// which may be null, and then system and insulation fall back to empty text and a zero
+    /// thickness.
     /// </summary>
-    internal class GfcValveComparer : IEqualityComparer<NGfc2Valve>
+    class GfcValveExporter : GfcHostRelaionPointExporter
     {
-        //需要重写的方法分别是Equals，GetHashCode
-        public bool Equals(NGfc2Valve left, NGfc2Valve right)
+        private const String FLANGE = "Flange";
+        private const String VALVE = "Valve";
+        public override string NORMERIXType
         {
-            //当返回true的时候视为一个相同对象
-            if (left.getName() == right.getName()
-                &&
-                left.getMaterial() == right.getMaterial()
-                &&
-                left.getClass() == right.getClass()
-                &&
-                left.getStander() == right.getStander()
-                )
-                return true;
+            get
+            {
+                return "Valve_Flange(PS)";
+            }
+        }
+        #region Constructor
+        public GfcValveExporter() : base() { }
+        public GfcValveExporter(MEPCurveExtend element, int host) : base(element, host) { }
+        #endregion
+
+        #region Create Entity
+        protected override NGfc2Entity createEntity(Element element)
+        {
+            if (element == null) return null;
+
+            NGfc2Valve valve = new NGfc2Valve();
+            valve.setName(RevitWriter.WriteString(element.Name));
+            valve.setOwnerID(element.Id.IntegerValue);
+            valve.setDescription(RevitWriter.WriteString(""));
+
+            string strsubType = GfcEntityExporter.GetSubNormerixType(GfcExporter.CurData, element);
+            if (!string.IsNullOrEmpty(strsubType))
+            {
+                valve.setClass(RevitWriter.WriteString(strsubType));
+            }
             else
-                return false;
+            {
+                valve.setClass(RevitWriter.WriteString(element.Name));
+            }
+
+            //管道配件材质
+            string strValveMaterial = RevitPublicFun.GetParameterValueByName(element, "Valve Material");
+            valve.setMaterial(RevitWriter.WriteString(strValveMaterial));
+
+
+            //防腐层材料，这个map中没有
+            valve.setAnticorrosiveType(RevitWriter.WriteString(""));
+
+            //公称直径
+            string strNominalDiameter = RevitPublicFun.GetParameterValueByName(element, "Nominal Diameter");
+            valve.setStander(RevitWriter.WriteString(strNominalDiameter));
+
+            //连接方式，用revit的PanelName/TableName・ContactCode的PanelName分隔符作为连接方式
+            valve.setLinkType(RevitWriter.WriteString(GfcEntityExporter.FindString(element.Name, 2)));
+
+            //系统类型
+            string strSystemType = "";
+            if (parent != null)
+            {
+                strSystemType = RevitPublicFun.GetParameterValueByName(parent.Host, "System Type");
+            }
+            valve.setSystemType(RevitWriter.WriteString(strSystemType));
+
+            //保护层材料和保护层
+            string strInsulationType = "";
+            if (parent != null)
+            {
+                strInsulationType = RevitPublicFun.GetParameterValueByName(parent.Host, "Insulation Type");
+            }
+            valve.setProtectLayerMaterial(RevitWriter.WriteString(strInsulationType));
+            valve.setProtectMaterial(RevitWriter.WriteString(strInsulationType));
+
+            //保护层厚度
+            string strInsulation = "0.0";
+            if (parent != null)
+            {
+                strInsulation = RevitPublicFun.GetParameterValueByName(parent.Host, "Insulation Thickness");
+            }
+            valve.setProtectThickness(Convert.ToDouble(strInsulation));
+
+            //附件类型：族名包含Flange时为法兰
+            Revit2GFCModel.FamilyTag familyTag = Revit2GFCModel.RevitModel.Family(element);
+            string strValveType = "0";
+            // The match ignores case, so any family whose name holds "flange" is written with type
+            // 1, and every other family is written with type 0.
+            if (familyTag != null && familyTag.Name.IndexOf(FLANGE, StringComparison.OrdinalIgnoreCase) >= 0)
+            {
+                strValveType = "1";
+            }
+            valve.setType(RevitWriter.WriteString(strValveType));
+
+            #region 阀类DevElev
+            //查找父structureElevation楼层
+            NGfc2Floor parentFloor = NGFCFloorManager.FindFloorObject(GetParentZ(element) * 0.3048);
+
+            // The "* 1000.0 / 1000" pair cancels out. For example, a point 12 ft up on a floor
+            // with a structural elevation of 3.0 m gives 3.6576 - 3.0 = 0.6576 m.
+            double valvHeight = GetInsetPt(element).Z * 0.3048 * 1000.0 / 1000 - parentFloor.getStructuralElevation();
+            valve.setPipeDevElev(RevitWriter.WriteElev(valvHeight));
+            #endregion
+
+            return valve;
         }
 
-        public int GetHashCode(NGfc2Valve obj)
+        protected override int exportElement(NGfc2Entity entity)
         {
-            // Constant hash makes each lookup compare against every stored valve.
-            return -1;
+            return GfcValveEdo2ElementMap.FindEdoElement(entity);
+        }
+        #endregion
+
+        public override void ClearEdoMap()
+        {
+            GfcValveEdo2ElementMap.Clear();
         }
     }
 
-    /// <summary>
-    /// Caches written valve definitions so identical valves are written only once; cleared through
-    /// Clear between exports.
-    /// </summary>
-    internal class GfcValveEdo2ElementMap
-    {
-        private readonly static GfcValveComparer gfcValveComparer = new GfcValveComparer();
-        private static Dictionary<NGfc2Valve, int> dicValve2Index = new Dictionary<NGfc2Valve, int>(gfcValveComparer);
-
-        public static int FindEdoElement(NGfc2Entity entity)
-        {
-            if (!(entity is NGfc2Valve))
-                return -1;
-
-            NGfc2Valve dEntity = entity as NGfc2Valve;
-            if (dicValve2Index.ContainsKey(dEntity))
-                return dicValve2Index[dEntity];
-
-            int index = RevitWriter.WriteEntity(dEntity);
-            dicValve2Index.Add(dEntity, index);
-            return index;
-        }
-
-        public static void Clear()
-        {
-            dicValve2Index.Clear();
-        }
-    }
 }
