@@ -472,7 +472,7 @@ namespace Autodesk.Revit.DB
                 Field field = schema.GetField(v.Key);
                 e.values[v.Key] = field.ContainerType == ContainerType.Map
                     ? (field.ValueType == typeof(Entity)
-                        ? (object)((Dictionary<string, object>)v.Value).ToDictionary(m => m.Key, m => ReadValue(field.ValueType, m.Value) as Entity)
+                        ? ((Dictionary<string, object>)v.Value).ToDictionary(m => m.Key, m => ReadValue(field.ValueType, m.Value) as Entity)
                         : ((Dictionary<string, object>)v.Value).ToDictionary(m => m.Key, m => (string)m.Value))
                     : ReadValue(field.ValueType, v.Value);
             }
@@ -559,12 +559,12 @@ namespace Autodesk.Revit.DB
 
         private static int? Int(Dictionary<string, object> r, string key)
         {
-            return r != null && r.TryGetValue(key, out object v) && v != null ? Convert.ToInt32(v) : (int?)null;
+            return r != null && r.TryGetValue(key, out object v) && v != null ? Convert.ToInt32(v) : null;
         }
 
         private static double? Num(Dictionary<string, object> r, string key)
         {
-            return r.TryGetValue(key, out object v) && v != null ? Convert.ToDouble(v) : (double?)null;
+            return r.TryGetValue(key, out object v) && v != null ? Convert.ToDouble(v) : null;
         }
 
         private static bool Bool(Dictionary<string, object> r, string key)
@@ -574,7 +574,7 @@ namespace Autodesk.Revit.DB
 
         private static T? Enum<T>(Dictionary<string, object> r, string key) where T : struct
         {
-            return r.TryGetValue(key, out object v) && v is string s ? (T)System.Enum.Parse(typeof(T), s) : (T?)null;
+            return r.TryGetValue(key, out object v) && v is string s ? (T)System.Enum.Parse(typeof(T), s) : null;
         }
 
         private static ElementId Id(Dictionary<string, object> r, string key)
