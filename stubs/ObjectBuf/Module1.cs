@@ -1,4 +1,4 @@
-// Stand-in for the native functions of the braletor.objectbuf library that 013 calls through
+// Stand-in for the native functions of the braletor.objectbuf library that braletor.objectbufnet calls through
 // Module1: new/delete, the writer's constructor (zm), open (zo), write (zq), close (zp) and
 // destructor (zn), and the entity type test (zf).
 // The file it writes is plain text, so that tests and tries can read it back (the binary flag is
@@ -22,7 +22,7 @@ using System.Runtime.InteropServices;
 using System.Text;
 using braletor.objectbuf;
 
-// The natives are the library's own; only 013's managed wrapper calls them.
+// The natives are the library's own; only its managed wrapper, braletor.objectbufnet, calls them.
 [assembly: InternalsVisibleTo("braletor.objectbufnet")]
 
 internal static unsafe class Module1

@@ -1,4 +1,4 @@
-// Stand-in for the native structs of the braletor.objectbuf library, which 013 holds by pointer.
+// Stand-in for the native structs of the braletor.objectbuf library, which braletor.objectbufnet holds by pointer.
 using System;
 
 namespace braletor.objectbuf
