@@ -37,7 +37,7 @@ namespace Revit2GFCControls
             // always shows this shared page.
             ElementVisibilityPage visibilityPage = ElementVisibilityPage.Current();
             m_PaneId = new Autodesk.Revit.UI.DockablePaneId(sGuid);
-            application.RegisterDockablePane(m_PaneId, "构件显隐", (IDockablePaneProvider)visibilityPage);
+            application.RegisterDockablePane(m_PaneId, "构件显隐", visibilityPage);
 
             // CreateRibbonTab throws if a tab with this name already exists, so this name must not
             // collide with another add-in's tab.

@@ -120,7 +120,7 @@ namespace Revit2GFCControls
             string totalFaildRate = "0%";
             if (elementCount != 0)
             {
-                double d = Math.Round((double)failedElementCount * 100/ (double)elementCount, 2);
+                double d = Math.Round((double)failedElementCount * 100/ elementCount, 2);
                 totalFaildRate = d.ToString() + "%";
             }
             // The summary row is added first, so the category rows found later by GetItemByName
@@ -779,7 +779,7 @@ namespace Revit2GFCControls
                     dic["模型大小（M）"] = size;
                 }
 
-                IList<Element> values = RevitController.CollectElements((IList<BuiltInCategory>)RevitModel.Current().Categories, RevitModel.Current().CurDocument);
+                IList<Element> values = RevitController.CollectElements(RevitModel.Current().Categories, RevitModel.Current().CurDocument);
                 dic["revit图元数（个）"] = values.Count.ToString();
 
 

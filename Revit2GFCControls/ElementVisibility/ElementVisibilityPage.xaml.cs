@@ -1107,7 +1107,7 @@ namespace Revit2GFCControls.ElementVisibility {
         public void SetupDockablePane(DockablePaneProviderData data) {
             // Revit calls this once when the pane is registered; the page itself becomes the pane
             // content and docks on the right at first.
-            data.FrameworkElement = this as FrameworkElement;
+            data.FrameworkElement = this;
             data.InitialState = new DockablePaneState();
             data.InitialState.DockPosition = DockPosition.Right;
         }

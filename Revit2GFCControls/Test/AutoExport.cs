@@ -409,7 +409,7 @@ namespace Revit2GFCControls.Test
                             {
                                 if (rData.FloorBelongTable.ContainsKey(oC))
                                 {
-                                    (rData.FloorBelongTable[oC] as HashSet<int>).Add(oRE.Id.IntegerValue);
+                                    rData.FloorBelongTable[oC].Add(oRE.Id.IntegerValue);
                                 }
                                 else
                                 {

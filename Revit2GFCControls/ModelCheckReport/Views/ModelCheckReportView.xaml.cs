@@ -32,7 +32,7 @@ namespace Revit2GFCControls.ModelCheckReport.Views
 
         public void SetupDockablePane(DockablePaneProviderData data)
         {
-            data.FrameworkElement = this as FrameworkElement;
+            data.FrameworkElement = this;
             data.InitialState = new DockablePaneState();
             data.InitialState.DockPosition = DockPosition.Right;
         }
