@@ -161,7 +161,7 @@ namespace Revit2GFCLogin
         int selectedIndex = this.cbxUserName.SelectedIndex;
         if (selectedIndex < 0 || selectedIndex >= this.loginInfos.Count)
           return;
-        this.cbxUserName.SelectedValue = (object) this.loginInfos[selectedIndex];
+        this.cbxUserName.SelectedValue = this.loginInfos[selectedIndex];
         this.txtPassword.Password = MyEncrypt.DecryptDES(this.loginInfos[selectedIndex].PassWord);
         this.chkMemery.IsChecked = new bool?(this.loginInfos[selectedIndex].SavePassWord);
         this.chkAutoLogin.IsChecked = new bool?(this.loginInfos[selectedIndex].AutoLogin);
@@ -176,7 +176,7 @@ namespace Revit2GFCLogin
     {
       try
       {
-        Login.login = (Login) null;
+        Login.login = null;
         if (!File.Exists(LoginUtil.userInfoPath))
         {
           DirectoryInfo directoryInfo = new DirectoryInfo(LoginUtil.userInfoPath);
@@ -185,7 +185,7 @@ namespace Revit2GFCLogin
           using (File.Create(LoginUtil.userInfoPath))
             ;
         }
-        string str = new JavaScriptSerializer().Serialize((object) this.loginInfos);
+        string str = new JavaScriptSerializer().Serialize(this.loginInfos);
         File.WriteAllText(LoginUtil.userInfoPath, str, Encoding.UTF8);
       }
       catch (Exception ex)
@@ -208,8 +208,8 @@ namespace Revit2GFCLogin
           break;
         }
       }
-      this.cbxUserName.ItemsSource = (IEnumerable<LoginInfo>) null;
-      this.cbxUserName.ItemsSource = (IEnumerable<LoginInfo>) this.loginInfos;
+      this.cbxUserName.ItemsSource = null;
+      this.cbxUserName.ItemsSource = this.loginInfos;
       if (this.loginInfos == null || this.loginInfos.Count == 0)
       {
         this.cbxUserName.Text = "";

@@ -637,7 +637,7 @@ namespace Revit2GFCLogin
                 PushButton userCenterBut = loginBut.AddPushButton(userCenterData);
                 if (File.Exists(userCenterPath))
                 {
-                    ((PushButton)userCenterBut).LargeImage = LoginUtil.GetBitmapImage(userCenterPath);
+                    userCenterBut.LargeImage = LoginUtil.GetBitmapImage(userCenterPath);
                 }
                 string changeUserPath = LoginUtil.imgPath + @"切换用户.png";
                 PushButtonData changeUserData = new PushButtonData("ChangeUser", LoginUtil.btnChangeUser, dllPath, "Revit2GFCUI.ChangeCommand");
@@ -651,7 +651,7 @@ namespace Revit2GFCLogin
                 PushButton logOffBut = loginBut.AddPushButton(logOffData);
                 if (File.Exists(unLoginPath))
                 {
-                    ((PushButton)logOffBut).LargeImage = LoginUtil.GetBitmapImage(unLoginPath);
+                    logOffBut.LargeImage = LoginUtil.GetBitmapImage(unLoginPath);
                 }
                 string unloginPath = LoginUtil.imgPath + @"登录头像.png";
                 PushButtonData unloginData = new PushButtonData(LoginUtil.ribbonUnLogin, LoginUtil.btnUnLogin, dllPath, "Revit2GFCUI.LoginCommand");
