@@ -120,8 +120,7 @@ namespace Revit2GFCControls
             string totalFaildRate = "0%";
             if (elementCount != 0)
             {
-                double d = Math.Round((double)failedElementCount * 100/ elementCount, 2);
-                totalFaildRate = d.ToString() + "%";
+                totalFaildRate = Math.Round((double)failedElementCount * 100/ elementCount, 2).ToString() + "%";
             }
             // The summary row is added first, so the category rows found later by GetItemByName
             // always come after it.

@@ -230,8 +230,7 @@ namespace Revit2GFCControls.NavigationPage
                 this.txtGroundElev.Text = "0";
             }
             double eavesHeight = 0;
-            bool tryParseToDoubleResult = double.TryParse(this.txtEavesHeight.Text, out eavesHeight);
-            if (tryParseToDoubleResult)
+            if (double.TryParse(this.txtEavesHeight.Text, out eavesHeight))
             {
                 // Eaves height must lie in (0, 1000]: 0 is rejected and 1000 is accepted.
                 if (eavesHeight > 1000 || eavesHeight <= 0)

@@ -122,8 +122,7 @@ namespace Revit2GFCControls.Public
 					// from committing.
 					Transaction transaction = new Transaction(RevitModel.Current().CurDocument, "Change elementType name");
 					transaction.Start();
-					TreeListViewItem[] array = checkedItems;
-					foreach (TreeListViewItem treeListViewItem in array)
+					foreach (TreeListViewItem treeListViewItem in checkedItems)
 					{
 						try
 						{
@@ -208,8 +207,7 @@ namespace Revit2GFCControls.Public
 				TreeListViewItem[] checkedItems2 = mainFrm.curTreeListView.CheckedItems;
 				Transaction transaction2 = new Transaction(RevitModel.Current().CurDocument, "Change elementType name");
 				transaction2.Start();
-				TreeListViewItem[] array2 = checkedItems2;
-				foreach (TreeListViewItem treeListViewItem3 in array2)
+				foreach (TreeListViewItem treeListViewItem3 in checkedItems2)
 				{
 					try
 					{
@@ -391,8 +389,7 @@ namespace Revit2GFCControls.Public
 			}
 			TreeListViewItem[] checkedItems2 = mainFrm.curTreeListView.CheckedItems;
 			List<string> list2 = new List<string>();
-			TreeListViewItem[] array = checkedItems2;
-			foreach (TreeListViewItem treeListViewItem3 in array)
+			foreach (TreeListViewItem treeListViewItem3 in checkedItems2)
 			{
 				if (treeListViewItem3.Items.Count <= 0)
 				{
@@ -525,8 +522,7 @@ namespace Revit2GFCControls.Public
 				return;
 			}
 			List<string> list2 = new List<string>();
-			TreeListViewItem[] array = checkedItems2;
-			foreach (TreeListViewItem treeListViewItem3 in array)
+			foreach (TreeListViewItem treeListViewItem3 in checkedItems2)
 			{
 				if (treeListViewItem3.Items.Count <= 0)
 				{
@@ -665,8 +661,7 @@ namespace Revit2GFCControls.Public
 			string text5 = prefixText.Text;
 			if (!string.IsNullOrEmpty(text5))
 			{
-				TreeListViewItem[] array = checkedItems2;
-				foreach (TreeListViewItem treeListViewItem4 in array)
+				foreach (TreeListViewItem treeListViewItem4 in checkedItems2)
 				{
 					if (treeListViewItem4.Items.Count <= 0)
 					{
@@ -685,8 +680,7 @@ namespace Revit2GFCControls.Public
 			string text7 = posFixText.Text;
 			if (!string.IsNullOrEmpty(text7))
 			{
-				TreeListViewItem[] array = checkedItems2;
-				foreach (TreeListViewItem treeListViewItem5 in array)
+				foreach (TreeListViewItem treeListViewItem5 in checkedItems2)
 				{
 					if (treeListViewItem5.Items.Count <= 0)
 					{

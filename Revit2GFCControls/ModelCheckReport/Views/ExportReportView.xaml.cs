@@ -547,8 +547,7 @@ namespace Revit2GFCControls.ModelCheckReport.Views
         {
             // The two check boxes work like radio buttons. Unchecking one while the other is also
             // unchecked turns it back on, so one grouping mode is always active.
-            var b = cb_items.IsChecked ?? false;
-            if (!b)
+            if (!(cb_items.IsChecked ?? false))
             {
                 showIndex = 0;
                 cb_elements.IsChecked = true;
@@ -561,8 +560,7 @@ namespace Revit2GFCControls.ModelCheckReport.Views
         /// </summary>
         private void cb_items_Unchecked_1(object sender, RoutedEventArgs e)
         {
-            var b = cb_elements.IsChecked ?? false;
-            if (!b)
+            if (!(cb_elements.IsChecked ?? false))
             {
                 showIndex = 1;
                 cb_items.IsChecked = true;
