@@ -296,15 +296,15 @@ namespace Revit2GFCControls.NavigationPage
                                 RevitData tempData = null;
                                 if (GetTreeItemData(item4, ref itemTreeListTag, ref tempData) && null != itemTreeListTag && null != tempData)
                                 {
-                                    bool flag = false;
+                                    bool matchesOriginalTag = false;
                                     // A row also matches when its tag text equals originalTag, so
                                     // a row still holding the tag from before an edit is found and
                                     // given the new refTag.
                                     if (originalTag != null && itemTreeListTag.ToString().CompareTo(originalTag.ToString()) == 0)
                                     {
-                                        flag = true;
+                                        matchesOriginalTag = true;
                                     }
-                                    if ((tempData.UniqueID == refData.UniqueID && itemTreeListTag.ID == refTag.ID && itemTreeListTag.SystemTypeName.CompareTo(refTag.SystemTypeName) == 0) || flag)
+                                    if ((tempData.UniqueID == refData.UniqueID && itemTreeListTag.ID == refTag.ID && itemTreeListTag.SystemTypeName.CompareTo(refTag.SystemTypeName) == 0) || matchesOriginalTag)
                                     {
                                         // The row takes the reference tag object itself, not a
                                         // copy, so later changes to refTag show in every row
@@ -334,12 +334,12 @@ namespace Revit2GFCControls.NavigationPage
                         RevitData curData = null;
                         if (GetTreeItemData(item3, ref tag2, ref curData) && null != tag2 && null != curData)
                         {
-                            bool flag = false;
+                            bool matchesOriginalTag = false;
                             if (originalTag != null && tag2.ToString().CompareTo(originalTag.ToString()) == 0)
                             {
-                                flag = true;
+                                matchesOriginalTag = true;
                             }
-                            if ((curData.UniqueID == refData.UniqueID && tag2.ID == refTag.ID && tag2.SystemTypeName.CompareTo(refTag.SystemTypeName) == 0) || flag)
+                            if ((curData.UniqueID == refData.UniqueID && tag2.ID == refTag.ID && tag2.SystemTypeName.CompareTo(refTag.SystemTypeName) == 0) || matchesOriginalTag)
                             {
                                 item3.Tag = refTag;
                                 item3.SubItems[0].Text = refItem.SubItems[0].Text;
@@ -370,7 +370,7 @@ namespace Revit2GFCControls.NavigationPage
         /// <returns></returns>
         public static bool IsNameExsit(string newName, TreeListViewItem refItem, TreeListView treeList)
         {
-            bool flag = false;
+            bool nameExists = false;
             //1.判断新名称newName是否出现在refTag(refBuilding)下
             FamilyTag refTag = refItem.Tag as FamilyTag; //refItem构件
             // refItem must have a parent whose tag is a FamilyTag; the name is only checked among
@@ -407,8 +407,8 @@ namespace Revit2GFCControls.NavigationPage
                                             if (String.Compare(newName, item4.SubItems[0].Text, StringComparison.OrdinalIgnoreCase) == 0)//名字相同
                                             {
                                                 //名字存在
-                                                flag = true;
-                                                return flag;
+                                                nameExists = true;
+                                                return nameExists;
                                             }
                                         }
                                     }
@@ -431,8 +431,8 @@ namespace Revit2GFCControls.NavigationPage
                                         if (String.Compare(newName, item3.SubItems[0].Text, StringComparison.OrdinalIgnoreCase) == 0)//名字相同
                                         {
                                             //名字存在
-                                            flag = true;
-                                            return flag;
+                                            nameExists = true;
+                                            return nameExists;
                                         }
                                     }
                                 }
@@ -441,7 +441,7 @@ namespace Revit2GFCControls.NavigationPage
                     }
                 }
             }
-            return flag;
+            return nameExists;
         }
 
         /// <summary>
@@ -455,7 +455,7 @@ namespace Revit2GFCControls.NavigationPage
             {
                 return true;
             }
-            bool flag = false;
+            bool isLinked = false;
             if (RevitModel.Current().ProjectInfoSettingTable.ContainsKey("LinkIds"))
             {
                 string s1 = RevitModel.Current().ProjectInfoSettingTable["LinkIds"];
@@ -464,17 +464,17 @@ namespace Revit2GFCControls.NavigationPage
                 string[] arr = s1.Split(',');
                 foreach (string s in arr)
                 {
-                    int num = -1;
-                    if (int.TryParse(s, out num))
+                    int linkId = -1;
+                    if (int.TryParse(s, out linkId))
                     {
-                        if (data.UniqueID == num)
+                        if (data.UniqueID == linkId)
                         {
                             return true;
                         }
                     }
                 }
             }
-            return flag;
+            return isLinked;
         }
 
         public static bool IsLinkCheck(int uniqueId)
@@ -483,24 +483,24 @@ namespace Revit2GFCControls.NavigationPage
             {
                 return true;
             }
-            bool flag = false;
+            bool isLinked = false;
             if (RevitModel.Current().ProjectInfoSettingTable.ContainsKey("LinkIds"))
             {
                 string s1 = RevitModel.Current().ProjectInfoSettingTable["LinkIds"];
                 string[] arr = s1.Split(',');
                 foreach (string s in arr)
                 {
-                    int num = -1;
-                    if (int.TryParse(s, out num))
+                    int linkId = -1;
+                    if (int.TryParse(s, out linkId))
                     {
-                        if (uniqueId == num)
+                        if (uniqueId == linkId)
                         {
                             return true;
                         }
                     }
                 }
             }
-            return flag;
+            return isLinked;
         }
         /// <summary>
         /// 获取工程名

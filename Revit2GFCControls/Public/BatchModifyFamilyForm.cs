@@ -144,21 +144,21 @@ namespace Revit2GFCControls.Public
 									// before it is written, so only that part of the displayed
 									// text becomes the type name.
 									string originalName = mainFrm_GQI.GetOriginalName(treeListViewItem.SubItems[0].Text);
-									bool flag = true;
+									bool nameChanged = true;
 									if (originalName.CompareTo(data.Name) == 0)
 									{
-										flag = false;
+										nameChanged = false;
 										continue;
 									}
 									if (string.IsNullOrEmpty(originalName))
 									{
-										flag = false;
+										nameChanged = false;
 										continue;
 									}
 									// A name equal to the current one, or an empty one, was
 									// skipped above, so only real changes reach this line.
 									element.Name = originalName;
-									if (flag)
+									if (nameChanged)
 									{
 										hashSet.Add(treeListViewItem.Tag as FamilyTag);
 									}
@@ -223,27 +223,27 @@ namespace Revit2GFCControls.Public
 							Element element2 = RevitModel.Current().CurDocument.GetElement(elementId2);
 							if (element2 != null && element2 is ElementType)
 							{
-								string text = treeListViewItem3.SubItems[0].Text;
-								if (!string.IsNullOrEmpty(text))
+								string newName = treeListViewItem3.SubItems[0].Text;
+								if (!string.IsNullOrEmpty(newName))
 								{
-									bool flag2 = true;
-									if (element2.Name.CompareTo(text) == 0)
+									bool nameChanged = true;
+									if (element2.Name.CompareTo(newName) == 0)
 									{
-										flag2 = false;
+										nameChanged = false;
 										continue;
 									}
-									if (string.IsNullOrEmpty(text))
+									if (string.IsNullOrEmpty(newName))
 									{
-										flag2 = false;
+										nameChanged = false;
 										continue;
 									}
-									element2.Name = text;
+									element2.Name = newName;
 									// The row's Tag is replaced with a tag carrying the new name.
 									// The same tag goes into hashSet2, which the refresh pass
 									// after Commit checks to find the renamed rows.
-									FamilyTag familyTag2 = new FamilyTag(text, data5.ID);
+									FamilyTag familyTag2 = new FamilyTag(newName, data5.ID);
 									treeListViewItem3.Tag = familyTag2;
-									if (flag2)
+									if (nameChanged)
 									{
 										hashSet2.Add(familyTag2);
 									}
@@ -263,15 +263,15 @@ namespace Revit2GFCControls.Public
 					RevitData data8 = null;
 					if (Utility.GetTreeItemData(treeListViewItem4, ref data7, ref data8) && data7 != null && data8 != null && data8.UniqueID == -1 && hashSet2.Contains(data7))
 					{
-						string text2 = "";
-						string text3 = "";
-						string text4 = "";
-						string text5 = "";
-						mainFrm.GetRowData(data8, data7, ref text2, ref text4, ref text3, ref text5, true);
-						treeListViewItem4.SubItems[1].Text = text2;
-						treeListViewItem4.SubItems[2].Text = text4;
-						treeListViewItem4.SubItems[3].Text = text3;
-						treeListViewItem4.SubItems[4].Text = text5;
+						string revitMaterial = "";
+						string normerixType = "";
+						string normerixCategory = "";
+						string normerixMaterial = "";
+						mainFrm.GetRowData(data8, data7, ref revitMaterial, ref normerixCategory, ref normerixType, ref normerixMaterial, true);
+						treeListViewItem4.SubItems[1].Text = revitMaterial;
+						treeListViewItem4.SubItems[2].Text = normerixCategory;
+						treeListViewItem4.SubItems[3].Text = normerixType;
+						treeListViewItem4.SubItems[4].Text = normerixMaterial;
 						if (mainFrm.pageIndex == 0)
 						{
 							Utility.SyncData(mainFrm.treeListViewAll, data8, treeListViewItem4);
@@ -319,35 +319,35 @@ namespace Revit2GFCControls.Public
 							// for rows in hashSet.
 							dictionary[treeListViewItem.Tag as FamilyTag] = treeListViewItem.SubItems[0].Text;
 						}
-						string text = treeListViewItem.SubItems[0].Text;
-						string text2 = "";
+						string typeName = treeListViewItem.SubItems[0].Text;
+						string prefix = "";
 						if (checkBoxCopyCategory.Checked)
 						{
 							// The grandparent row gives the category and the parent row gives the
 							// family. Category comes first, and each part ends in "-". Category
 							// "A", family "B" and type "C" give "A-B-C".
-							string text3 = treeListViewItem.Parent.Parent.SubItems[0].Text;
-							text2 = text2 + text3 + "-";
+							string categoryName = treeListViewItem.Parent.Parent.SubItems[0].Text;
+							prefix = prefix + categoryName + "-";
 						}
 						if (checkBoxCopyFamily.Checked)
 						{
-							string text4 = treeListViewItem.Parent.SubItems[0].Text;
-							text2 = text2 + text4 + "-";
+							string familyName = treeListViewItem.Parent.SubItems[0].Text;
+							prefix = prefix + familyName + "-";
 						}
 						// A name that already exists leaves the row unchanged and is collected for
 						// the warning.
-						if (Utility.IsNameExsit(text2 + text, treeListViewItem, mainFrm_GQI.curTreeListView))
+						if (Utility.IsNameExsit(prefix + typeName, treeListViewItem, mainFrm_GQI.curTreeListView))
 						{
 							FamilyTag familyTag = treeListViewItem.Tag as FamilyTag;
 							// Conflicting rows are keyed by a fresh (Name, ID) tag and compared
 							// with FamilyTagComparer, so the same key must be built in the reset
 							// loop.
 							hashSet.Add(new FamilyTag(familyTag.Name, familyTag.ID));
-							list.Add(text2 + text);
+							list.Add(prefix + typeName);
 						}
 						else
 						{
-							treeListViewItem.SubItems[0].Text = text2 + text;
+							treeListViewItem.SubItems[0].Text = prefix + typeName;
 						}
 					}
 				}
@@ -368,18 +368,18 @@ namespace Revit2GFCControls.Public
 				}
 				// Builds "名称“x”\n“y”已被使用", one quoted name per line, with no line break after the
 				// last one.
-				string text5 = "名称";
+				string message = "名称";
 				for (int j = 0; j < list.Count; j++)
 				{
 					if (j == list.Count - 1)
 					{
-						text5 = text5 + "“" + list[j] + "”";
+						message = message + "“" + list[j] + "”";
 						continue;
 					}
-					text5 = text5 + "“" + list[j] + "”\n";
+					message = message + "“" + list[j] + "”\n";
 				}
-				text5 += "已被使用";
-				TaskDialog.Show("提示", text5);
+				message += "已被使用";
+				TaskDialog.Show("提示", message);
 				return;
 			}
 			if (mainFrm.pageIndex != 0)
@@ -393,42 +393,42 @@ namespace Revit2GFCControls.Public
 			{
 				if (treeListViewItem3.Items.Count <= 0)
 				{
-					string text6 = treeListViewItem3.SubItems[0].Text;
-					string text7 = "";
+					string typeName = treeListViewItem3.SubItems[0].Text;
+					string prefix = "";
 					if (checkBoxCopyCategory.Checked)
 					{
-						string text8 = treeListViewItem3.Parent.Parent.SubItems[0].Text;
-						text7 = text7 + text8 + "-";
+						string categoryName = treeListViewItem3.Parent.Parent.SubItems[0].Text;
+						prefix = prefix + categoryName + "-";
 					}
 					if (checkBoxCopyFamily.Checked)
 					{
-						string text9 = treeListViewItem3.Parent.SubItems[0].Text;
-						text7 = text7 + text9 + "-";
+						string familyName = treeListViewItem3.Parent.SubItems[0].Text;
+						prefix = prefix + familyName + "-";
 					}
-					if (Utility.IsNameExsit(text7 + text6, treeListViewItem3, mainFrm.curTreeListView))
+					if (Utility.IsNameExsit(prefix + typeName, treeListViewItem3, mainFrm.curTreeListView))
 					{
-						list2.Add(text7 + text6);
+						list2.Add(prefix + typeName);
 					}
 					else
 					{
-						treeListViewItem3.SubItems[0].Text = text7 + text6;
+						treeListViewItem3.SubItems[0].Text = prefix + typeName;
 					}
 				}
 			}
 			if (list2.Count > 0)
 			{
-				string text10 = "名称";
+				string message = "名称";
 				for (int k = 0; k < list2.Count; k++)
 				{
 					if (k == list2.Count - 1)
 					{
-						text10 = text10 + "“" + list2[k] + "”";
+						message = message + "“" + list2[k] + "”";
 						continue;
 					}
-					text10 = text10 + "“" + list2[k] + "”\n";
+					message = message + "“" + list2[k] + "”\n";
 				}
-				text10 += "已被使用";
-				TaskDialog.Show("提示", text10);
+				message += "已被使用";
+				TaskDialog.Show("提示", message);
 			}
 		}
 
@@ -443,12 +443,12 @@ namespace Revit2GFCControls.Public
 					return;
 				}
 				TreeListViewItem[] checkedItems = mainFrm_GQI.curTreeListView.CheckedItems;
-				string text = oldNameText.Text;
-				string text2 = newNameText.Text;
+				string searchText = oldNameText.Text;
+				string replacement = newNameText.Text;
 				// An empty search text returns here because String.Replace throws
 				// ArgumentException for an empty oldValue. An empty replacement is allowed and
 				// deletes every match.
-				if (text.CompareTo("") == 0)
+				if (searchText.CompareTo("") == 0)
 				{
 					return;
 				}
@@ -467,16 +467,16 @@ namespace Revit2GFCControls.Public
 						// GetPosfix is appended again afterwards. A match inside the posfix is
 						// never replaced.
 						string originalName = mainFrm_GQI.GetOriginalName(treeListViewItem.SubItems[0].Text);
-						string text3 = originalName;
-						if (Utility.IsNameExsit(text3.Replace(text, text2) + mainFrm_GQI.GetPosfix(treeListViewItem.SubItems[0].Text), treeListViewItem, mainFrm_GQI.curTreeListView))
+						string nameToReplace = originalName;
+						if (Utility.IsNameExsit(nameToReplace.Replace(searchText, replacement) + mainFrm_GQI.GetPosfix(treeListViewItem.SubItems[0].Text), treeListViewItem, mainFrm_GQI.curTreeListView))
 						{
 							FamilyTag familyTag = treeListViewItem.Tag as FamilyTag;
 							hashSet.Add(new FamilyTag(familyTag.Name, familyTag.ID));
-							list.Add(text3.Replace(text, text2));
+							list.Add(nameToReplace.Replace(searchText, replacement));
 						}
 						else
 						{
-							treeListViewItem.SubItems[0].Text = originalName.Replace(text, text2) + mainFrm_GQI.GetPosfix(treeListViewItem.SubItems[0].Text);
+							treeListViewItem.SubItems[0].Text = originalName.Replace(searchText, replacement) + mainFrm_GQI.GetPosfix(treeListViewItem.SubItems[0].Text);
 						}
 					}
 				}
@@ -495,18 +495,18 @@ namespace Revit2GFCControls.Public
 				{
 					return;
 				}
-				string text4 = "名称";
+				string message = "名称";
 				for (int j = 0; j < list.Count; j++)
 				{
 					if (j == list.Count - 1)
 					{
-						text4 = text4 + "“" + list[j] + "”";
+						message = message + "“" + list[j] + "”";
 						continue;
 					}
-					text4 = text4 + "“" + list[j] + "”\n";
+					message = message + "“" + list[j] + "”\n";
 				}
-				text4 += "已被使用";
-				TaskDialog.Show("提示", text4);
+				message += "已被使用";
+				TaskDialog.Show("提示", message);
 				return;
 			}
 			if (mainFrm.pageIndex != 0)
@@ -515,9 +515,9 @@ namespace Revit2GFCControls.Public
 				return;
 			}
 			TreeListViewItem[] checkedItems2 = mainFrm.curTreeListView.CheckedItems;
-			string text5 = oldNameText.Text;
-			string text6 = newNameText.Text;
-			if (text5.CompareTo("") == 0)
+			string oldText = oldNameText.Text;
+			string newText = newNameText.Text;
+			if (oldText.CompareTo("") == 0)
 			{
 				return;
 			}
@@ -526,32 +526,32 @@ namespace Revit2GFCControls.Public
 			{
 				if (treeListViewItem3.Items.Count <= 0)
 				{
-					string text7 = treeListViewItem3.SubItems[0].Text;
-					string text8 = text7;
-					if (Utility.IsNameExsit(text8.Replace(text5, text6), treeListViewItem3, mainFrm.curTreeListView))
+					string rowName = treeListViewItem3.SubItems[0].Text;
+					string nameToReplace = rowName;
+					if (Utility.IsNameExsit(nameToReplace.Replace(oldText, newText), treeListViewItem3, mainFrm.curTreeListView))
 					{
-						list2.Add(text8.Replace(text5, text6));
+						list2.Add(nameToReplace.Replace(oldText, newText));
 					}
 					else
 					{
-						treeListViewItem3.SubItems[0].Text = text7.Replace(text5, text6);
+						treeListViewItem3.SubItems[0].Text = rowName.Replace(oldText, newText);
 					}
 				}
 			}
 			if (list2.Count > 0)
 			{
-				string text9 = "名称";
+				string message = "名称";
 				for (int k = 0; k < list2.Count; k++)
 				{
 					if (k == list2.Count - 1)
 					{
-						text9 = text9 + "“" + list2[k] + "”";
+						message = message + "“" + list2[k] + "”";
 						continue;
 					}
-					text9 = text9 + "“" + list2[k] + "”\n";
+					message = message + "“" + list2[k] + "”\n";
 				}
-				text9 += "已被使用";
-				TaskDialog.Show("提示", text9);
+				message += "已被使用";
+				TaskDialog.Show("提示", message);
 			}
 		}
 
@@ -567,10 +567,10 @@ namespace Revit2GFCControls.Public
 				}
 				TreeListViewItem[] checkedItems = mainFrm_GQI.curTreeListView.CheckedItems;
 				List<string> list = new List<string>();
-				string text = prefixText.Text;
+				string prefix = prefixText.Text;
 				Dictionary<FamilyTag, string> dictionary = new Dictionary<FamilyTag, string>(FamilyTagComparer.Comparer);
 				HashSet<FamilyTag> hashSet = new HashSet<FamilyTag>(FamilyTagComparer.Comparer);
-				if (!string.IsNullOrEmpty(text))
+				if (!string.IsNullOrEmpty(prefix))
 				{
 					foreach (TreeListViewItem treeListViewItem in checkedItems)
 					{
@@ -580,24 +580,24 @@ namespace Revit2GFCControls.Public
 							{
 								dictionary[treeListViewItem.Tag as FamilyTag] = treeListViewItem.SubItems[0].Text;
 							}
-							string text2 = treeListViewItem.SubItems[0].Text;
-							if (Utility.IsNameExsit(text + text2, treeListViewItem, mainFrm_GQI.curTreeListView))
+							string rowName = treeListViewItem.SubItems[0].Text;
+							if (Utility.IsNameExsit(prefix + rowName, treeListViewItem, mainFrm_GQI.curTreeListView))
 							{
 								FamilyTag familyTag = treeListViewItem.Tag as FamilyTag;
 								hashSet.Add(new FamilyTag(familyTag.Name, familyTag.ID));
-								list.Add(text + text2);
+								list.Add(prefix + rowName);
 							}
 							else
 							{
-								treeListViewItem.SubItems[0].Text = text + text2;
+								treeListViewItem.SubItems[0].Text = prefix + rowName;
 							}
 						}
 					}
 				}
 				// The suffix pass reads the row text after the prefix pass, so both are applied
 				// when both boxes are filled. An empty box skips its pass.
-				string text3 = posFixText.Text;
-				if (!string.IsNullOrEmpty(text3))
+				string suffix = posFixText.Text;
+				if (!string.IsNullOrEmpty(suffix))
 				{
 					foreach (TreeListViewItem treeListViewItem2 in checkedItems)
 					{
@@ -606,16 +606,16 @@ namespace Revit2GFCControls.Public
 							string originalName = mainFrm_GQI.GetOriginalName(treeListViewItem2.SubItems[0].Text);
 							// In GQI mode the suffix goes between GetOriginalName and GetPosfix.
 							// With original "N", suffix "S" and posfix "P", the result is "NSP".
-							if (Utility.IsNameExsit(originalName + text3 + mainFrm_GQI.GetPosfix(treeListViewItem2.SubItems[0].Text), treeListViewItem2, mainFrm_GQI.curTreeListView))
+							if (Utility.IsNameExsit(originalName + suffix + mainFrm_GQI.GetPosfix(treeListViewItem2.SubItems[0].Text), treeListViewItem2, mainFrm_GQI.curTreeListView))
 							{
 								FamilyTag familyTag2 = treeListViewItem2.Tag as FamilyTag;
 								hashSet.Add(new FamilyTag(familyTag2.Name, familyTag2.ID));
 								// The reported name leaves out the GetPosfix part.
-								list.Add(originalName + text3);
+								list.Add(originalName + suffix);
 							}
 							else
 							{
-								treeListViewItem2.SubItems[0].Text = originalName + text3 + mainFrm_GQI.GetPosfix(treeListViewItem2.SubItems[0].Text);
+								treeListViewItem2.SubItems[0].Text = originalName + suffix + mainFrm_GQI.GetPosfix(treeListViewItem2.SubItems[0].Text);
 							}
 						}
 					}
@@ -637,18 +637,18 @@ namespace Revit2GFCControls.Public
 				{
 					return;
 				}
-				string text4 = "名称";
+				string message = "名称";
 				for (int j = 0; j < list.Count; j++)
 				{
 					if (j == list.Count - 1)
 					{
-						text4 = text4 + "“" + list[j] + "”";
+						message = message + "“" + list[j] + "”";
 						continue;
 					}
-					text4 = text4 + "“" + list[j] + "”\n";
+					message = message + "“" + list[j] + "”\n";
 				}
-				text4 += "已被使用";
-				TaskDialog.Show("提示", text4);
+				message += "已被使用";
+				TaskDialog.Show("提示", message);
 				return;
 			}
 			if (mainFrm.pageIndex != 0)
@@ -658,40 +658,40 @@ namespace Revit2GFCControls.Public
 			}
 			TreeListViewItem[] checkedItems2 = mainFrm.curTreeListView.CheckedItems;
 			List<string> list2 = new List<string>();
-			string text5 = prefixText.Text;
-			if (!string.IsNullOrEmpty(text5))
+			string namePrefix = prefixText.Text;
+			if (!string.IsNullOrEmpty(namePrefix))
 			{
 				foreach (TreeListViewItem treeListViewItem4 in checkedItems2)
 				{
 					if (treeListViewItem4.Items.Count <= 0)
 					{
-						string text6 = treeListViewItem4.SubItems[0].Text;
-						if (Utility.IsNameExsit(text5 + text6, treeListViewItem4, mainFrm.curTreeListView))
+						string rowName = treeListViewItem4.SubItems[0].Text;
+						if (Utility.IsNameExsit(namePrefix + rowName, treeListViewItem4, mainFrm.curTreeListView))
 						{
-							list2.Add(text5 + text6);
+							list2.Add(namePrefix + rowName);
 						}
 						else
 						{
-							treeListViewItem4.SubItems[0].Text = text5 + text6;
+							treeListViewItem4.SubItems[0].Text = namePrefix + rowName;
 						}
 					}
 				}
 			}
-			string text7 = posFixText.Text;
-			if (!string.IsNullOrEmpty(text7))
+			string nameSuffix = posFixText.Text;
+			if (!string.IsNullOrEmpty(nameSuffix))
 			{
 				foreach (TreeListViewItem treeListViewItem5 in checkedItems2)
 				{
 					if (treeListViewItem5.Items.Count <= 0)
 					{
-						string text8 = treeListViewItem5.SubItems[0].Text;
-						if (Utility.IsNameExsit(text8 + text7, treeListViewItem5, mainFrm.curTreeListView))
+						string rowName = treeListViewItem5.SubItems[0].Text;
+						if (Utility.IsNameExsit(rowName + nameSuffix, treeListViewItem5, mainFrm.curTreeListView))
 						{
-							list2.Add(text8 + text7);
+							list2.Add(rowName + nameSuffix);
 						}
 						else
 						{
-							treeListViewItem5.SubItems[0].Text = text8 + text7;
+							treeListViewItem5.SubItems[0].Text = rowName + nameSuffix;
 						}
 					}
 				}
@@ -700,18 +700,18 @@ namespace Revit2GFCControls.Public
 			{
 				return;
 			}
-			string text9 = "名称";
+			string warning = "名称";
 			for (int l = 0; l < list2.Count; l++)
 			{
 				if (l == list2.Count - 1)
 				{
-					text9 = text9 + "“" + list2[l] + "”";
+					warning = warning + "“" + list2[l] + "”";
 					continue;
 				}
-				text9 = text9 + "“" + list2[l] + "”\n";
+				warning = warning + "“" + list2[l] + "”\n";
 			}
-			text9 += "已被使用";
-			TaskDialog.Show("提示", text9);
+			warning += "已被使用";
+			TaskDialog.Show("提示", warning);
 		}
 
 		/// <summary>

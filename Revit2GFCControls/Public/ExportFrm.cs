@@ -212,30 +212,30 @@ namespace Revit2GFCControls.Public
 					}
 					foreach (FamilyTag item2 in hashSet2)
 					{
-						string text = string.Empty;
-						string text2 = string.Empty;
+						string normerixCategory = string.Empty;
+						string normerixType = string.Empty;
 						if (curData.ElementTransData.ContainsKey(item2))
 						{
-							text = curData.ElementTransData[item2].NormerixCategory;
-							text2 = curData.ElementTransData[item2].NormerixType;
+							normerixCategory = curData.ElementTransData[item2].NormerixCategory;
+							normerixType = curData.ElementTransData[item2].NormerixType;
 						}
 						// Tags without both a category and a type mapping never reach the tree.
-						if (string.IsNullOrEmpty(text2) || string.IsNullOrEmpty(text))
+						if (string.IsNullOrEmpty(normerixType) || string.IsNullOrEmpty(normerixCategory))
 						{
 							continue;
 						}
 						QCElementInfo info = null;
-						if (HasElement(hashSet, text, ref info))
+						if (HasElement(hashSet, normerixCategory, ref info))
 						{
 							QCElementDetail detail = null;
-							if (HasElement(info, text2, ref detail))
+							if (HasElement(info, normerixType, ref detail))
 							{
 								detail.Tag[item2] = true;
 							}
 							else
 							{
 								detail = new QCElementDetail();
-								detail.Name = text2;
+								detail.Name = normerixType;
 								detail.Tag[item2] = true;
 								info.Detail.Add(detail);
 							}
@@ -245,9 +245,9 @@ namespace Revit2GFCControls.Public
 						if (info == null)
 						{
 							info = new QCElementInfo();
-							info.Category = text;
+							info.Category = normerixCategory;
 							QCElementDetail qCElementDetail = new QCElementDetail();
-							qCElementDetail.Name = text2;
+							qCElementDetail.Name = normerixType;
 							qCElementDetail.Tag[item2] = true;
 							info.Detail.Add(qCElementDetail);
 							hashSet.Add(info);
@@ -310,16 +310,16 @@ namespace Revit2GFCControls.Public
 			}
 			if (_hasData)
 			{
-				bool flag = false;
+				bool hasElements = false;
 				for (int i = 0; i < elementTreeDatas.Count; i++)
 				{
 					KeyValuePair<int, HashSet<QCElementInfo>> keyValuePair = elementTreeDatas.ElementAt(i);
 					if (keyValuePair.Value.Count > 0)
 					{
-						flag = true;
+						hasElements = true;
 					}
 				}
-				_hasData = flag;
+				_hasData = hasElements;
 			}
 			for (int j = 0; j < elementTreeDatas.Count; j++)
 			{
@@ -357,17 +357,17 @@ namespace Revit2GFCControls.Public
 							// For GQI this is SystemTypeName cut at its last "[", so "Basic[2]"
 							// gives "Name(Basic)". Otherwise it is the family name of the first
 							// element. A repeated tag with no elements gets no leaf.
-							bool flag2 = false;
+							bool nameExists = false;
 							foreach (TreeNode item2 in treeNode3.Nodes)
 							{
 								if (string.Compare(item2.Text, item.Key.Name) == 0)
 								{
-									flag2 = true;
+									nameExists = true;
 									break;
 								}
 							}
 							TreeNode treeNode4 = null;
-							if (!flag2)
+							if (!nameExists)
 							{
 								treeNode4 = m_elementTree.AddNodeEx(item.Key.Name, false, treeNode3);
 							}
@@ -393,10 +393,10 @@ namespace Revit2GFCControls.Public
 										string systemTypeName = item.Key.SystemTypeName;
 										if (!string.IsNullOrEmpty(systemTypeName))
 										{
-											int num = systemTypeName.LastIndexOf("[");
-											if (num != -1)
+											int bracketIndex = systemTypeName.LastIndexOf("[");
+											if (bracketIndex != -1)
 											{
-												systemTypeName = systemTypeName.Remove(num);
+												systemTypeName = systemTypeName.Remove(bracketIndex);
 											}
 										}
 										systemTypeName = "(" + systemTypeName + ")";
@@ -405,8 +405,8 @@ namespace Revit2GFCControls.Public
 									}
 								default:
 									{
-										string str = "(" + RevitController.Family(hashSet.First()).Name + ")";
-										treeNode4 = m_elementTree.AddNodeEx(item.Key.Name + str, false, treeNode3);
+										string familySuffix = "(" + RevitController.Family(hashSet.First()).Name + ")";
+										treeNode4 = m_elementTree.AddNodeEx(item.Key.Name + familySuffix, false, treeNode3);
 										break;
 									}
 								}
@@ -520,11 +520,11 @@ namespace Revit2GFCControls.Public
 		/// </summary>
 		private List<GFloor> GetSelectFloor()
 		{
-			bool flag = false;
+			bool allFloorsChecked = false;
 			if (m_levelTree.Nodes.Count > 0 && TreeViewEx.GetNodeState(m_levelTree.Nodes[0]) == CheckState.Checked)
 			{
 				UserTrackingAction.GetInstance().FloorSet = "全部楼层";
-				flag = true;
+				allFloorsChecked = true;
 			}
 			List<GFloor> list = new List<GFloor>();
 			foreach (TreeNode node in m_levelTree.Nodes)
@@ -551,7 +551,7 @@ namespace Revit2GFCControls.Public
 					}
 				}
 			}
-			if (!flag)
+			if (!allFloorsChecked)
 			{
 				UserTrackingAction.GetInstance().IsExportAll = false;
 				if (list.Count == 1)
@@ -561,12 +561,12 @@ namespace Revit2GFCControls.Public
 				else if (list.Count > 1)
 				{
 					// Floor names are joined in reverse order, so F1, F2, F3 gives "F3、F2、F1".
-					string text = list.Last().Description;
-					for (int num = list.Count - 2; num >= 0; num--)
+					string floorSet = list.Last().Description;
+					for (int index = list.Count - 2; index >= 0; index--)
 					{
-						text = text + "、" + list[num].Description;
+						floorSet = floorSet + "、" + list[index].Description;
 					}
-					UserTrackingAction.GetInstance().FloorSet = text;
+					UserTrackingAction.GetInstance().FloorSet = floorSet;
 				}
 			}
 			return list;
@@ -745,16 +745,16 @@ namespace Revit2GFCControls.Public
 								item3.Tag.Clear();
 								foreach (KeyValuePair<FamilyTag, bool> item4 in dictionary)
 								{
-									bool flag = false;
+									bool isSelected = false;
 									foreach (FamilyTag item5 in list)
 									{
 										if (item5.Equals(item4.Key))
 										{
-											flag = true;
+											isSelected = true;
 											break;
 										}
 									}
-									if (flag)
+									if (isSelected)
 									{
 										item3.Tag[item4.Key] = true;
 									}
@@ -792,16 +792,16 @@ namespace Revit2GFCControls.Public
 					// added once per floor.
 					foreach (KeyValuePair<GFloor, HashSet<int>> item7 in revitData.FloorBelongTable)
 					{
-						bool flag2 = false;
+						bool floorSelected = false;
 						foreach (GFloor item8 in selectFloor)
 						{
 							if (item8.Equals(item7.Key))
 							{
-								flag2 = true;
+								floorSelected = true;
 								break;
 							}
 						}
-						if (flag2)
+						if (floorSelected)
 						{
 							HashSet<Element> hashSet2 = new HashSet<Element>(ElementComparer.Comparer);
 							foreach (Element item9 in hashSet)

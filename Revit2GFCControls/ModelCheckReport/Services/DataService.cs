@@ -31,24 +31,24 @@ namespace Revit2GFCControls.ModelCheckReport.Services
             switch (type)
             {
                 case 0:
-                    var list1 = resultInstance.FilterNORMERIXType();
-                    for (int i = 0; i < list1.Count; i++)
+                    var normerixTypes = resultInstance.FilterNORMERIXType();
+                    for (int i = 0; i < normerixTypes.Count; i++)
                     {
                         DataRow row1 = table.NewRow();
                         // Shifted by one because row 0 is taken, so a list of 3 values yields
                         // indexes 1 to 3.
                         row1["序号"] = i + 1;
-                        row1["值"] = list1[i];
+                        row1["值"] = normerixTypes[i];
                         table.Rows.Add(row1);
                     }
                     break;
                 case 1:
-                    var list2 = resultInstance.FilterContent();
-                    for (int j = 0; j < list2.Count; j++)
+                    var contents = resultInstance.FilterContent();
+                    for (int j = 0; j < contents.Count; j++)
                     {
                         DataRow row2 = table.NewRow();
                         row2["序号"] = j + 1;
-                        row2["值"] = list2[j];
+                        row2["值"] = contents[j];
                         table.Rows.Add(row2);
                     }
                     break;
