@@ -198,13 +198,13 @@ namespace Revit2GFCLogin
       this.loginInfos = this.cbxUserName.ItemsSource as List<LoginInfo>;
       if (this.loginInfos == null || this.loginInfos.Count == 0 || !(sender is Button button))
         return;
-      int num = -1;
+      int removedIndex = -1;
       for (int index = 0; index < this.loginInfos.Count; ++index)
       {
         if (this.loginInfos[index].LoginName == button.Tag.ToString())
         {
           this.loginInfos.Remove(this.loginInfos[index]);
-          num = index;
+          removedIndex = index;
           break;
         }
       }
@@ -220,10 +220,10 @@ namespace Revit2GFCLogin
       }
       else
       {
-        if (num == 0)
+        if (removedIndex == 0)
           this.cbxUserName.SelectedIndex = 0;
-        if (num > 0)
-          this.cbxUserName.SelectedIndex = num - 1;
+        if (removedIndex > 0)
+          this.cbxUserName.SelectedIndex = removedIndex - 1;
         this.cbxUserName.IsDropDownOpen = false;
       }
     }
