@@ -19,10 +19,9 @@ namespace Revit2GFCUI
       }
       Document m_doc = commandData.Application.ActiveUIDocument.Document;
       UserTrackingAction.GetInstance().SendTrackingInfo(commandData.Application.ActiveUIDocument.Document, "10203", "", "");
-      string text = Assembly.GetExecutingAssembly().Location;
       // The assembly sits two folders below the install root, so Parent.Parent is the work path
       // that Global and the config reader resolve files against.
-      DirectoryInfo directoryInfo = new DirectoryInfo(text);
+      DirectoryInfo directoryInfo = new DirectoryInfo(Assembly.GetExecutingAssembly().Location);
       Revit2GFCCore.Global.Current().Init(directoryInfo.Parent.Parent.FullName);
       Revit2GFCCore.ConfigUtil.ReadConfig("");
       // When the product type has changed, the pane for the current product is hidden before the

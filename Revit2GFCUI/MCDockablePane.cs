@@ -18,8 +18,7 @@ namespace Revit2GFCUI
     {
       try
       {
-        string text = Assembly.GetExecutingAssembly().Location;
-        DirectoryInfo directoryInfo = new DirectoryInfo(text);
+        DirectoryInfo directoryInfo = new DirectoryInfo(Assembly.GetExecutingAssembly().Location);
         // CommandInit resolves the install root in the same way as the other commands, two levels
         // above the assembly.
         Revit2GFCControls.Revit2GFCControlsAPI.CommandInit(directoryInfo.Parent.Parent.FullName, commandData.Application.ActiveUIDocument.Document);

@@ -28,8 +28,7 @@ namespace Revit2GFCUI
         return Result.Succeeded;
       }
       Document document = commandData.Application.ActiveUIDocument.Document;
-      string text = Assembly.GetExecutingAssembly().Location;
-      DirectoryInfo directoryInfo = new DirectoryInfo(text);
+      DirectoryInfo directoryInfo = new DirectoryInfo(Assembly.GetExecutingAssembly().Location);
       string fullName = directoryInfo.Parent.Parent.FullName;
       Revit2GFCCore.Global.Current().Init(directoryInfo.Parent.Parent.FullName);
       // Init and Start come before the wizard because its pages read the data they load.

@@ -16,8 +16,7 @@ namespace Revit2GFCUI
     public Result Execute(ExternalCommandData commandData, ref string messages, ElementSet elements)
     {
       Document document = commandData.Application.ActiveUIDocument.Document;
-      string text = Assembly.GetExecutingAssembly().Location;
-      DirectoryInfo directoryInfo = new DirectoryInfo(text);
+      DirectoryInfo directoryInfo = new DirectoryInfo(Assembly.GetExecutingAssembly().Location);
       // Init must run before RevitController.Start, which fills RevitModel with the document data
       // that the form reads.
       Global.Current().Init(directoryInfo.Parent.Parent.FullName);
