@@ -56,7 +56,7 @@ namespace Revit2GFCUI
       try
       {
         Document doc = commandData.Application.ActiveUIDocument.Document;
-        string text = Assembly.GetExecutingAssembly().Location;
+        string assemblyPath = Assembly.GetExecutingAssembly().Location;
 
         // 获取并更新
         ProjectInfo projInfo = doc.ProjectInformation;
@@ -68,7 +68,7 @@ namespace Revit2GFCUI
         {
           Global.Current().ProjectName = projInfo.Name;
         }
-        DirectoryInfo directoryInfo = new DirectoryInfo(text);
+        DirectoryInfo directoryInfo = new DirectoryInfo(assemblyPath);
 
         // 开始导出的时候检测工程数据是否修改，如果修改了则确认，放弃本次导出并打开工程设置器
         if (RevitModel.Current().DocumentChanged)

@@ -22,9 +22,9 @@ namespace Revit2GFCUI
         UserTrackingAction.GetInstance().SendTrackingInfo(commandData.Application.ActiveUIDocument.Document, "10202", "", "");
         // The manual is opened through the shell file association. A missing file or handler
         // throws and returns Failed.
-        string text = Global.Current().WorkPath + "\\Revit 导入广联达 GTJ操作手册.pdf";
+        string manualPath = Global.Current().WorkPath + "\\Revit 导入广联达 GTJ操作手册.pdf";
         Process process = new Process();
-        process.StartInfo.FileName = text;
+        process.StartInfo.FileName = manualPath;
         process.Start();
       }
       catch (Exception)

@@ -21,9 +21,9 @@ namespace Revit2GFCUI
       {
         UserTrackingAction.GetInstance().SendTrackingInfo(commandData.Application.ActiveUIDocument.Document, "10201", "", "");
         // Opened through the shell file association, as HelpCommand opens the manual.
-        string text = Global.Current().WorkPath + "\\" + Resources.RS_StandardPDFFileName;
+        string pdfPath = Global.Current().WorkPath + "\\" + Resources.RS_StandardPDFFileName;
         Process process = new Process();
-        process.StartInfo.FileName = text;
+        process.StartInfo.FileName = pdfPath;
         process.Start();
       }
       catch (Exception)
