@@ -539,7 +539,7 @@ namespace Revit2GFCControls
             JavaScriptSerializer jSerializer = new JavaScriptSerializer();
             // The event code is chosen by export mode: 21003 when exporting all elements, 21004
             // otherwise.
-            if (UserTrackingAction.GetInstance().ExportMode.CompareTo("导出全部图元") == 0)
+            if (UserTrackingAction.GetInstance().ExportMode.CompareTo(UserTrackingAction.ExportModeAll) == 0)
             {
                 UserTrackingAction.GetInstance().SendTrackingInfo(RevitModel.Current().CurDocument, "21003", "", guid.ToString());
             }
@@ -704,7 +704,7 @@ namespace Revit2GFCControls
                 }
             }
             string jsonString1 = jSerializer.Serialize(json1);
-            if (UserTrackingAction.GetInstance().ExportMode.CompareTo("导出全部图元") == 0)
+            if (UserTrackingAction.GetInstance().ExportMode.CompareTo(UserTrackingAction.ExportModeAll) == 0)
             {
                 UserTrackingAction.GetInstance().SendTrackingInfo(RevitModel.Current().CurDocument, "21003", jsonString1, guid.ToString());
             }

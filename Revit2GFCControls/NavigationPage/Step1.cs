@@ -539,7 +539,7 @@ namespace Revit2GFCControls.NavigationPage
                 levelCheckBox.TextAlign = ContentAlignment.TopLeft;
                 // Elevation is multiplied by 0.3048, which converts feet to metres, then rounded
                 // to 3 decimals. For example, 10 becomes 3.048.
-                levelCheckBox.Text = Math.Round(rfloor.Elevation * 0.3048, 3).ToString();//转换成米
+                levelCheckBox.Text = Math.Round(rfloor.Elevation * RevitExport.FENSALIX.ExportUtils.MSCALE, 3).ToString();//转换成米
                 levelCheckBox.Top = curPanelHigh;
 
                 curPanelHigh += this.m_nCheckBoxHigh;

@@ -78,11 +78,11 @@ namespace Revit2GFCControls.Public
 			base.MaximizeBox = false;
 			if (bExportAll)
 			{
-				UserTrackingAction.GetInstance().ExportMode = "导出全部图元";
+				UserTrackingAction.GetInstance().ExportMode = UserTrackingAction.ExportModeAll;
 			}
 			else
 			{
-				UserTrackingAction.GetInstance().ExportMode = "导出可见图元";
+				UserTrackingAction.GetInstance().ExportMode = UserTrackingAction.ExportModeVisible;
 				UserTrackingAction.GetInstance().IsExportAll = false;
 			}
 			IDictionary<string, string> projectSetInfo = RevitModel.Current().DocStorager.GetProjectSetInfo();
