@@ -126,15 +126,15 @@ namespace Revit2GFCControls.Public
 					{
 						try
 						{
-							FamilyTag data = null;
-							RevitData data2 = null;
+							FamilyTag rowTag = null;
+							RevitData rowData = null;
 							// Only rows whose RevitData.UniqueID is -1 are written back. Rows that
 							// fail this test are left unchanged in the model.
-							if (!Utility.GetTreeItemData(treeListViewItem, ref data, ref data2) || data == null || data2 == null || data2.UniqueID != -1)
+							if (!Utility.GetTreeItemData(treeListViewItem, ref rowTag, ref rowData) || rowTag == null || rowData == null || rowData.UniqueID != -1)
 							{
 								continue;
 							}
-							ElementId elementId = new ElementId(data.ID);
+							ElementId elementId = new ElementId(rowTag.ID);
 							if (!(elementId == ElementId.InvalidElementId))
 							{
 								Element element = RevitModel.Current().CurDocument.GetElement(elementId);
@@ -145,7 +145,7 @@ namespace Revit2GFCControls.Public
 									// text becomes the type name.
 									string originalName = mainFrm_GQI.GetOriginalName(treeListViewItem.SubItems[0].Text);
 									bool nameChanged = true;
-									if (originalName.CompareTo(data.Name) == 0)
+									if (originalName.CompareTo(rowTag.Name) == 0)
 									{
 										nameChanged = false;
 										continue;
@@ -173,15 +173,15 @@ namespace Revit2GFCControls.Public
 					Dictionary<FamilyTag, FamilyTag> dictionary = new Dictionary<FamilyTag, FamilyTag>(FamilyTagComparer.Comparer);
 					foreach (TreeListViewItem treeListViewItem2 in mainFrm_GQI.curTreeListView.CheckedItems)
 					{
-						FamilyTag data3 = null;
-						RevitData data4 = null;
-						if (Utility.GetTreeItemData(treeListViewItem2, ref data3, ref data4) && data3 != null && data4 != null && data4.UniqueID == -1 && hashSet.Contains(data3))
+						FamilyTag rowTag = null;
+						RevitData rowData = null;
+						if (Utility.GetTreeItemData(treeListViewItem2, ref rowTag, ref rowData) && rowTag != null && rowData != null && rowData.UniqueID == -1 && hashSet.Contains(rowTag))
 						{
 							// The lookup key is rebuilt from the new name, the old ID and
 							// SystemTypeName, so SymbolTable has to be matched against the renamed
 							// entry.
-							FamilyTag familyTag = new FamilyTag(mainFrm_GQI.GetOriginalName(treeListViewItem2.SubItems[0].Text), data3.ID, data3.SystemTypeName);
-							if (data4.SymbolTable.ContainsKey(familyTag))
+							FamilyTag familyTag = new FamilyTag(mainFrm_GQI.GetOriginalName(treeListViewItem2.SubItems[0].Text), rowTag.ID, rowTag.SystemTypeName);
+							if (rowData.SymbolTable.ContainsKey(familyTag))
 							{
 								// Related MEP curves for each renamed type are collected into one
 								// dictionary and applied once by ChangedDeviceName.
@@ -211,13 +211,13 @@ namespace Revit2GFCControls.Public
 				{
 					try
 					{
-						FamilyTag data5 = null;
-						RevitData data6 = null;
-						if (!Utility.GetTreeItemData(treeListViewItem3, ref data5, ref data6) || data5 == null || data6 == null || data6.UniqueID != -1)
+						FamilyTag rowTag = null;
+						RevitData rowData = null;
+						if (!Utility.GetTreeItemData(treeListViewItem3, ref rowTag, ref rowData) || rowTag == null || rowData == null || rowData.UniqueID != -1)
 						{
 							continue;
 						}
-						ElementId elementId2 = new ElementId(data5.ID);
+						ElementId elementId2 = new ElementId(rowTag.ID);
 						if (!(elementId2 == ElementId.InvalidElementId))
 						{
 							Element element2 = RevitModel.Current().CurDocument.GetElement(elementId2);
@@ -241,7 +241,7 @@ namespace Revit2GFCControls.Public
 									// The row's Tag is replaced with a tag carrying the new name.
 									// The same tag goes into hashSet2, which the refresh pass
 									// after Commit checks to find the renamed rows.
-									FamilyTag familyTag2 = new FamilyTag(newName, data5.ID);
+									FamilyTag familyTag2 = new FamilyTag(newName, rowTag.ID);
 									treeListViewItem3.Tag = familyTag2;
 									if (nameChanged)
 									{
@@ -259,26 +259,26 @@ namespace Revit2GFCControls.Public
 				// Runs after Commit so that GetRowData reads the model with the new names.
 				foreach (TreeListViewItem treeListViewItem4 in mainFrm.curTreeListView.CheckedItems)
 				{
-					FamilyTag data7 = null;
-					RevitData data8 = null;
-					if (Utility.GetTreeItemData(treeListViewItem4, ref data7, ref data8) && data7 != null && data8 != null && data8.UniqueID == -1 && hashSet2.Contains(data7))
+					FamilyTag rowTag = null;
+					RevitData rowData = null;
+					if (Utility.GetTreeItemData(treeListViewItem4, ref rowTag, ref rowData) && rowTag != null && rowData != null && rowData.UniqueID == -1 && hashSet2.Contains(rowTag))
 					{
 						string revitMaterial = "";
 						string normerixType = "";
 						string normerixCategory = "";
 						string normerixMaterial = "";
-						mainFrm.GetRowData(data8, data7, ref revitMaterial, ref normerixCategory, ref normerixType, ref normerixMaterial, true);
+						mainFrm.GetRowData(rowData, rowTag, ref revitMaterial, ref normerixCategory, ref normerixType, ref normerixMaterial, true);
 						treeListViewItem4.SubItems[1].Text = revitMaterial;
 						treeListViewItem4.SubItems[2].Text = normerixCategory;
 						treeListViewItem4.SubItems[3].Text = normerixType;
 						treeListViewItem4.SubItems[4].Text = normerixMaterial;
 						if (mainFrm.pageIndex == 0)
 						{
-							Utility.SyncData(mainFrm.treeListViewAll, data8, treeListViewItem4);
+							Utility.SyncData(mainFrm.treeListViewAll, rowData, treeListViewItem4);
 						}
 						else
 						{
-							Utility.SyncData(mainFrm.treeListViewUnMapped, data8, treeListViewItem4);
+							Utility.SyncData(mainFrm.treeListViewUnMapped, rowData, treeListViewItem4);
 						}
 					}
 				}
