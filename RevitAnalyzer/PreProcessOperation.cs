@@ -464,7 +464,7 @@ namespace RevitAnalyzer
                 IList<RoofType> roofTypes = eleCollectorRoof.OfClass(typeof(RoofType)).ToElements().OfType<RoofType>().ToList();
                 IList<RoofType> curRoofTypes = roofTypes.Where(e => null != e.GetCompoundStructure()).ToList();
                 // Skipped when no roof type has a compound structure.
-                RoofType curRoofType = curRoofTypes.FirstOrDefault() as RoofType;
+                RoofType curRoofType = curRoofTypes.FirstOrDefault();
                 if (null != curRoofType)
                 {
                     curRoofType = curRoofType.Duplicate(System.Guid.NewGuid().ToString()) as RoofType;

@@ -539,7 +539,7 @@ namespace RevitAnalyzer.RevitConverter.Converter
             opt.DetailLevel = ViewDetailLevel.Fine;
             var geometrys = wall.get_Geometry(opt);
             HashSet<int> ids = new HashSet<int>();
-            var inserts = (wall as HostObject).FindInserts(true, true, true, true);
+            var inserts = wall.FindInserts(true, true, true, true);
             var doc = wall.Document;
             if (!doc.IsLinked)
             {
@@ -684,7 +684,7 @@ namespace RevitAnalyzer.RevitConverter.Converter
                 foreach (var sf in surfacePairs)
                 {
                     HashSet<XYZ> innerPoints = new HashSet<XYZ>(SplitXYZComparer.Comparer);
-                    innerPoints.UnionWith(((Face)sf.Key).Triangulate().Vertices);
+                    innerPoints.UnionWith(sf.Key.Triangulate().Vertices);
                     innerPoints.IntersectWith(topLines);
                     if (innerPoints.Count > 1)
                     {

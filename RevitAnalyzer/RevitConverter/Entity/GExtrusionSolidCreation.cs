@@ -133,7 +133,7 @@ namespace RevitAnalyzer.RevitConverter.Entity
                 return false;
             }
 
-            List<string> solidList = (_json.Deserialize<List<string>>(desc)) as List<string>;
+            List<string> solidList = _json.Deserialize<List<string>>(desc);
             // Only a three-item list is accepted. Loops and direction are assigned before the
             // thickness is parsed, so a bad thickness leaves those two replaced while the method
             // returns false.
