@@ -478,7 +478,7 @@ namespace RevitGeometryUtil
                     // j starts at 1 because curve 0 is already placed as the first entry.
                     for (int j = 1; j < curveAry.Size; j++)
                     {
-                        if (orders.Contains((int)(j + 1)) || orders.Contains(-1 * (int)(j + 1)))
+                        if (orders.Contains(j + 1) || orders.Contains(-1 * (j + 1)))
                         {
                             continue;
                         }
@@ -492,7 +492,7 @@ namespace RevitGeometryUtil
                         }
                         else if (ptLater_Pt1.IsAlmostEqualTo(pt))
                         {
-                            orders.Add(-1 * (int)(j + 1));
+                            orders.Add(-1 * (j + 1));
                             break;
                         }
                     }
@@ -832,7 +832,7 @@ namespace RevitGeometryUtil
                     {
                         foreach (Edge edge in edgeArray)
                         {
-                            Curve curve = edge.AsCurve() as Curve;
+                            Curve curve = edge.AsCurve();
                             // Only straight edges contribute their end points; curved edges are
                             // skipped.
                             if (null != curve as Line)
