@@ -441,7 +441,7 @@ namespace RevitAnalyzer
                     curWallType = curWallType.Duplicate(System.Guid.NewGuid().ToString()) as WallType;
                     // 100 / 304.8 turns 100 mm into Revit's internal feet, about 0.328 ft. MatelType
                     // is the first material found, and a null here throws.
-                    curWallType.SetCompoundStructure(CompoundStructure.CreateSingleLayerCompoundStructure(MaterialFunctionAssignment.Structure, 100 / (double)304.8, MatelType.Id));
+                    curWallType.SetCompoundStructure(CompoundStructure.CreateSingleLayerCompoundStructure(MaterialFunctionAssignment.Structure, 100 / MathUtil.LinearScale, MatelType.Id));
                 }
 
                 if (null != curWallType)
@@ -468,7 +468,7 @@ namespace RevitAnalyzer
                 if (null != curRoofType)
                 {
                     curRoofType = curRoofType.Duplicate(System.Guid.NewGuid().ToString()) as RoofType;
-                    curRoofType.SetCompoundStructure(CompoundStructure.CreateSingleLayerCompoundStructure(MaterialFunctionAssignment.Structure, 100 / (double)304.8, MatelType.Id));
+                    curRoofType.SetCompoundStructure(CompoundStructure.CreateSingleLayerCompoundStructure(MaterialFunctionAssignment.Structure, 100 / MathUtil.LinearScale, MatelType.Id));
                 }
 
                 eleCollectorRoof = new FilteredElementCollector(doc);

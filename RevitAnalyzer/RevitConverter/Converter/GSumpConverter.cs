@@ -360,7 +360,7 @@ namespace RevitAnalyzer.RevitConverter.Converter
                 }
 
                 // Input curves with no parallel match still add 0.
-                listOutsides.Add(Convert.ToInt32(outTemp * 304.8));
+                listOutsides.Add(Convert.ToInt32(outTemp * MathUtil.LinearScale));
             }
 
             if (listOutsides.Count != 4)

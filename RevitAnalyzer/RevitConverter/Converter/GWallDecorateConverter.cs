@@ -75,7 +75,7 @@ namespace RevitAnalyzer.RevitConverter.Converter
                     double overLength = CurveUtils.CalCurveOverlayLength(curveLeft, curveRight);
                     // Revit lengths are in feet, so 100 / 304.8 is 100 mm. Touching only at a
                     // corner or a short stretch does not count.
-                    if (overLength > 100 / 304.8)
+                    if (overLength > 100 / MathUtil.LinearScale)
                     {
                         rvts.Add(item);
                     }
