@@ -174,7 +174,7 @@ namespace RevitGeometryUtil
             Pt2D dir = XYZ3DTo2D(line.Direction);
             Pt2D vecX = XYZ3DTo2D(pt.Subtract(GetEndPoint(line, 0)));
 
-            return Math.Abs(CrossProduct2D(dir, vecX) / dir.Length()) * 304.8;
+            return Math.Abs(CrossProduct2D(dir, vecX) / dir.Length()) * MathUtil.LinearScale;
         }
 
         /// <summary>
@@ -379,7 +379,7 @@ namespace RevitGeometryUtil
                     for (int i = c - 1; i >= 0; i--)
                     {
                         XYZ pt = lst[i];
-                        lstPts.Add(new Pt2D(pt.X * 304.8, pt.Y * 304.8));
+                        lstPts.Add(new Pt2D(pt.X * MathUtil.LinearScale, pt.Y * MathUtil.LinearScale));
                     }
                 }
                 else
@@ -387,7 +387,7 @@ namespace RevitGeometryUtil
                     for (int i = 0, c = lst.Count; i < c; i++)
                     {
                         XYZ pt = lst[i];
-                        lstPts.Add(new Pt2D(pt.X * 304.8, pt.Y * 304.8));
+                        lstPts.Add(new Pt2D(pt.X * MathUtil.LinearScale, pt.Y * MathUtil.LinearScale));
                     }
                 }
                 boundary2D.Add(lstPts);
@@ -411,7 +411,7 @@ namespace RevitGeometryUtil
                         for (int j = c - 1; j >= 0; j--)
                         {
                             XYZ pt = lst[j];
-                            lstPts.Add(new Pt2D(pt.X * 304.8, pt.Y * 304.8));
+                            lstPts.Add(new Pt2D(pt.X * MathUtil.LinearScale, pt.Y * MathUtil.LinearScale));
                         }
                     }
                     else
@@ -420,7 +420,7 @@ namespace RevitGeometryUtil
                         for (int j = 0, c = lst.Count; j < c; j++)
                         {
                             XYZ pt = lst[j];
-                            lstPts.Add(new Pt2D(pt.X * 304.8, pt.Y * 304.8));
+                            lstPts.Add(new Pt2D(pt.X * MathUtil.LinearScale, pt.Y * MathUtil.LinearScale));
                         }
                     }
                     // Each curve adds its own point list, so neighbouring lists repeat the shared
@@ -566,7 +566,7 @@ namespace RevitGeometryUtil
                 for (int i = c - 1; i >= 0; i--)
                 {
                     XYZ pt = curveAry[i];
-                    lstPts.Add(new Pt2D(pt.X * 304.8, pt.Y * 304.8));
+                    lstPts.Add(new Pt2D(pt.X * MathUtil.LinearScale, pt.Y * MathUtil.LinearScale));
                 }
             }
             else
@@ -574,7 +574,7 @@ namespace RevitGeometryUtil
                 for (int i = 0, c = curveAry.Count; i < c; i++)
                 {
                     XYZ pt = curveAry[i];
-                    lstPts.Add(new Pt2D(pt.X * 304.8, pt.Y * 304.8));
+                    lstPts.Add(new Pt2D(pt.X * MathUtil.LinearScale, pt.Y * MathUtil.LinearScale));
                 }
             }
             boundary2D.Add(lstPts);

@@ -54,8 +54,8 @@ namespace RevitGeometryUtil
                     // 1524 / 304.8 is 5, so the probe runs 5 units from the face along the unit
                     // normal. If the end points are too close, as with a zero normal, CreateBound
                     // throws ArgumentsInconsistentException and the face is skipped.
-                    l = Line.CreateBound(new XYZ(p.X, p.Y, p.Z), new XYZ(p.X + n.Normalize().Multiply(1524).X / 304.8, p.Y + n.Normalize().Multiply(1524).Y / 304.8,
-                        p.Z + n.Normalize().Multiply(1524).Z / 304.8));
+                    l = Line.CreateBound(new XYZ(p.X, p.Y, p.Z), new XYZ(p.X + n.Normalize().Multiply(1524).X / MathUtil.LinearScale, p.Y + n.Normalize().Multiply(1524).Y / MathUtil.LinearScale,
+                        p.Z + n.Normalize().Multiply(1524).Z / MathUtil.LinearScale));
                 }
                 catch (Autodesk.Revit.Exceptions.ArgumentsInconsistentException ex)
                 {

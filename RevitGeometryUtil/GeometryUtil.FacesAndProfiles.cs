@@ -70,12 +70,12 @@ namespace RevitGeometryUtil
                     // Internal lengths are in feet and 304.8 converts them to millimetres, so a 10
                     // ft edge gives 3048. Math.Round uses banker's rounding, so an exact half
                     // rounds to the even integer.
-                    nHeight = (int)System.Math.Round(line.Length * 304.8);
+                    nHeight = (int)System.Math.Round(line.Length * MathUtil.LinearScale);
                     nFlag++;//计算垂直线的数量    
                 }
                 else if (System.Math.Abs(dirNormal.DotProduct(XYZ.BasisZ)) < 1e-3)
                 {
-                    nWidth = (int)System.Math.Round(line.Length * 304.8);
+                    nWidth = (int)System.Math.Round(line.Length * MathUtil.LinearScale);
                     nFlag2++;//计算水平线的数量    
                 }
             }//计算不同方向的曲线，如果垂直是2，水平是2则矩形    
@@ -96,12 +96,12 @@ namespace RevitGeometryUtil
                 XYZ dirNormal = GetEndPoint(line, 1).Subtract(GetEndPoint(line, 0)).Normalize();
                 if (dirNormal.IsAlmostEqualTo(XYZ.BasisX) || dirNormal.IsAlmostEqualTo(XYZ.BasisX.Negate()))
                 {
-                    nHeight = (int)System.Math.Round(line.Length * 304.8);
+                    nHeight = (int)System.Math.Round(line.Length * MathUtil.LinearScale);
                     nFlag2++;//计算垂直线的数量    
                 }
                 else if (dirNormal.IsAlmostEqualTo(XYZ.BasisY) || dirNormal.IsAlmostEqualTo(XYZ.BasisY.Negate()))
                 {
-                    nWidth = (int)System.Math.Round(line.Length * 304.8);
+                    nWidth = (int)System.Math.Round(line.Length * MathUtil.LinearScale);
                     nFlag++;//计算水平线的数量    
                 }
 
@@ -848,12 +848,12 @@ namespace RevitGeometryUtil
                             if (line.Direction.Normalize().IsAlmostEqualTo(XYZ.BasisX) ||
                                 line.Direction.Negate().Normalize().IsAlmostEqualTo(XYZ.BasisX))
                             {
-                                width = (int)(System.Math.Round(line.Length * 304.8, 0));
+                                width = (int)(System.Math.Round(line.Length * MathUtil.LinearScale, 0));
                             }
                             else if (line.Direction.Normalize().IsAlmostEqualTo(XYZ.BasisY) ||
                                 line.Direction.Negate().Normalize().IsAlmostEqualTo(XYZ.BasisY))
                             {
-                                height = (int)(System.Math.Round(line.Length * 304.8, 0));
+                                height = (int)(System.Math.Round(line.Length * MathUtil.LinearScale, 0));
                             }
                         }
                     }

@@ -43,7 +43,7 @@ namespace RevitGeometryUtil
             ExtrusionAnalyzer analyzer = ExtrusionAnalyzer.Create(solids[0], pl, XYZ.BasisZ);
             // Revit stores lengths in feet, and 304.8 converts them to millimetres. For example,
             // parameters 0 to 3 give a height of 914.4 mm.
-            dHeight = (analyzer.EndParameter - analyzer.StartParameter) * 304.8;
+            dHeight = (analyzer.EndParameter - analyzer.StartParameter) * MathUtil.LinearScale;
             Face faceBase = analyzer.GetExtrusionBase();
             if (null == faceBase)
             {
@@ -202,7 +202,7 @@ namespace RevitGeometryUtil
                     section.SetSectionType(SectionType.CstCircle);
                     // The width holds the radius, not the diameter. A radius of 0.5 ft gives 152.4
                     // mm, which rounds to 152.
-                    section.SetWidth((int)Math.Round(Math.Abs(dRadius) * 304.8));
+                    section.SetWidth((int)Math.Round(Math.Abs(dRadius) * MathUtil.LinearScale));
                     return section;
                 }
             }
@@ -304,8 +304,8 @@ namespace RevitGeometryUtil
                     {
                         ElementSection section = new ElementSection();
                         section.SetSectionType(SectionType.CstRect);
-                        section.SetWidth((int)Math.Round(width * 304.8));
-                        section.SetHeight((int)Math.Round(height * 304.8));
+                        section.SetWidth((int)Math.Round(width * MathUtil.LinearScale));
+                        section.SetHeight((int)Math.Round(height * MathUtil.LinearScale));
                         return section;
                     }
                 }
@@ -567,12 +567,12 @@ namespace RevitGeometryUtil
                 if (vec.IsAlmostEqualTo(XYZ.BasisZ)
                     || vec.IsAlmostEqualTo(XYZ.BasisZ.Negate()))
                 {
-                    nHeight = (int)Math.Round(line.Length * 304.8);
+                    nHeight = (int)Math.Round(line.Length * MathUtil.LinearScale);
                     iHeight++;
                 }
                 else if ( Math.Abs(vec.DotProduct(XYZ.BasisZ)) < 0.001)
                 {
-                    nWidth = (int)Math.Round(line.Length * 304.8);
+                    nWidth = (int)Math.Round(line.Length * MathUtil.LinearScale);
                     iWidth++;
                 }
             }
@@ -592,12 +592,12 @@ namespace RevitGeometryUtil
                 if (vec.IsAlmostEqualTo(XYZ.BasisX)
                     || vec.IsAlmostEqualTo(XYZ.BasisX.Negate()))
                 {
-                    nHeight = (int)Math.Round(line.Length * 304.8);
+                    nHeight = (int)Math.Round(line.Length * MathUtil.LinearScale);
                     iWidth++;
                 }
                 else if (vec.IsAlmostEqualTo(XYZ.BasisY) || vec.IsAlmostEqualTo(XYZ.BasisY.Negate()))
                 {
-                    nWidth = (int)Math.Round(line.Length * 304.8);
+                    nWidth = (int)Math.Round(line.Length * MathUtil.LinearScale);
                     iHeight++;
                 }
             }

@@ -267,7 +267,7 @@ namespace RevitGeometryUtil
                 {
                     // Low() is taken as metres and turned into feet at 304.8 mm per foot: 3.0
                     // gives 3000 / 304.8 ≈ 9.843.
-                    lowVals.Add(ranges[i].Low() * 1000 / 304.8);
+                    lowVals.Add(ranges[i].Low() * 1000 / MathUtil.LinearScale);
                 }
             }
 
@@ -714,8 +714,8 @@ namespace RevitGeometryUtil
         {
             // The outer range is converted from feet to metres (10 ft gives 3.048). The inner
             // ranges' own bounds are used without conversion.
-            double low = range.Low() * 304.8 / 1000;
-            double up = range.Up() * 304.8 / 1000;
+            double low = range.Low() * MathUtil.LinearScale / 1000;
+            double up = range.Up() * MathUtil.LinearScale / 1000;
             // The first new range runs from the outer low to ranges[0].Up(), the last from the
             // last range's Low() to the outer top, and middle ranges are copied unchanged. One
             // range gives the whole outer span, and an empty list adds nothing.

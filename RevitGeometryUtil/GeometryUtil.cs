@@ -331,10 +331,10 @@ namespace RevitGeometryUtil
             // Feet are converted to metres: 304.8 mm per foot, divided by 1000. Example: 10 ft
             // gives 3.048. The start and end values both come from the same bounding box, so they
             // are always equal.
-            dStButtomElev = (boundingBoxMin.Z * 304.8) / 1000;
-            dStTopElev = (boundingBoxMax.Z * 304.8) / 1000;
-            dEndButtomElev = (boundingBoxMin.Z * 304.8) / 1000;
-            dEndTopElev = (boundingBoxMax.Z * 304.8) / 1000;
+            dStButtomElev = (boundingBoxMin.Z * MathUtil.LinearScale) / 1000;
+            dStTopElev = (boundingBoxMax.Z * MathUtil.LinearScale) / 1000;
+            dEndButtomElev = (boundingBoxMin.Z * MathUtil.LinearScale) / 1000;
+            dEndTopElev = (boundingBoxMax.Z * MathUtil.LinearScale) / 1000;
         }
 
         public static double GetLengthByDirection(Element element, XYZ dir)

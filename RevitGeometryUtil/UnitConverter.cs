@@ -13,7 +13,7 @@ namespace RevitGeometryUtil
         /// One millimetre expressed in feet (1 / 304.8 ≈ 0.00328), usable as a smallest meaningful
         /// length in internal units.
         /// </summary>
-        public const double Minimum = 1 / 304.8;
+        public const double Minimum = 1 / MathUtil.LinearScale;
 
         /// <summary>
         /// Internal value to display unit: multiplies by the unit's ratio, with temperatures
