@@ -235,8 +235,7 @@ namespace RevitAnalyzer
         public List<GDrawObject> QueryNearby(GDrawObject obj, double tolerance, params GElementType[] elementTypes)
         {
             var result = new List<GDrawObject>();
-            var list = Query(elementTypes).Where(e => IsNearby(obj, e, tolerance));
-            result.AddRange(list);
+            result.AddRange(Query(elementTypes).Where(e => IsNearby(obj, e, tolerance)));
             return result;
         }
 
@@ -245,8 +244,7 @@ namespace RevitAnalyzer
             var result = new List<GCacheObject>();
             // The tolerance is passed straight to Outline.Intersects and ContainsOtherOutline, in
             // the model's internal length units.
-            var list = _originObjects.Where(e => elementTypes.Contains(e.ElementType)).Where(e => IsNearby(obj, e, tolerance));
-            result.AddRange(list);
+            result.AddRange(_originObjects.Where(e => elementTypes.Contains(e.ElementType)).Where(e => IsNearby(obj, e, tolerance)));
             return result;
         }
 
@@ -297,8 +295,7 @@ namespace RevitAnalyzer
         public List<GDrawObject> Query(params GElementType[] elementTypes)
         {
             var result = new List<GDrawObject>();
-            var list = _drawObjects.Where(e => elementTypes.Contains(e.ElementType));
-            result.AddRange(list);
+            result.AddRange(_drawObjects.Where(e => elementTypes.Contains(e.ElementType)));
             return result;
         }
 
@@ -312,8 +309,7 @@ namespace RevitAnalyzer
             var result = new List<GDrawObject>();
             // The UniqueId-to-Parent comparison ignores case. Shapes with a null or empty Parent
             // are never children.
-            var list = _drawObjects.Where(e => !string.IsNullOrEmpty(e.Parent) && string.Compare(obj.UniqueId, e.Parent, true) == 0);
-            result.AddRange(list);
+            result.AddRange(_drawObjects.Where(e => !string.IsNullOrEmpty(e.Parent) && string.Compare(obj.UniqueId, e.Parent, true) == 0));
             return result;
         }
 
@@ -331,8 +327,7 @@ namespace RevitAnalyzer
             }
             // Returns a list rather than a single item because more than one shape may share the
             // parent's UniqueId.
-            var list = _drawObjects.Where(e => string.Compare(obj.Parent, e.UniqueId, true) == 0);
-            result.AddRange(list);
+            result.AddRange(_drawObjects.Where(e => string.Compare(obj.Parent, e.UniqueId, true) == 0));
             return result;
         }
 

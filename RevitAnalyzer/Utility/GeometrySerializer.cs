@@ -331,8 +331,7 @@ namespace RevitAnalyzer.Utility
                     string name = values[0];
                     if (name.CompareTo("Line") == 0)
                     {
-                        Line line = Line.CreateBound(DeserializePoint(values[1]), DeserializePoint(values[2]));
-                        return line;
+                        return Line.CreateBound(DeserializePoint(values[1]), DeserializePoint(values[2]));
                     }
                     else if (name.CompareTo("Arc") == 0)
                     {
@@ -386,8 +385,7 @@ namespace RevitAnalyzer.Utility
                             bool isClosed = Boolean.Parse(values[5]);
                             bool isRational = Boolean.Parse(values[6]);
                             #endregion
-                            var curve = NurbSpline.Create(controlPoints, weights, knots, degree, isClosed, isRational);
-                            return curve;
+                            return NurbSpline.Create(controlPoints, weights, knots, degree, isClosed, isRational);
                         }
                         catch (Exception)
                         {
@@ -400,8 +398,7 @@ namespace RevitAnalyzer.Utility
                         {
                             var controlPoints = DeserializePoints(values[1]);
                             var isPeriodic = Boolean.Parse(values[2]);
-                            var curve = HermiteSpline.Create(controlPoints, isPeriodic);
-                            return curve;
+                            return HermiteSpline.Create(controlPoints, isPeriodic);
                         }
                         catch (Exception)
                         {
@@ -483,8 +480,7 @@ namespace RevitAnalyzer.Utility
                     curves.Add(curve);
                 }
             }
-            var loop = CurveLoop.Create(curves);
-            return loop;
+            return CurveLoop.Create(curves);
         }
 
         public static string SerializeCurveList(List<Curve> curves)

@@ -72,8 +72,7 @@ namespace RevitAnalyzer.RevitConverter.Converter
         }
         private static XYZ getSectionInsertPoint(PlanarFace sectionFace, XYZ insertPt)
         {
-            var sectionPt = GeometryUtil.GetProjectInsertPt(sectionFace, insertPt);
-            return sectionPt;
+            return GeometryUtil.GetProjectInsertPt(sectionFace, insertPt);
         }
         private static Transform getTransform(PlanarFace sectionFace, XYZ sectionPt)
         {
@@ -194,8 +193,7 @@ namespace RevitAnalyzer.RevitConverter.Converter
             }
             foreach (var item in set)
             {
-                var isCompare = item.Compare(profile, true);
-                if (isCompare)
+                if (item.Compare(profile, true))
                 {
                     return item;
                 }

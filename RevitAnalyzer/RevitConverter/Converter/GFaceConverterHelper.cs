@@ -131,8 +131,7 @@ namespace RevitAnalyzer.RevitConverter.Converter
 
                 if (xyz != null)
                 {
-                    var dData = xyz.DistanceTo(oMidPoint);
-                    return dData;
+                    return xyz.DistanceTo(oMidPoint);
                 }
             }
             else

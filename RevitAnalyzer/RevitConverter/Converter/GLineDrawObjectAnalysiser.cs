@@ -720,9 +720,7 @@ namespace RevitAnalyzer.RevitConverter.Converter
         protected bool getCommomElementInfo(ref List<PlanarFace> crossSections, ref Curve baseLine, bool isOnTop)
         {
             {
-                List<GeometryObject> list = _curObj.GetGeometryObjects();
-
-                List<Solid> solids = list.Where(e => e is Solid).Cast<Solid>().ToList();
+                List<Solid> solids = _curObj.GetGeometryObjects().Where(e => e is Solid).Cast<Solid>().ToList();
 
                 // 此方法必须解决梁加腋的情况
                 if (solids.Count == 0)
@@ -867,9 +865,7 @@ namespace RevitAnalyzer.RevitConverter.Converter
         {
             try
             {
-                List<GeometryObject> list = _curObj.GetGeometryObjects();
-
-                List<Solid> solids = list.Where(e => e is Solid).Cast<Solid>().ToList();
+                List<Solid> solids = _curObj.GetGeometryObjects().Where(e => e is Solid).Cast<Solid>().ToList();
 
                 // 此方法必须解决梁加腋的情况
                 if (solids.Count == 0)
@@ -1035,9 +1031,7 @@ namespace RevitAnalyzer.RevitConverter.Converter
         /// <returns></returns>
         protected double getMinElev()
         {
-            List<GeometryObject> list = _curObj.GetGeometryObjects();
-
-            List<Solid> solids = list.Where(e => e is Solid).Cast<Solid>().ToList();
+            List<Solid> solids = _curObj.GetGeometryObjects().Where(e => e is Solid).Cast<Solid>().ToList();
 
             if (solids.Count == 0)
             {
@@ -1451,8 +1445,7 @@ namespace RevitAnalyzer.RevitConverter.Converter
                     // The first matching profile in set iteration order wins; if several distinct
                     // profiles compare equal to this one, which of them is chosen depends on
                     // HashSet enumeration order.
-                    bool c1 = currentProfile.Compare(profile, false);
-                    if (c1)
+                    if (currentProfile.Compare(profile, false))
                     {
                         gbeam.Profile = currentProfile;
                         break;

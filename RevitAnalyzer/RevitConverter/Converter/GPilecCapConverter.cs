@@ -49,8 +49,7 @@ namespace RevitAnalyzer.RevitConverter.Converter
             double angle = 0;
             // Any shape the analysis does not recognise returns false, and the element then goes
             // through the generic conversion instead of becoming a pile cap.
-            var isOk = analysisPileCap(obj, ref units, ref minPoint, ref maxPoint, ref angle);
-            if (!isOk)
+            if (!analysisPileCap(obj, ref units, ref minPoint, ref maxPoint, ref angle))
             {
                 return base.convert(obj);
             }
@@ -78,8 +77,7 @@ namespace RevitAnalyzer.RevitConverter.Converter
         {
             List<GeometryObject> geos = obj.GetGeometryObjects();
             var solids = geos.Where(e => e is Solid).Cast<Solid>().ToList();
-            bool isOk = parseSolid(solids, ref units, ref minPoint, ref maxPoint, ref angle);
-            return isOk;
+            return parseSolid(solids, ref units, ref minPoint, ref maxPoint, ref angle);
         }
 
         private bool analysisDoubleFace(List<PlanarFace> faces, List<int> horFaceIndexs, List<XYZ> horFaceOrigins, ref GPileCapUnit pileCapUnit, ref XYZ minPoint, ref XYZ maxPoint)
@@ -497,8 +495,7 @@ namespace RevitAnalyzer.RevitConverter.Converter
             }
             foreach (var item in pros)
             {
-                bool isOk = item.Compare(profile, true);
-                if (isOk)
+                if (item.Compare(profile, true))
                 {
                     return item;
                 }

@@ -34,8 +34,7 @@ namespace RevitAnalyzer.RevitConverter.Converter
             List<GDrawObject> results = new List<GDrawObject>();
             if (!(obj.RvtEle is Wall))
             {
-                GDrawObject tmp = new GDrawObject(obj, obj.GetGeometryObjects());
-                results.Add(tmp);
+                results.Add(new GDrawObject(obj, obj.GetGeometryObjects()));
                 return results;
             }
             Autodesk.Revit.DB.Wall rvtWall = obj.RvtEle as Autodesk.Revit.DB.Wall;
@@ -236,8 +235,7 @@ namespace RevitAnalyzer.RevitConverter.Converter
             List<GDrawObject> results = new List<GDrawObject>();
             if (!(obj.RvtEle is FaceWall))
             {
-                GDrawObject tmp = new GDrawObject(obj, obj.GetGeometryObjects());
-                results.Add(tmp);
+                results.Add(new GDrawObject(obj, obj.GetGeometryObjects()));
                 return results;
             }
             IList<GeometryObject> geometryObjects = obj.GetGeometryObjects();

@@ -45,8 +45,7 @@ namespace RevitAnalyzer.RevitConverter.Converter
                 {
                     edges.Add(edge.CreateTransformed(Transform));
                 }
-                double area = GWallConverterHelper.Area(edges);
-                return area;
+                return GWallConverterHelper.Area(edges);
             }
             catch
             {

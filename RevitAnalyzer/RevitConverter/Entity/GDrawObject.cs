@@ -249,8 +249,7 @@ namespace RevitAnalyzer.RevitConverter.Entity
                 // IGSolidCreation type wrote it.
                 GExtrusionSolidCreation sc =
                     new GExtrusionSolidCreation();
-                var suc = sc.DeSerialize(info["创建体信息"]);
-                if (suc)
+                if (sc.DeSerialize(info["创建体信息"]))
                 {
                     this.SolidCreation = sc;
                     //后续创建体基于矩阵的操作请调用该属性的ApplyTransform方法

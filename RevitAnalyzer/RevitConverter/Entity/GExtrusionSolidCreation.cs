@@ -74,8 +74,7 @@ namespace RevitAnalyzer.RevitConverter.Entity
                 // The Revit API throws for invalid input such as open or self-intersecting loops
                 // or a zero thickness. Any exception gives null, so callers must check the result
                 // for null.
-                Solid solid = GeometryCreationUtilities.CreateExtrusionGeometry(CurveLoops, ExtendDirect, ExtendThickness);
-                return solid;
+                return GeometryCreationUtilities.CreateExtrusionGeometry(CurveLoops, ExtendDirect, ExtendThickness);
             }
             catch (Exception)
             {

@@ -56,8 +56,7 @@ namespace RevitAnalyzer.RevitConverter.Entity
             // The display order is B;A;B1;A1;H1;H, each converted to millimetres and rounded. For
             // example, B=1000mm, A=800mm, B1=600mm, A1=400mm, H1=300mm and H=500mm give
             // "1000;800;600;400;300;500".
-            string strResult = string.Format("{0};{1};{2};{3};{4};{5}", (Math.Round(UnitConverter.CovertFromAPI(B, DisplayUnitType.DUT_MILLIMETERS))).ToString(), (Math.Round(UnitConverter.CovertFromAPI(A, DisplayUnitType.DUT_MILLIMETERS))).ToString(), (Math.Round(UnitConverter.CovertFromAPI(B1, DisplayUnitType.DUT_MILLIMETERS))).ToString(), (Math.Round(UnitConverter.CovertFromAPI(A1, DisplayUnitType.DUT_MILLIMETERS))).ToString(), (Math.Round(UnitConverter.CovertFromAPI(H1, DisplayUnitType.DUT_MILLIMETERS))).ToString(), (Math.Round(UnitConverter.CovertFromAPI(H, DisplayUnitType.DUT_MILLIMETERS))).ToString());
-            return strResult;
+            return string.Format("{0};{1};{2};{3};{4};{5}", (Math.Round(UnitConverter.CovertFromAPI(B, DisplayUnitType.DUT_MILLIMETERS))).ToString(), (Math.Round(UnitConverter.CovertFromAPI(A, DisplayUnitType.DUT_MILLIMETERS))).ToString(), (Math.Round(UnitConverter.CovertFromAPI(B1, DisplayUnitType.DUT_MILLIMETERS))).ToString(), (Math.Round(UnitConverter.CovertFromAPI(A1, DisplayUnitType.DUT_MILLIMETERS))).ToString(), (Math.Round(UnitConverter.CovertFromAPI(H1, DisplayUnitType.DUT_MILLIMETERS))).ToString(), (Math.Round(UnitConverter.CovertFromAPI(H, DisplayUnitType.DUT_MILLIMETERS))).ToString());
         }
         public override Dictionary<string, string> Serialize()
         {

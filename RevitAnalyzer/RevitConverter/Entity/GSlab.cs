@@ -203,8 +203,7 @@ public class GSlab : GDrawObject
             if (this.GeoType == SlabGeoType.eArcSlab)
             {
                 GArcSlabExtraInfo extraInfo = new GArcSlabExtraInfo();
-                bool flag = extraInfo.DeSerialize(info["板其它信息"]);
-                if (flag)
+                if (extraInfo.DeSerialize(info["板其它信息"]))
                 {
                     this.ExtraInfo = extraInfo;
                 }
@@ -212,8 +211,7 @@ public class GSlab : GDrawObject
             else if (this.GeoType == SlabGeoType.eConeSlab)
             {
                 GConeSlabExtraInfo extraInfo = new GConeSlabExtraInfo();
-                bool flag = extraInfo.DeSerialize(info["板其它信息"]);
-                if (flag)
+                if (extraInfo.DeSerialize(info["板其它信息"]))
                 {
                     this.ExtraInfo = extraInfo;
                 }

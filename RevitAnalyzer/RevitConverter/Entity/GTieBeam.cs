@@ -42,8 +42,7 @@ namespace RevitAnalyzer.RevitConverter.Entity
 
 		public override Dictionary<string, string> Serialize()
 		{
-			Dictionary<string, string> dic = new Dictionary<string, string>(base.Serialize());
-			return dic;
+			return new Dictionary<string, string>(base.Serialize());
 		}
 
 		public override void Deserialize(Dictionary<string, string> info)

@@ -94,8 +94,7 @@ namespace RevitAnalyzer.RevitConverter.Entity
                 return String.Empty;
             }
             
-            List<string> strList = new List<string> { strThickness, strArc };
-            return _json.Serialize(strList);
+            return _json.Serialize(new List<string> { strThickness, strArc });
         }
         public virtual bool DeSerialize(string desc)
         {
