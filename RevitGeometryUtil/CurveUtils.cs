@@ -598,8 +598,7 @@ namespace RevitGeometryUtil
             // not sit at the half length.
             double dValue = Math.Floor(Convert.ToDouble(curve.Tessellate().Count / 2));
             int nValue = Convert.ToInt32(dValue);
-            XYZ ret = curve.Tessellate()[nValue];
-            return ret;
+            return curve.Tessellate()[nValue];
         }
 
         ///-----------------------edgeArray-----------------

@@ -62,8 +62,7 @@ namespace RevitGeometryUtil
         /// </summary>
         public override int GetHashCode()
         {
-            double num = Point().X + Point().Y + Point().Z;
-            return Math.Floor(num * 10000 + 0.3142).GetHashCode();
+            return Math.Floor((Point().X + Point().Y + Point().Z) * 10000 + 0.3142).GetHashCode();
         }
 
     }

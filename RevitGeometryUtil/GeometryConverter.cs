@@ -93,8 +93,7 @@ namespace RevitGeometryUtil
             Autodesk.Revit.DB.XYZ vz = rvtMat3d.BasisZ;
             Autodesk.Revit.DB.XYZ ot = rvtMat3d.Origin;
             double[] values = { vx[0], vy[0], vz[0], ot[0], vx[1], vy[1], vz[1], ot[1], vx[2], vy[2], vz[2], ot[2], 0.0, 0.0, 0.0, 1.0 };
-            Matrix3d cadMat3d = new Matrix3d(values);
-            return cadMat3d;
+            return new Matrix3d(values);
         }
 
         /// <summary>

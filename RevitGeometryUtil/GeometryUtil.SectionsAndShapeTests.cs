@@ -51,8 +51,7 @@ namespace RevitGeometryUtil
             }
 
             // The 'as' cast turns a non-planar base into null.
-            PlanarFace pf = faceBase as PlanarFace;
-            return pf;
+            return faceBase as PlanarFace;
         }
 
         /// <summary>

@@ -839,8 +839,7 @@ namespace RevitGeometryUtil
         {
             // The point is projected onto the arc and judged by its direction from the centre.
             // Sweep angle = length / radius.
-            IntersectionResult result = arc.Project(pt);
-            XYZ newPt = result.XYZPoint;
+            XYZ newPt = arc.Project(pt).XYZPoint;
             XYZ ptVec = newPt.Subtract(arc.Center).Normalize();
             XYZ end1Vec = GetEndPoint(arc, 0).Subtract(arc.Center).Normalize();
             XYZ end2Vec = GetEndPoint(arc, 1).Subtract(arc.Center).Normalize();

@@ -46,8 +46,7 @@ namespace RevitGeometryUtil
             // The box corners are mapped through box.Transform because a solid's bounding box is
             // expressed in its own local coordinates. When no solid is found, the element's own
             // bounding box is used instead.
-            var pt = MidPt(box.Transform.OfPoint(box.Min), box.Transform.OfPoint(box.Max));
-            return pt;
+            return MidPt(box.Transform.OfPoint(box.Min), box.Transform.OfPoint(box.Max));
         }
 
         public static GeometryElement GetGeometryElement(Element elem, Transform tr = null)
