@@ -372,12 +372,12 @@ namespace RevitAnalyzer.RevitConverter.Converter
                 else if (useFace.Triangulate().Vertices.Count > 2)
                 {
                     //求拉伸的正视图中点
-                    List<Curve> curve2 = new List<Curve>();
+                    List<Curve> loopCurves = new List<Curve>();
                     foreach (var item in useFace.GetEdgesAsCurveLoops().First())
                     {
-                        curve2.Add(item);
+                        loopCurves.Add(item);
                     }
-                    var isCurRect = GeometryUtil.IsRect(curve2);
+                    var isCurRect = GeometryUtil.IsRect(loopCurves);
                     if (isCurRect)
                     {
                         //面截取弧线需要用三角形的方式来计算的

@@ -2019,10 +2019,10 @@ namespace RevitAnalyzer.RevitConverter.Converter
                 return chileObjs;
             }
             bool IsCurtainPanel = false;
-            for (int num = 0; num < _profileInfos.Count; num++)
+            for (int profileIndex = 0; profileIndex < _profileInfos.Count; profileIndex++)
             {
 
-                FaceProfileInfo curProfileInfo = _profileInfos[num];
+                FaceProfileInfo curProfileInfo = _profileInfos[profileIndex];
                 // Each profile is classified on its own, but an arc or cone result with more than
                 // one profile discards everything gathered so far and returns the whole element as
                 // a single plain draw object.

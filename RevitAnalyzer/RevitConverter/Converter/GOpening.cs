@@ -548,10 +548,10 @@ namespace RevitAnalyzer.RevitConverter.Converter
         {
            
             // 提取轮廓线，并转换为悬空的轮廓线 
-            var array = extrusion.Sketch.Profile[0];
+            var profileCurves = extrusion.Sketch.Profile[0];
             GSectionProfile section = new GSectionProfile();
             // 合并为一个CurveLoop
-            var newArray = GeometryUtil.CombainLoop(array);
+            var newArray = GeometryUtil.CombainLoop(profileCurves);
             newArray = CurveUtils.ConnectLoop(newArray);
             section.InsertPt = GetInsertPt(newArray);
             Plane plane = extrusion.Sketch.SketchPlane.GetPlane();

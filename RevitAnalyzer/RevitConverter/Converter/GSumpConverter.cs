@@ -75,7 +75,7 @@ namespace RevitAnalyzer.RevitConverter.Converter
                 XYZ pc1 = pc + new XYZ(1, d, 0).Normalize()*int.MaxValue;
                 Line li = Line.CreateBound(pt, pc1);
                 bool isIntersect = false;
-                int num = 0;
+                int crossingCount = 0;
                 foreach (Curve c in edges)
                 {
                     IntersectionResultArray resultArray = null;
@@ -94,12 +94,12 @@ namespace RevitAnalyzer.RevitConverter.Converter
                             }
                         }
 
-                        num++;
+                        crossingCount++;
                     }
                 }
 
                 // An odd number of crossings with no vertex hit means the point is inside.
-                if (!isIntersect && num % 2 != 0)
+                if (!isIntersect && crossingCount % 2 != 0)
                 {//排除端点干扰
                     return true;
                 }

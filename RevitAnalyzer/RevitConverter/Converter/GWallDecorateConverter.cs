@@ -132,7 +132,7 @@ namespace RevitAnalyzer.RevitConverter.Converter
                             faces.AddRange(solid.Faces.Cast<Face>().Where(fc => fc is PlanarFace).Cast<PlanarFace>().ToList());
                         }
                     }
-                    bool flag = false;
+                    bool liesOnWall = false;
                     foreach (PlanarFace left in planarFaces)
                     {
                         foreach (PlanarFace right in faces)
@@ -150,16 +150,16 @@ namespace RevitAnalyzer.RevitConverter.Converter
                                     // 0.001, counts as lying on the wall.
                                     if (ir.Distance < width / 2d || Math.Abs(ir.Distance - width / 2d) < 0.001)
                                     {
-                                        flag = true;
+                                        liesOnWall = true;
                                         break;
                                     }
                                 }
                             }
                         }
-                        if (flag)
+                        if (liesOnWall)
                             break;
                     }
-                    if (flag)
+                    if (liesOnWall)
                         rvts.Add(item);
                 }
             }
