@@ -916,7 +916,7 @@ namespace RevitGeometryUtil
                                     // contains the text checked below count as mouldings. The
                                     // family is accepted only if all but one are mouldings, and se
                                     // then holds the one remaining sweep.
-                                    int num = 0;
+                                    int mouldingCount = 0;
                                     Sweep se = null;
                                     foreach (Element e in col)
                                     {
@@ -932,7 +932,7 @@ namespace RevitGeometryUtil
                                                 if (v.Contains("装饰"))
                                                 {
                                                     isMoulding = true;
-                                                    num++;
+                                                    mouldingCount++;
                                                 }
                                             }
                                         }
@@ -941,7 +941,7 @@ namespace RevitGeometryUtil
                                             se = e as Sweep;
                                         }
                                     }
-                                    if (num == (col.Count - 1) && se != null)
+                                    if (mouldingCount == (col.Count - 1) && se != null)
                                     {
                                         CurveArrArray pro = null;
                                         CurveArrArray pth = null;

@@ -577,7 +577,7 @@ namespace RevitGeometryUtil
                 XYZ ptnextstart = next.GetEndPoint(0);
                 XYZ ptnextend = next.GetEndPoint(1);
                 // A curve shorter than 0.01 is always merged, whatever its type.
-                bool flag = next.Length < 0.01;
+                bool canMerge = next.Length < 0.01;
                 if (last is Autodesk.Revit.DB.Line && next is Autodesk.Revit.DB.Line)
                 {
                     Autodesk.Revit.DB.Line lineLast = last as Autodesk.Revit.DB.Line;
@@ -587,15 +587,15 @@ namespace RevitGeometryUtil
                     XYZ direction2 = lineNext.Direction.Normalize();
                     try
                     {
-                        flag = flag || direction1.IsAlmostEqualTo(direction2);
-                        flag = flag || direction1.IsAlmostEqualTo(direction2 * -1);
+                        canMerge = canMerge || direction1.IsAlmostEqualTo(direction2);
+                        canMerge = canMerge || direction1.IsAlmostEqualTo(direction2 * -1);
                     }
                     catch (Exception ex)
                     {
                         string msg = ex.Message;
                     }
                 }
-                if (flag)
+                if (canMerge)
                 {
                     // By default next continues last, so the merged curve runs from last's start
                     // to next's end. Example: (0,0)-(1,0) then (1,0)-(2,0) gives (0,0)-(2,0). The
