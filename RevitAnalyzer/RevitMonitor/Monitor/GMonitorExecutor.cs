@@ -115,7 +115,7 @@ namespace RevitAnalyzer.RevitMonitor.Monitor
             var changed = mon.Check(oldObj, monObj);
             // Any change type with a value above 0 discards the drawing; the new snapshot always
             // replaces the old one.
-            if(changed.Any(e=>(int)e>0))
+            if(changed.Any(e=>e>GElementChangedType.eNone))
             {
                 database.RemoveDrawObject(id);
             }

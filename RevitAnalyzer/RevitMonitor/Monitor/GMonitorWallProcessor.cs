@@ -14,7 +14,7 @@ namespace RevitAnalyzer.RevitMonitor.Monitor
             var results = base.check(obj, newObj);
             // Layers are only compared when the base result has nothing of value 5 or more, and
             // both snapshots are walls.
-            if (results.All(e=>(int)e < 5) 
+            if (results.All(e=>e < GElementChangedType.ePosition) 
                 && obj is GMonitorWall 
                 && newObj is GMonitorWall)
             {
