@@ -257,16 +257,16 @@ namespace RevitAnalyzer.Utility
 
                 // Weights and knots are nested JSON arrays of strings inside the outer array.
                 var doubleWeightValues = new List<string>();
-                foreach (var obj in weights)
+                foreach (var weight in weights)
                 {
-                    doubleWeightValues.Add(obj.ToString());
+                    doubleWeightValues.Add(weight.ToString());
                 }
                 values.Add(ser.Serialize(doubleWeightValues));
 
                 var doubleKnotValues = new List<string>();
-                foreach (var obj in knots)
+                foreach (var knot in knots)
                 {
-                    doubleKnotValues.Add(obj.ToString());
+                    doubleKnotValues.Add(knot.ToString());
                 }
                 values.Add(ser.Serialize(doubleKnotValues));
 
@@ -362,20 +362,20 @@ namespace RevitAnalyzer.Utility
                             var controlPoints = DeserializePoints(values[1]);
                             var weightsVect = ser.Deserialize<List<string>>(values[2]);
                             IList<double> weights = new List<double>();
-                            foreach (var obj in weightsVect)
+                            foreach (var weightText in weightsVect)
                             {
                                 double weight = 0;
                                 // Weights or knots that fail to parse are skipped, which changes
                                 // the count passed to NurbSpline.Create.
-                                if (Double.TryParse(obj, out weight))
+                                if (Double.TryParse(weightText, out weight))
                                     weights.Add(weight);
                             }
                             var knotsVect = ser.Deserialize<List<string>>(values[3]);
                             IList<double> knots = new List<double>();
-                            foreach (var obj in knotsVect)
+                            foreach (var knotText in knotsVect)
                             {
                                 double knot = 0;
-                                if (Double.TryParse(obj, out knot))
+                                if (Double.TryParse(knotText, out knot))
                                     knots.Add(knot);
                             }
 
