@@ -360,11 +360,11 @@ namespace RevitExport.FENSALIX
             }
             else
             {
-                elementID = m_ModelExporter.Writer.WriteEntity((NGfc2Entity)m_GfcElement);
+                elementID = m_ModelExporter.Writer.WriteEntity(m_GfcElement);
 
                 if (!RelationshipCenter.GetInstance().FloorElementMap.ContainsKey(floorID))
                     RelationshipCenter.GetInstance().FloorElementMap.Add(floorID, new Dictionary<int, NGfc2Entity>());
-                RelationshipCenter.GetInstance().FloorElementMap[floorID].Add(elementID, (NGfc2Entity)m_GfcElement);
+                RelationshipCenter.GetInstance().FloorElementMap[floorID].Add(elementID, m_GfcElement);
             }
 
             NGfc2RelAggregates relAggregates = new NGfc2RelAggregates();
@@ -399,11 +399,11 @@ namespace RevitExport.FENSALIX
             }
             else
             {
-                unitId = m_ModelExporter.Writer.WriteEntity((NGfc2Entity)entity);
+                unitId = m_ModelExporter.Writer.WriteEntity(entity);
 
                 if (!RelationshipCenter.GetInstance().FloorElementMap.ContainsKey(floorID))
                     RelationshipCenter.GetInstance().FloorElementMap.Add(floorID, new Dictionary<int, NGfc2Entity>());
-                RelationshipCenter.GetInstance().FloorElementMap[floorID].Add(unitId, (NGfc2Entity)entity);
+                RelationshipCenter.GetInstance().FloorElementMap[floorID].Add(unitId, entity);
             }
 
             return unitId;

@@ -1560,8 +1560,8 @@ namespace RevitExport.FENSALIX
             {
                 GfcRectangleSection rectSection = new GfcRectangleSection();
                 //先记录转换后的相关参数
-                rectSection.setHeight((double)Convert.ToInt32(dx));
-                rectSection.setWidth((double)Convert.ToInt32(dy));
+                rectSection.setHeight(Convert.ToInt32(dx));
+                rectSection.setWidth(Convert.ToInt32(dy));
                 rectSection.setInsertPt(ExportVector2d(writer, XYZ.Zero));
                 section = rectSection;
             }
@@ -1569,7 +1569,7 @@ namespace RevitExport.FENSALIX
             {
                 GfcCircleSection circleSection = new GfcCircleSection();
                 //先记录转换后的相关参数
-                circleSection.setRadius((double)Convert.ToInt32(dRadius));
+                circleSection.setRadius(Convert.ToInt32(dRadius));
                 circleSection.setInsertPt(ExportVector2d(writer, XYZ.Zero));
                 section = circleSection;
             }
@@ -1752,8 +1752,8 @@ namespace RevitExport.FENSALIX
             {
                 GfcRectangleSection rectSection = new GfcRectangleSection();
                 //先记录转换后的相关参数
-                rectSection.setHeight((double)dx);
-                rectSection.setWidth((double)dy);
+                rectSection.setHeight(dx);
+                rectSection.setWidth(dy);
                 rectSection.setInsertPt(ExportVector2d(writer, mid));
 
                 section = rectSection;

@@ -59,7 +59,7 @@ namespace RevitExport.FENSALIX
                     crvs = railing.GetPath();
                 }
                 else {
-                    crvs = (topRail as ContinuousRail).GetPath();
+                    crvs = topRail.GetPath();
                 }
                 return crvs.ToList();
             }

@@ -41,7 +41,7 @@ namespace RevitExport.FENSALIX
                 }
                 if (m_HostWall is FamilyInstance || m_HostWall is FaceWall)
                 {
-                    LocationCurve dicLocation = ((Element)(element as Wall)).Location as LocationCurve;
+                    LocationCurve dicLocation = (element as Wall).Location as LocationCurve;
                     if (dicLocation != null)
                     {
                         m_Curve = dicLocation.Curve;

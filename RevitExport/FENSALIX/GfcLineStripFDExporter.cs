@@ -86,7 +86,7 @@ namespace RevitExport.FENSALIX
                 }
                 // One nesting relation ties every unit to the element.
                 link.setRelatingObject(eleId);
-                m_ModelExporter.Writer.WriteEntity((Entity)link);
+                m_ModelExporter.Writer.WriteEntity(link);
                 RevitData revitData = RevitController.GetRevitData(m_ModelExporter.ListData, element);
                 List<GfcLineStripFD> edoList = createEdos(element, revitData.Transform);
                 if (edoList != null)
@@ -101,12 +101,12 @@ namespace RevitExport.FENSALIX
                             NGfc2RelNests nestRel = new NGfc2RelNests();
                             nestRel.addRelatedObjects(unitEdoId);
                             nestRel.setRelatingObject(edoId);
-                            m_ModelExporter.Writer.WriteEntity((Entity)nestRel);
+                            m_ModelExporter.Writer.WriteEntity(nestRel);
                         }
                         NGfc2RelDefinesByElement definesByElement = new NGfc2RelDefinesByElement();
                         definesByElement.setRelatingElement(eleId);
                         definesByElement.addRelatedObjects(edoId);
-                        m_ModelExporter.Writer.WriteEntity((Entity)definesByElement);
+                        m_ModelExporter.Writer.WriteEntity(definesByElement);
                         intList.Add(edoId);
                     }
                     m_EdoIds.AddRange(intList);
@@ -200,7 +200,7 @@ namespace RevitExport.FENSALIX
                     double num1 = GfcStripFDExportContext.m_ListHeight[index] * 304.8 / 1000.0;
                     // Adding index times 1E-06 keeps the bottom elevations of units with equal
                     // height distinct, e.g. the second unit sits 0.000001 higher.
-                    double num2 = num1 + (double)index * 1E-06;
+                    double num2 = num1 + index * 1E-06;
                     unit.setBottomElev(num2);
                 }
                 else
@@ -211,20 +211,20 @@ namespace RevitExport.FENSALIX
                     // With several faces each section is written separately; a single rectangular
                     // section is written once and its id reused from the shared cache.
                     if (list.Count > 1)
-                        num1 = m_ModelExporter.Writer.WriteEntity((Entity)m_Section);
+                        num1 = m_ModelExporter.Writer.WriteEntity(m_Section);
                     else if (m_Section is GfcRectangleSection)
                     {
                         var confUnitShape = m_Section as GfcRectangleSection;
                         if (!RelationshipCenter.GetInstance().Caches.ContainsKey(confUnitShape))
                         {
-                            num1 = m_ModelExporter.Writer.WriteEntity((Entity)confUnitShape);
+                            num1 = m_ModelExporter.Writer.WriteEntity(confUnitShape);
                             RelationshipCenter.GetInstance().Caches.Add(confUnitShape, num1);
                         }
                         else
                             num1 = RelationshipCenter.GetInstance().Caches[confUnitShape];
                     }
                     else
-                        num1 = m_ModelExporter.Writer.WriteEntity((Entity)m_Section);
+                        num1 = m_ModelExporter.Writer.WriteEntity(m_Section);
                     unit.setSection(num1);
                 }
                 // The unit id is assigned here and recorded on the element before the unit is
@@ -237,7 +237,7 @@ namespace RevitExport.FENSALIX
                 NGfc2RelAggregates gfc2RelAggregates = new NGfc2RelAggregates();
                 gfc2RelAggregates.setRelatingObject(id);
                 gfc2RelAggregates.addRelatedObjects(num3);
-                m_ModelExporter.Writer.WriteEntity((Entity)gfc2RelAggregates);
+                m_ModelExporter.Writer.WriteEntity(gfc2RelAggregates);
             }
             return intList;
         }
@@ -258,18 +258,18 @@ namespace RevitExport.FENSALIX
             // the curve alone.
             gfc2SectionLineShape.setMirrorFlag(false);
             gfc2SectionLineShape.setAngle(0.0);
-            gfcLineStripFdUnit.setShape(m_ModelExporter.Writer.WriteEntity((Entity)gfc2SectionLineShape));
-            int num1 = m_ModelExporter.Writer.WriteEntity((Entity)gfcLineStripFdUnit);
+            gfcLineStripFdUnit.setShape(m_ModelExporter.Writer.WriteEntity(gfc2SectionLineShape));
+            int num1 = m_ModelExporter.Writer.WriteEntity(gfcLineStripFdUnit);
             int id = m_Floor.Id;
             NGfc2RelAggregates gfc2RelAggregates = new NGfc2RelAggregates();
             gfc2RelAggregates.setRelatingObject(id);
             gfc2RelAggregates.addRelatedObjects(num1);
-            m_ModelExporter.Writer.WriteEntity((Entity)gfc2RelAggregates);
+            m_ModelExporter.Writer.WriteEntity(gfc2RelAggregates);
             NGfc2RelDefinesByElement relDefinesByElement = new NGfc2RelDefinesByElement();
             // Each copy is linked back to its defining unit element.
             relDefinesByElement.setRelatingElement(unitElemID);
             relDefinesByElement.addRelatedObjects(num1);
-            m_ModelExporter.Writer.WriteEntity((Entity)relDefinesByElement);
+            m_ModelExporter.Writer.WriteEntity(relDefinesByElement);
             return num1;
         }
     }

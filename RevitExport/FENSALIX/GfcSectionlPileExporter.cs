@@ -86,7 +86,7 @@ namespace RevitExport.FENSALIX
                             pNormal = new XYZ(pNormal.X, -pNormal.Y, pNormal.Z);
                         }
                         if (null != pNormal)
-                            pInsert = (inst as Instance).GetTotalTransform().OfPoint(pNormal);
+                            pInsert = inst.GetTotalTransform().OfPoint(pNormal);
                     }
                 }
             }

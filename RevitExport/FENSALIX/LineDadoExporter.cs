@@ -37,7 +37,7 @@ namespace RevitExport.FENSALIX
             double axisOffset = m_BLeft ? m_Thickness * 304.8 : 0;
             m_GfcElement.setAxisOffset(m_BLeft ? (axisOffset < 50 ? 50 : axisOffset) : axisOffset); 
 
-            (m_GfcElement as NGfc2Dado).setInnerOuterFlag(m_BLeft && HostOutFlag ? NGfc2InnerOuterFlag.NGfc2InnerOuterFlag_Inner : NGfc2InnerOuterFlag.NGfc2InnerOuterFlag_Outter);                       
+            m_GfcElement.setInnerOuterFlag(m_BLeft && HostOutFlag ? NGfc2InnerOuterFlag.NGfc2InnerOuterFlag_Inner : NGfc2InnerOuterFlag.NGfc2InnerOuterFlag_Outter);                       
         }
 
         protected override  List<NGfc2LineShape> createShape(Element element, Transform transform)
@@ -101,9 +101,9 @@ namespace RevitExport.FENSALIX
             // An interior dado gets the outer-face flag and an exterior one the inner-face flag;
             // this mapping is not the same as the one in GfcLineDadoExporter.
             if (lineDado.Interior)
-                (_gfcElement as NGfc2Dado).setInnerOuterFlag(NGfc2InnerOuterFlag.NGfc2InnerOuterFlag_Outter);
+                _gfcElement.setInnerOuterFlag(NGfc2InnerOuterFlag.NGfc2InnerOuterFlag_Outter);
             else
-                (_gfcElement as NGfc2Dado).setInnerOuterFlag(NGfc2InnerOuterFlag.NGfc2InnerOuterFlag_Inner);
+                _gfcElement.setInnerOuterFlag(NGfc2InnerOuterFlag.NGfc2InnerOuterFlag_Inner);
         }
 
         protected override List<NGfc2LineShape> createShape()

@@ -167,7 +167,7 @@ namespace RevitExport.FENSALIX.ExportFoundation
             int count = gFloorArr.Count;
             for (int i = 0; i < count; ++i)
             {
-                var floor = gFloorArr[i] as GFloor;
+                var floor = gFloorArr[i];
                 if (floor.FirstFloor)
                 {
                     index = i;
@@ -202,7 +202,7 @@ namespace RevitExport.FENSALIX.ExportFoundation
                     startId = 1;
                 }
 
-                var floor = gFloorArr[j] as GFloor;
+                var floor = gFloorArr[j];
 
                 string protectThickness = string.Empty;
                 string concreteGrade = string.Empty;

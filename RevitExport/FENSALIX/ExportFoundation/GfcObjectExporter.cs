@@ -149,7 +149,7 @@ namespace RevitExport.FENSALIX.ExportFoundation
                 }
                 else
                 {
-                    var floorName = floorBp.Key as GFloor;
+                    var floorName = floorBp.Key;
                     if (floorBp.Value.Contains(_curElement.Id.IntegerValue))
                     {
                         return floorName;
