@@ -145,10 +145,10 @@ namespace RevitExport.FENSALIX
                     {
                         m_dTop = resFaceInfo.First().Z;
                         // Converts feet to metres: 10 ft × 304.8 / 1000 = 3.048 m.
-                        m_dTop = m_dTop * 304.8 / 1000;
+                        m_dTop = m_dTop * ExportUtils.MMSCALE / 1000;
 
                         m_dBottom = resFaceInfo.Last().Z;
-                        m_dBottom = m_dBottom * 304.8 / 1000;
+                        m_dBottom = m_dBottom * ExportUtils.MMSCALE / 1000;
 
                         // Metres back to millimetres: a top of 3.048 m and a bottom of 2.048 m
                         // give 1000.
@@ -172,13 +172,13 @@ namespace RevitExport.FENSALIX
                 {
                     Level topLevel = (Level)element.Document.GetElement(p_top.AsElementId());
                     //板顶标高
-                    m_dTop = topLevel.Elevation * 304.8 / 1000 + p_tOffs.AsDouble() * 304.8 / 1000; //unit:m
+                    m_dTop = topLevel.Elevation * ExportUtils.MMSCALE / 1000 + p_tOffs.AsDouble() * ExportUtils.MMSCALE / 1000; //unit:m
                 }
                 else
                 {
                     if (null != boundingBox)
                     {
-                        m_dTop = boundingBox.Max.Z * 304.8 / 1000; //unit:m
+                        m_dTop = boundingBox.Max.Z * ExportUtils.MMSCALE / 1000; //unit:m
                     }
                 }
 
@@ -186,13 +186,13 @@ namespace RevitExport.FENSALIX
                 {
                     Level primaryLevel = (Level)element.Document.GetElement(p_bottom.AsElementId());
                     //板底标高
-                    m_dBottom = primaryLevel.Elevation * 304.8 / 1000 + p_bOffs.AsDouble() * 304.8 / 1000; //unit:m
+                    m_dBottom = primaryLevel.Elevation * ExportUtils.MMSCALE / 1000 + p_bOffs.AsDouble() * ExportUtils.MMSCALE / 1000; //unit:m
                 }
                 else
                 {
                     if (null != boundingBox)
                     {
-                        m_dBottom = boundingBox.Min.Z * 304.8 / 1000; //unit:m
+                        m_dBottom = boundingBox.Min.Z * ExportUtils.MMSCALE / 1000; //unit:m
                     }
                 }
                 m_Height = (m_dTop - m_dBottom) * 1000.0;
@@ -218,7 +218,7 @@ namespace RevitExport.FENSALIX
                         {
                             // Converted to whole millimetres, so the comparison and subtraction
                             // below work in the same unit as m_Height.
-                            height = (int)Math.Round(Math.Abs(cbox.Max.Z - cbox.Min.Z) * 304.8);
+                            height = (int)Math.Round(Math.Abs(cbox.Max.Z - cbox.Min.Z) * ExportUtils.MMSCALE);
                         }
                     }
                     if (m_Height > height)

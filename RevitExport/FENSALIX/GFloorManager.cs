@@ -175,7 +175,7 @@ namespace RevitExport.FENSALIX
 
                     // Midpoint of the curve's height, e.g. ends at 0 ft and 10 ft give 5 ft, or
                     // 1.524 m.
-                    elevation = (Math.Min(ssp.Z, sep.Z) + Math.Abs(ssp.Z - sep.Z) / 2) * 304.8 / 1000;
+                    elevation = (Math.Min(ssp.Z, sep.Z) + Math.Abs(ssp.Z - sep.Z) / 2) * ExportUtils.MMSCALE / 1000;
                 }
             }
            
@@ -223,7 +223,7 @@ namespace RevitExport.FENSALIX
 
                     // Unlike the private overload, a curve uses its lower end rather than its
                     // midpoint.
-                    elevation = Math.Min(ssp.Z, sep.Z) * 304.8 / 1000;
+                    elevation = Math.Min(ssp.Z, sep.Z) * ExportUtils.MMSCALE / 1000;
                 }
             }
            

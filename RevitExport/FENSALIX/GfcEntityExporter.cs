@@ -459,7 +459,7 @@ namespace RevitExport.FENSALIX
             // from feet to millimetres, e.g. 10 ft becomes 3048 mm.
             if (element is FamilyInstance)
                 gfc2Solid.setLocalCoordinate(GfcGeometryExporter.ExportCoordinates3d(m_ModelExporter.Writer,
-                    transform.BasisX, transform.BasisY, transform.BasisZ, transform.Origin * 304.8));
+                    transform.BasisX, transform.BasisY, transform.BasisZ, transform.Origin * ExportUtils.MMSCALE));
 
             list.Add(gfc2Solid);
 

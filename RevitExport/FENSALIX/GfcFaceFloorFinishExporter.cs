@@ -44,7 +44,7 @@ namespace RevitExport.FENSALIX
                 surfaceInfos.AddRange(SlabOperation.GetFloorSurfaceInfo(element, false));
                 if (0 != surfaceInfos.Count)
                 {
-                    m_Thickness = surfaceInfos[0].Thickness * 304.8;
+                    m_Thickness = surfaceInfos[0].Thickness * ExportUtils.MMSCALE;
                     m_GfcElement.setName(GfcCommonExporter.ExportString(m_ModelExporter.Writer, surfaceInfos[0].Name));
                 }
             }

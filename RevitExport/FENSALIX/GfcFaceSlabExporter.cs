@@ -40,7 +40,7 @@ namespace RevitExport.FENSALIX
                 // Exterior layer thickness comes in feet; times 304.8 gives millimetres, divided
                 // by 1000 gives metres. For example, 0.1 ft becomes 30.48 mm, which lowers the
                 // elevation by 0.03048.
-                downElev = downElev - FaceUtils.GetExteriorLayersThickness(elem) * 304.8 / 1000;
+                downElev = downElev - FaceUtils.GetExteriorLayersThickness(elem) * ExportUtils.MMSCALE / 1000;
             }
             // The value written is relative to the owning floor's elevation, not absolute.
             m_GfcElement.setTopElev(GfcCommonExporter.ExportElev(m_ModelExporter.Writer, downElev, "层底标高"));

@@ -65,10 +65,10 @@ namespace RevitExport.FENSALIX
                 }
             }
 
-            m_GfcElement.setThickness(Convert.ToInt32(thickness * 304.8));
+            m_GfcElement.setThickness(Convert.ToInt32(thickness * ExportUtils.MMSCALE));
             // The offset is half the rounded millimetre thickness with integer division, e.g. 301
             // gives 150.
-            m_GfcElement.setAxisOffset(Convert.ToInt32(thickness * 304.8) / 2);
+            m_GfcElement.setAxisOffset(Convert.ToInt32(thickness * ExportUtils.MMSCALE) / 2);
 
             // Elevation ids are also kept in fields for later use by other steps, relative to the
             // floor in metres.

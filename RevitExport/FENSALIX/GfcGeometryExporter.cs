@@ -24,8 +24,8 @@ namespace RevitExport.FENSALIX
         {
             GfcVector2d vector2D = new GfcVector2d();
 
-            vector2D.setX(Math.Round(pSrc.X * 304.8, 8));
-            vector2D.setY(Math.Round(pSrc.Y * 304.8, 8));
+            vector2D.setX(Math.Round(pSrc.X * ExportUtils.MMSCALE, 8));
+            vector2D.setY(Math.Round(pSrc.Y * ExportUtils.MMSCALE, 8));
             int cacheID = -1;
             // Reuse depends on value equality of GfcVector2d in the shared Caches map; an equal
             // point returns the index written the first time.
@@ -46,8 +46,8 @@ namespace RevitExport.FENSALIX
             pSrc = transform.OfPoint(pSrc);
             GfcVector2d vector2D = new GfcVector2d();
 
-            vector2D.setX(Math.Round(pSrc.X * 304.8, 8));
-            vector2D.setY(Math.Round(pSrc.Y * 304.8, 8));
+            vector2D.setX(Math.Round(pSrc.X * ExportUtils.MMSCALE, 8));
+            vector2D.setY(Math.Round(pSrc.Y * ExportUtils.MMSCALE, 8));
             int cacheID = -1;
             if (RelationshipCenter.GetInstance().Caches.ContainsKey(vector2D))
             {
@@ -75,11 +75,11 @@ namespace RevitExport.FENSALIX
         /// </summary>
         public static int ExportVector2d(GfcWriter pWriter, RevitGeometryUtil.Pt2D pt, Transform transform)
         {
-            XYZ pSrc = new XYZ(pt.X / 304.8, pt.Y / 304.8, 0);
+            XYZ pSrc = new XYZ(pt.X / ExportUtils.MMSCALE, pt.Y / ExportUtils.MMSCALE, 0);
             pSrc = transform.OfPoint(pSrc);
             GfcVector2d vector2D = new GfcVector2d();
-            vector2D.setX(Math.Round(pSrc.X * 304.8, 8));
-            vector2D.setY(Math.Round(pSrc.Y * 304.8, 8));
+            vector2D.setX(Math.Round(pSrc.X * ExportUtils.MMSCALE, 8));
+            vector2D.setY(Math.Round(pSrc.Y * ExportUtils.MMSCALE, 8));
             int cacheID = -1;
             cacheID = pWriter.WriteEntity(vector2D);
             return cacheID;
@@ -92,9 +92,9 @@ namespace RevitExport.FENSALIX
         {
             GfcVector3d vector3D = new GfcVector3d();
 
-            vector3D.setX(Math.Round(pSrc.X * 304.8, 8));
-            vector3D.setY(Math.Round(pSrc.Y * 304.8, 8));
-            vector3D.setZ(Math.Round(pSrc.Z * 304.8, 8));
+            vector3D.setX(Math.Round(pSrc.X * ExportUtils.MMSCALE, 8));
+            vector3D.setY(Math.Round(pSrc.Y * ExportUtils.MMSCALE, 8));
+            vector3D.setZ(Math.Round(pSrc.Z * ExportUtils.MMSCALE, 8));
 
             int cacheID = -1;
 
@@ -107,9 +107,9 @@ namespace RevitExport.FENSALIX
         {
             GfcVector3d vector3D = new GfcVector3d();
             pSrc = transform.OfPoint(pSrc);
-            vector3D.setX(Math.Round(pSrc.X * 304.8, 8));
-            vector3D.setY(Math.Round(pSrc.Y * 304.8, 8));
-            vector3D.setZ(Math.Round(pSrc.Z * 304.8, 8));
+            vector3D.setX(Math.Round(pSrc.X * ExportUtils.MMSCALE, 8));
+            vector3D.setY(Math.Round(pSrc.Y * ExportUtils.MMSCALE, 8));
+            vector3D.setZ(Math.Round(pSrc.Z * ExportUtils.MMSCALE, 8));
 
             int cacheID = -1;
 
@@ -155,8 +155,8 @@ namespace RevitExport.FENSALIX
         public static int ExportIntervald(GfcWriter pWriter, double min, double max)
         {
             NGfc2Intervald interval = new NGfc2Intervald();
-            interval.setMin(min * 304.8);
-            interval.setMax(max * 304.8);
+            interval.setMin(min * ExportUtils.MMSCALE);
+            interval.setMax(max * ExportUtils.MMSCALE);
             return pWriter.WriteEntity(interval);
         }
 
@@ -251,12 +251,12 @@ namespace RevitExport.FENSALIX
         {
             NGfc2Line2d line = new NGfc2Line2d();
             NGfc2Vector2d pt_start = new NGfc2Vector2d();
-            pt_start.setX(Math.Round(ptStart.X * 304.8, 8));
-            pt_start.setY(Math.Round(ptStart.Y * 304.8, 8));
+            pt_start.setX(Math.Round(ptStart.X * ExportUtils.MMSCALE, 8));
+            pt_start.setY(Math.Round(ptStart.Y * ExportUtils.MMSCALE, 8));
 
             NGfc2Vector2d pt_end = new NGfc2Vector2d();
-            pt_end.setX(Math.Round(ptEnd.X * 304.8, 8));
-            pt_end.setY(Math.Round(ptEnd.Y * 304.8, 8));
+            pt_end.setX(Math.Round(ptEnd.X * ExportUtils.MMSCALE, 8));
+            pt_end.setY(Math.Round(ptEnd.Y * ExportUtils.MMSCALE, 8));
 
             line.setStartPt(pWriter.WriteEntity(pt_start));
             line.setEndPt(pWriter.WriteEntity(pt_end));
@@ -267,12 +267,12 @@ namespace RevitExport.FENSALIX
         {
             NGfc2Line2d line = new NGfc2Line2d();
             NGfc2Vector2d pt_start = new NGfc2Vector2d();
-            pt_start.setX(Math.Round(ptStart.X * 304.8, 8));
-            pt_start.setY(Math.Round(ptStart.Y * 304.8, 8));
+            pt_start.setX(Math.Round(ptStart.X * ExportUtils.MMSCALE, 8));
+            pt_start.setY(Math.Round(ptStart.Y * ExportUtils.MMSCALE, 8));
 
             NGfc2Vector2d pt_end = new NGfc2Vector2d();
-            pt_end.setX(Math.Round(ptEnd.X * 304.8, 8));
-            pt_end.setY(Math.Round(ptEnd.Y * 304.8, 8));
+            pt_end.setX(Math.Round(ptEnd.X * ExportUtils.MMSCALE, 8));
+            pt_end.setY(Math.Round(ptEnd.Y * ExportUtils.MMSCALE, 8));
 
             line.setStartPt(pWriter.WriteEntity(pt_start));
             line.setEndPt(pWriter.WriteEntity(pt_end));
@@ -287,14 +287,14 @@ namespace RevitExport.FENSALIX
             XYZ ptEnd = pSrc.GetEndPoint(1);
 
             NGfc2Vector3d pt_start = new NGfc2Vector3d();
-            pt_start.setX(Math.Round(ptStart.X * 304.8, 8));
-            pt_start.setY(Math.Round(ptStart.Y * 304.8, 8));
-            pt_start.setZ(Math.Round(ptStart.Z * 304.8, 8));
+            pt_start.setX(Math.Round(ptStart.X * ExportUtils.MMSCALE, 8));
+            pt_start.setY(Math.Round(ptStart.Y * ExportUtils.MMSCALE, 8));
+            pt_start.setZ(Math.Round(ptStart.Z * ExportUtils.MMSCALE, 8));
 
             NGfc2Vector3d pt_end = new NGfc2Vector3d();
-            pt_end.setX(Math.Round(ptEnd.X * 304.8, 8));
-            pt_end.setY(Math.Round(ptEnd.Y * 304.8, 8));
-            pt_end.setZ(Math.Round(ptEnd.Z * 304.8, 8));
+            pt_end.setX(Math.Round(ptEnd.X * ExportUtils.MMSCALE, 8));
+            pt_end.setY(Math.Round(ptEnd.Y * ExportUtils.MMSCALE, 8));
+            pt_end.setZ(Math.Round(ptEnd.Z * ExportUtils.MMSCALE, 8));
 
             // The endpoint with the lower Z is always written first; when both Z values are equal
             // the original end comes first.
@@ -315,7 +315,7 @@ namespace RevitExport.FENSALIX
         {
             NGfc2Arc2d arc2d = new NGfc2Arc2d();
             arc2d.setCenterPt(ExportVector2d(pWriter, arc.Center));
-            arc2d.setRadius(Math.Round(arc.Radius * 304.8, 8));
+            arc2d.setRadius(Math.Round(arc.Radius * ExportUtils.MMSCALE, 8));
 
             int nArcType = GeometryUtil.GetArcType(arc);
             //全部转换为逆时针方向的圆弧
@@ -369,8 +369,8 @@ namespace RevitExport.FENSALIX
 
             // The range is arc length in millimetres, signed by clockSign; radius 1 ft over 0..π/2
             // gives 0..478.78 for a counter-clockwise arc.
-            double dMin = sAngle * arc.Radius * 304.8 * clockSign;
-            double dMax = eAngle * arc.Radius * 304.8 * clockSign;
+            double dMin = sAngle * arc.Radius * ExportUtils.MMSCALE * clockSign;
+            double dMax = eAngle * arc.Radius * ExportUtils.MMSCALE * clockSign;
             interval.setMin(dMin);
             interval.setMax(dMax);
 
@@ -387,7 +387,7 @@ namespace RevitExport.FENSALIX
         {
             NGfc2Arc2d arc2d = new NGfc2Arc2d();
             arc2d.setCenterPt(ExportVector2d(pWriter, arc.Center));
-            arc2d.setRadius(Math.Round(arc.Radius * 304.8, 8));
+            arc2d.setRadius(Math.Round(arc.Radius * ExportUtils.MMSCALE, 8));
             int nArcType = GeometryUtil.GetArcType(arc);
             //全部转换为逆时针方向的圆弧
             double clockSign = (nArcType % 2 == 0 ? -1 : 1);
@@ -437,8 +437,8 @@ namespace RevitExport.FENSALIX
             }
 
 
-            double dMin = sAngle * arc.Radius * 304.8 * clockSign;
-            double dMax = eAngle * arc.Radius * 304.8 * clockSign;
+            double dMin = sAngle * arc.Radius * ExportUtils.MMSCALE * clockSign;
+            double dMax = eAngle * arc.Radius * ExportUtils.MMSCALE * clockSign;
             interval.setMin(dMin);
             interval.setMax(dMax);
 
@@ -546,8 +546,8 @@ namespace RevitExport.FENSALIX
 
             // The range is scaled by RadiusX only and signed by check, not by clockSign; if both
             // directions round Y to 0, the range becomes 0.
-            double dMin = sAngle * pSrc.RadiusX * 304.8 * check;
-            double dMax = eAngle * pSrc.RadiusX * 304.8 * check;
+            double dMin = sAngle * pSrc.RadiusX * ExportUtils.MMSCALE * check;
+            double dMax = eAngle * pSrc.RadiusX * ExportUtils.MMSCALE * check;
             interval.setMin(dMin);
             interval.setMax(dMax);
 
@@ -622,7 +622,7 @@ namespace RevitExport.FENSALIX
             NGfc2SpiralLine2d spiralLine2d = new NGfc2SpiralLine2d();
             // BasePoint is scaled here because ExportCoordinates3d writes its origin without
             // conversion.
-            spiralLine2d.setCoord(ExportCoordinates3d(pWriter, pSrc.XVector, pSrc.YVector, pSrc.ZVector, pSrc.BasePoint * 304.8));
+            spiralLine2d.setCoord(ExportCoordinates3d(pWriter, pSrc.XVector, pSrc.YVector, pSrc.ZVector, pSrc.BasePoint * ExportUtils.MMSCALE));
             spiralLine2d.setRadius(UnitConverter.CovertFromAPI(pSrc.Radius, DisplayUnitType.DUT_MILLIMETERS));
             bool rightClockWise = pSrc.IsRightHanded;
             //全部转换为逆时针方向的圆弧
@@ -752,7 +752,7 @@ namespace RevitExport.FENSALIX
         public static int ExportSpiralLine3d(GfcWriter pWriter, CylindricalHelix pSrc)
         {
             NGfc2SpiralLine3d spiralLine3d = new NGfc2SpiralLine3d();
-            spiralLine3d.setCoord(ExportCoordinates3d(pWriter, pSrc.XVector, pSrc.YVector, pSrc.ZVector, pSrc.BasePoint * 304.8));
+            spiralLine3d.setCoord(ExportCoordinates3d(pWriter, pSrc.XVector, pSrc.YVector, pSrc.ZVector, pSrc.BasePoint * ExportUtils.MMSCALE));
             spiralLine3d.setRadius(UnitConverter.CovertFromAPI(pSrc.Radius, DisplayUnitType.DUT_MILLIMETERS));
             bool rightClockWise = pSrc.IsRightHanded;
             //全部转换为逆时针方向的圆弧
@@ -838,7 +838,7 @@ namespace RevitExport.FENSALIX
             // shorter than the radius, the root is NaN.
             double dHeight = Math.Sqrt(dEdgeLength * dEdgeLength - dRadius * dRadius);
 
-            bevel.setHeight(dHeight * 304.8);
+            bevel.setHeight(dHeight * ExportUtils.MMSCALE);
 
             foreach (EdgeArray edgeArray in pSrc.EdgeLoops)
             {
@@ -853,7 +853,7 @@ namespace RevitExport.FENSALIX
                         transform.BasisZ = arc.Normal;
                         transform.Origin = arc.Center;
                         Curve curve = arc.CreateTransformed(transform.Inverse);
-                        bevel.setCoord(ExportCoordinates3d(pWriter, transform.BasisX, transform.BasisY, transform.BasisZ, transform.Origin * 304.8));
+                        bevel.setCoord(ExportCoordinates3d(pWriter, transform.BasisX, transform.BasisY, transform.BasisZ, transform.Origin * ExportUtils.MMSCALE));
                         bevel.setCurve(ExportCurve2d(pWriter, curve));
                         // Only the first arc sets the frame; break leaves the inner loop only, so
                         // an arc in a later loop overwrites the frame and curve.
@@ -882,7 +882,7 @@ namespace RevitExport.FENSALIX
                         transform.BasisZ = arc.Normal;
                         transform.Origin = arc.Center;
                         Curve curve = arc.CreateTransformed(transform.Inverse);
-                        cylinder.setCoord(ExportCoordinates3d(pWriter, transform.BasisX, transform.BasisY, transform.BasisZ, transform.Origin * 304.8));
+                        cylinder.setCoord(ExportCoordinates3d(pWriter, transform.BasisX, transform.BasisY, transform.BasisZ, transform.Origin * ExportUtils.MMSCALE));
                         cylinder.setCurve(ExportCurve2d(pWriter, curve));
                         // The break only ends the current loop, so a later loop with an arc
                         // replaces coord and curve.

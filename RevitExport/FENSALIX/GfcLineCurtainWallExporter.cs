@@ -48,10 +48,10 @@ namespace RevitExport.FENSALIX
 
             // Revit lengths are in feet; 304.8 converts to millimetres and the result is rounded
             // to an integer, e.g. 0.656 ft gives 200 mm.
-            m_GfcElement.setThickness(Convert.ToInt32(thickness * 304.8));
+            m_GfcElement.setThickness(Convert.ToInt32(thickness * ExportUtils.MMSCALE));
             // The axis offset is half the thickness in millimetres, left unrounded here, so 0.65
             // ft gives 99.06 rather than a whole number.
-            m_GfcElement.setAxisOffset(thickness * 304.8 / 2);
+            m_GfcElement.setAxisOffset(thickness * ExportUtils.MMSCALE / 2);
 
             // Elevations are absolute Z converted from feet to metres (×0.3048) and written as
             // strings, not relative to the floor as in the shear-wall exporters.

@@ -113,7 +113,7 @@ namespace RevitExport.FENSALIX
                 }
 
                 //默认换算成毫米
-                m_GfcElement.setHeight(Math.Round(height * 304.8, 0));
+                m_GfcElement.setHeight(Math.Round(height * ExportUtils.MMSCALE, 0));
                 // Distance is always 200; GetDistance is not used.
                 m_GfcElement.setDistance(200);
                 m_GfcElement.setStartPtBottomElev(GfcCommonExporter.ExportElev(m_ModelExporter.Writer, m_StartBottomElev, "层底标高"));

@@ -37,7 +37,7 @@ namespace RevitExport.FENSALIX
                 {
                     // Revit widths are in feet; 304.8 converts to millimetres, rounded to a whole
                     // number, e.g. 0.164 ft gives 50 mm.
-                    thickness = Convert.ToInt32(wallType.Width * 304.8);
+                    thickness = Convert.ToInt32(wallType.Width * ExportUtils.MMSCALE);
                 }
                 if (m_HostWall is FamilyInstance || m_HostWall is FaceWall)
                 {
@@ -58,7 +58,7 @@ namespace RevitExport.FENSALIX
             else
             {
                 name = m_SurfaceInfo.Name;
-                thickness = Convert.ToInt32(m_SurfaceInfo.Thickness * 304.8);
+                thickness = Convert.ToInt32(m_SurfaceInfo.Thickness * ExportUtils.MMSCALE);
                 m_Curve = m_SurfaceInfo.Location.CreateTransformed(data.Transform);
                 // Clips the layer line to the host curve's extent, then flips it if needed so both
                 // run the same way; the left/right test below assumes matching direction.

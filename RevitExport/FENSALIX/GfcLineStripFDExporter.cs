@@ -197,7 +197,7 @@ namespace RevitExport.FENSALIX
                 {
                     // The height is converted from feet to metres by multiplying by 304.8 and
                     // dividing by 1000. For example, 1 ft becomes 0.3048 m.
-                    double num1 = GfcStripFDExportContext.m_ListHeight[index] * 304.8 / 1000.0;
+                    double num1 = GfcStripFDExportContext.m_ListHeight[index] * ExportUtils.MMSCALE / 1000.0;
                     // Adding index times 1E-06 keeps the bottom elevations of units with equal
                     // height distinct, e.g. the second unit sits 0.000001 higher.
                     double num2 = num1 + index * 1E-06;

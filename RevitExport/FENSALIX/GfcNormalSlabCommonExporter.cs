@@ -68,7 +68,7 @@ namespace RevitExport.FENSALIX
                                                    _curGSlab.ObliqueMatrix.BasisX,
                                                    _curGSlab.ObliqueMatrix.BasisY,
                                                    _curGSlab.ObliqueMatrix.BasisZ,
-                                                   _curGSlab.ObliqueMatrix.Origin * 304.8);
+                                                   _curGSlab.ObliqueMatrix.Origin * ExportUtils.MMSCALE);
                         shape.setLocalCoordinate(localCoordId);
                     }
                     loops.Clear();
@@ -99,7 +99,7 @@ namespace RevitExport.FENSALIX
                                    _curGSlab.ObliqueMatrix.BasisX,
                                    _curGSlab.ObliqueMatrix.BasisY,
                                    _curGSlab.ObliqueMatrix.BasisZ,
-                                   _curGSlab.ObliqueMatrix.Origin * 304.8);
+                                   _curGSlab.ObliqueMatrix.Origin * ExportUtils.MMSCALE);
                     shape.setLocalCoordinate(localCoordId2);
                     loops.Clear();
                     loops.AddRange(_curGSlab.CurveLoops);
@@ -110,7 +110,7 @@ namespace RevitExport.FENSALIX
             }
             // Thickness in feet to millimetres, rounded, e.g. 0.5 ft * 304.8 = 152.4, stored as
             // 152.
-            shape.setThickness(Math.Round(_curGSlab.Thickness * 304.8));
+            shape.setThickness(Math.Round(_curGSlab.Thickness * ExportUtils.MMSCALE));
             gfcShapes.Add(shape);
             return gfcShapes;
         }

@@ -74,8 +74,8 @@ namespace RevitExport.FENSALIX
 			}
 			_gfcElement.setSection(value);
 			_gfcElement.setOutside(gSump.Outside.First());
-			_gfcElement.setBottomSlabThick(gSump.BottomSlabThick * 304.8);
-			_gfcElement.setSlabTopElev(GfcCommonExporter.ExportString(_exporter.GfcFileWriter, (gSump.SlabTopElev * 304.8 / 1000.0).ToString()));
+			_gfcElement.setBottomSlabThick(gSump.BottomSlabThick * ExportUtils.MMSCALE);
+			_gfcElement.setSlabTopElev(GfcCommonExporter.ExportString(_exporter.GfcFileWriter, (gSump.SlabTopElev * ExportUtils.MMSCALE / 1000.0).ToString()));
 			NGfc2SumpWideSlopeInput gfcSumpWideSlopeInput = new NGfc2SumpWideSlopeInput();
 			gfcSumpWideSlopeInput.setBottomWide(gSump.BottomWide.First());
 			_gfcElement.setSlopeInput(_exporter.GfcFileWriter.WriteEntity(gfcSumpWideSlopeInput));

@@ -212,9 +212,9 @@ namespace RevitExport.FENSALIX
                     if (dataXYZs.Count >= 2)
                     {
                         m_dTop = dataXYZs.First().Z;
-                        m_dTop *= 304.8;
+                        m_dTop *= ExportUtils.MMSCALE;
                         m_dBottom = dataXYZs.Last().Z;
-                        m_dBottom *= 304.8;
+                        m_dBottom *= ExportUtils.MMSCALE;
                         m_Height = m_dTop - m_dBottom;
                         succeed = true;
 
@@ -233,21 +233,21 @@ namespace RevitExport.FENSALIX
 
                 if (topelev != null)
                 {
-                    m_dTop = topelev.AsDouble() * 304.8;
+                    m_dTop = topelev.AsDouble() * ExportUtils.MMSCALE;
                 }
                 else if (boundingbox != null)
                 {
-                    m_dTop = boundingbox.Max.Z * 304.8;
+                    m_dTop = boundingbox.Max.Z * ExportUtils.MMSCALE;
                 }
 
                 if (underlelev != null)
                 {
-                    m_dBottom = underlelev.AsDouble() * 304.8;
+                    m_dBottom = underlelev.AsDouble() * ExportUtils.MMSCALE;
                 }
                 else if (boundingbox != null)
                 {
 
-                    m_dBottom = boundingbox.Min.Z * 304.8;
+                    m_dBottom = boundingbox.Min.Z * ExportUtils.MMSCALE;
                 }
 
                 // The height is set even from fallback values, so it may be zero or negative when

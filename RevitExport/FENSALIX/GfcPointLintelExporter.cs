@@ -117,7 +117,7 @@ namespace RevitExport.FENSALIX
             double wallThickness = 0;
             Parameter parameter = wall.WallType.get_Parameter(BuiltInParameter.WALL_ATTR_WIDTH_PARAM);
             if (parameter != null)
-                wallThickness = parameter.AsDouble() * 304.8;
+                wallThickness = parameter.AsDouble() * MathUtil.LinearScale;
             return wallThickness;
         }
 
@@ -132,8 +132,8 @@ namespace RevitExport.FENSALIX
                 Curve curve = locationCurve.Curve;
                 // Feet are converted to metres (times 304.8, divided by 1000); a curve end at Z =
                 // 10 ft gives 3.048 m.
-                double startElev = curve.GetEndPoint(0).Z * 304.8 / 1000;
-                double endElev = curve.GetEndPoint(1).Z * 304.8 / 1000;
+                double startElev = curve.GetEndPoint(0).Z * MathUtil.LinearScale / 1000;
+                double endElev = curve.GetEndPoint(1).Z * MathUtil.LinearScale / 1000;
                  // The top elevation is the average of the two end heights, so a sloped lintel
                  // gets its mid-height.
                  dElev = (startElev + endElev)/2;

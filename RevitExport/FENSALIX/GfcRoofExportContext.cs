@@ -85,11 +85,11 @@ namespace RevitExport.FENSALIX
                 {
                     m_GfcElement.setName(GfcCommonExporter.ExportString(m_ModelExporter.Writer, surfaceInfoList[0].Name));
                 }
-                thickness = FaceUtils.GetExteriorLayersThickness(element) * 304.8;
+                thickness = FaceUtils.GetExteriorLayersThickness(element) * ExportUtils.MMSCALE;
             }
             else
             {
-                thickness = FaceUtils.GetComStructureThickness(element) * 304.8;
+                thickness = FaceUtils.GetComStructureThickness(element) * ExportUtils.MMSCALE;
             }
             // Thickness is in mm and elevation in metres, so dividing by 1000 lowers the top by
             // the thickness, e.g. 120 mm moves it down 0.12 m.
@@ -108,11 +108,11 @@ namespace RevitExport.FENSALIX
             // createElement for the same element.
             if (gldType == "屋面")
             {
-                thickness = FaceUtils.GetComStructureThickness(element) * 304.8;
+                thickness = FaceUtils.GetComStructureThickness(element) * ExportUtils.MMSCALE;
             }
             else
             {
-                thickness = FaceUtils.GetExteriorLayersThickness(element) * 304.8;
+                thickness = FaceUtils.GetExteriorLayersThickness(element) * ExportUtils.MMSCALE;
             }
             List<NGfc2FaceShape> faceShapeList = new List<NGfc2FaceShape>();
             NGfc2FaceShape faceShape = new NGfc2FaceShape();
@@ -184,10 +184,10 @@ namespace RevitExport.FENSALIX
             }
             // The origin is lowered by the offset in millimetres converted to feet here, then
             // the whole origin is multiplied by 304.8 when written.
-            transform.Origin = new XYZ(transform.Origin.X, transform.Origin.Y, transform.Origin.Z - offset / 304.8);
+            transform.Origin = new XYZ(transform.Origin.X, transform.Origin.Y, transform.Origin.Z - offset / ExportUtils.MMSCALE);
             int coordIndex = GfcGeometryExporter.ExportCoordinates3d(writer, transform.BasisX, transform.BasisY,
                                                                      transform.BasisZ,
-                                                                     transform.Origin * 304.8);
+                                                                     transform.Origin * ExportUtils.MMSCALE);
             return coordIndex;
         }
     }

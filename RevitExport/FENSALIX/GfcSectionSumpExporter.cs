@@ -46,8 +46,8 @@ namespace RevitExport.FENSALIX
 			m_GfcElement.setOutside(param.Outside.First());
 			// A factor of 304.8 turns feet into millimetres, then /1000 gives metres, for example
 			// 1 ft gives 0.3048.
-			m_GfcElement.setBottomSlabThick(param.BottomSlabThick * 304.8);
-			m_GfcElement.setSlabTopElev(GfcCommonExporter.ExportString(m_ModelExporter.Writer, (param.SlabTopElev * 304.8 / 1000.0).ToString()));
+			m_GfcElement.setBottomSlabThick(param.BottomSlabThick * ExportUtils.MMSCALE);
+			m_GfcElement.setSlabTopElev(GfcCommonExporter.ExportString(m_ModelExporter.Writer, (param.SlabTopElev * ExportUtils.MMSCALE / 1000.0).ToString()));
 			NGfc2SumpWideSlopeInput gfcSumpWideSlopeInput = new NGfc2SumpWideSlopeInput();
 			gfcSumpWideSlopeInput.setBottomWide(param.BottomWide.First());
 			m_GfcElement.setSlopeInput(m_ModelExporter.Writer.WriteEntity(gfcSumpWideSlopeInput));

@@ -47,8 +47,8 @@ namespace RevitExport.FENSALIX
         protected override void createElement(Element element, GFloor gFloor)
         {
             Transform transform = m_ModelExporter.CurData.Transform;
-            m_TopElev = FaceUtils.GetFaceMaxElev(m_Face, transform) * 304.8 / 1000;
-            m_LowElev = FaceUtils.GetFaceMinElev(m_Face, transform) * 304.8 / 1000;
+            m_TopElev = FaceUtils.GetFaceMaxElev(m_Face, transform) * ExportUtils.MMSCALE / 1000;
+            m_LowElev = FaceUtils.GetFaceMinElev(m_Face, transform) * ExportUtils.MMSCALE / 1000;
             m_Thickness = FaceUtils.GetThickness(element, m_LocalTransform);
         }
 

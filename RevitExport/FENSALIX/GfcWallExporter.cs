@@ -105,10 +105,10 @@ namespace RevitExport.FENSALIX
             m_GfcElement.setMaterial(GfcCommonExporter.ExportString(this.m_ModelExporter.Writer, String.Empty));
             // Thickness goes from feet to whole millimetres; for example 0.656 ft * 304.8 = 199.9,
             // which rounds to 200.
-            m_GfcElement.setThickness(System.Convert.ToInt32(thickness * 304.8));
+            m_GfcElement.setThickness(System.Convert.ToInt32(thickness * ExportUtils.MMSCALE));
             // The axis offset is half the rounded thickness using integer division, so an odd
             // thickness such as 201 mm gives 100.
-            m_GfcElement.setAxisOffset(System.Convert.ToInt32(thickness * 304.8) / 2);
+            m_GfcElement.setAxisOffset(System.Convert.ToInt32(thickness * ExportUtils.MMSCALE) / 2);
 
             // All four corner elevations are relative to the storey and in metres; each id is kept
             // in a field as well as set on the element.
@@ -150,8 +150,8 @@ namespace RevitExport.FENSALIX
                 throw new InvalidOperationException("不支持的墙类型！");
             var normalWall = DrawObj as RevitAnalyzer.RevitConverter.Entity.GWall;
             // Feet to whole millimetres, and the axis offset is half of that integer value.
-            _gfcElement.setThickness(Convert.ToInt32(normalWall.Thickness * 304.8));//设置厚度
-            _gfcElement.setAxisOffset(Convert.ToInt32(normalWall.Thickness * 304.8) / 2);
+            _gfcElement.setThickness(Convert.ToInt32(normalWall.Thickness * ExportUtils.MMSCALE));//设置厚度
+            _gfcElement.setAxisOffset(Convert.ToInt32(normalWall.Thickness * ExportUtils.MMSCALE) / 2);
             // Elevations here are written as strings in metres without subtracting the storey
             // elevation, unlike the storey-relative values used by the other exporters.
             _gfcElement.setEndPtBtmElev(GfcCommonExporter.ExportString(_exporter.GfcFileWriter,Convert.ToString(normalWall.EndBottomPt.Z * 0.3048)));
@@ -214,7 +214,7 @@ namespace RevitExport.FENSALIX
             gfcSolidShp.setBody(BrepGeometry.GetBrepBody(this.m_ModelExporter.Writer, solids));
             // The transform origin is scaled from feet to millimetres (1 ft = 304.8 mm); the basis
             // vectors are unit directions and stay unscaled.
-            gfcSolidShp.setLocalCoordinate(GfcGeometryExporter.ExportCoordinates3d(this.m_ModelExporter.Writer, transform.BasisX, transform.BasisY, transform.BasisZ, transform.Origin * 304.8));
+            gfcSolidShp.setLocalCoordinate(GfcGeometryExporter.ExportCoordinates3d(this.m_ModelExporter.Writer, transform.BasisX, transform.BasisY, transform.BasisZ, transform.Origin * ExportUtils.MMSCALE));
             results.Add(gfcSolidShp);
 
             return results;

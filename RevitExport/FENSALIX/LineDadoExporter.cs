@@ -28,13 +28,13 @@ namespace RevitExport.FENSALIX
             m_GfcElement.setEndPtBottomElev(GfcCommonExporter.ExportElev(m_ModelExporter.Writer, m_EndElev * 0.3048 - m_Floor.Elevation, "层底标高"));
             m_GfcElement.setStartPtBottomElev(GfcCommonExporter.ExportElev(m_ModelExporter.Writer, m_StElev * 0.3048 - m_Floor.Elevation,"层底标高"));
 
-            m_GfcElement.setThickness(Convert.ToInt32(m_Thickness * 304.8));
+            m_GfcElement.setThickness(Convert.ToInt32(m_Thickness * ExportUtils.MMSCALE));
 
-            m_GfcElement.setHeight(m_Height * 304.8);
+            m_GfcElement.setHeight(m_Height * ExportUtils.MMSCALE);
 
             // A dado on the left side is offset by its own thickness, at least 50 mm; one on the
             // right is not offset.
-            double axisOffset = m_BLeft ? m_Thickness * 304.8 : 0;
+            double axisOffset = m_BLeft ? m_Thickness * ExportUtils.MMSCALE : 0;
             m_GfcElement.setAxisOffset(m_BLeft ? (axisOffset < 50 ? 50 : axisOffset) : axisOffset); 
 
             m_GfcElement.setInnerOuterFlag(m_BLeft && HostOutFlag ? NGfc2InnerOuterFlag.NGfc2InnerOuterFlag_Inner : NGfc2InnerOuterFlag.NGfc2InnerOuterFlag_Outter);                       
@@ -93,9 +93,9 @@ namespace RevitExport.FENSALIX
 
             GDado lineDado = DrawObj as GDado;
 
-            _gfcElement.setThickness(Convert.ToInt32(lineDado.Thickness * 304.8));
-            _gfcElement.setAxisOffset(Convert.ToInt32(lineDado.AxisOffset * 304.8));    
-            _gfcElement.setHeight(lineDado.Height * 304.8);          
+            _gfcElement.setThickness(Convert.ToInt32(lineDado.Thickness * ExportUtils.MMSCALE));
+            _gfcElement.setAxisOffset(Convert.ToInt32(lineDado.AxisOffset * ExportUtils.MMSCALE));    
+            _gfcElement.setHeight(lineDado.Height * ExportUtils.MMSCALE);          
             _gfcElement.setEndPtBottomElev(GfcCommonExporter.ExportString(_exporter.GfcFileWriter, Convert.ToString(lineDado.EndBottomPt.Z * 0.3048)));
             _gfcElement.setStartPtBottomElev(GfcCommonExporter.ExportString(_exporter.GfcFileWriter, Convert.ToString(lineDado.StartBottomPt.Z * 0.3048)));
             // An interior dado gets the outer-face flag and an exterior one the inner-face flag;

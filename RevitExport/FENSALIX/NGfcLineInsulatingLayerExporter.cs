@@ -75,9 +75,9 @@ namespace RevitExport.FENSALIX
                 arcInfo.setBasePoint(GfcGeometryExporter.ExportVector2d(_exporter.GfcFileWriter, arc.Center));
                 // Feet to millimetres; the chord is halved because the format stores half its
                 // length.
-                arcInfo.setArchHeight(archHeight * 304.8);
-                arcInfo.setHalfChordLength(archChord / 2 * 304.8);
-                arcInfo.setRadius(radius * 304.8);
+                arcInfo.setArchHeight(archHeight * ExportUtils.MMSCALE);
+                arcInfo.setHalfChordLength(archChord / 2 * ExportUtils.MMSCALE);
+                arcInfo.setRadius(radius * ExportUtils.MMSCALE);
                 arcInfo.setDefineByRadius(false);
                 lineShape.setArcInfo(_exporter.GfcFileWriter.WriteEntity(arcInfo));
             }

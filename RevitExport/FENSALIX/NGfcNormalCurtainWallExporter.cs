@@ -34,11 +34,11 @@ namespace RevitExport.FENSALIX
 
             // Thickness is converted from feet to millimetres and rounded, e.g. 0.82 ft gives 250
             // mm.
-            this._gfcElement.setThickness(Convert.ToInt32(gWall.Thickness * 304.8));
+            this._gfcElement.setThickness(Convert.ToInt32(gWall.Thickness * ExportUtils.MMSCALE));
 
             // The offset is half the rounded thickness using integer division, so 251 mm gives
             // 125.
-            this._gfcElement.setAxisOffset(Convert.ToInt32(gWall.Thickness * 304.8) / 2);
+            this._gfcElement.setAxisOffset(Convert.ToInt32(gWall.Thickness * ExportUtils.MMSCALE) / 2);
 
             // Elevations are absolute Z in metres written as strings.
             this._gfcElement.setEndPtBtmElev(GfcCommonExporter.ExportString(this._exporter.GfcFileWriter, Convert.ToString(gWall.EndBottomPt.Z * 0.3048)));

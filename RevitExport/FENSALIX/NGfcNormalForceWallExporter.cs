@@ -22,9 +22,9 @@ namespace RevitExport.FENSALIX
 
             GWall gWall = this.DrawObj as GWall;
 
-            this._gfcElement.setThickness(Convert.ToInt32(gWall.Thickness * 304.8));
+            this._gfcElement.setThickness(Convert.ToInt32(gWall.Thickness * ExportUtils.MMSCALE));
             // Integer division halves the rounded millimetre thickness.
-            this._gfcElement.setAxisOffset(Convert.ToInt32(gWall.Thickness * 304.8) / 2);
+            this._gfcElement.setAxisOffset(Convert.ToInt32(gWall.Thickness * ExportUtils.MMSCALE) / 2);
 
             this._gfcElement.setEndPtBtmElev(GfcCommonExporter.ExportString(this._exporter.GfcFileWriter, Convert.ToString(gWall.EndBottomPt.Z * 0.3048)));
             this._gfcElement.setEndPtTopElev(GfcCommonExporter.ExportString(this._exporter.GfcFileWriter, Convert.ToString(gWall.EndTopPt.Z * 0.3048)));

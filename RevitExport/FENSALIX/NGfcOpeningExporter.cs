@@ -80,7 +80,7 @@ namespace RevitExport.FENSALIX
                 xDir = host.Origin.Transform.OfVector(xDir);
                 XYZ yDir = zDir.CrossProduct(xDir);
 
-                double dExtra = 5.0 / 304.8;   // 洞口是厚度方向打断，为了保证切除必须伸出一个5毫米的长度
+                double dExtra = 5.0 / MathUtil.LinearScale;   // 洞口是厚度方向打断，为了保证切除必须伸出一个5毫米的长度
 
                 // Starting half of (width plus extra) behind the location centres the extrusion on
                 // the wall. The extra 5 mm sticks out by 2.5 mm on each face, so the opening fully

@@ -32,9 +32,9 @@ namespace RevitExport.FENSALIX
             m_GfcElement.setStartPtBottomElev(GfcCommonExporter.ExportElev(m_ModelExporter.Writer, m_StElev * 0.3048 - m_Floor.Elevation, "层底标高"));
             // Thickness goes out as whole millimetres (feet ×304.8); e.g. 0.0656 ft becomes 20 mm
             // after rounding.
-            m_GfcElement.setThickness(Convert.ToInt32(m_Thickness * 304.8));
-            m_GfcElement.setHeight(m_Height * 304.8);
-            double dOffset = m_BLeft ? m_Thickness * 304.8 : 0;
+            m_GfcElement.setThickness(Convert.ToInt32(m_Thickness * ExportUtils.MMSCALE));
+            m_GfcElement.setHeight(m_Height * ExportUtils.MMSCALE);
+            double dOffset = m_BLeft ? m_Thickness * ExportUtils.MMSCALE : 0;
             // A left-side skirt is offset by its own thickness, and never by less than 50 mm; a
             // right-side skirt always gets 0.
             m_GfcElement.setAxisOffset(dOffset < 50 && m_BLeft ? 50 : dOffset);
@@ -101,9 +101,9 @@ namespace RevitExport.FENSALIX
             //设置修饰层高度，并注意单位换算
             //设置修饰层层底标高，并注意单位换算
             //这个踢脚尺寸信息相对于所在楼层的层底
-            _gfcElement.setThickness(Convert.ToInt32(gSkirt.Thickness * 304.8));
-            _gfcElement.setAxisOffset(Convert.ToInt32(gSkirt.AxisOffset * 304.8));
-            _gfcElement.setHeight(gSkirt.Height * 304.8);
+            _gfcElement.setThickness(Convert.ToInt32(gSkirt.Thickness * ExportUtils.MMSCALE));
+            _gfcElement.setAxisOffset(Convert.ToInt32(gSkirt.AxisOffset * ExportUtils.MMSCALE));
+            _gfcElement.setHeight(gSkirt.Height * ExportUtils.MMSCALE);
             // Bottom elevations here are absolute metres written as strings, with no floor
             // elevation subtracted, unlike the element-based exporter.
             _gfcElement.setEndPtBottomElev(GfcCommonExporter.ExportString(_exporter.GfcFileWriter, Convert.ToString(gSkirt.EndBottomPt.Z * 0.3048)));

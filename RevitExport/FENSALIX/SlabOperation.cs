@@ -66,8 +66,8 @@ namespace RevitExport.FENSALIX
                 var archinfo = new NGfc2FaceConeInfo();
 
                 var arc = extraInfo.TopArc;
-                archinfo.setHeight(extraInfo.Height * 304.8);
-                archinfo.setChord(arc.Radius * 304.8);
+                archinfo.setHeight(extraInfo.Height * ExportUtils.MMSCALE);
+                archinfo.setChord(arc.Radius * ExportUtils.MMSCALE);
                 archinfo.setCenterPoint(GfcGeometryExporter.ExportVector2d(writer, arc.Center, transform));
                 var rc = writer.WriteEntity(archinfo);
 
@@ -94,7 +94,7 @@ namespace RevitExport.FENSALIX
                 // Revit keeps lengths in feet. Multiplying by 304.8 writes millimetres, so 1 ft
                 // becomes 304.8 mm. Every length sent to the writer in this class uses the same
                 // factor.
-                var height = (bbox.Max.Z - bbox.Min.Z) * 304.8;
+                var height = (bbox.Max.Z - bbox.Min.Z) * ExportUtils.MMSCALE;
                 var faceList = Revit2GFCOperation.FaceUtils.GetElementFaces(elem);
                 var conicalFaces = faceList.Where(face => face is ConicalFace).Cast<ConicalFace>().ToList();
                 // Min over an empty sequence throws. A solid with no conical face therefore ends
@@ -108,7 +108,7 @@ namespace RevitExport.FENSALIX
                 }
 
                 archinfo.setHeight(height);
-                archinfo.setChord(arc.Radius * 304.8);
+                archinfo.setChord(arc.Radius * ExportUtils.MMSCALE);
                 archinfo.setCenterPoint(GfcGeometryExporter.ExportVector2d(writer, arc.Center, transform));
                 var rc = writer.WriteEntity(archinfo);
 
@@ -140,9 +140,9 @@ namespace RevitExport.FENSALIX
                 var chord = extraInfo.ChordLength;
 
                 archinfo.setAxialLine(GfcGeometryExporter.ExportCurve2d(writer, extraInfo.BaseLine, transform));
-                archinfo.setChord(chord * 304.8);
-                archinfo.setRadius(radius * 304.8);
-                archinfo.setHeight(height * 304.8);
+                archinfo.setChord(chord * ExportUtils.MMSCALE);
+                archinfo.setRadius(radius * ExportUtils.MMSCALE);
+                archinfo.setHeight(height * ExportUtils.MMSCALE);
                 archinfo.setDefineByRadius(false);
                 archinfo.setCheckInnerChord(false);
 
@@ -191,9 +191,9 @@ namespace RevitExport.FENSALIX
                 }
 
                 archinfo.setAxialLine(GfcGeometryExporter.ExportCurve2d(writer, baseLine, transform));
-                archinfo.setChord(chord * 304.8);
-                archinfo.setRadius(radius * 304.8);
-                archinfo.setHeight(height * 304.8);
+                archinfo.setChord(chord * ExportUtils.MMSCALE);
+                archinfo.setRadius(radius * ExportUtils.MMSCALE);
+                archinfo.setHeight(height * ExportUtils.MMSCALE);
                 archinfo.setDefineByRadius(false);
                 archinfo.setCheckInnerChord(false);
 
@@ -344,7 +344,7 @@ namespace RevitExport.FENSALIX
             // Only the origin is scaled to millimetres. The basis vectors are directions and stay
             // unitless.
             var nCoords = GfcGeometryExporter.ExportCoordinates3d(writer, surfaceTransform.BasisX,
-                surfaceTransform.BasisY, surfaceTransform.BasisZ, surfaceTransform.Origin * 304.8);
+                surfaceTransform.BasisY, surfaceTransform.BasisZ, surfaceTransform.Origin * ExportUtils.MMSCALE);
             return nCoords;
         }
 

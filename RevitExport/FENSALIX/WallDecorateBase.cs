@@ -138,9 +138,9 @@ namespace RevitExport.FENSALIX
             // wall. Length is in mm and m_InsertPt in feet. For example, with a 200 mm wall the
             // origin moves 100 mm, which is about 0.328 ft, along -yDim before being scaled back
             // to mm.
-            XYZ origion = m_InsertPt - yDim * length / 304.8 / 2;
+            XYZ origion = m_InsertPt - yDim * length / ExportUtils.MMSCALE / 2;
             int depthCoord = GfcGeometryExporter.ExportCoordinates3d(m_ModelExporter.Writer, axis, xDim, yDim,
-                origion * 304.8);
+                origion * ExportUtils.MMSCALE);
             return depthCoord;
         }
 
@@ -154,7 +154,7 @@ namespace RevitExport.FENSALIX
             Parameter param = wall.WallType.get_Parameter(BuiltInParameter.WALL_ATTR_WIDTH_PARAM);
             if (null != param)
             {
-                length = param.AsDouble() * 304.8;
+                length = param.AsDouble() * ExportUtils.MMSCALE;
             }
 
             if (MathUtil.IsAlmostEqual(length, 0.0))
@@ -284,21 +284,21 @@ namespace RevitExport.FENSALIX
                     m_PolyId = GetPoly(rectSection, transform);
                     gSection = new GfcRectangleSection();
             
-                    (gSection as GfcRectangleSection).setHeight(Convert.ToInt32(rectSection.Height * 304.8));
-                    (gSection as GfcRectangleSection).setWidth(Convert.ToInt32(rectSection.Width * 304.8));
+                    (gSection as GfcRectangleSection).setHeight(Convert.ToInt32(rectSection.Height * ExportUtils.MMSCALE));
+                    (gSection as GfcRectangleSection).setWidth(Convert.ToInt32(rectSection.Width * ExportUtils.MMSCALE));
                 }
                 else
                 {
                     // Unlike the rectangle branch, m_Width here is in mm, rounded to an integer.
-                    m_Width = Convert.ToInt32(sectionInfo.PolyWidth(false) * 304.8);
+                    m_Width = Convert.ToInt32(sectionInfo.PolyWidth(false) * ExportUtils.MMSCALE);
                     m_PolyId = GetPoly(sectionInfo, transform);
                     if (sectionInfo.SectionType == Revit2GFCOperation.SectionType.eRect)
                     {
                         RectSection rectSection = sectionInfo as RectSection;
                         gSection = new GfcRectangleSection();
                     
-                        (gSection as GfcRectangleSection).setHeight(Convert.ToInt32(rectSection.Height * 304.8));
-                        (gSection as GfcRectangleSection).setWidth(Convert.ToInt32(rectSection.Width * 304.8));
+                        (gSection as GfcRectangleSection).setHeight(Convert.ToInt32(rectSection.Height * ExportUtils.MMSCALE));
+                        (gSection as GfcRectangleSection).setWidth(Convert.ToInt32(rectSection.Width * ExportUtils.MMSCALE));
                     }
                     else
                     {
@@ -358,7 +358,7 @@ namespace RevitExport.FENSALIX
                     {
                         BoundingBoxXYZ box = element.get_BoundingBox(null);
                         height = box.Max.Z - box.Min.Z;
-                        width = 1000.0 / 304.8;
+                        width = 1000.0 / ExportUtils.MMSCALE;
                     }
                 }
             }
@@ -564,8 +564,8 @@ namespace RevitExport.FENSALIX
                     
                     // The default sweep section is 152 by 152 mm in feet, used when the profile
                     // gives no height or width parameter.
-                    height = 152.0 / 304.8;
-                    thickness = 152.0 / 304.8;
+                    height = 152.0 / ExportUtils.MMSCALE;
+                    thickness = 152.0 / ExportUtils.MMSCALE;
                     
                     //如果墙饰条的轮廓定义为了别的族，则使用那别的族的参数，来传递宽度和高度
                     if (sweepInfo.ProfileId != ElementId.InvalidElementId)

@@ -35,7 +35,7 @@ namespace RevitExport.FENSALIX
                 WallType wallType = element.Document.GetElement(element.GetTypeId()) as WallType;
                 if (null != wallType)
                 {
-                    iThickness = Convert.ToInt32(wallType.Width * 304.8);
+                    iThickness = Convert.ToInt32(wallType.Width * ExportUtils.MMSCALE);
                 }
 
                 if (m_HostWall is FamilyInstance || m_HostWall is FaceWall)
@@ -56,7 +56,7 @@ namespace RevitExport.FENSALIX
             else
             {
                 strSurface = m_SurfaceInfo.Name;
-                iThickness = Convert.ToInt32(m_SurfaceInfo.Thickness * 304.8);
+                iThickness = Convert.ToInt32(m_SurfaceInfo.Thickness * ExportUtils.MMSCALE);
                 // The layer location is moved into project coordinates first, so that it shares a
                 // space with the host curve before the intercept.
                 m_Curve = m_SurfaceInfo.Location.CreateTransformed(revit.Transform); //transform, 载入外墙的时候有个工程下的变换矩阵
@@ -196,10 +196,10 @@ namespace RevitExport.FENSALIX
                     height = -height;
                 }
                 archInfo.setBasePoint(GfcGeometryExporter.ExportVector2d(_exporter.GfcFileWriter, arc.Center));
-                archInfo.setArchHeight(height * 304.8);
+                archInfo.setArchHeight(height * ExportUtils.MMSCALE);
                 // The half chord is written in mm; e.g. a 10 ft chord gives 1524.
-                archInfo.setHalfChordLength((chord / 2) * 304.8);
-                archInfo.setRadius(radius * 304.8);
+                archInfo.setHalfChordLength((chord / 2) * ExportUtils.MMSCALE);
+                archInfo.setRadius(radius * ExportUtils.MMSCALE);
                 //mm
                 archInfo.setDefineByRadius(false);
                 gfcLineShape.setArcInfo(_exporter.GfcFileWriter.WriteEntity(archInfo));

@@ -481,7 +481,7 @@ namespace RevitExport.FENSALIX.Beam
             beamSpan.setA3(200);
             beamSpan.setA4(200);
 
-            beamSpan.setLength(curve.Length * 304.8);
+            beamSpan.setLength(curve.Length * ExportUtils.MMSCALE);
             beamSpan.setHaunchingLength(nHaunchingLength);
             beamSpan.setHaunchingWidth(nHaunchingWidth);
 

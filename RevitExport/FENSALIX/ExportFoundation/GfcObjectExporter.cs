@@ -374,7 +374,7 @@ namespace RevitExport.FENSALIX.ExportFoundation
                     // example 1 ft gives 304.8; the basis vectors are unit directions and are left
                     // unscaled.
                     shape.setLocalCoordinate(GfcGeometryExporter.ExportCoordinates3d(_exporter.GfcFileWriter, transform.BasisX, transform.BasisY,
-                    transform.BasisZ, transform.Origin * 304.8));
+                    transform.BasisZ, transform.Origin * ExportUtils.MMSCALE));
                 }
             }
             else

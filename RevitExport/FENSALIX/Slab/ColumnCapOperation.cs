@@ -40,8 +40,8 @@ namespace RevitExport.FENSALIX.Slab
 			int height3 = 0;
 			// Revit internal lengths are feet, so multiplying by 304.8 gives millimetres; a 1.5 ft
 			// drop between the first top and bottom face becomes 457.
-			int firstHeight = Convert.ToInt32((topFaces.First().Triangulate().Vertices.First().Z - bottomFaces.First().Triangulate().Vertices.First().Z) * 304.8);
-			int lastHeight = Convert.ToInt32((topFaces.Last().Triangulate().Vertices.First().Z - bottomFaces.Last().Triangulate().Vertices.First().Z) * 304.8);
+			int firstHeight = Convert.ToInt32((topFaces.First().Triangulate().Vertices.First().Z - bottomFaces.First().Triangulate().Vertices.First().Z) * ExportUtils.MMSCALE);
+			int lastHeight = Convert.ToInt32((topFaces.Last().Triangulate().Vertices.First().Z - bottomFaces.Last().Triangulate().Vertices.First().Z) * ExportUtils.MMSCALE);
 			Face maxTopFace = FaceUtils.GetMaxTopFace(topFaces);
 			// With a single top face the second section reuses the largest one, so the second
 			// width and height repeat the first.
@@ -73,21 +73,21 @@ namespace RevitExport.FENSALIX.Slab
 			{
 				if (MultiVersionFunctions.GetLoopsList(maxTopFace).First().First() is Arc arc)
 				{
-					width = Convert.ToInt32(arc.Radius * 304.8);
+					width = Convert.ToInt32(arc.Radius * ExportUtils.MMSCALE);
 				}
 			}
 			if (!GeometryUtil.IsRect(curveArray2, ref height2, ref width2))
 			{
 				if (MultiVersionFunctions.GetLoopsList(secondTopFace).First().First() is Arc arc2)
 				{
-					width2 = Convert.ToInt32(arc2.Radius * 304.8);
+					width2 = Convert.ToInt32(arc2.Radius * ExportUtils.MMSCALE);
 				}
 			}
 			if (!GeometryUtil.IsRect(curveArray3, ref height3, ref width3))
 			{
 				if (MultiVersionFunctions.GetLoopsList(minBottomFace).First().First() is Arc arc3)
 				{
-					width3 = Convert.ToInt32(arc3.Radius * 304.8);
+					width3 = Convert.ToInt32(arc3.Radius * ExportUtils.MMSCALE);
 				}
 			}
 			return new ColumnCapInfo
