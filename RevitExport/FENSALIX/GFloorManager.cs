@@ -155,7 +155,7 @@ namespace RevitExport.FENSALIX
                 BoundingBoxXYZ bb = element.get_BoundingBox(null);
                 // Without a location, the middle of the bounding box is used, e.g. 0 ft and 10 ft
                 // give 5 ft, or 1.524 m.
-                elevation = (bb.Min.Z + bb.Max.Z) / 2 * 0.3048;
+                elevation = (bb.Min.Z + bb.Max.Z) / 2 * ExportUtils.MSCALE;
             }
             else
             {
@@ -186,7 +186,7 @@ namespace RevitExport.FENSALIX
         {
             // Adds the data transform's Z origin, converted from feet to metres, so the height is
             // compared in the same frame as the storeys.
-            elevation += curData.Transform.Origin.Z * 0.3048;
+            elevation += curData.Transform.Origin.Z * ExportUtils.MSCALE;
 
             return FindGFloor(elevation, bGreater);
         }
@@ -204,7 +204,7 @@ namespace RevitExport.FENSALIX
             if (element.Location == null)
             {
                 BoundingBoxXYZ bb = element.get_BoundingBox(null);
-                elevation = (bb.Min.Z + bb.Max.Z) / 2 * 0.3048;
+                elevation = (bb.Min.Z + bb.Max.Z) / 2 * ExportUtils.MSCALE;
             }
             else
             {

@@ -484,7 +484,7 @@ namespace RevitExport.FENSALIX
                 BoundingBoxXYZ bb = element.get_BoundingBox(null);
                 // Elements without a location use the bounding-box mid height in metres: Min.Z 0
                 // ft and Max.Z 10 ft give 5 × 0.3048 = 1.524 m.
-                op = (bb.Min.Z + bb.Max.Z) / 2 * 0.3048;
+                op = (bb.Min.Z + bb.Max.Z) / 2 * ExportUtils.MSCALE;
             }
             else if (element.Location is LocationPoint)
             {
@@ -500,7 +500,7 @@ namespace RevitExport.FENSALIX
             {
                 //# 类似天棚图元这种图元，通过BoundingBox求出高程
                 BoundingBoxXYZ bb = element.get_BoundingBox(null);
-                op = (bb.Min.Z + bb.Max.Z) / 2 * 0.3048;
+                op = (bb.Min.Z + bb.Max.Z) / 2 * ExportUtils.MSCALE;
             }
 
             return op;
@@ -532,8 +532,8 @@ namespace RevitExport.FENSALIX
                         {
                             // Falls back to the bounding box when there are no solids; with
                             // neither, the sentinel values MaxValue/MinValue are returned.
-                            maxElev = xyz.Max.Z * 0.3048;
-                            minElev = xyz.Min.Z * 0.3048;
+                            maxElev = xyz.Max.Z * ExportUtils.MSCALE;
+                            minElev = xyz.Min.Z * ExportUtils.MSCALE;
                         }
                     }
                     else
@@ -544,8 +544,8 @@ namespace RevitExport.FENSALIX
                             {
                                 // Face triangulation vertices give the real extent of the solid,
                                 // converted from feet to metres.
-                                double dZ = face.Triangulate().Vertices.Min(v => v.Z) * 0.3048; // 米，注意单位转换
-                                double dE = face.Triangulate().Vertices.Max(v => v.Z) * 0.3048;
+                                double dZ = face.Triangulate().Vertices.Min(v => v.Z) * ExportUtils.MSCALE; // 米，注意单位转换
+                                double dE = face.Triangulate().Vertices.Max(v => v.Z) * ExportUtils.MSCALE;
 
                                 if (dZ < minElev)
                                 {

@@ -79,10 +79,10 @@ namespace RevitExport.FENSALIX
 
             // Elevations are taken relative to the floor: Z in feet × 0.3048 minus floor
             // elevation, e.g. Z = 13.12 ft on a 3.0 m floor gives about 1.0.
-            int startId = GfcCommonExporter.ExportElev(m_ModelExporter.Writer, curve.GetEndPoint(0).Z * 0.3048 - m_Floor.Elevation, "层底标高");
+            int startId = GfcCommonExporter.ExportElev(m_ModelExporter.Writer, curve.GetEndPoint(0).Z * ExportUtils.MSCALE - m_Floor.Elevation, "层底标高");
             m_GfcElement.setStartPtBtmElev(startId);
 
-            int endId = GfcCommonExporter.ExportElev(m_ModelExporter.Writer, curve.GetEndPoint(1).Z * 0.3048 - m_Floor.Elevation, "层底标高");
+            int endId = GfcCommonExporter.ExportElev(m_ModelExporter.Writer, curve.GetEndPoint(1).Z * ExportUtils.MSCALE - m_Floor.Elevation, "层底标高");
             m_GfcElement.setEndPtBtmElev(endId);
 
             // The axis offset comes from WriteSection, not from the wall thickness.
@@ -122,10 +122,10 @@ namespace RevitExport.FENSALIX
             this.m_WallDecorateInfo.Wall = element;
             if (wallExtend.PtEndBottom != null && wallExtend.PtEndTop != null && wallExtend.PtStTop != null && wallExtend.PtStBottom != null)
             {
-                m_WallDecorateInfo.BottomEndId = GfcCommonExporter.ExportElev(m_ModelExporter.Writer, wallExtend.PtEndBottom.Z * 0.3048 - m_Floor.Elevation, "层底标高");
-                m_WallDecorateInfo.BottomStId = GfcCommonExporter.ExportElev(m_ModelExporter.Writer, wallExtend.PtStBottom.Z * 0.3048 - m_Floor.Elevation, "层底标高");
-                m_WallDecorateInfo.TopEndId = GfcCommonExporter.ExportElev(m_ModelExporter.Writer, wallExtend.PtEndTop.Z * 0.3048 - m_Floor.Elevation, "层底标高");
-                m_WallDecorateInfo.TopStId = GfcCommonExporter.ExportElev(m_ModelExporter.Writer, wallExtend.PtStTop.Z * 0.3048 - m_Floor.Elevation, "层底标高");
+                m_WallDecorateInfo.BottomEndId = GfcCommonExporter.ExportElev(m_ModelExporter.Writer, wallExtend.PtEndBottom.Z * ExportUtils.MSCALE - m_Floor.Elevation, "层底标高");
+                m_WallDecorateInfo.BottomStId = GfcCommonExporter.ExportElev(m_ModelExporter.Writer, wallExtend.PtStBottom.Z * ExportUtils.MSCALE - m_Floor.Elevation, "层底标高");
+                m_WallDecorateInfo.TopEndId = GfcCommonExporter.ExportElev(m_ModelExporter.Writer, wallExtend.PtEndTop.Z * ExportUtils.MSCALE - m_Floor.Elevation, "层底标高");
+                m_WallDecorateInfo.TopStId = GfcCommonExporter.ExportElev(m_ModelExporter.Writer, wallExtend.PtStTop.Z * ExportUtils.MSCALE - m_Floor.Elevation, "层底标高");
             }
 
             // A single 2D line shape is produced from the actual curve through the given

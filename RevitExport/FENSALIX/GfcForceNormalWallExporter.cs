@@ -72,16 +72,16 @@ namespace RevitExport.FENSALIX
 
             // Elevation ids are also kept in fields for later use by other steps, relative to the
             // floor in metres.
-            m_BottomEndId = GfcCommonExporter.ExportElev(m_ModelExporter.Writer, extend.PtEndBottom.Z * 0.3048 - m_Floor.Elevation, "层底标高");
+            m_BottomEndId = GfcCommonExporter.ExportElev(m_ModelExporter.Writer, extend.PtEndBottom.Z * ExportUtils.MSCALE - m_Floor.Elevation, "层底标高");
             m_GfcElement.setEndPtBtmElev(m_BottomEndId);
 
-            m_TopEndId = GfcCommonExporter.ExportElev(m_ModelExporter.Writer, extend.PtEndTop.Z * 0.3048 - m_Floor.Elevation, "层底标高");
+            m_TopEndId = GfcCommonExporter.ExportElev(m_ModelExporter.Writer, extend.PtEndTop.Z * ExportUtils.MSCALE - m_Floor.Elevation, "层底标高");
             m_GfcElement.setEndPtTopElev(m_TopEndId);
 
-            m_BottomStId = GfcCommonExporter.ExportElev(m_ModelExporter.Writer, extend.PtStBottom.Z * 0.3048 - m_Floor.Elevation, "层底标高");
+            m_BottomStId = GfcCommonExporter.ExportElev(m_ModelExporter.Writer, extend.PtStBottom.Z * ExportUtils.MSCALE - m_Floor.Elevation, "层底标高");
             m_GfcElement.setStartPtBtmElev(m_BottomStId);
 
-            m_TopStId = GfcCommonExporter.ExportElev(m_ModelExporter.Writer, extend.PtStTop.Z * 0.3048 - m_Floor.Elevation, "层底标高");
+            m_TopStId = GfcCommonExporter.ExportElev(m_ModelExporter.Writer, extend.PtStTop.Z * ExportUtils.MSCALE - m_Floor.Elevation, "层底标高");
             m_GfcElement.setStartPtTopElev(m_TopStId);
 
             int concGrade = GfcModelExporter.GetConcGrade(m_ModelExporter.CurData, elem);

@@ -55,10 +55,10 @@ namespace RevitExport.FENSALIX
 
             // Elevations are absolute Z converted from feet to metres (×0.3048) and written as
             // strings, not relative to the floor as in the shear-wall exporters.
-            m_GfcElement.setEndPtBtmElev(GfcCommonExporter.ExportString(m_ModelExporter.Writer, Convert.ToString(extend.PtEndBottom.Z * 0.3048)));
-            m_GfcElement.setEndPtTopElev(GfcCommonExporter.ExportString(m_ModelExporter.Writer, Convert.ToString(extend.PtEndTop.Z * 0.3048)));
-            m_GfcElement.setStartPtBtmElev(GfcCommonExporter.ExportString(m_ModelExporter.Writer, Convert.ToString(extend.PtStBottom.Z * 0.3048)));
-            m_GfcElement.setStartPtTopElev(GfcCommonExporter.ExportString(m_ModelExporter.Writer, Convert.ToString(extend.PtStTop.Z * 0.3048)));
+            m_GfcElement.setEndPtBtmElev(GfcCommonExporter.ExportString(m_ModelExporter.Writer, Convert.ToString(extend.PtEndBottom.Z * ExportUtils.MSCALE)));
+            m_GfcElement.setEndPtTopElev(GfcCommonExporter.ExportString(m_ModelExporter.Writer, Convert.ToString(extend.PtEndTop.Z * ExportUtils.MSCALE)));
+            m_GfcElement.setStartPtBtmElev(GfcCommonExporter.ExportString(m_ModelExporter.Writer, Convert.ToString(extend.PtStBottom.Z * ExportUtils.MSCALE)));
+            m_GfcElement.setStartPtTopElev(GfcCommonExporter.ExportString(m_ModelExporter.Writer, Convert.ToString(extend.PtStTop.Z * ExportUtils.MSCALE)));
 
             if (wallType != null)
             {

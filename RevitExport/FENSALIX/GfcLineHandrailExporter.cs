@@ -144,18 +144,18 @@ namespace RevitExport.FENSALIX
                     BoundingBoxXYZ bbox=element.get_BoundingBox(null);
                 if (bbox!=null)
                 {
-                    m_StartBottomElev = bbox.Min.Z *0.3048 - gFloor.Elevation;
-                    m_EndBottomElev =(bbox.Min.Z*0.3048 )- gFloor.Elevation;
+                    m_StartBottomElev = bbox.Min.Z *ExportUtils.MSCALE - gFloor.Elevation;
+                    m_EndBottomElev =(bbox.Min.Z*ExportUtils.MSCALE )- gFloor.Elevation;
                     return;
                 }
-                m_StartBottomElev = m_Curve.GetEndPoint(0).Z * 0.3048 - gFloor.Elevation;
-                m_EndBottomElev = m_Curve.GetEndPoint(1).Z * 0.3048 - gFloor.Elevation;
+                m_StartBottomElev = m_Curve.GetEndPoint(0).Z * ExportUtils.MSCALE - gFloor.Elevation;
+                m_EndBottomElev = m_Curve.GetEndPoint(1).Z * ExportUtils.MSCALE - gFloor.Elevation;
                 return;
             }
             // With a top rail, the path is at rail height, so the rail height is taken off to
             // reach the bottom.
-            m_StartBottomElev = (m_Curve.GetEndPoint(0).Z - height)*0.3048 - gFloor.Elevation;
-            m_EndBottomElev = (m_Curve.GetEndPoint(1).Z - height) * 0.3048 - gFloor.Elevation;
+            m_StartBottomElev = (m_Curve.GetEndPoint(0).Z - height)*ExportUtils.MSCALE - gFloor.Elevation;
+            m_EndBottomElev = (m_Curve.GetEndPoint(1).Z - height) * ExportUtils.MSCALE - gFloor.Elevation;
         }
 
         /// <summary>

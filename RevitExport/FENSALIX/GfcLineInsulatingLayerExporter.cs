@@ -100,8 +100,8 @@ namespace RevitExport.FENSALIX
             }
             lineShape.setLine(GfcGeometryExporter.ExportCurve2d(m_ModelExporter.Writer, m_Curve, transform));
             // End heights are converted from feet to metres.
-            lineShape.setStartPtHeight(m_Curve.GetEndPoint(0).Z * 0.3048);
-            lineShape.setEndPtHeight(m_Curve.GetEndPoint(1).Z * 0.3048);
+            lineShape.setStartPtHeight(m_Curve.GetEndPoint(0).Z * ExportUtils.MSCALE);
+            lineShape.setEndPtHeight(m_Curve.GetEndPoint(1).Z * ExportUtils.MSCALE);
             lineShapeList.Add(lineShape);
             return lineShapeList;
         }

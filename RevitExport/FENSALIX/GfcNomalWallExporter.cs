@@ -57,10 +57,10 @@ namespace RevitExport.FENSALIX
             m_WallDecorateInfo.Wall = element;
             if (Extend.PtEndBottom != null && Extend.PtEndTop != null && Extend.PtStTop != null && Extend.PtStBottom != null)
             {
-                m_WallDecorateInfo.BottomEndId = GfcCommonExporter.ExportElev(m_ModelExporter.Writer, Extend.PtEndBottom.Z * 0.3048 - m_Floor.Elevation, "层底标高");
-                m_WallDecorateInfo.BottomStId = GfcCommonExporter.ExportElev(m_ModelExporter.Writer, Extend.PtStBottom.Z * 0.3048 - m_Floor.Elevation, "层底标高");
-                m_WallDecorateInfo.TopEndId = GfcCommonExporter.ExportElev(m_ModelExporter.Writer, Extend.PtEndTop.Z * 0.3048 - m_Floor.Elevation, "层底标高");
-                m_WallDecorateInfo.TopStId = GfcCommonExporter.ExportElev(m_ModelExporter.Writer, Extend.PtStTop.Z * 0.3048 - m_Floor.Elevation, "层底标高");
+                m_WallDecorateInfo.BottomEndId = GfcCommonExporter.ExportElev(m_ModelExporter.Writer, Extend.PtEndBottom.Z * ExportUtils.MSCALE - m_Floor.Elevation, "层底标高");
+                m_WallDecorateInfo.BottomStId = GfcCommonExporter.ExportElev(m_ModelExporter.Writer, Extend.PtStBottom.Z * ExportUtils.MSCALE - m_Floor.Elevation, "层底标高");
+                m_WallDecorateInfo.TopEndId = GfcCommonExporter.ExportElev(m_ModelExporter.Writer, Extend.PtEndTop.Z * ExportUtils.MSCALE - m_Floor.Elevation, "层底标高");
+                m_WallDecorateInfo.TopStId = GfcCommonExporter.ExportElev(m_ModelExporter.Writer, Extend.PtStTop.Z * ExportUtils.MSCALE - m_Floor.Elevation, "层底标高");
             }
             TGfcShape shape = (TGfcShape)Activator.CreateInstance(typeof(TGfcShape));
             invokeMethod(shape, "setLine", GfcGeometryExporter.ExportCurve2d(m_ModelExporter.Writer, Extend.ActualCurve, transform));
@@ -604,10 +604,10 @@ namespace RevitExport.FENSALIX
             // Model feet become metres (×0.3048) and are taken relative to the floor elevation;
             // e.g. Z = 10 ft on a 3 m floor gives 3.048 − 3 = 0.048.
             int elevId1 = GfcCommonExporter.ExportElev(m_ModelExporter.Writer,
-                   curve.GetEndPoint(0).Z * 0.3048 - m_Floor.Elevation, "层底标高");
+                   curve.GetEndPoint(0).Z * ExportUtils.MSCALE - m_Floor.Elevation, "层底标高");
             m_GfcElement.setStartPtBtmElev(elevId1);
             int elevId2 = GfcCommonExporter.ExportElev(m_ModelExporter.Writer,
-               curve.GetEndPoint(1).Z * 0.3048 - m_Floor.Elevation, "层底标高");
+               curve.GetEndPoint(1).Z * ExportUtils.MSCALE - m_Floor.Elevation, "层底标高");
             m_GfcElement.setEndPtBtmElev(elevId2);
             m_GfcElement.setAxisOffset(m_AxisOffset);
         }
@@ -627,10 +627,10 @@ namespace RevitExport.FENSALIX
             // keep their defaults.
             if (extend.PtEndBottom != null && extend.PtEndTop != null && extend.PtStTop != null && extend.PtStBottom != null)
             {
-                m_WallDecorateInfo.BottomEndId = GfcCommonExporter.ExportElev(m_ModelExporter.Writer, extend.PtEndBottom.Z * 0.3048 - m_Floor.Elevation, "层底标高");
-                m_WallDecorateInfo.BottomStId = GfcCommonExporter.ExportElev(m_ModelExporter.Writer, extend.PtStBottom.Z * 0.3048 - m_Floor.Elevation, "层底标高");
-                m_WallDecorateInfo.TopEndId = GfcCommonExporter.ExportElev(m_ModelExporter.Writer, extend.PtEndTop.Z * 0.3048 - m_Floor.Elevation, "层底标高");
-                m_WallDecorateInfo.TopStId = GfcCommonExporter.ExportElev(m_ModelExporter.Writer, extend.PtStTop.Z * 0.3048 - m_Floor.Elevation, "层底标高");
+                m_WallDecorateInfo.BottomEndId = GfcCommonExporter.ExportElev(m_ModelExporter.Writer, extend.PtEndBottom.Z * ExportUtils.MSCALE - m_Floor.Elevation, "层底标高");
+                m_WallDecorateInfo.BottomStId = GfcCommonExporter.ExportElev(m_ModelExporter.Writer, extend.PtStBottom.Z * ExportUtils.MSCALE - m_Floor.Elevation, "层底标高");
+                m_WallDecorateInfo.TopEndId = GfcCommonExporter.ExportElev(m_ModelExporter.Writer, extend.PtEndTop.Z * ExportUtils.MSCALE - m_Floor.Elevation, "层底标高");
+                m_WallDecorateInfo.TopStId = GfcCommonExporter.ExportElev(m_ModelExporter.Writer, extend.PtStTop.Z * ExportUtils.MSCALE - m_Floor.Elevation, "层底标高");
             }
 
             shape.setLine(GfcGeometryExporter.ExportCurve2d(m_ModelExporter.Writer, extend.ActualCurve, transform));

@@ -41,11 +41,11 @@ namespace RevitExport.FENSALIX
             // Elevations are stored relative to the storey: feet times 0.3048 gives metres, then
             // the floor elevation is subtracted. For example, Z = 10 ft on a storey at 3 m gives
             // 3.048 - 3 = 0.048.
-            var btElevId = GfcCommonExporter.ExportElev(_exporter.GfcFileWriter, (abnormalWall.Location.GetEndPoint(0).Z * 0.3048 - _belongFloor.Elevation), "层底标高");
+            var btElevId = GfcCommonExporter.ExportElev(_exporter.GfcFileWriter, (abnormalWall.Location.GetEndPoint(0).Z * ExportUtils.MSCALE - _belongFloor.Elevation), "层底标高");
             _gfcElement.setStartPtBtmElev(btElevId);
             // The end point of the location line supplies the end bottom elevation, matching the
             // start bottom elevation set from the start point.
-            var topElevId = GfcCommonExporter.ExportElev(_exporter.GfcFileWriter, (abnormalWall.Location.GetEndPoint(1).Z * 0.3048 - _belongFloor.Elevation), "层底标高");
+            var topElevId = GfcCommonExporter.ExportElev(_exporter.GfcFileWriter, (abnormalWall.Location.GetEndPoint(1).Z * ExportUtils.MSCALE - _belongFloor.Elevation), "层底标高");
             _gfcElement.setEndPtBtmElev(topElevId);
             // The axis offset is taken from the section wall as it is, without unit conversion.
             _gfcElement.setAxisOffset(abnormalWall.AxisOffset);
@@ -112,13 +112,13 @@ namespace RevitExport.FENSALIX
 
             // All four corner elevations are relative to the storey and in metres; each id is kept
             // in a field as well as set on the element.
-            m_BottomEndId = GfcCommonExporter.ExportElev(this.m_ModelExporter.Writer,wallExtend.PtEndBottom.Z * 0.3048 - m_Floor.Elevation, "层底标高");
+            m_BottomEndId = GfcCommonExporter.ExportElev(this.m_ModelExporter.Writer,wallExtend.PtEndBottom.Z * ExportUtils.MSCALE - m_Floor.Elevation, "层底标高");
             m_GfcElement.setEndPtBtmElev(m_BottomEndId);
-            m_TopEndId = GfcCommonExporter.ExportElev(this.m_ModelExporter.Writer, wallExtend.PtEndTop.Z * 0.3048 - m_Floor.Elevation, "层底标高");
+            m_TopEndId = GfcCommonExporter.ExportElev(this.m_ModelExporter.Writer, wallExtend.PtEndTop.Z * ExportUtils.MSCALE - m_Floor.Elevation, "层底标高");
             m_GfcElement.setEndPtTopElev(m_TopEndId);
-            m_BottomStId = GfcCommonExporter.ExportElev(this.m_ModelExporter.Writer, wallExtend.PtStBottom.Z * 0.3048 - m_Floor.Elevation, "层底标高");
+            m_BottomStId = GfcCommonExporter.ExportElev(this.m_ModelExporter.Writer, wallExtend.PtStBottom.Z * ExportUtils.MSCALE - m_Floor.Elevation, "层底标高");
             m_GfcElement.setStartPtBtmElev(m_BottomStId);
-            m_TopStId = GfcCommonExporter.ExportElev(this.m_ModelExporter.Writer, wallExtend.PtStTop.Z * 0.3048 - m_Floor.Elevation, "层底标高");
+            m_TopStId = GfcCommonExporter.ExportElev(this.m_ModelExporter.Writer, wallExtend.PtStTop.Z * ExportUtils.MSCALE - m_Floor.Elevation, "层底标高");
             m_GfcElement.setStartPtTopElev(m_TopStId);
             if (wallType != null)
             {
@@ -154,10 +154,10 @@ namespace RevitExport.FENSALIX
             _gfcElement.setAxisOffset(Convert.ToInt32(normalWall.Thickness * ExportUtils.MMSCALE) / 2);
             // Elevations here are written as strings in metres without subtracting the storey
             // elevation, unlike the storey-relative values used by the other exporters.
-            _gfcElement.setEndPtBtmElev(GfcCommonExporter.ExportString(_exporter.GfcFileWriter,Convert.ToString(normalWall.EndBottomPt.Z * 0.3048)));
-            _gfcElement.setEndPtTopElev(GfcCommonExporter.ExportString(_exporter.GfcFileWriter, Convert.ToString(normalWall.EndTopPt.Z * 0.3048)));
-            _gfcElement.setStartPtBtmElev(GfcCommonExporter.ExportString(_exporter.GfcFileWriter, Convert.ToString(normalWall.StartBottomPt.Z * 0.3048)));
-            _gfcElement.setStartPtTopElev(GfcCommonExporter.ExportString(_exporter.GfcFileWriter, Convert.ToString(normalWall.StartTopPt.Z * 0.3048)));
+            _gfcElement.setEndPtBtmElev(GfcCommonExporter.ExportString(_exporter.GfcFileWriter,Convert.ToString(normalWall.EndBottomPt.Z * ExportUtils.MSCALE)));
+            _gfcElement.setEndPtTopElev(GfcCommonExporter.ExportString(_exporter.GfcFileWriter, Convert.ToString(normalWall.EndTopPt.Z * ExportUtils.MSCALE)));
+            _gfcElement.setStartPtBtmElev(GfcCommonExporter.ExportString(_exporter.GfcFileWriter, Convert.ToString(normalWall.StartBottomPt.Z * ExportUtils.MSCALE)));
+            _gfcElement.setStartPtTopElev(GfcCommonExporter.ExportString(_exporter.GfcFileWriter, Convert.ToString(normalWall.StartTopPt.Z * ExportUtils.MSCALE)));
             // Interior walls get the inner flag and all other walls the outer flag.
             if (normalWall.Interior)
                 _gfcElement.setInnerOuterFlag(NGfc2InnerOuterFlag.NGfc2InnerOuterFlag_Inner);

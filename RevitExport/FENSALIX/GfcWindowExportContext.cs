@@ -94,7 +94,7 @@ namespace RevitExport.FENSALIX
             _gfcElement.setFrameOffset(0);
             // Location.Z is in feet; times 0.3048 gives metres, minus floor elevation, times 1000
             // gives millimetres. Example: Z 10 ft on a 0 m floor gives 3048.
-            double height=Math.Round((gOpening.Location.Z*0.3048 - _belongFloor.Elevation)*1000);
+            double height=Math.Round((gOpening.Location.Z*ExportUtils.MSCALE - _belongFloor.Elevation)*1000);
             _gfcElement.setAboveFloorHeight(height);
             _gfcElement.setObliqueWithWall(true);
             

@@ -25,8 +25,8 @@ namespace RevitExport.FENSALIX
             base.createElement(element,gFloor);
 
             // 水平定位参数
-            m_GfcElement.setEndPtBottomElev(GfcCommonExporter.ExportElev(m_ModelExporter.Writer, m_EndElev * 0.3048 - m_Floor.Elevation, "层底标高"));
-            m_GfcElement.setStartPtBottomElev(GfcCommonExporter.ExportElev(m_ModelExporter.Writer, m_StElev * 0.3048 - m_Floor.Elevation,"层底标高"));
+            m_GfcElement.setEndPtBottomElev(GfcCommonExporter.ExportElev(m_ModelExporter.Writer, m_EndElev * ExportUtils.MSCALE - m_Floor.Elevation, "层底标高"));
+            m_GfcElement.setStartPtBottomElev(GfcCommonExporter.ExportElev(m_ModelExporter.Writer, m_StElev * ExportUtils.MSCALE - m_Floor.Elevation,"层底标高"));
 
             m_GfcElement.setThickness(Convert.ToInt32(m_Thickness * ExportUtils.MMSCALE));
 
@@ -60,8 +60,8 @@ namespace RevitExport.FENSALIX
            
             lineShape.setLine(GfcGeometryExporter.ExportCurve2d(m_ModelExporter.Writer, m_Curve, transform));
 
-            lineShape.setStartPtHeight(m_Curve.GetEndPoint(0).Z * 0.3048);
-            lineShape.setEndPtHeight(m_Curve.GetEndPoint(1).Z * 0.3048);
+            lineShape.setStartPtHeight(m_Curve.GetEndPoint(0).Z * ExportUtils.MSCALE);
+            lineShape.setEndPtHeight(m_Curve.GetEndPoint(1).Z * ExportUtils.MSCALE);
             lineShape.setLocalCoordinate(m_ModelExporter.GetCoordinateId());       
             lineShape.setWidth(1.0);
             lineShape.setLeftWidth(1.0);
@@ -96,8 +96,8 @@ namespace RevitExport.FENSALIX
             _gfcElement.setThickness(Convert.ToInt32(lineDado.Thickness * ExportUtils.MMSCALE));
             _gfcElement.setAxisOffset(Convert.ToInt32(lineDado.AxisOffset * ExportUtils.MMSCALE));    
             _gfcElement.setHeight(lineDado.Height * ExportUtils.MMSCALE);          
-            _gfcElement.setEndPtBottomElev(GfcCommonExporter.ExportString(_exporter.GfcFileWriter, Convert.ToString(lineDado.EndBottomPt.Z * 0.3048)));
-            _gfcElement.setStartPtBottomElev(GfcCommonExporter.ExportString(_exporter.GfcFileWriter, Convert.ToString(lineDado.StartBottomPt.Z * 0.3048)));
+            _gfcElement.setEndPtBottomElev(GfcCommonExporter.ExportString(_exporter.GfcFileWriter, Convert.ToString(lineDado.EndBottomPt.Z * ExportUtils.MSCALE)));
+            _gfcElement.setStartPtBottomElev(GfcCommonExporter.ExportString(_exporter.GfcFileWriter, Convert.ToString(lineDado.StartBottomPt.Z * ExportUtils.MSCALE)));
             // An interior dado gets the outer-face flag and an exterior one the inner-face flag;
             // this mapping is not the same as the one in GfcLineDadoExporter.
             if (lineDado.Interior)
@@ -119,8 +119,8 @@ namespace RevitExport.FENSALIX
             NGfc2LineShape lineShape = new NGfc2LineShape();
             lineShape.setLine(GfcGeometryExporter.ExportCurve2d(_exporter.GfcFileWriter, lineDado.Location));         
 
-            lineShape.setStartPtHeight(lineDado.Location.GetEndPoint(0).Z * 0.3048);
-            lineShape.setEndPtHeight(lineDado.Location.GetEndPoint(1).Z * 0.3048);
+            lineShape.setStartPtHeight(lineDado.Location.GetEndPoint(0).Z * ExportUtils.MSCALE);
+            lineShape.setEndPtHeight(lineDado.Location.GetEndPoint(1).Z * ExportUtils.MSCALE);
             lineShape.setLocalCoordinate(_exporter.CoordinateGfcId);
 
             ss.Add(lineShape);

@@ -83,8 +83,8 @@ namespace RevitExport.FENSALIX
             }
             lineShape.setLine(GfcGeometryExporter.ExportCurve2d(_exporter.GfcFileWriter, curGLayer.Location));
             // Unlike the arc values above, heights are in metres.
-            lineShape.setStartPtHeight(curGLayer.Location.GetEndPoint(0).Z * 0.3048);
-            lineShape.setEndPtHeight(curGLayer.Location.GetEndPoint(1).Z * 0.3048);
+            lineShape.setStartPtHeight(curGLayer.Location.GetEndPoint(0).Z * ExportUtils.MSCALE);
+            lineShape.setEndPtHeight(curGLayer.Location.GetEndPoint(1).Z * ExportUtils.MSCALE);
             lineShapeList.Add(lineShape);
             return lineShapeList;
         }

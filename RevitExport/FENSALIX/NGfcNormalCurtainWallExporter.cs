@@ -41,10 +41,10 @@ namespace RevitExport.FENSALIX
             this._gfcElement.setAxisOffset(Convert.ToInt32(gWall.Thickness * ExportUtils.MMSCALE) / 2);
 
             // Elevations are absolute Z in metres written as strings.
-            this._gfcElement.setEndPtBtmElev(GfcCommonExporter.ExportString(this._exporter.GfcFileWriter, Convert.ToString(gWall.EndBottomPt.Z * 0.3048)));
-            this._gfcElement.setEndPtTopElev(GfcCommonExporter.ExportString(this._exporter.GfcFileWriter, Convert.ToString(gWall.EndTopPt.Z * 0.3048)));
-            this._gfcElement.setStartPtBtmElev(GfcCommonExporter.ExportString(this._exporter.GfcFileWriter, Convert.ToString(gWall.StartBottomPt.Z * 0.3048)));
-            this._gfcElement.setStartPtTopElev(GfcCommonExporter.ExportString(this._exporter.GfcFileWriter, Convert.ToString(gWall.StartTopPt.Z * 0.3048)));
+            this._gfcElement.setEndPtBtmElev(GfcCommonExporter.ExportString(this._exporter.GfcFileWriter, Convert.ToString(gWall.EndBottomPt.Z * ExportUtils.MSCALE)));
+            this._gfcElement.setEndPtTopElev(GfcCommonExporter.ExportString(this._exporter.GfcFileWriter, Convert.ToString(gWall.EndTopPt.Z * ExportUtils.MSCALE)));
+            this._gfcElement.setStartPtBtmElev(GfcCommonExporter.ExportString(this._exporter.GfcFileWriter, Convert.ToString(gWall.StartBottomPt.Z * ExportUtils.MSCALE)));
+            this._gfcElement.setStartPtTopElev(GfcCommonExporter.ExportString(this._exporter.GfcFileWriter, Convert.ToString(gWall.StartTopPt.Z * ExportUtils.MSCALE)));
 
             // An interior draw object is written with the outer flag and a non-interior one with
             // the inner flag.

@@ -51,7 +51,7 @@ namespace RevitExport.FENSALIX
             this._gfcElement.setFrameThickness(0);
             this._gfcElement.setFrameOffset(0);
             //离楼层的高度
-            double height = Math.Round((opening.Location.Z * 0.3048 - _belongFloor.Elevation) * 1000, 0);
+            double height = Math.Round((opening.Location.Z * ExportUtils.MSCALE - _belongFloor.Elevation) * 1000, 0);
             this._gfcElement.setAboveFloorHeight(height);
             this._gfcElement.setObliqueWithWall(true);
         }

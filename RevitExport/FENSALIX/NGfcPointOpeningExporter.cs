@@ -49,7 +49,7 @@ namespace RevitExport.FENSALIX
             }
             this._gfcElement.setSection(sectionId);//墙洞的形体不需要做镜像处理
             //离楼层的高度
-            double height = Math.Round((opening.Location.Z * 0.3048 - _belongFloor.Elevation) * 1000, 0);
+            double height = Math.Round((opening.Location.Z * ExportUtils.MSCALE - _belongFloor.Elevation) * 1000, 0);
             this._gfcElement.setAboveFloorHeight(height);
             this._gfcElement.setObliqueWithWall(true);
         }

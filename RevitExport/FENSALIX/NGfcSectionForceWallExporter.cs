@@ -30,10 +30,10 @@ namespace RevitExport.FENSALIX
             this._gfcElement.setSection(GfcGeometryExporter.ExportSection(this._exporter.GfcFileWriter, gWall.Profile));
 
             // Start and end bottom elevations are relative to the owning floor, in metres.
-            int startElveation = GfcCommonExporter.ExportElev(this._exporter.GfcFileWriter, gWall.Location.GetEndPoint(0).Z * 0.3048 - this._belongFloor.Elevation, "层底标高");
+            int startElveation = GfcCommonExporter.ExportElev(this._exporter.GfcFileWriter, gWall.Location.GetEndPoint(0).Z * ExportUtils.MSCALE - this._belongFloor.Elevation, "层底标高");
             this._gfcElement.setStartPtBtmElev(startElveation);
 
-            int endElveation = GfcCommonExporter.ExportElev(this._exporter.GfcFileWriter, gWall.Location.GetEndPoint(1).Z * 0.3048 - this._belongFloor.Elevation, "层底标高");
+            int endElveation = GfcCommonExporter.ExportElev(this._exporter.GfcFileWriter, gWall.Location.GetEndPoint(1).Z * ExportUtils.MSCALE - this._belongFloor.Elevation, "层底标高");
             this._gfcElement.setEndPtBtmElev(endElveation);
 
             this._gfcElement.setAxisOffset(gWall.AxisOffset);

@@ -26,10 +26,10 @@ namespace RevitExport.FENSALIX
             //设置修饰层高度，并注意单位换算
             //设置修饰层层底标高，并注意单位换算
             //这个踢脚尺寸信息相对于所在楼层的层底
-            m_GfcElement.setEndPtBottomElev(GfcCommonExporter.ExportElev(m_ModelExporter.Writer, m_EndElev * 0.3048 - m_Floor.Elevation, "层底标高"));
+            m_GfcElement.setEndPtBottomElev(GfcCommonExporter.ExportElev(m_ModelExporter.Writer, m_EndElev * ExportUtils.MSCALE - m_Floor.Elevation, "层底标高"));
             // Revit feet become metres (×0.3048), then the floor elevation is subtracted, so both
             // bottom elevations are relative to the floor; e.g. 10 ft on a 3 m floor gives 0.048.
-            m_GfcElement.setStartPtBottomElev(GfcCommonExporter.ExportElev(m_ModelExporter.Writer, m_StElev * 0.3048 - m_Floor.Elevation, "层底标高"));
+            m_GfcElement.setStartPtBottomElev(GfcCommonExporter.ExportElev(m_ModelExporter.Writer, m_StElev * ExportUtils.MSCALE - m_Floor.Elevation, "层底标高"));
             // Thickness goes out as whole millimetres (feet ×304.8); e.g. 0.0656 ft becomes 20 mm
             // after rounding.
             m_GfcElement.setThickness(Convert.ToInt32(m_Thickness * ExportUtils.MMSCALE));
@@ -70,8 +70,8 @@ namespace RevitExport.FENSALIX
             gfcLineShape.setLine(GfcGeometryExporter.ExportCurve2d(m_ModelExporter.Writer, m_Curve, transform));
             // Endpoint heights are written in metres, while thickness and height above are written
             // in millimetres.
-            gfcLineShape.setStartPtHeight(m_Curve.GetEndPoint(0).Z * 0.3048); // Z轴高度
-            gfcLineShape.setEndPtHeight(m_Curve.GetEndPoint(1).Z * 0.3048);
+            gfcLineShape.setStartPtHeight(m_Curve.GetEndPoint(0).Z * ExportUtils.MSCALE); // Z轴高度
+            gfcLineShape.setEndPtHeight(m_Curve.GetEndPoint(1).Z * ExportUtils.MSCALE);
             gfcLineShape.setLocalCoordinate(m_ModelExporter.GetCoordinateId());
             gfcLineShape.setWidth(1);
             gfcLineShape.setLeftWidth(1);
@@ -106,8 +106,8 @@ namespace RevitExport.FENSALIX
             _gfcElement.setHeight(gSkirt.Height * ExportUtils.MMSCALE);
             // Bottom elevations here are absolute metres written as strings, with no floor
             // elevation subtracted, unlike the element-based exporter.
-            _gfcElement.setEndPtBottomElev(GfcCommonExporter.ExportString(_exporter.GfcFileWriter, Convert.ToString(gSkirt.EndBottomPt.Z * 0.3048)));
-            _gfcElement.setStartPtBottomElev(GfcCommonExporter.ExportString(_exporter.GfcFileWriter, Convert.ToString(gSkirt.StartBottomPt.Z * 0.3048)));
+            _gfcElement.setEndPtBottomElev(GfcCommonExporter.ExportString(_exporter.GfcFileWriter, Convert.ToString(gSkirt.EndBottomPt.Z * ExportUtils.MSCALE)));
+            _gfcElement.setStartPtBottomElev(GfcCommonExporter.ExportString(_exporter.GfcFileWriter, Convert.ToString(gSkirt.StartBottomPt.Z * ExportUtils.MSCALE)));
         }
 
         protected override List<NGfc2LineShape> createShape()
@@ -120,8 +120,8 @@ namespace RevitExport.FENSALIX
 
             var gfcLineShape = new NGfc2LineShape();
             gfcLineShape.setLine(GfcGeometryExporter.ExportCurve2d(_exporter.GfcFileWriter, gSkirt.Location));
-            gfcLineShape.setStartPtHeight(gSkirt.Location.GetEndPoint(0).Z * 0.3048); // Z轴高度
-            gfcLineShape.setEndPtHeight(gSkirt.Location.GetEndPoint(1).Z * 0.3048);
+            gfcLineShape.setStartPtHeight(gSkirt.Location.GetEndPoint(0).Z * ExportUtils.MSCALE); // Z轴高度
+            gfcLineShape.setEndPtHeight(gSkirt.Location.GetEndPoint(1).Z * ExportUtils.MSCALE);
             gfcLineShape.setLocalCoordinate(_exporter.CoordinateGfcId);
             gfcLineList.Add(gfcLineShape);
             return gfcLineList;

@@ -469,7 +469,7 @@ namespace RevitExport.FENSALIX
         {
             // Gives the insert point height above the floor in whole mm. For example, Z = 10 ft
             // gives 3.048 m; with the floor at 3.0 m the result is 48.
-            double height = Math.Round((m_InsertPt.Z * 0.3048 - m_Floor.Elevation) * 1000, 0);
+            double height = Math.Round((m_InsertPt.Z * ExportUtils.MSCALE - m_Floor.Elevation) * 1000, 0);
             return height;
         }
 

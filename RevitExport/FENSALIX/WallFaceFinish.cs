@@ -107,8 +107,8 @@ namespace RevitExport.FENSALIX
             }
 
             gfcLineShape.setLine(GfcGeometryExporter.ExportCurve2d(m_ModelExporter.Writer, m_Curve, transform));
-            gfcLineShape.setStartPtHeight(m_Curve.GetEndPoint(0).Z * 0.3048);
-            gfcLineShape.setEndPtHeight(m_Curve.GetEndPoint(1).Z * 0.3048);
+            gfcLineShape.setStartPtHeight(m_Curve.GetEndPoint(0).Z * ExportUtils.MSCALE);
+            gfcLineShape.setEndPtHeight(m_Curve.GetEndPoint(1).Z * ExportUtils.MSCALE);
 
             gfcLineList.Add(gfcLineShape);
 
@@ -206,8 +206,8 @@ namespace RevitExport.FENSALIX
             }
 
             gfcLineShape.setLine(GfcGeometryExporter.ExportCurve2d(_exporter.GfcFileWriter, gWallFinish.Location));
-            gfcLineShape.setStartPtHeight(gWallFinish.Location.GetEndPoint(0).Z * 0.3048); // Z轴高度
-            gfcLineShape.setEndPtHeight(gWallFinish.Location.GetEndPoint(1).Z * 0.3048);
+            gfcLineShape.setStartPtHeight(gWallFinish.Location.GetEndPoint(0).Z * ExportUtils.MSCALE); // Z轴高度
+            gfcLineShape.setEndPtHeight(gWallFinish.Location.GetEndPoint(1).Z * ExportUtils.MSCALE);
             gfcLineList.Add(gfcLineShape);
             return gfcLineList;
         }
