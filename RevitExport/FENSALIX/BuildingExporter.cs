@@ -86,7 +86,7 @@ namespace RevitExport.FENSALIX
             }
             return buildingID;
         }
-        //Redmine #108626 [Gfc][Revit2GFC] 定制化族导出为墙，但在GMP关联中实际是按照梁关联
+        //定制化族导出为墙，但在GMP关联中实际是按照梁关联
         public static Dictionary<FamilyTag, int> LineEleSectionInfos = new Dictionary<FamilyTag, int>(FamilyTagComparer.Comparer);
         public static Dictionary<FamilyTag, KeyValuePair<int, XYZ>> PointEleSectionInfos = new Dictionary<FamilyTag, KeyValuePair<int, XYZ>>(FamilyTagComparer.Comparer);
     }
