@@ -45,10 +45,9 @@ namespace RevitExport.FENSALIX
             m_ModelExporter.Writer.WriteEntity(relation);
             #endregion
             // 导出层信息，只有第一次可以这么导出
-            FloorExporter te = new FloorExporter(m_ModelExporter);
             // Storeys are exported before any model data, since later exporters link to the first
             // storey.
-            te.Export(buildingID);
+            new FloorExporter(m_ModelExporter).Export(buildingID);
           
 
             //先导出轴网,暂时先将轴网的导出与其他几个分开导出，

@@ -206,9 +206,7 @@ namespace RevitExport.FENSALIX
 
             // Only the first intersection is used; parallel lines give none and return null.
             IntersectionResult result = resultArray.get_Item(0);
-            XYZ pt = result.XYZPoint;
-
-            return pt;
+            return result.XYZPoint;
 
         }
 

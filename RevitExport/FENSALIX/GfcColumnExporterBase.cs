@@ -163,9 +163,7 @@ namespace RevitExport.FENSALIX
             pointShape.setMirrorFlag(false);
             pointShape.setInsertPt(GfcGeometryExporter.ExportVector2d(m_ModelExporter.Writer, ColumnData.InsertPt, Transform.Identity));
             // The height comes from the clipped elevations set in createElement.
-            double hight = m_TopElev - m_LowElev;
-
-            pointShape.setHeight(hight);
+            pointShape.setHeight(m_TopElev - m_LowElev);
             // The oblique direction is written only for inclined columns.
             if (ColumnData.ObliqueDir != null)
             {

@@ -205,10 +205,9 @@ namespace RevitExport.FENSALIX
             m_GfcElement.setBeamType(m_BeamType);
             double elevStart = 0;
             double elevEnd = 0;
-            bool heightOfElevataion = DORLETORBeamOperation.GetElevation(m_ActualCurve, ref elevStart, ref elevEnd);
             // Elevations are stored relative to the floor's base elevation; an element with no
             // baseline cannot be exported and throws.
-            if (heightOfElevataion)
+            if (DORLETORBeamOperation.GetElevation(m_ActualCurve, ref elevStart, ref elevEnd))
             {
                 m_GfcElement.setStartPtTopElev(GfcCommonExporter.ExportElev(m_ModelExporter.Writer, elevStart - m_Floor.Elevation, "层底标高"));
                 m_GfcElement.setEndPtTopElev(GfcCommonExporter.ExportElev(m_ModelExporter.Writer, elevEnd - m_Floor.Elevation, "层底标高"));

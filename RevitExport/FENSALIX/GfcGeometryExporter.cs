@@ -1144,8 +1144,7 @@ namespace RevitExport.FENSALIX
             Dictionary<Edge, List<int>> dictCoedge)
         {
             NGfc2Face face = new NGfc2Face();
-            int nSurface = ExportSurface(pWriter, pSrc);
-            face.setSurface(nSurface);
+            face.setSurface(ExportSurface(pWriter, pSrc));
             face.setBox(ExportBox3d(pWriter, pSrc.GetBoundingBox()));
             face.setIndex(faceIndex);
             // Every face is marked as sharing the surface's direction; orientation is not checked.
@@ -1686,8 +1685,7 @@ namespace RevitExport.FENSALIX
                     insertPt = (min + max) / 2;
 
                     poly.addLoops(writer.WriteEntity(loop));
-                    int polyIndex = writer.WriteEntity(poly);
-                    abSection.setPoly(polyIndex);
+                    abSection.setPoly(writer.WriteEntity(poly));
                     abSection.setInsertPt(ExportVector2d(writer, insertPt));
                 }
 

@@ -28,8 +28,7 @@ namespace RevitExport.FENSALIX
             //根据图元信息设置条形基础信息
             Double startElevation = 0;
             Double endELevation = 0;
-            bool getResult = Revit2GFCOperation.DORLETORBeamOperation.GetElevation(m_ActualCurve, ref startElevation, ref endELevation);
-            if (getResult)
+            if (Revit2GFCOperation.DORLETORBeamOperation.GetElevation(m_ActualCurve, ref startElevation, ref endELevation))
             {
                 m_GfcElement.setStartPtTopElev(GfcCommonExporter.ExportElev(m_ModelExporter.Writer, startElevation - m_Floor.Elevation, "层底标高"));
                 m_GfcElement.setEndPtTopElev(GfcCommonExporter.ExportElev(m_ModelExporter.Writer, endELevation - m_Floor.Elevation, "层底标高"));

@@ -68,10 +68,9 @@ namespace RevitExport.FENSALIX
                     m_Curve = MultiVersionFunctions.ReverseCurve(m_Curve);        
                 }
             }
-            bool flag = GeometryUtil.ptOnLeft(m_Curve, m_HostCurve);
             // A layer on the left of the host line is shifted by its full thickness, otherwise it
             // sits on the axis.
-            axisOffset = flag ? thickness : 0;
+            axisOffset = GeometryUtil.ptOnLeft(m_Curve, m_HostCurve) ? thickness : 0;
             m_GfcElement.setName(GfcCommonExporter.ExportString(m_ModelExporter.Writer, name));
             m_GfcElement.setThickness(thickness);
             m_GfcElement.setStartPtTopElev(m_TopStId);

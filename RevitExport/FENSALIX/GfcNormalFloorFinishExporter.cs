@@ -33,8 +33,7 @@ namespace RevitExport.FENSALIX
         {
             base.createElement();
             // Metres relative to the floor, e.g. top 3.05 m on a 3.0 m floor gives 0.05.
-            double height = _topElev - _belongFloor.Elevation;
-            _gfcElement.setTopElev(GfcCommonExporter.ExportElev(_exporter.GfcFileWriter, height
+            _gfcElement.setTopElev(GfcCommonExporter.ExportElev(_exporter.GfcFileWriter, _topElev - _belongFloor.Elevation
                 , "层底标高"));
             _gfcElement.setThickness(Math.Round(UnitConverter.CovertFromAPI(_curGSlab.Thickness, DisplayUnitType.DUT_MILLIMETERS)));
             _gfcElement.setFloorThickness(Math.Round(UnitConverter.CovertFromAPI(_curGSlab.Thickness, DisplayUnitType.DUT_MILLIMETERS)));

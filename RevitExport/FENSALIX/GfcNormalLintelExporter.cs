@@ -88,8 +88,7 @@ namespace RevitExport.FENSALIX
             // metres.
             double startElev = UnitConverter.CovertFromAPI(lintel.StartElevation) / 1000;
             double endElev = UnitConverter.CovertFromAPI(lintel.EndElevation) / 1000;
-            double dElev = (startElev + endElev) / 2;
-            return dElev;
+            return (startElev + endElev) / 2;
         }
 
         protected override void createElement()
@@ -109,8 +108,7 @@ namespace RevitExport.FENSALIX
                 {
                     strlinkName = "主模型:RevitID:" + this._curElement.Id.IntegerValue + "图元无主体";
                 }
-                GfcExportException exception = new GfcExportException("图元无主体", "过梁", this._curDoc.IsLinked, strlinkName, this._curElement.Id.IntegerValue);
-                throw (exception);
+                throw new GfcExportException("图元无主体", "过梁", this._curDoc.IsLinked, strlinkName, this._curElement.Id.IntegerValue);
             }
 
             // The calculation runs only once per lintel. Afterwards AxisOffset holds the computed

@@ -23,8 +23,7 @@ namespace RevitExport.FENSALIX
             // number.
             _gfcElement.setThickness(System.Math.Round(UnitConverter.CovertFromAPI(_curGSlab.Thickness, DisplayUnitType.DUT_MILLIMETERS)));
             // Stored relative to the owning floor's elevation, like the face-slab exporter.
-            double lowElev = _topElev - _belongFloor.Elevation;
-            _gfcElement.setTopElev(GfcCommonExporter.ExportElev(_exporter.GfcFileWriter, lowElev, "层底标高"));
+            _gfcElement.setTopElev(GfcCommonExporter.ExportElev(_exporter.GfcFileWriter, _topElev - _belongFloor.Elevation, "层底标高"));
             // The slab type comes from the drawn object's element type, not from a property set by
             // a context.
             var type = SlabOperation.GetGfcSlabType(DrawObj.ElementType);

@@ -61,8 +61,7 @@ namespace RevitExport.FENSALIX
             double endElevation = 0;
             // Bottom elevations are taken from the actual baseline and stored relative to the
             // floor; without a baseline the element cannot be placed, so export stops.
-            bool success = DORLETORBeamOperation.GetElevation(m_ActualCurve, ref startElevation, ref endElevation);
-            if (success)
+            if (DORLETORBeamOperation.GetElevation(m_ActualCurve, ref startElevation, ref endElevation))
             {
                 m_GfcElement.setStartPtBottomElev(GfcCommonExporter.ExportElev(m_ModelExporter.Writer, startElevation - m_Floor.Elevation, "层底标高"));
                 m_GfcElement.setEndPtBottomElev(GfcCommonExporter.ExportElev(m_ModelExporter.Writer, endElevation - m_Floor.Elevation, "层底标高"));

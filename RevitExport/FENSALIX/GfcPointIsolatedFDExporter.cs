@@ -198,9 +198,8 @@ namespace RevitExport.FENSALIX
             if (sumSolids.Count != 0)
             {
                 List<PlanarFace> faces = new List<PlanarFace>();
-                bool fsucceed = FoundationOperation.GetSortedFaces(sumSolids, ref faces);
 
-                if (fsucceed)
+                if (FoundationOperation.GetSortedFaces(sumSolids, ref faces))
                 {
                     List<int> cssIds = new List<int>();
                     List<XYZ> dataXYZs = new List<XYZ>();

@@ -69,9 +69,7 @@ namespace RevitExport.FENSALIX
                 archinfo.setHeight(extraInfo.Height * ExportUtils.MMSCALE);
                 archinfo.setChord(arc.Radius * ExportUtils.MMSCALE);
                 archinfo.setCenterPoint(GfcGeometryExporter.ExportVector2d(writer, arc.Center, transform));
-                var rc = writer.WriteEntity(archinfo);
-
-                return rc;
+                return writer.WriteEntity(archinfo);
             }
             catch (Exception e)
             {
@@ -110,9 +108,7 @@ namespace RevitExport.FENSALIX
                 archinfo.setHeight(height);
                 archinfo.setChord(arc.Radius * ExportUtils.MMSCALE);
                 archinfo.setCenterPoint(GfcGeometryExporter.ExportVector2d(writer, arc.Center, transform));
-                var rc = writer.WriteEntity(archinfo);
-
-                return rc;
+                return writer.WriteEntity(archinfo);
             }
             catch (Exception e)
             {
@@ -146,8 +142,7 @@ namespace RevitExport.FENSALIX
                 archinfo.setDefineByRadius(false);
                 archinfo.setCheckInnerChord(false);
 
-                var rc = writer.WriteEntity(archinfo);
-                return rc;
+                return writer.WriteEntity(archinfo);
             }
             catch (Exception e)
             {
@@ -197,8 +192,7 @@ namespace RevitExport.FENSALIX
                 archinfo.setDefineByRadius(false);
                 archinfo.setCheckInnerChord(false);
 
-                var rc = writer.WriteEntity(archinfo);
-                return rc;
+                return writer.WriteEntity(archinfo);
             }
             catch (Exception e)
             {
@@ -213,8 +207,7 @@ namespace RevitExport.FENSALIX
         {
             var zMax = arc.Tessellate().Max(xyz => xyz.Z);
             var zMin = arc.Tessellate().Min(xyz => xyz.Z);
-            var height = zMax - zMin;
-            return height;
+            return zMax - zMin;
         }
 
         public static double GetArchChord(Arc arc, double dHeight)
@@ -222,9 +215,8 @@ namespace RevitExport.FENSALIX
             // The chord comes from the sagitta relation chord = 2 * sqrt(r² - (r - h)²). For
             // example, r = 5 and h = 2 give sqrt(25 - 9) = 4, so the chord is 8. The absolute
             // values keep the squared term the same when the height is greater than the radius.
-            var tempValue = Math.Sqrt(arc.Radius * arc.Radius - Math.Abs(arc.Radius - dHeight) * Math.Abs(arc.Radius - dHeight));
-            var chord = tempValue * 2;
-            return chord;
+            var halfChord = Math.Sqrt(arc.Radius * arc.Radius - Math.Abs(arc.Radius - dHeight) * Math.Abs(arc.Radius - dHeight));
+            return halfChord * 2;
         }
 
         /// <summary>

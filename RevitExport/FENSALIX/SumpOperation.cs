@@ -63,9 +63,8 @@ namespace RevitExport.FENSALIX
             // enough to answer inside.
             for (double yOff = -1; yOff < 1.1; yOff += 0.1)
             {
-                var start = pt;
                 // The ray is made very long so that it passes beyond any outline.
-                var p = start + new XYZ(1, yOff, 0).Normalize() * int.MaxValue;
+                var p = pt + new XYZ(1, yOff, 0).Normalize() * int.MaxValue;
                 var ray = Line.CreateBound(pt, p);
                 bool exsitEndPt = false;
                 int intersectCount = 0;

@@ -214,8 +214,7 @@ namespace RevitExport.FENSALIX
         {
             Wall wall = element as Wall;
             RevitData data = RevitController.GetRevitData(listData, element);
-            Curve curveRvt = (wall.Location as LocationCurve).Curve.CreateTransformed(data.Transform);
-            return curveRvt;
+            return (wall.Location as LocationCurve).Curve.CreateTransformed(data.Transform);
         }
 
         /// <summary>
@@ -469,8 +468,7 @@ namespace RevitExport.FENSALIX
         {
             // Gives the insert point height above the floor in whole mm. For example, Z = 10 ft
             // gives 3.048 m; with the floor at 3.0 m the result is 48.
-            double height = Math.Round((m_InsertPt.Z * ExportUtils.MSCALE - m_Floor.Elevation) * 1000, 0);
-            return height;
+            return Math.Round((m_InsertPt.Z * ExportUtils.MSCALE - m_Floor.Elevation) * 1000, 0);
         }
 
         public virtual void SetWallInfo(WallDecorateInfo wallDecorateInfo)

@@ -70,8 +70,7 @@ namespace RevitExport.FENSALIX.Beam
         /// <returns></returns>
         public static bool IsBigSmallHeadAbnormityBeam(Element element, LineEdoProperty edoProperty, bool bFDBeam = false)
         {
-            bool bRet = DORLETORBeamOperation.IsNonLinearEdoAbnormal(element, edoProperty, bFDBeam);
-            return bRet;
+            return DORLETORBeamOperation.IsNonLinearEdoAbnormal(element, edoProperty, bFDBeam);
         }
 
         /// <summary>

@@ -113,8 +113,7 @@ namespace RevitExport.FENSALIX.ExportFoundation
                 project.setProtectedIntensity((NGfc2ProtectedIntensity)(ProjectSetting.ProtectedIntensity));
             }
             GFloor firstFloor = GFloorManager.Instance().FirstGFloor;
-            int projectId = _gfcFileWriter.WriteEntity(project);
-            return projectId;
+            return _gfcFileWriter.WriteEntity(project);
         }
 
         /// <summary>
