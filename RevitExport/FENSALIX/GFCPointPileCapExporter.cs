@@ -121,7 +121,7 @@ namespace RevitExport.FENSALIX
         /// </summary>
         protected void getTopBottom(Element element)
         {
-            bool flag = false;
+            bool foundFromFaces = false;
             //solid
             List<Solid> solids = new List<Solid>();
             List<Mesh> meshs = new List<Mesh>();
@@ -153,12 +153,12 @@ namespace RevitExport.FENSALIX
                         // Metres back to millimetres: a top of 3.048 m and a bottom of 2.048 m
                         // give 1000.
                         m_Height = (m_dTop - m_dBottom) * 1000.0;
-                        flag = true;
+                        foundFromFaces = true;
                     }
                 }
             }
 
-            if (!flag)
+            if (!foundFromFaces)
             {
                 Parameter p_top = element.get_Parameter(BuiltInParameter.FAMILY_TOP_LEVEL_PARAM);
                 Parameter p_tOffs = element.get_Parameter(BuiltInParameter.FAMILY_TOP_LEVEL_OFFSET_PARAM);

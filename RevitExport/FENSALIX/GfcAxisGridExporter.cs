@@ -56,11 +56,11 @@ namespace RevitExport.FENSALIX
                     continue;
                 }
             }
-            List<Autodesk.Revit.DB.Element> list = new List<Autodesk.Revit.DB.Element>();
-            List<Autodesk.Revit.DB.Element> list1 = new List<Autodesk.Revit.DB.Element>();
-            // Axes in list get positions exported; those in list1 get null positions.
-            axisExporter.GetAssistAxisList(ref list,ref list1);
-            foreach (Autodesk.Revit.DB.Element elem in list)
+            List<Autodesk.Revit.DB.Element> labelGrids = new List<Autodesk.Revit.DB.Element>();
+            List<Autodesk.Revit.DB.Element> unLabelGrids = new List<Autodesk.Revit.DB.Element>();
+            // Axes in labelGrids get positions exported; those in unLabelGrids get null positions.
+            axisExporter.GetAssistAxisList(ref labelGrids,ref unLabelGrids);
+            foreach (Autodesk.Revit.DB.Element elem in labelGrids)
             {
                 Grid grid = elem as Grid;
                 if (grid != null)
@@ -78,7 +78,7 @@ namespace RevitExport.FENSALIX
                     }
                 }
             }
-            foreach (Autodesk.Revit.DB.Element elem in list1)
+            foreach (Autodesk.Revit.DB.Element elem in unLabelGrids)
             {
                 Grid grid = elem as Grid;
                 if (grid != null)

@@ -115,12 +115,12 @@ namespace RevitExport.FENSALIX
 
         protected string getExportMaterialDesc(Element element)
         {
-            string s1 = getConcGradeDesc(element);
-            string s2 = ElementTransUtility.GetMaterial(element);
-            string s3 = RevitController.ElementType(element).Name;
+            string concGrade = getConcGradeDesc(element);
+            string material = ElementTransUtility.GetMaterial(element);
+            string typeName = RevitController.ElementType(element).Name;
             // Produces grade/type name/material, e.g. "C30/Wall 200/Concrete"; empty parts leave
             // the slashes in place.
-            return string.Format("{0}/{1}/{2}", s1, s3, s2);
+            return string.Format("{0}/{1}/{2}", concGrade, typeName, material);
         }
 
         virtual protected int getName(Element element)

@@ -72,13 +72,13 @@ namespace RevitExport.FENSALIX
             // If any top face is oblique, the base shape is built from the first top face instead
             // of the loops.
             List<Face> topFaces = FaceUtils.GetTopFaces(element, false);
-            bool flag = false;
+            bool hasObliqueFace = false;
             foreach (Face face in topFaces)
             {
                 if (SlabOperation.IsObliqueSlab(face))
-                    flag = true;
+                    hasObliqueFace = true;
             }
-            if (flag)
+            if (hasObliqueFace)
             {
                 m_Face = topFaces[0];
                 return base.createShape(element, transform);

@@ -82,25 +82,25 @@ namespace RevitExport.FENSALIX
             {
                 if (info.Style == SurfaceType.eFloorFinish)
                 {
-                    var obj = new GfcFaceFloorFinishExporter(m_ModelExporter, this);
-                    obj.SetFloor(m_Floor, null);
-                    obj.SetFace(m_Face);
-                    obj.Export(element);
+                    var floorFinishExporter = new GfcFaceFloorFinishExporter(m_ModelExporter, this);
+                    floorFinishExporter.SetFloor(m_Floor, null);
+                    floorFinishExporter.SetFace(m_Face);
+                    floorFinishExporter.Export(element);
                 }
                 else if (info.Style == SurfaceType.Roof)
                 {
-                    var obj = new GfcFaceRoofExporter(m_ModelExporter, this);
-                    obj.SetFloor(m_Floor, null);
-                    obj.SetFace(m_Face);
-                    obj.Export(element);
+                    var roofExporter = new GfcFaceRoofExporter(m_ModelExporter, this);
+                    roofExporter.SetFloor(m_Floor, null);
+                    roofExporter.SetFace(m_Face);
+                    roofExporter.Export(element);
                 }
                 else if (info.Style == SurfaceType.eCeiling)
                 {
-                    var obj = new GfcCeilingExporter(m_ModelExporter, this);
-                    obj.SetFloor(m_Floor, null);
-                    obj.SetFace(m_Face);
+                    var ceilingExporter = new GfcCeilingExporter(m_ModelExporter, this);
+                    ceilingExporter.SetFloor(m_Floor, null);
+                    ceilingExporter.SetFace(m_Face);
                     // Only the first id returned for the ceiling is linked.
-                    ceilingId = obj.Export(element)[0];
+                    ceilingId = ceilingExporter.Export(element)[0];
 
                     container = new NGfc2RelNests();
                     // Nests the ceiling under the slab's first exported id, which relates the

@@ -187,9 +187,9 @@ namespace RevitExport.FENSALIX
                 unit.setName(GfcCommonExporter.ExportString(m_ModelExporter.Writer, RevitController.ElementType(element).Name));
                 unit.setOffset(0.0);
                 string material = ElementTransUtility.GetMaterial(element);
-                int num = GfcCommonExporter.ExportString(m_ModelExporter.Writer, material);
+                int materialId = GfcCommonExporter.ExportString(m_ModelExporter.Writer, material);
                 if (containMethod(unit, "setOriginalMaterial"))
-                    invokeMethod(unit, "setOriginalMaterial", num);
+                    invokeMethod(unit, "setOriginalMaterial", materialId);
                 // WriteSection fills m_Section, m_SectionWidth and m_AxisOffset by reference for
                 // this face.
                 BeamOperation.WriteSection(m_ModelExporter.Writer, element, list[index], m_ActualCurve, ref m_Section, ref m_SectionWidth, ref m_AxisOffset);
@@ -197,46 +197,45 @@ namespace RevitExport.FENSALIX
                 {
                     // The height is converted from feet to metres by multiplying by 304.8 and
                     // dividing by 1000. For example, 1 ft becomes 0.3048 m.
-                    double num1 = GfcStripFDExportContext.m_ListHeight[index] * ExportUtils.MMSCALE / 1000.0;
+                    double bottomElev = GfcStripFDExportContext.m_ListHeight[index] * ExportUtils.MMSCALE / 1000.0;
                     // Adding index times 1E-06 keeps the bottom elevations of units with equal
                     // height distinct, e.g. the second unit sits 0.000001 higher.
-                    double num2 = num1 + index * 1E-06;
-                    unit.setBottomElev(num2);
+                    unit.setBottomElev(bottomElev + index * 1E-06);
                 }
                 else
                     unit.setBottomElev(0.0);
                 if (m_Section != null)
                 {
-                    int num1 = 0;
+                    int sectionId = 0;
                     // With several faces each section is written separately; a single rectangular
                     // section is written once and its id reused from the shared cache.
                     if (list.Count > 1)
-                        num1 = m_ModelExporter.Writer.WriteEntity(m_Section);
+                        sectionId = m_ModelExporter.Writer.WriteEntity(m_Section);
                     else if (m_Section is GfcRectangleSection)
                     {
                         var confUnitShape = m_Section as GfcRectangleSection;
                         if (!RelationshipCenter.GetInstance().Caches.ContainsKey(confUnitShape))
                         {
-                            num1 = m_ModelExporter.Writer.WriteEntity(confUnitShape);
-                            RelationshipCenter.GetInstance().Caches.Add(confUnitShape, num1);
+                            sectionId = m_ModelExporter.Writer.WriteEntity(confUnitShape);
+                            RelationshipCenter.GetInstance().Caches.Add(confUnitShape, sectionId);
                         }
                         else
-                            num1 = RelationshipCenter.GetInstance().Caches[confUnitShape];
+                            sectionId = RelationshipCenter.GetInstance().Caches[confUnitShape];
                     }
                     else
-                        num1 = m_ModelExporter.Writer.WriteEntity(m_Section);
-                    unit.setSection(num1);
+                        sectionId = m_ModelExporter.Writer.WriteEntity(m_Section);
+                    unit.setSection(sectionId);
                 }
                 // The unit id is assigned here and recorded on the element before the unit is
                 // aggregated into the floor.
-                int num3 = getUnitId(unit);
-                unit.setID(num3);
-                intList.Add(num3);
-                m_GfcElement.addUnits(num3);
+                int unitId = getUnitId(unit);
+                unit.setID(unitId);
+                intList.Add(unitId);
+                m_GfcElement.addUnits(unitId);
                 int id = m_Floor.Id;
                 NGfc2RelAggregates gfc2RelAggregates = new NGfc2RelAggregates();
                 gfc2RelAggregates.setRelatingObject(id);
-                gfc2RelAggregates.addRelatedObjects(num3);
+                gfc2RelAggregates.addRelatedObjects(unitId);
                 m_ModelExporter.Writer.WriteEntity(gfc2RelAggregates);
             }
             return intList;
@@ -259,18 +258,18 @@ namespace RevitExport.FENSALIX
             gfc2SectionLineShape.setMirrorFlag(false);
             gfc2SectionLineShape.setAngle(0.0);
             gfcLineStripFdUnit.setShape(m_ModelExporter.Writer.WriteEntity(gfc2SectionLineShape));
-            int num1 = m_ModelExporter.Writer.WriteEntity(gfcLineStripFdUnit);
+            int unitCopyId = m_ModelExporter.Writer.WriteEntity(gfcLineStripFdUnit);
             int id = m_Floor.Id;
             NGfc2RelAggregates gfc2RelAggregates = new NGfc2RelAggregates();
             gfc2RelAggregates.setRelatingObject(id);
-            gfc2RelAggregates.addRelatedObjects(num1);
+            gfc2RelAggregates.addRelatedObjects(unitCopyId);
             m_ModelExporter.Writer.WriteEntity(gfc2RelAggregates);
             NGfc2RelDefinesByElement relDefinesByElement = new NGfc2RelDefinesByElement();
             // Each copy is linked back to its defining unit element.
             relDefinesByElement.setRelatingElement(unitElemID);
-            relDefinesByElement.addRelatedObjects(num1);
+            relDefinesByElement.addRelatedObjects(unitCopyId);
             m_ModelExporter.Writer.WriteEntity(relDefinesByElement);
-            return num1;
+            return unitCopyId;
         }
     }
 }

@@ -85,7 +85,7 @@ namespace RevitExport.FENSALIX
 		{
 			List<NGfc2SectionPointShape> list = new List<NGfc2SectionPointShape>();
 			NGfc2SectionPointShape shape = new NGfc2SectionPointShape();
-			bool flag = false;
+			bool mirrored = false;
 			double rotation = 0.0;
 			if (_curElement is FamilyInstance)
 			{
@@ -95,10 +95,10 @@ namespace RevitExport.FENSALIX
 				{
 					rotation = locationPoint.Rotation;
 				}
-				flag = familyInstance.Mirrored;
+				mirrored = familyInstance.Mirrored;
 			}
 			shape.setAngle(rotation);
-			shape.setMirrorFlag(flag);
+			shape.setMirrorFlag(mirrored);
 			GSump gSump = DrawObj as GSump;
 			if (FoundationOperation.IsEdgeSump(gSump.Outside, gSump.BottomWide))
 			{
@@ -110,20 +110,20 @@ namespace RevitExport.FENSALIX
 					gfcEdgeData.setBaseType(2);
 					gfcEdgeData.setLoopIndex(0);
 					gfcEdgeData.setEdgeIndex(i);
-					int num = i;
+					int paramIndex = i;
 					// Edges 0 and 2 swap their parameter index, and every other index stays as it
 					// is.
 					if (i == 0)
 					{
-						num = 2;
+						paramIndex = 2;
 					}
 					if (i == 2)
 					{
-						num = 0;
+						paramIndex = 0;
 					}
 					// Unlike the section sump, this writes the bottom width as it is rather than
 					// as its difference from the outside value.
-					string param = string.Format("{0};{1}", gSump.Outside[num].ToString(), gSump.BottomWide[num].ToString());
+					string param = string.Format("{0};{1}", gSump.Outside[paramIndex].ToString(), gSump.BottomWide[paramIndex].ToString());
 					gfcEdgeData.setParam(GfcCommonExporter.ExportString(_exporter.GfcFileWriter, param));
 					shape.addEdgeDatas(_exporter.GfcFileWriter.WriteEntity(gfcEdgeData));
 				}

@@ -57,7 +57,7 @@ namespace RevitExport.FENSALIX
 		{
 			List<NGfc2SectionPointShape> list = new List<NGfc2SectionPointShape>();
 			NGfc2SectionPointShape shape = new NGfc2SectionPointShape();
-			bool flag = false;
+			bool mirrored = false;
 			double rotation = 0.0;
 			if (element is FamilyInstance)
 			{
@@ -67,10 +67,10 @@ namespace RevitExport.FENSALIX
 				{
 					rotation = locationPoint.Rotation;
 				}
-				flag = familyInstance.Mirrored;
+				mirrored = familyInstance.Mirrored;
 			}
 			shape.setAngle(rotation);
-			shape.setMirrorFlag(flag);
+			shape.setMirrorFlag(mirrored);
 			SumpParam param = m_SumpParam;
 			if (FoundationOperation.IsEdgeSump(param.Outside, param.BottomWide))
 			{

@@ -133,9 +133,9 @@ namespace RevitExport.FENSALIX.Slab
 					}
 					double radius = 0.0;
 					CurveArray curveArray = new CurveArray();
-					foreach (Curve item2 in (MultiVersionFunctions.GetLoopsList(item)).First())
+					foreach (Curve curve in (MultiVersionFunctions.GetLoopsList(item)).First())
 					{
-						curveArray.Append(item2);
+						curveArray.Append(curve);
 					}
 					// Every cap face must be a rectangle or a circle.
 					if (!GeometryUtil.IsCircle(curveArray, ref radius))
@@ -259,14 +259,14 @@ namespace RevitExport.FENSALIX.Slab
 		public static PlanarFace GetTopFace(List<Face> faces)
 		{
 			PlanarFace result = null;
-			double num = double.MinValue;
+			double maxZ = double.MinValue;
 			foreach (Face face in faces)
 			{
 				PlanarFace planarFace = face as PlanarFace;
-				if (planarFace.Origin.Z > num)
+				if (planarFace.Origin.Z > maxZ)
 				{
 					result = planarFace;
-					num = planarFace.Origin.Z;
+					maxZ = planarFace.Origin.Z;
 				}
 			}
 			return result;
@@ -275,14 +275,14 @@ namespace RevitExport.FENSALIX.Slab
 		public static PlanarFace GetBottomFace(List<Face> faces)
 		{
 			PlanarFace result = null;
-			double num = double.MaxValue;
+			double minZ = double.MaxValue;
 			foreach (Face face in faces)
 			{
 				PlanarFace planarFace = face as PlanarFace;
-				if (planarFace.Origin.Z < num)
+				if (planarFace.Origin.Z < minZ)
 				{
 					result = planarFace;
-					num = planarFace.Origin.Z;
+					minZ = planarFace.Origin.Z;
 				}
 			}
 			return result;
