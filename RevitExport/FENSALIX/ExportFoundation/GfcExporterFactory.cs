@@ -46,167 +46,167 @@ namespace RevitExport.FENSALIX.ExportFoundation
             _exporterTable = new Dictionary<GElementType, IBaseExporter>();
 
             //现浇板
-            IBaseExporter obj = new GfcNormalSlabExporter(_exporter);
-            _exporterTable[GElementType.Normal_BeamSlab] = obj;
-            _exporterTable[GElementType.Normal_NoBeamSlab] = obj;
-            _exporterTable[GElementType.Normal_FlatSlab] = obj;
-            _exporterTable[GElementType.Normal_ArchSlab] = obj;
-            _exporterTable[GElementType.Normal_CantileverSlab] = obj;
-            _exporterTable[GElementType.Normal_AirSlab] = obj;
+            IBaseExporter exporter = new GfcNormalSlabExporter(_exporter);
+            _exporterTable[GElementType.Normal_BeamSlab] = exporter;
+            _exporterTable[GElementType.Normal_NoBeamSlab] = exporter;
+            _exporterTable[GElementType.Normal_FlatSlab] = exporter;
+            _exporterTable[GElementType.Normal_ArchSlab] = exporter;
+            _exporterTable[GElementType.Normal_CantileverSlab] = exporter;
+            _exporterTable[GElementType.Normal_AirSlab] = exporter;
             //筏板基础
-            obj = new GfcNormalRaftFDExporter(_exporter);
-            _exporterTable[GElementType.Normal_RaftFD] = obj;
+            exporter = new GfcNormalRaftFDExporter(_exporter);
+            _exporterTable[GElementType.Normal_RaftFD] = exporter;
             //坐泥板
-            obj = new GfcNormalBeddingExporter(_exporter);
-            _exporterTable[GElementType.Normal_Bedding] = obj;
+            exporter = new GfcNormalBeddingExporter(_exporter);
+            _exporterTable[GElementType.Normal_Bedding] = exporter;
             //异形板
-            obj = new GfcAbnormalSlabExporter(_exporter);
-            _exporterTable[GElementType.BeamSlab] = obj;
-            _exporterTable[GElementType.NoBeamSlab] = obj;
-            _exporterTable[GElementType.FlatSlab] = obj;
-            _exporterTable[GElementType.ArchSlab] = obj;
-            _exporterTable[GElementType.CantileverSlab] = obj;
-            _exporterTable[GElementType.AirSlab] = obj;
+            exporter = new GfcAbnormalSlabExporter(_exporter);
+            _exporterTable[GElementType.BeamSlab] = exporter;
+            _exporterTable[GElementType.NoBeamSlab] = exporter;
+            _exporterTable[GElementType.FlatSlab] = exporter;
+            _exporterTable[GElementType.ArchSlab] = exporter;
+            _exporterTable[GElementType.CantileverSlab] = exporter;
+            _exporterTable[GElementType.AirSlab] = exporter;
             //异形筏板基础
-            obj = new GfcAbnormalRaftFdExporter(_exporter);
-            _exporterTable[GElementType.RaftFD] = obj;
+            exporter = new GfcAbnormalRaftFdExporter(_exporter);
+            _exporterTable[GElementType.RaftFD] = exporter;
             //异形坐泥板
-            obj = new GfcAbnormalBeddingExporter(_exporter);
-            _exporterTable[GElementType.Bedding] = obj;
+            exporter = new GfcAbnormalBeddingExporter(_exporter);
+            _exporterTable[GElementType.Bedding] = exporter;
             //楼面面层
-            obj = new GfcNormalFloorFinishExporter(_exporter);
-            _exporterTable[GElementType.Normal_FloorFinish] = obj;
+            exporter = new GfcNormalFloorFinishExporter(_exporter);
+            _exporterTable[GElementType.Normal_FloorFinish] = exporter;
             //异形楼面面层
-            obj = new GfcAbnormalFloorFinishExporter(_exporter);
-            _exporterTable[GElementType.FloorFinish] = obj;
+            exporter = new GfcAbnormalFloorFinishExporter(_exporter);
+            _exporterTable[GElementType.FloorFinish] = exporter;
             //天棚
-            obj = new GfcNormalCeilingExporter(_exporter);
-            _exporterTable[GElementType.Normal_Ceiling] = obj;
+            exporter = new GfcNormalCeilingExporter(_exporter);
+            _exporterTable[GElementType.Normal_Ceiling] = exporter;
             //吊顶骨架
-            obj = new GfcNormalHungCeilingExporter(_exporter);
-            _exporterTable[GElementType.Normal_HungCeiling] = obj;
+            exporter = new GfcNormalHungCeilingExporter(_exporter);
+            _exporterTable[GElementType.Normal_HungCeiling] = exporter;
             //骨架
-            obj = new GfcAbnormalHungCeilingExporter(_exporter);
-            _exporterTable[GElementType.HungCeiling] = obj;
+            exporter = new GfcAbnormalHungCeilingExporter(_exporter);
+            _exporterTable[GElementType.HungCeiling] = exporter;
             //屋面
-            obj = new GfcNormalRoofExporter(_exporter);
-            _exporterTable[GElementType.Normal_Roof] = obj;
+            exporter = new GfcNormalRoofExporter(_exporter);
+            _exporterTable[GElementType.Normal_Roof] = exporter;
             //异形屋面
-            obj = new GfcAbnormalRoofExporter(_exporter);
-            _exporterTable[GElementType.Roof] = obj;
+            exporter = new GfcAbnormalRoofExporter(_exporter);
+            _exporterTable[GElementType.Roof] = exporter;
             //集水坑
-            obj = new GfcNormalSumpExporter(_exporter);
-            _exporterTable[GElementType.Normal_Sump] = obj;
+            exporter = new GfcNormalSumpExporter(_exporter);
+            _exporterTable[GElementType.Normal_Sump] = exporter;
             //异形集水坑
-            obj = new GfcAbnormalSumpExporter(_exporter);
-            _exporterTable[GElementType.Sump] = obj;
+            exporter = new GfcAbnormalSumpExporter(_exporter);
+            _exporterTable[GElementType.Sump] = exporter;
             //强排内墙
-            obj = new NGfcNormalForceWallExporter(_exporter);
-            _exporterTable[GElementType.Normal_ForceWall] = obj;
+            exporter = new NGfcNormalForceWallExporter(_exporter);
+            _exporterTable[GElementType.Normal_ForceWall] = exporter;
             //异形强排内墙
-            obj = new NGfcSectionForceWallExporter(_exporter);
-            _exporterTable[GElementType.Section_ForceWall] = obj;
+            exporter = new NGfcSectionForceWallExporter(_exporter);
+            _exporterTable[GElementType.Section_ForceWall] = exporter;
             //砖墙
-            obj = new NGfcNormalBrickWallExporter(_exporter);
-            _exporterTable[GElementType.Normal_BrickWall] = obj;
+            exporter = new NGfcNormalBrickWallExporter(_exporter);
+            _exporterTable[GElementType.Normal_BrickWall] = exporter;
             //异形砖墙
-            obj = new NGfcSectionBrickWallExporter(_exporter);
-            _exporterTable[GElementType.Section_BrickWall] = obj;
+            exporter = new NGfcSectionBrickWallExporter(_exporter);
+            _exporterTable[GElementType.Section_BrickWall] = exporter;
             //玻璃幕墙内墙
-            obj = new NGfcNormalCurtainWallExporter(_exporter);
-            _exporterTable[GElementType.Normal_CurtainWall] = obj;
+            exporter = new NGfcNormalCurtainWallExporter(_exporter);
+            _exporterTable[GElementType.Normal_CurtainWall] = exporter;
             //强排墙
-            obj = new NGfcForceWallExporter(_exporter);
-            _exporterTable[GElementType.ForceWall] = obj;
+            exporter = new NGfcForceWallExporter(_exporter);
+            _exporterTable[GElementType.ForceWall] = exporter;
             //玻璃幕墙外墙
-            obj = new NGfcCurtainWallExporter(_exporter);
-            _exporterTable[GElementType.CurtainWall] = obj;
+            exporter = new NGfcCurtainWallExporter(_exporter);
+            _exporterTable[GElementType.CurtainWall] = exporter;
             //砖墙
-            obj = new NGfcBrickWallExporter(_exporter);
-            _exporterTable[GElementType.BrickWall] = obj;
+            exporter = new NGfcBrickWallExporter(_exporter);
+            _exporterTable[GElementType.BrickWall] = exporter;
             //保温层
-            obj = new NGfcInsulatingLayerExporter(_exporter);
-            _exporterTable[GElementType.InsulatingLayer] = obj;
+            exporter = new NGfcInsulatingLayerExporter(_exporter);
+            _exporterTable[GElementType.InsulatingLayer] = exporter;
             // Area-based and line-based variants have separate exporters and separate keys.
-            obj = new NGfcLineInsulatingLayerExporter(_exporter);
-            _exporterTable[GElementType.Normal_InsulatingLayer] = obj;
+            exporter = new NGfcLineInsulatingLayerExporter(_exporter);
+            _exporterTable[GElementType.Normal_InsulatingLayer] = exporter;
             //墙面饰面
-            obj = new NGfcWallFaceFinishExporter(_exporter);
-            _exporterTable[GElementType.WallFaceFinish] = obj;
-            obj = new NGfcLineWallFaceFinishExporter(_exporter);
-            _exporterTable[GElementType.Normal_WallFaceFinish] = obj;
+            exporter = new NGfcWallFaceFinishExporter(_exporter);
+            _exporterTable[GElementType.WallFaceFinish] = exporter;
+            exporter = new NGfcLineWallFaceFinishExporter(_exporter);
+            _exporterTable[GElementType.Normal_WallFaceFinish] = exporter;
             //踢脚线
-            obj = new NGfcSkirtExporter(_exporter);
-            _exporterTable[GElementType.Skirt] = obj;
-            obj = new NGfcLineSkirtExporter(_exporter);
-            _exporterTable[GElementType.Normal_Skirt] = obj;
+            exporter = new NGfcSkirtExporter(_exporter);
+            _exporterTable[GElementType.Skirt] = exporter;
+            exporter = new NGfcLineSkirtExporter(_exporter);
+            _exporterTable[GElementType.Normal_Skirt] = exporter;
             //墙裙
-            obj = new NGfcDadoExporter(_exporter);
-            _exporterTable[GElementType.Dado] = obj;
-            obj = new NGfcLineDadoExporter(_exporter);
-            _exporterTable[GElementType.Normal_Dado] = obj;
+            exporter = new NGfcDadoExporter(_exporter);
+            _exporterTable[GElementType.Dado] = exporter;
+            exporter = new NGfcLineDadoExporter(_exporter);
+            _exporterTable[GElementType.Normal_Dado] = exporter;
             //洞口
-            obj = new NGfcOpeningExporter<ModelWraper.GfcOpening>(_exporter);
-            _exporterTable[GElementType.Normal_Opening] = obj;
+            exporter = new NGfcOpeningExporter<ModelWraper.GfcOpening>(_exporter);
+            _exporterTable[GElementType.Normal_Opening] = exporter;
             //面墙点洞口
-            obj = new NGfcPointOpeningExporter(_exporter);
-            _exporterTable[GElementType.Openning] = obj;
+            exporter = new NGfcPointOpeningExporter(_exporter);
+            _exporterTable[GElementType.Openning] = exporter;
             //窗
-            obj = new NGfcOpeningExporter<ModelWraper.GfcWindow>(_exporter);
-            _exporterTable[GElementType.Normal_Window] = obj;
-            obj = new NGfcPointWindowExporter(_exporter);
-            _exporterTable[GElementType.Window] = obj;
+            exporter = new NGfcOpeningExporter<ModelWraper.GfcWindow>(_exporter);
+            _exporterTable[GElementType.Normal_Window] = exporter;
+            exporter = new NGfcPointWindowExporter(_exporter);
+            _exporterTable[GElementType.Window] = exporter;
             //门
-            obj = new NGfcOpeningExporter<ModelWraper.GfcDoor>(_exporter);
-            _exporterTable[GElementType.Normal_Door] = obj;
-            obj = new NGfcPointDoorExporter(_exporter);
-            _exporterTable[GElementType.Door] = obj;
+            exporter = new NGfcOpeningExporter<ModelWraper.GfcDoor>(_exporter);
+            _exporterTable[GElementType.Normal_Door] = exporter;
+            exporter = new NGfcPointDoorExporter(_exporter);
+            _exporterTable[GElementType.Door] = exporter;
             //普通梁
-            obj = new GfcNormalBeamExporter(_exporter);
-            _exporterTable[GElementType.Normal_WMBeam] = obj;
-            _exporterTable[GElementType.Normal_KZBeam] = obj;
-            _exporterTable[GElementType.Normal_FKJBeam] = obj;
-            _exporterTable[GElementType.Normal_JZBeam] = obj;
-            _exporterTable[GElementType.Normal_LCBeam] = obj;
-            _exporterTable[GElementType.Normal_FDLXBeam] = obj;
+            exporter = new GfcNormalBeamExporter(_exporter);
+            _exporterTable[GElementType.Normal_WMBeam] = exporter;
+            _exporterTable[GElementType.Normal_KZBeam] = exporter;
+            _exporterTable[GElementType.Normal_FKJBeam] = exporter;
+            _exporterTable[GElementType.Normal_JZBeam] = exporter;
+            _exporterTable[GElementType.Normal_LCBeam] = exporter;
+            _exporterTable[GElementType.Normal_FDLXBeam] = exporter;
             //异形梁
-            obj = new GfcAbnormalBeamExporter(_exporter);
-            _exporterTable[GElementType.WMBeam] = obj;
-            _exporterTable[GElementType.KZBeam] = obj;
-            _exporterTable[GElementType.FKJBeam] = obj;
-            _exporterTable[GElementType.JZBeam] = obj;
-            _exporterTable[GElementType.LCBeam] = obj;
-            _exporterTable[GElementType.FDLXBeam] = obj;
+            exporter = new GfcAbnormalBeamExporter(_exporter);
+            _exporterTable[GElementType.WMBeam] = exporter;
+            _exporterTable[GElementType.KZBeam] = exporter;
+            _exporterTable[GElementType.FKJBeam] = exporter;
+            _exporterTable[GElementType.JZBeam] = exporter;
+            _exporterTable[GElementType.LCBeam] = exporter;
+            _exporterTable[GElementType.FDLXBeam] = exporter;
             //连梁
-            obj = new GfcNormalLinkBeamExporter(_exporter);
-            _exporterTable[GElementType.Normal_LinkBeam] = obj;
+            exporter = new GfcNormalLinkBeamExporter(_exporter);
+            _exporterTable[GElementType.Normal_LinkBeam] = exporter;
             //异形连梁
-            obj = new GfcAbnormalLinkBeamExporter(_exporter);
-            _exporterTable[GElementType.LinkBeam] = obj;
+            exporter = new GfcAbnormalLinkBeamExporter(_exporter);
+            _exporterTable[GElementType.LinkBeam] = exporter;
             //圈梁
-            obj = new GfcNormalTieBeamExporter(_exporter);
-            _exporterTable[GElementType.Normal_TieBeam] = obj;
+            exporter = new GfcNormalTieBeamExporter(_exporter);
+            _exporterTable[GElementType.Normal_TieBeam] = exporter;
             //异形圈梁
-            obj = new GfcAbnormalTieBeamExporter(_exporter);
-            _exporterTable[GElementType.TieBeam] = obj;
+            exporter = new GfcAbnormalTieBeamExporter(_exporter);
+            _exporterTable[GElementType.TieBeam] = exporter;
             //基础梁
-            obj = new GfcNormalFDBeamExporter(_exporter);
-            _exporterTable[GElementType.Normal_FDBeam] = obj;
+            exporter = new GfcNormalFDBeamExporter(_exporter);
+            _exporterTable[GElementType.Normal_FDBeam] = exporter;
             //异形基础梁
-            obj = new GfcAbnormalFDBeamExporter(_exporter);
-            _exporterTable[GElementType.FDBeam] = obj;
+            exporter = new GfcAbnormalFDBeamExporter(_exporter);
+            _exporterTable[GElementType.FDBeam] = exporter;
             //过梁
-            obj = new GfcNormalLintelExporter(_exporter);
-            _exporterTable[GElementType.Normal_Lintel] = obj;
+            exporter = new GfcNormalLintelExporter(_exporter);
+            _exporterTable[GElementType.Normal_Lintel] = exporter;
             //异形过梁
-            obj = new GfcAbnormalLintelExporter(_exporter);
-            _exporterTable[GElementType.Lintel] = obj;
+            exporter = new GfcAbnormalLintelExporter(_exporter);
+            _exporterTable[GElementType.Lintel] = exporter;
             //承桩基础
-            obj = new NGfcPointPileCapExporter(_exporter);
-            _exporterTable[GElementType.Normal_PileCap] = obj;
+            exporter = new NGfcPointPileCapExporter(_exporter);
+            _exporterTable[GElementType.Normal_PileCap] = exporter;
             //异形承桩基础
-            obj = new NGfcAbnormalPileCapExporter(_exporter);
-            _exporterTable[GElementType.PileCap] = obj;
+            exporter = new NGfcAbnormalPileCapExporter(_exporter);
+            _exporterTable[GElementType.PileCap] = exporter;
         }
     }
 }
