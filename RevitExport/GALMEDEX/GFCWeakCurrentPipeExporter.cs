@@ -42,7 +42,7 @@ namespace RevitExport.GALMEDEX
 
 			NGfc2WeakCurrentPipe entity = new NGfc2WeakCurrentPipe();
 			entity.setName(RevitWriter.WriteString(element.Name));
-			entity.setOwnerID((int)element.Id.IntegerValue);
+			entity.setOwnerID(element.Id.IntegerValue);
 			// Bridge, raceway and pipe material all take name segment 1, so all three always hold
 			// the same text.
 			entity.setBridgeMaterial(RevitWriter.WriteString(GfcEntityExporter.FindString(element.Name, 1)));

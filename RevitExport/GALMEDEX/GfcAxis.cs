@@ -266,12 +266,12 @@ namespace RevitExport.GALMEDEX
                             m_parallelGrids[j] = grid2;
                             m_parallelGrids[j + 1] = grid1;
                         }
-                        if ((object)center == null)
+                        if (center == null)
                             center = arc1.Center;
                     }
                 }
 
-                if ((object)center == null && m_parallelGrids.Count > 0)
+                if (center == null && m_parallelGrids.Count > 0)
                     center = (m_parallelGrids[0].Curve as Arc).Center;
 
                 count = m_IntersectionGrids.Count;
@@ -372,8 +372,8 @@ namespace RevitExport.GALMEDEX
                     {
                         Grid grid1 = axis[j];
                         Grid grid2 = axis[j + 1];
-                        Curve curve1 = grid1.Curve as Curve;
-                        Curve curve2 = grid2.Curve as Curve;
+                        Curve curve1 = grid1.Curve;
+                        Curve curve2 = grid2.Curve;
                         Line line1 = Line.CreateBound(curve1.GetEndPoint(0), curve1.GetEndPoint(1));
                         Line line2 = Line.CreateBound(curve2.GetEndPoint(0), curve2.GetEndPoint(1));
                         line1.MakeUnbound();
@@ -414,8 +414,8 @@ namespace RevitExport.GALMEDEX
                     Grid grid1 = axis[j];
                     Grid grid2 = axis[j + 1];
                     IntersectionResultArray itsSet = new IntersectionResultArray();
-                    Curve curve1 = grid1.Curve as Curve;
-                    Curve curve2 = grid2.Curve as Curve;
+                    Curve curve1 = grid1.Curve;
+                    Curve curve2 = grid2.Curve;
                     Line line1 = Line.CreateBound(curve1.GetEndPoint(0), curve1.GetEndPoint(1));
                     Line line2 = Line.CreateBound(curve2.GetEndPoint(0), curve2.GetEndPoint(1));
                     line1.MakeUnbound();

@@ -178,7 +178,7 @@ namespace RevitExport.GALMEDEX
                 bool isIntersect = false;
                 for (int intersectIndex = 0; intersectIndex < axis.Size(GridArrayType.gatIntersection); ++intersectIndex)
                 {
-                    Grid oIntersectGrid = (Grid)axis.GetAt(intersectIndex, GridArrayType.gatIntersection);
+                    Grid oIntersectGrid = axis.GetAt(intersectIndex, GridArrayType.gatIntersection);
                     // Overlap is the result the Revit API gives when two curves cross at a point.
                     if (SetComparisonResult.Overlap == oParaleGrid.Curve.Intersect(oIntersectGrid.Curve))
                     {

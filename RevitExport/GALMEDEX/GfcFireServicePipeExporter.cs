@@ -61,7 +61,7 @@ namespace RevitExport.GALMEDEX
                 string systemNumber = "";
                 if (curElement.MEPSystem != null)
                 {
-                    systemNumber = (curElement.MEPSystem as Element).Name;
+                    systemNumber = curElement.MEPSystem.Name;
                 }
                 gfcVenPipe.setSystemNumber(RevitWriter.WriteString(systemNumber));
                 string systemType = RevitPublicFun.OutputPara(curElement.get_Parameter(BuiltInParameter.RBS_SYSTEM_CLASSIFICATION_PARAM));

@@ -658,8 +658,8 @@ namespace RevitExport.GALMEDEX
             else if (hosts.Count == 2)
             {
                 MEPCurve mepHost0 = hosts.ElementAt(0);
-                XYZ point0 = (((mepHost0.Location as LocationCurve).Curve as Line) as Curve).Project(location).XYZPoint;
-                XYZ point1 = (((hosts.ElementAt(1).Location as LocationCurve).Curve as Line) as Curve).Project(location).XYZPoint;
+                XYZ point0 = ((mepHost0.Location as LocationCurve).Curve as Line).Project(location).XYZPoint;
+                XYZ point1 = ((hosts.ElementAt(1).Location as LocationCurve).Curve as Line).Project(location).XYZPoint;
                 MEPCurveExtend extend0 = new MEPCurveExtend(mepHost0, point0, point1);
                 string sDebug = RevitPublicFun.GetParameterValueByContainsName(eAcceData, "公称直径");
                 int nDN = -1;

@@ -93,7 +93,7 @@ namespace RevitExport.GALMEDEX
                 NGfc2AxisDataItem sp_item = new NGfc2AxisDataItem();
                 sp_item.setAxisNo(RevitWriter.WriteString(m_vecZJS[i].strAxisNo));
                 if (m_vecZJS[i].nDistance != Int32.MinValue)
-                    sp_item.setDistance((double)m_vecZJS[i].nDistance);
+                    sp_item.setDistance(m_vecZJS[i].nDistance);
                 sp_item.setAxisNoPos(m_vecZJS[i].eAxisNoPos);
                 sp_item.setLevel(1);
 
@@ -105,7 +105,7 @@ namespace RevitExport.GALMEDEX
                 NGfc2AxisDataItem sp_item = new NGfc2AxisDataItem();
                 sp_item.setAxisNo(RevitWriter.WriteString(m_vecXKJ[i].strAxisNo));
                 if (m_vecXKJ[i].nDistance != Int32.MinValue)
-                    sp_item.setDistance((double)m_vecXKJ[i].nDistance);
+                    sp_item.setDistance(m_vecXKJ[i].nDistance);
                 sp_item.setAxisNoPos(m_vecXKJ[i].eAxisNoPos);
                 sp_item.setLevel(1);
                 gfcAxisGrid.addXKJ(RevitWriter.WriteEntity(sp_item));
@@ -135,7 +135,7 @@ namespace RevitExport.GALMEDEX
                 NGfc2AxisDataItem sp_item = new NGfc2AxisDataItem();
                 sp_item.setAxisNo(RevitWriter.WriteString(m_vecZJS[i].strAxisNo));
                 if (m_vecZJS[i].nDistance != Int32.MinValue)
-                    sp_item.setDistance((double)m_vecZJS[i].nDistance);
+                    sp_item.setDistance(m_vecZJS[i].nDistance);
                 sp_item.setLevel(1);
                 sp_item.setAxisNoPos(m_vecZJS[i].eAxisNoPos);
                 entityGrid.addZJS(RevitWriter.WriteEntity(sp_item));
@@ -146,7 +146,7 @@ namespace RevitExport.GALMEDEX
                 NGfc2AxisDataItem sp_item = new NGfc2AxisDataItem();
                 sp_item.setAxisNo(RevitWriter.WriteString(m_vecXKJ[i].strAxisNo));
                 if (m_vecXKJ[i].nDistance != Int32.MinValue)
-                    sp_item.setDistance((double)m_vecXKJ[i].nDistance);
+                    sp_item.setDistance(m_vecXKJ[i].nDistance);
                 sp_item.setLevel(1);
                 sp_item.setAxisNoPos(m_vecXKJ[i].eAxisNoPos);
                 entityGrid.addXKJ(RevitWriter.WriteEntity(sp_item));

@@ -27,7 +27,7 @@ namespace RevitExport.GALMEDEX.Electric
 
 			int floor = NGFCFloorManager.FindFloor(element, false);
 			NGfc2ElectricalEquipment entity = new NGfc2ElectricalEquipment();
-			entity.setOwnerID((int)element.Id.IntegerValue);
+			entity.setOwnerID(element.Id.IntegerValue);
 			entity.setDescription(RevitWriter.WriteString(""));
 			entity.setName(RevitWriter.WriteString(element.Name));
 			// Subtype first, then element name as the class.

@@ -30,7 +30,7 @@ namespace RevitExport.GALMEDEX.Electric
 			// This lookup is unused. exportEdo uses flag true instead.
 			int floor = NGFCFloorManager.FindFloor(element, false);
 			NGfc2ElectricalOtherEnts entity = new NGfc2ElectricalOtherEnts();
-			entity.setOwnerID((int)element.Id.IntegerValue);
+			entity.setOwnerID(element.Id.IntegerValue);
 			entity.setDescription(RevitWriter.WriteString(""));
 			entity.setName(RevitWriter.WriteString(element.Name));
 			string subType = GfcEntityExporter.GetSubNormerixType(GfcExporter.CurData, element);

@@ -26,7 +26,7 @@ namespace RevitExport.GALMEDEX.Electric
 			}
 
 			NGfc2LightDevice entity = new NGfc2LightDevice();
-			entity.setOwnerID((int)element.Id.IntegerValue);
+			entity.setOwnerID(element.Id.IntegerValue);
 			entity.setDescription(RevitWriter.WriteString(""));
 			entity.setName(RevitWriter.WriteString(element.Name));
 			// Subtype first, then element name as the class.

@@ -28,7 +28,7 @@ namespace RevitExport.GALMEDEX.WeakElectric
 
 			int floor = NGFCFloorManager.FindFloor(element, false);
 			NGfc2WeakCurrentDevice entity = new NGfc2WeakCurrentDevice();
-			entity.setOwnerID((int)element.Id.IntegerValue);
+			entity.setOwnerID(element.Id.IntegerValue);
 			entity.setDescription(RevitWriter.WriteString(""));
 			entity.setName(RevitWriter.WriteString(element.Name));
 			// The mapped subtype is used as the class when there is one, with the element name as

@@ -28,7 +28,7 @@ namespace RevitExport.GALMEDEX.WeakElectric
 
 			int floor = NGFCFloorManager.FindFloor(element, false);
 			NGfc2WeakCurrentUtensil entity = new NGfc2WeakCurrentUtensil();
-			entity.setOwnerID((int)element.Id.IntegerValue);
+			entity.setOwnerID(element.Id.IntegerValue);
 			entity.setDescription(RevitWriter.WriteString(""));
 			entity.setName(RevitWriter.WriteString(element.Name));
 			// Falls back to the element name when no subtype is mapped.

@@ -34,7 +34,7 @@ namespace RevitExport.GALMEDEX.WeakElectric
 			// This result is unused here. exportEdo repeats the floor lookup with flag true.
 			int floor = NGFCFloorManager.FindFloor(element, false);
 			NGfc2WeakOtherEnts entity = new NGfc2WeakOtherEnts();
-			entity.setOwnerID((int)element.Id.IntegerValue);
+			entity.setOwnerID(element.Id.IntegerValue);
 			entity.setDescription(RevitWriter.WriteString(""));
 			entity.setName(RevitWriter.WriteString(element.Name));
 			string subType = GfcEntityExporter.GetSubNormerixType(GfcExporter.CurData, element);
