@@ -82,13 +82,13 @@ namespace RevitExport.GALMEDEX
             {
                 // Converts a radius in feet to a diameter in millimetres: 0.082 ft gives 0.082 ×
                 // 304.8 × 2 ≈ 50.
-                result.DN = Convert.ToInt32(Node.Radius*304.8*2);
+                result.DN = Convert.ToInt32(Node.Radius*Revit2GFCModel.ProjectSetting.LinearScale*2);
             }
             else if(Node.Shape==ConnectorProfileType.Rectangular)
             {
                 // Like the round case, height and width are converted from feet to millimetres.
-                result.Height = Convert.ToInt32(Node.Height*304.8);
-                result.Width = Convert.ToInt32(Node.Width*304.8);
+                result.Height = Convert.ToInt32(Node.Height*Revit2GFCModel.ProjectSetting.LinearScale);
+                result.Width = Convert.ToInt32(Node.Width*Revit2GFCModel.ProjectSetting.LinearScale);
             }
            
             return result;

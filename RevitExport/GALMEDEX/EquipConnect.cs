@@ -231,14 +231,14 @@ namespace RevitExport.GALMEDEX
                                                 // The connector radius is in feet. For example, a
                                                 // radius of 0.0833 ft times 304.8 times 2 gives DN
                                                 // 51.
-                                                temp.DN = System.Convert.ToInt32(unit.Node.Radius * 304.8 * 2);
+                                                temp.DN = System.Convert.ToInt32(unit.Node.Radius * Revit2GFCModel.ProjectSetting.LinearScale * 2);
                                             }
                                             else if (unit.Node.Shape == ConnectorProfileType.Rectangular)
                                             {
                                                 // Height and Width are converted from feet to mm,
                                                 // like the diameter.
-                                                temp.Height = System.Convert.ToInt32(unit.Node.Height * 304.8);
-                                                temp.Width = System.Convert.ToInt32(unit.Node.Width * 304.8);
+                                                temp.Height = System.Convert.ToInt32(unit.Node.Height * Revit2GFCModel.ProjectSetting.LinearScale);
+                                                temp.Width = System.Convert.ToInt32(unit.Node.Width * Revit2GFCModel.ProjectSetting.LinearScale);
                                             }
                                             setExtend.Add(temp);
                                         }
@@ -322,12 +322,12 @@ namespace RevitExport.GALMEDEX
                                         MEPCurveExtend temp = MEPCurveExtend.CreateByOthers(InsPt, unit.ConnectCurve, newLine, unit.GetLength(), ref PipeInsPt);
                                         if (unit.Node.Shape == ConnectorProfileType.Round)
                                         {
-                                            temp.DN = System.Convert.ToInt32(unit.Node.Radius * 304.8 * 2);
+                                            temp.DN = System.Convert.ToInt32(unit.Node.Radius * Revit2GFCModel.ProjectSetting.LinearScale * 2);
                                         }
                                         else if (unit.Node.Shape == ConnectorProfileType.Rectangular)
                                         {
-                                            temp.Height = System.Convert.ToInt32(unit.Node.Height * 304.8);
-                                            temp.Width = System.Convert.ToInt32(unit.Node.Width * 304.8);
+                                            temp.Height = System.Convert.ToInt32(unit.Node.Height * Revit2GFCModel.ProjectSetting.LinearScale);
+                                            temp.Width = System.Convert.ToInt32(unit.Node.Width * Revit2GFCModel.ProjectSetting.LinearScale);
                                         }
                                         setExtend.Add(temp);
                                     }

@@ -115,13 +115,13 @@ namespace RevitExport.GALMEDEX
                     NGfc2Floor floor = NGFCFloorManager.FindFloorObject(GetParentZ(element) * 0.3048, false);
                     // Feet ×304.8/1000 gives metres. The floor is found from the parent's Z, but
                     // the elevation comes from the insert point.
-                    elev = GetInsetPt(element).Z * 304.8 / 1000.0 - floor.getStructuralElevation();
+                    elev = GetInsetPt(element).Z * Revit2GFCModel.ProjectSetting.LinearScale / 1000.0 - floor.getStructuralElevation();
                 }
                 else
                 {
                     // The floor is found from the insert point with the true flag.
                     NGfc2Floor floor = NGFCFloorManager.FindFloorObject(GetInsetPt(element).Z * 0.3048, true);
-                    elev = GetInsetPt(element).Z * 304.8 / 1000.0 - floor.getStructuralElevation();
+                    elev = GetInsetPt(element).Z * Revit2GFCModel.ProjectSetting.LinearScale / 1000.0 - floor.getStructuralElevation();
                 }
 
                 gfcPipe.setDevElev(RevitWriter.WriteElev(elev));

@@ -242,7 +242,7 @@ namespace RevitExport.GALMEDEX
         {
             if (this.m_axisType == AxisType.atPolarAxis)
             {
-                double pi = 3.1415926;
+                double pi = PI;
                 XYZ center = null;
 
                 // The center is taken from the arcs, so the radial sort below needs at least one

@@ -233,8 +233,8 @@ namespace RevitExport.GALMEDEX
                 aInteractPt = pPoints.get_Item(0);
                 // Revit internal units are feet; 304.8 turns them into millimetres, so 10 ft
                 // becomes 3048.
-                m_InsertPt2D.X = aInteractPt.XYZPoint.X * 304.8;
-                m_InsertPt2D.Y = aInteractPt.XYZPoint.Y * 304.8;
+                m_InsertPt2D.X = aInteractPt.XYZPoint.X * Revit2GFCModel.ProjectSetting.LinearScale;
+                m_InsertPt2D.Y = aInteractPt.XYZPoint.Y * Revit2GFCModel.ProjectSetting.LinearScale;
             }
 
             //2 纵向轴线的编号和定位信息
@@ -266,7 +266,7 @@ namespace RevitExport.GALMEDEX
                     double nDistance = ptInteraction.get_Item(0).XYZPoint.DistanceTo(interactionPt);
                     // Adding 0.5 before the cast rounds a positive millimetre value to the nearest
                     // integer: 1999.6 becomes 2000.
-                    pAxisInfo.nDistance = (Int32)(nDistance * 304.8 + 0.5);
+                    pAxisInfo.nDistance = (Int32)(nDistance * Revit2GFCModel.ProjectSetting.LinearScale + 0.5);
 
                 }
                 //2.2编号位置
@@ -278,7 +278,7 @@ namespace RevitExport.GALMEDEX
                 bool atBottom = gridType.get_Parameter(BuiltInParameter.GRID_END2_BUBBLE_VISIBILITY).AsInteger() == 1;
                 // Compares the insertion point with end 1 of this axis to see which side the axis
                 // runs toward; when true, the one-ended label position is swapped.
-                bool isRight = m_InsertPt2D.X >= firstEndPt.X * 304.8;
+                bool isRight = m_InsertPt2D.X >= firstEndPt.X * Revit2GFCModel.ProjectSetting.LinearScale;
                 // With neither end visible, eAxisNoPos keeps its enum default.
                 if (atTop && atBottom)
                 {
@@ -324,7 +324,7 @@ namespace RevitExport.GALMEDEX
                     gStartUnbound1.Intersect(nextKJ, out ptInteraction);
 
                     double nDistance = ptInteraction.get_Item(0).XYZPoint.DistanceTo(interactionPt);
-                    pAxisInfo.nDistance = (Int32)(nDistance * 304.8 + 0.5);
+                    pAxisInfo.nDistance = (Int32)(nDistance * Revit2GFCModel.ProjectSetting.LinearScale + 0.5);
 
                 }
                 //3.2编号
@@ -336,7 +336,7 @@ namespace RevitExport.GALMEDEX
                 bool atRight = gridType.get_Parameter(BuiltInParameter.GRID_END2_BUBBLE_VISIBILITY).AsInteger() == 1;
                 // Same side test as for the other group, but using Y, because these axes cross the
                 // other group's axes.
-                bool isTop = m_InsertPt2D.Y >= firstEndPt.Y * 304.8;
+                bool isTop = m_InsertPt2D.Y >= firstEndPt.Y * Revit2GFCModel.ProjectSetting.LinearScale;
                 if (atLeft && atRight)
                 {
                     pAxisInfo.eAxisNoPos = NGfc2AxisNoPosEnum.NGFC2BOTH;

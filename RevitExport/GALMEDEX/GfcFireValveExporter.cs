@@ -67,7 +67,7 @@ namespace RevitExport.GALMEDEX
             NGfc2Floor floor = NGFCFloorManager.FindFloorObject(GetParentZ(element) * 0.3048, false);
             // Feet times 304.8 gives millimetres, and dividing by 1000 gives metres, so 10 ft is
             // 3.048 m.
-            double pipeDevElev = GetInsetPt(element).Z * 304.8 / 1000.0 -floor.getStructuralElevation();
+            double pipeDevElev = GetInsetPt(element).Z * ProjectSetting.LinearScale / 1000.0 -floor.getStructuralElevation();
             fireValve.setPipeDevElev(RevitWriter.WriteElev(pipeDevElev));
             return fireValve;
         }

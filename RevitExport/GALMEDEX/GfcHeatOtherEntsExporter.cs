@@ -51,7 +51,7 @@ namespace RevitExport.GALMEDEX
             }
             double h = GetParentZ(element)*0.3048;
             NGfc2Floor topFloor = NGFCFloorManager.FindFloorObject(h);
-            double developElev = GetInsetPt(element).Z * 304.8 / 1000 - topFloor.getStructuralElevation();
+            double developElev = GetInsetPt(element).Z * Revit2GFCModel.ProjectSetting.LinearScale / 1000 - topFloor.getStructuralElevation();
             exportEntity.setDevElev(RevitWriter.WriteElev(developElev));
             return exportEntity;
         }

@@ -35,7 +35,7 @@ namespace RevitExport.GALMEDEX
             var box = element.get_BoundingBox(null);
             if (box != null)
             {
-                Convert.ToInt32(Math.Abs(box.Max.Z - box.Min.Z) * 304.8);
+                Convert.ToInt32(Math.Abs(box.Max.Z - box.Min.Z) * ProjectSetting.LinearScale);
             }
             // The self height is always written as 0.
             heatingDevice.setSelfHeight(0);

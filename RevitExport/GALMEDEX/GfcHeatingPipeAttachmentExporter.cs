@@ -46,7 +46,7 @@ namespace RevitExport.GALMEDEX
             // The floor comes from the parent's Z in feet, and the height comes from the insertion
             // point, turned to metres through millimetres.
             NGfc2Floor floor = NGFCFloorManager.FindFloorObject(GetParentZ(element) * 0.3048, false);
-            double pipeDevElev = GetInsetPt(element).Z * 304.8 / 1000.0 - floor.getStructuralElevation();
+            double pipeDevElev = GetInsetPt(element).Z * ProjectSetting.LinearScale / 1000.0 - floor.getStructuralElevation();
             heatingDevice.setPipeDevElev(RevitWriter.WriteElev(pipeDevElev));
             return heatingDevice;
         }

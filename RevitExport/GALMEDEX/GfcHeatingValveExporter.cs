@@ -123,7 +123,7 @@ namespace RevitExport.GALMEDEX
             NGfc2Floor topFloor = NGFCFloorManager.FindFloorObject(h);
             // The insert-point Z is also converted from feet to metres (304.8 / 1000) before the
             // floor's structural elevation is subtracted.
-            double developElev = GetInsetPt(element).Z * 304.8 / 1000 - topFloor.getStructuralElevation();
+            double developElev = GetInsetPt(element).Z * Revit2GFCModel.ProjectSetting.LinearScale / 1000 - topFloor.getStructuralElevation();
             exportEntity.setPipeDevElev(RevitWriter.WriteElev(developElev));
 
             return exportEntity;

@@ -121,7 +121,7 @@ namespace RevitExport.GALMEDEX
             NGfc2Floor mFloor = NGFCFloorManager.FindFloorObject(this.GetParentZ(element) * 0.3048, false);
             // Elevation relative to the floor, in metres: 304.8/1000 converts feet, so an insert Z
             // of 10 ft on a floor at 2.0 m gives 1.048.
-            double fElevation = this.GetInsetPt(element).Z * 304.8 / 1000 - mFloor.getStructuralElevation();
+            double fElevation = this.GetInsetPt(element).Z * Revit2GFCModel.ProjectSetting.LinearScale / 1000 - mFloor.getStructuralElevation();
             pipe.setPipeDevElev(RevitWriter.WriteElev(fElevation));
             return pipe;
         }

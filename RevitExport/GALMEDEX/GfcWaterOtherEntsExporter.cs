@@ -158,7 +158,7 @@ namespace RevitExport.GALMEDEX
             // Z is in feet: times 304.8 gives millimetres, divided by 1000 gives metres, and the
             // floor's structural elevation is taken off. For example, Z = 10 ft on a floor at 2 m
             // gives 3.048 - 2 = 1.048 m.
-            double elev = (((GetInsetPt(element).Z * 304.8) / 1000) - eFloor.getStructuralElevation());
+            double elev = (((GetInsetPt(element).Z * Revit2GFCModel.ProjectSetting.LinearScale) / 1000) - eFloor.getStructuralElevation());
 
             entity.setDevElev(RevitWriter.WriteElev(elev));
             return entity;

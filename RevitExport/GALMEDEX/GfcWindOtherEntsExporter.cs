@@ -108,7 +108,7 @@ namespace RevitExport.GALMEDEX
             NGfc2Floor floor = NGFCFloorManager.FindFloorObject((GetParentZ(element)) * 0.3048, false);
             // 304.8/1000 equals 0.3048, the feet-to-metres factor; the floor comes from the
             // parent's height, but the elevation uses this element's own insertion point.
-            double elev =( GetInsetPt(element).Z)*304.8/1000 - floor.getStructuralElevation();
+            double elev =( GetInsetPt(element).Z)*Revit2GFCModel.ProjectSetting.LinearScale/1000 - floor.getStructuralElevation();
             fitting.setDevElev(RevitWriter.WriteElev(elev)); 
             return fitting;
         }

@@ -119,7 +119,7 @@ namespace RevitExport.GALMEDEX
                 Autodesk.Revit.DB.XYZ ptDir = (ptPjt - ptEnd2).Normalize();
                 // distance is in millimetres and model units are feet, so 304.8 converts; e.g. 100
                 // mm is about 0.328 ft, and the segment stops that far short of the projection.
-                double dLen = ptPjt.DistanceTo(ptEnd2) - distance / 304.8;
+                double dLen = ptPjt.DistanceTo(ptEnd2) - distance / Revit2GFCModel.ProjectSetting.LinearScale;
                 extend.Start = ptEnd2 + ptDir * dLen;
                 extend.End = ptEnd2;
             }
@@ -127,7 +127,7 @@ namespace RevitExport.GALMEDEX
             {
                 extend.Start = ptEnd1;
                 Autodesk.Revit.DB.XYZ ptDir = (ptPjt - ptEnd1).Normalize();
-                double dLen = ptPjt.DistanceTo(ptEnd1) - distance / 304.8;
+                double dLen = ptPjt.DistanceTo(ptEnd1) - distance / Revit2GFCModel.ProjectSetting.LinearScale;
                 Autodesk.Revit.DB.XYZ ptEnd = ptEnd1 + ptDir * dLen;
                 extend.End = ptEnd;
             }

@@ -131,7 +131,7 @@ namespace RevitExport.GALMEDEX
                     XYZ end = lc.Curve.GetEndPoint(1);
 
                     //etabs lod200/300/400/500图纸,图元以下降为主
-                    elevation = Math.Min(start.Z, end.Z) * 304.8 / 1000;
+                    elevation = Math.Min(start.Z, end.Z) * ProjectSetting.LinearScale / 1000;
                 }
             return FindFloor(elevation, bGreater);
         }
@@ -254,7 +254,7 @@ namespace RevitExport.GALMEDEX
                     XYZ end = lc.Curve.GetEndPoint(1);
 
                     //etabs lod200/300/400/500图纸,图元以下降为主
-                    elevation = Math.Min(start.Z, end.Z) * 304.8 / 1000;
+                    elevation = Math.Min(start.Z, end.Z) * ProjectSetting.LinearScale / 1000;
                 }
 
             return FindFloorObject(elevation, bGreater);
@@ -270,7 +270,7 @@ namespace RevitExport.GALMEDEX
         {
             // This offset is the same as 0.3048 in FindFloor(double); both apply the link
             // transform in metres.
-            elevation += RevitWriter.xyz.Z * 304.8 / 1000;
+            elevation += RevitWriter.xyz.Z * ProjectSetting.LinearScale / 1000;
             if (gfcFloors.Count < 1)
                 return null;
 

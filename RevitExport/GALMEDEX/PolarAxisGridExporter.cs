@@ -202,9 +202,9 @@ namespace RevitExport.GALMEDEX
             Arc arc = axisGrid.Curve as Arc;
             // Revit internal units are feet; multiplying by 304.8 gives millimetres, e.g. 10 ft
             // becomes 3048 mm.
-            m_InsertPt2D.X = arc.Center.X * 304.8;
-            m_InsertPt2D.Y = arc.Center.Y * 304.8;
-            m_dStartRadius = arc.Radius * 304.8;
+            m_InsertPt2D.X = arc.Center.X * ProjectSetting.LinearScale;
+            m_InsertPt2D.Y = arc.Center.Y * ProjectSetting.LinearScale;
+            m_dStartRadius = arc.Radius * ProjectSetting.LinearScale;
             XYZ center = arc.Center;
 
             if (axisGrid.LevelId.IntegerValue != 1)
@@ -265,13 +265,13 @@ namespace RevitExport.GALMEDEX
                 {
                     // The first entry gets the full radius; later ones get the radial gap, rounded
                     // by adding 0.5, e.g. radii 3048 and 6096 mm give 3048.
-                    rItem.nDistance = (int)(arc.Radius * 304.8);
-                    dDistance = arc.Radius * 304.8;
+                    rItem.nDistance = (int)(arc.Radius * ProjectSetting.LinearScale);
+                    dDistance = arc.Radius * ProjectSetting.LinearScale;
                 }
                 else
                 {
-                    rItem.nDistance = (int)(arc.Radius * 304.8 - dDistance + 0.5);
-                    dDistance = arc.Radius * 304.8;
+                    rItem.nDistance = (int)(arc.Radius * ProjectSetting.LinearScale - dDistance + 0.5);
+                    dDistance = arc.Radius * ProjectSetting.LinearScale;
                 }
 
                 m_vecZJS.Add(item);

@@ -23,7 +23,7 @@ namespace RevitExport.GALMEDEX
         public static double InchConvert2Meter(double argu)
         {
             // Multiplies by 304.8 then divides by 1000, i.e. feet to metres: 10 ft gives 3.048 m.
-            return argu * 304.8 / 1000;
+            return argu * ProjectSetting.LinearScale / 1000;
         }
 
         /// <summary>
