@@ -25,7 +25,7 @@ namespace BrepGQI
                     Mesh mesh = face.Triangulate();
                     foreach (LinkedList<int> facet in GeometryUtil.GetFacets(mesh))
                     {
-                        List<XYZ> pts = facet.Select(i => mesh.Vertices[i] * 304.8).ToList();
+                        List<XYZ> pts = facet.Select(i => mesh.Vertices[i] * MathUtil.LinearScale).ToList();
                         NGfc2PolyhedralLoop loop = new NGfc2PolyhedralLoop();
                         for (int i = 0; i < pts.Count; i++)
                         {
