@@ -18,7 +18,7 @@ namespace RevitExport.GALMEDEX
                 return false;
             }
 
-            bool flag = false;
+            bool isEqual = false;
 
             if (left.getName() == right.getName()
                 && left.getPipeMaterial() == right.getPipeMaterial()
@@ -28,10 +28,10 @@ namespace RevitExport.GALMEDEX
               && left.getMetalRacewayMaterial() == right.getMetalRacewayMaterial()
                 )
             {
-                flag = true;
+                isEqual = true;
             }
 
-            return flag;
+            return isEqual;
         }
 
         /// <summary>

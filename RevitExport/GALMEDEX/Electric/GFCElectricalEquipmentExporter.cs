@@ -42,8 +42,8 @@ namespace RevitExport.GALMEDEX.Electric
 			}
 			// The specification is always empty, so matching depends on name and class alone.
 			entity.setStander(RevitWriter.WriteString(""));
-			string m_nameArry = FindString(element.Name, 0);
-			entity.setSystemType(RevitWriter.WriteString(m_nameArry));
+			string systemType = FindString(element.Name, 0);
+			entity.setSystemType(RevitWriter.WriteString(systemType));
 			entity.setCircuitNumber(RevitWriter.WriteString(""));
 
 			NGfc2Floor flr = NGFCFloorManager.FindFloorObject(element, false);

@@ -44,8 +44,8 @@ namespace RevitExport.GALMEDEX.Electric
 			}
 			// Parts whose size parameter differs stay separate in the match map.
 			entity.setStander(RevitWriter.WriteString(RevitPublicFun.GetParameterValueByName(element, "长度*宽度")));
-			string m_nameArry = FindString(element.Name, 0);
-			entity.setSystemType(RevitWriter.WriteString(m_nameArry));
+			string systemType = FindString(element.Name, 0);
+			entity.setSystemType(RevitWriter.WriteString(systemType));
 			entity.setCircuitNumber(RevitWriter.WriteString(""));
 
 			// Flag true matches the floor lookup used when the aggregation relation is written.

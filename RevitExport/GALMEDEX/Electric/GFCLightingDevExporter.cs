@@ -41,8 +41,8 @@ namespace RevitExport.GALMEDEX.Electric
 			}
 			// Electrical data fills the ceiling light model, which the comparer uses for matching.
 			entity.setCeilingLightModel(RevitWriter.WriteString(RevitPublicFun.GetParameterValueByName(element, "Electrical Data")));
-			string m_nameArry = FindString(element.Name, 0);
-			entity.setSystemType(RevitWriter.WriteString(m_nameArry));
+			string systemType = FindString(element.Name, 0);
+			entity.setSystemType(RevitWriter.WriteString(systemType));
 			entity.setCircuitNumber(RevitWriter.WriteString(""));
 			entity.setType(RevitWriter.WriteString("0"));
 
