@@ -21,7 +21,7 @@ namespace f
         [SecuritySafeCritical]
         internal void AddHandler(EventHandler handler)
         {
-            bool flag = false;
+            bool lockTaken = false;
             // The lock is taken inside a constrained region so that an asynchronous abort cannot
             // leave it held without the finally block running.
             RuntimeHelpers.PrepareConstrainedRegions();
@@ -30,7 +30,7 @@ namespace f
                 RuntimeHelpers.PrepareConstrainedRegions();
                 // The flag is set only once the lock is really held, so the finally block releases
                 // it only in that case.
-                Monitor.Enter(@lock, ref flag);
+                Monitor.Enter(@lock, ref lockTaken);
                 // Prepares the handler ahead of time, so running it at unload does not need fresh
                 // compilation.
                 RuntimeHelpers.PrepareDelegate(handler);
@@ -38,7 +38,7 @@ namespace f
             }
             finally
             {
-                if (flag)
+                if (lockTaken)
                 {
                     Monitor.Exit(@lock);
                 }
@@ -66,12 +66,12 @@ namespace f
         [PrePrepareMethod, SecurityCritical]
         private void SingletonDomainUnload(object source, EventArgs arguments)
         {
-            bool flag = false;
+            bool lockTaken = false;
             RuntimeHelpers.PrepareConstrainedRegions();
             try
             {
                 RuntimeHelpers.PrepareConstrainedRegions();
-                Monitor.Enter(@lock, ref flag);
+                Monitor.Enter(@lock, ref lockTaken);
                 IEnumerator enumerator = GetEnumerator();
                 try
                 {
@@ -96,7 +96,7 @@ namespace f
             }
             finally
             {
-                if (flag)
+                if (lockTaken)
                 {
                     Monitor.Exit(@lock);
                 }
