@@ -534,17 +534,17 @@ namespace ZenbeZa.GModel.Geometry
             // We scale the vector by the largest value in the vector to ensure that we don't get Infinity as a result.
 
             double scale = Math.Abs(this.m_x);
-            double num2 = Math.Abs(this.m_y);
-            double num3 = Math.Abs(this.m_z);
+            double absY = Math.Abs(this.m_y);
+            double absZ = Math.Abs(this.m_z);
 
-            if (num2 > scale)
+            if (absY > scale)
             {
-                scale = num2;
+                scale = absY;
             }
 
-            if (num3 > scale)
+            if (absZ > scale)
             {
-                scale = num3;
+                scale = absZ;
             }
 
             // If every component is 0 the scale is 0 and the components become NaN.
