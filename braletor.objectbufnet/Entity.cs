@@ -32,10 +32,10 @@ namespace braletor.objectbufnet
             return (braletor.objectbuf.Entity*)m_pEntity;
         }
 
-        protected virtual unsafe void Dispose(bool s)
+        protected virtual unsafe void Dispose(bool disposing)
         {
             // Only an owned native entity is deleted, and only once.
-            if (s && m_bOwner && m_pEntity != null)
+            if (disposing && m_bOwner && m_pEntity != null)
             {
                 Module1.delete(m_pEntity);
                 m_pEntity = null;

@@ -8,7 +8,7 @@ namespace braletor.objectbufnet
 
         public unsafe Writer()
         {
-            braletor.objectbuf.Writer* @new = (braletor.objectbuf.Writer*)Module1.@new(8L);
+            braletor.objectbuf.Writer* pBlock = (braletor.objectbuf.Writer*)Module1.@new(8L);
             // aCaptured becomes true once the result is stored in m_pWriter; if Module1.zm throws
             // first, the finally block deletes the raw block.
             bool aCaptured = false;
@@ -16,9 +16,9 @@ namespace braletor.objectbufnet
             {
                 // A null result leaves m_pWriter null; Dispose and destroy skip it, while close
                 // and writeEntity pass it on as is.
-                if (@new != null)
+                if (pBlock != null)
                 {
-                    m_pWriter = Module1.zm(@new);
+                    m_pWriter = Module1.zm(pBlock);
                     aCaptured = true;
                 }
                 else
@@ -31,18 +31,18 @@ namespace braletor.objectbufnet
             {
                 if (!aCaptured)
                 {
-                    Module1.delete(@new);
+                    Module1.delete(pBlock);
                 }
             }
         }
 
         private unsafe void destroy()
         {
-            braletor.objectbuf.Writer* pthis = m_pWriter;
-            if (pthis != null)
+            braletor.objectbuf.Writer* pWriter = m_pWriter;
+            if (pWriter != null)
             {
-                Module1.zn(pthis);
-                Module1.delete(pthis);
+                Module1.zn(pWriter);
+                Module1.delete(pWriter);
             }
         }
 
@@ -64,15 +64,15 @@ namespace braletor.objectbufnet
             return Module1.zq(m_pWriter, pEntity.getEntity());
         }
 
-        protected virtual unsafe void Dispose(bool s)
+        protected virtual unsafe void Dispose(bool disposing)
         {
-            if (s)
+            if (disposing)
             {
-                braletor.objectbuf.Writer* pthis = m_pWriter;
-                if (pthis != null)
+                braletor.objectbuf.Writer* pWriter = m_pWriter;
+                if (pWriter != null)
                 {
-                    Module1.zn(pthis);
-                    Module1.delete(pthis);
+                    Module1.zn(pWriter);
+                    Module1.delete(pWriter);
                     // Clearing the field turns a repeated Dispose into a no-op instead of a second
                     // delete.
                     m_pWriter = null;
