@@ -649,9 +649,9 @@ namespace RevitExport.GALMEDEX
                 }
                 XYZ projectXYZ = null;
                 MEPCurveExtend extend0 = MEPCurveExtend.CreateByOthers(location, mepHost, dLength, ref projectXYZ);
-                string sDebug = RevitPublicFun.GetParameterValueByContainsName(eAcceData, "公称直径");
+                string sDN = RevitPublicFun.GetParameterValueByContainsName(eAcceData, "公称直径");
                 int nDN = -1;
-                int.TryParse(sDebug, out nDN);
+                int.TryParse(sDN, out nDN);
                 extend0.DN = nDN;
                 dicAccessories2SelfCreate.Add(RevitPublicFun.ConvertSet2List<FamilyInstance>(accessories), extend0);
             }
@@ -661,9 +661,9 @@ namespace RevitExport.GALMEDEX
                 XYZ point0 = ((mepHost0.Location as LocationCurve).Curve as Line).Project(location).XYZPoint;
                 XYZ point1 = ((hosts.ElementAt(1).Location as LocationCurve).Curve as Line).Project(location).XYZPoint;
                 MEPCurveExtend extend0 = new MEPCurveExtend(mepHost0, point0, point1);
-                string sDebug = RevitPublicFun.GetParameterValueByContainsName(eAcceData, "公称直径");
+                string sDN = RevitPublicFun.GetParameterValueByContainsName(eAcceData, "公称直径");
                 int nDN = -1;
-                int.TryParse(sDebug, out nDN);
+                int.TryParse(sDN, out nDN);
                 extend0.DN = nDN;
                 dicAccessories2SelfCreate.Add(RevitPublicFun.ConvertSet2List<FamilyInstance>(accessories), extend0);
             }
