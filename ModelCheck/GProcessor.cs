@@ -114,7 +114,7 @@ namespace ModelCheck
                                               let type = elem as ViewFamilyType
                                               where type.ViewFamily == ViewFamily.ThreeDimensional
                                               select type;
-                        Parameter p = MultiVersionFunctions.GetElementParameter(viewFamilyTypes.First() as Element, "查看应用到新视图的样板");
+                        Parameter p = MultiVersionFunctions.GetElementParameter(viewFamilyTypes.First(), "查看应用到新视图的样板");
                         p.Set(ElementId.InvalidElementId);
 
                         view = View3D.CreateIsometric(doc, viewFamilyTypes.First().Id);
@@ -247,7 +247,7 @@ namespace ModelCheck
 
                             }
 
-                            overrideSettings.SetProjectionFillColor(new Autodesk.Revit.DB.Color((byte)255, (byte)0, (byte)0));
+                            overrideSettings.SetProjectionFillColor(new Autodesk.Revit.DB.Color(255, 0, 0));
                             overrideSettings.SetProjectionFillPatternId(pattern.Id);
                             view.SetElementOverrides(elem.Id, overrideSettings);
 
@@ -383,7 +383,7 @@ namespace ModelCheck
                     if (wall.WallType.Kind == WallKind.Curtain)
                     {
                         var elemColelct = new FilteredElementCollector(doc);
-                        var material = elemColelct.OfClass(typeof(Material)).FirstOrDefault() as Element;
+                        var material = elemColelct.OfClass(typeof(Material)).FirstOrDefault();
 
                         elemColelct = new FilteredElementCollector(doc);
                         var wt = (from e in elemColelct.OfClass(typeof(WallType)).ToElements().OfType<WallType>()
@@ -412,7 +412,7 @@ namespace ModelCheck
                     if (null == roofBase.RoofType.GetCompoundStructure())
                     {
                         var elemColelct = new FilteredElementCollector(doc);
-                        var material = elemColelct.OfClass(typeof(Material)).FirstOrDefault() as Element;
+                        var material = elemColelct.OfClass(typeof(Material)).FirstOrDefault();
 
                         elemColelct = new FilteredElementCollector(doc);
                         var rt = (from e in elemColelct.OfClass(typeof(RoofType)).ToElements().OfType<RoofType>()

@@ -76,7 +76,7 @@ namespace ModelCheck
             BoundingBoxXYZ box = source.get_BoundingBox(null);
            
             //查找附近相关的父类构件。
-            var datas = from e in RevitModel.Current().RevitDataCollection where ((RevitData)e).UniqueID == obj.Document select e;
+            var datas = from e in RevitModel.Current().RevitDataCollection where e.UniqueID == obj.Document select e;
             // Neighbours are searched only when the model data holds an entry whose UniqueID
             // equals the element's document id; otherwise only the element itself is returned.
             if (datas.Count() > 0)

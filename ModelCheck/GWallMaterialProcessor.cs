@@ -42,7 +42,7 @@ namespace ModelCheck
         public override bool Update(CheckResult result)
         {
             CheckObject parent = result.Relations.FirstOrDefault();
-            var datas = from e in RevitModel.Current().RevitDataCollection where ((RevitData)e).UniqueID == parent.Document select e;
+            var datas = from e in RevitModel.Current().RevitDataCollection where e.UniqueID == parent.Document select e;
             if(datas.Count() < 1)
             {
                 return true;
