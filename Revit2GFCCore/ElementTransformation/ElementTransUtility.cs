@@ -166,8 +166,8 @@ namespace Revit2GFCCore.ElementTransformation
                     // Elements without a width or thickness parameter fall back to the Z gap
                     // between the first vertex of the first top face and of the first bottom face.
                     // This is only meaningful for flat, horizontal faces.
-                    double topZ = (GetTopFaces(elem, false).FirstOrDefault().Triangulate().Vertices.FirstOrDefault() as XYZ).Z;
-                    double btmZ = (GetBottomFaces(elem, false).FirstOrDefault().Triangulate().Vertices.FirstOrDefault() as XYZ).Z;
+                    double topZ = GetTopFaces(elem, false).FirstOrDefault().Triangulate().Vertices.FirstOrDefault().Z;
+                    double btmZ = GetBottomFaces(elem, false).FirstOrDefault().Triangulate().Vertices.FirstOrDefault().Z;
                     thickness = topZ - btmZ;
                 }
                 else
