@@ -729,7 +729,7 @@ namespace Revit2GFCModel
         public static Curve GetMEPCurve(MEPCurve curve)
         {
             if (null == curve) return null;
-            LocationCurve revitLocationCurve = (curve as Element).Location as LocationCurve;
+            LocationCurve revitLocationCurve = curve.Location as LocationCurve;
             // The original curve is returned, not a clone, unlike GetLocationCurve.
             return revitLocationCurve.Curve;
         }
