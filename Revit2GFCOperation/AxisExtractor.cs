@@ -187,13 +187,13 @@ namespace Revit2GFCOperation
                                 if (lineA.IsOn(lineB.StartPoint, toleTmp) && lineA.IsOn(lineB.EndPoint, toleTmp))
                                 {
                                     iDeleteNum++;
-                                    gridList.Remove(gridSubTmp as Element);
+                                    gridList.Remove(gridSubTmp);
                                     Doc.Delete(gridSubTmp.Id);
                                 }
                                 else if (lineB.IsOn(lineA.StartPoint, toleTmp) && lineB.IsOn(lineA.EndPoint, toleTmp))
                                 {
                                     iDeleteNum++;
-                                    gridList.Remove(gridTmp as Element);
+                                    gridList.Remove(gridTmp);
                                     Doc.Delete(gridTmp.Id);
                                 }
                                 else
@@ -250,8 +250,8 @@ namespace Revit2GFCOperation
                                         string schemeNameA = gridTmp.Name;
                                         GridType typeA = MultiVersionFunctions.GetGridType(gridTmp);
 
-                                        gridList.Remove(gridTmp as Element);
-                                        gridList.Remove(gridSubTmp as Element);
+                                        gridList.Remove(gridTmp);
+                                        gridList.Remove(gridSubTmp);
                                         Doc.Delete(gridTmp.Id);
                                         Doc.Delete(gridSubTmp.Id);
                                         NNA.Name = schemeNameA;
@@ -281,13 +281,13 @@ namespace Revit2GFCOperation
                                 if (arcA.IsOn(arcB.StartPoint, toleTmp) && arcA.IsOn(arcB.EndPoint, toleTmp))
                                 {
                                     iDeleteNum++;
-                                    gridList.Remove(gridSubTmp as Element);
+                                    gridList.Remove(gridSubTmp);
                                     Doc.Delete(gridSubTmp.Id);
                                 }
                                 else if (arcB.IsOn(arcA.StartPoint, toleTmp) && arcB.IsOn(arcA.EndPoint, toleTmp))
                                 {
                                     iDeleteNum++;
-                                    gridList.Remove(gridTmp as Element);
+                                    gridList.Remove(gridTmp);
                                     Doc.Delete(gridTmp.Id);
                                 }
                                 else
@@ -343,8 +343,8 @@ namespace Revit2GFCOperation
                                         string schemeNameA = gridTmp.Name;
                                         GridType typeA = MultiVersionFunctions.GetGridType(gridTmp);
 
-                                        gridList.Remove(gridTmp as Element);
-                                        gridList.Remove(gridSubTmp as Element);
+                                        gridList.Remove(gridTmp);
+                                        gridList.Remove(gridSubTmp);
                                         Doc.Delete(gridTmp.Id);
                                         Doc.Delete(gridSubTmp.Id);
                                         NNA.Name = schemeNameA;
@@ -981,7 +981,7 @@ namespace Revit2GFCOperation
                 {
                     if (subTemp.Count >= 1)
                     {
-                        Grid gridSubTmp = subTemp[0] as Grid;
+                        Grid gridSubTmp = subTemp[0];
                         if (GeometryUtil.IsParallel(gridTmp.Curve, gridSubTmp.Curve, null, null, null))
                         {
                             subTemp.Add(gridTmp);

@@ -54,7 +54,7 @@ namespace Revit2GFCOperation
 
             if(isCompareRefVal)
             {
-                Grid teGrid = grid as Grid;
+                Grid teGrid = grid;
                 Line teLine = teGrid.Curve as Line;
                 if (!mat.IsIdentity)
                 {

@@ -29,13 +29,13 @@ namespace Revit2GFCOperation
             if (elem is Floor)
             {
                 SurfaceInfoFront.Style = SurfaceType.eFloorFinish;
-                cout = ((elem as Floor).FloorType as HostObjAttributes).GetCompoundStructure();
+                cout = (elem as Floor).FloorType.GetCompoundStructure();
             }
 
             if (elem is RoofBase)
             {
                 SurfaceInfoFront.Style = SurfaceType.Roof;
-                cout = ((elem as RoofBase).RoofType as HostObjAttributes).GetCompoundStructure();
+                cout = (elem as RoofBase).RoofType.GetCompoundStructure();
             }
 
             List<SurfaceInfo> listSurfaceInfo = new List<SurfaceInfo>();

@@ -335,19 +335,19 @@ namespace Revit2GFCOperation
                 num += num2;
             }
             // A face with no points divides zero by zero here and gives NaN coordinates.
-            num /= (double)list.Count;
+            num /= list.Count;
             double num3 = 0.0;
             foreach (double num4 in list2)
             {
                 num3 += num4;
             }
-            num3 /= (double)list2.Count;
+            num3 /= list2.Count;
             double num5 = 0.0;
             foreach (double num6 in list3)
             {
                 num5 += num6;
             }
-            num5 /= (double)list3.Count;
+            num5 /= list3.Count;
             return new XYZ(num, num3, num5);
         }
 
@@ -949,7 +949,7 @@ namespace Revit2GFCOperation
                 // coordinates, not model coordinates. Only planar faces are collected.
                 if (!(geometryObject == null) && geometryObject is GeometryInstance)
                 {
-                    foreach (Solid solid in ((geometryObject as GeometryInstance).GetSymbolGeometry() as IEnumerable).OfType<Solid>())
+                    foreach (Solid solid in (geometryObject as GeometryInstance).GetSymbolGeometry().OfType<Solid>())
                     {
                         list.AddRange(solid.Faces.OfType<PlanarFace>());
                     }

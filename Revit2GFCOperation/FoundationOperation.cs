@@ -1118,7 +1118,7 @@ namespace Revit2GFCOperation
                 double distance = 0;
                 foreach (Curve curve in outCurves)
                 {
-                    if (GeometryUtil.IsParallel(value, curve, (XYZ)null, (Transform)null, (Transform)null))
+                    if (GeometryUtil.IsParallel(value, curve, null, null, null))
                     {
                         if (bBottom)
                         {

@@ -191,7 +191,7 @@ namespace Revit2GFCOperation
             var pline = Line.CreateUnbound(line.GetEndPoint(0), line.Direction);
             var stPt = pline.Project(st).XYZPoint;
             var endPt = pline.Project(end).XYZPoint;
-            return (Curve) Line.CreateBound(stPt, endPt);
+            return Line.CreateBound(stPt, endPt);
         }
 
         /// <summary>
