@@ -1,7 +1,7 @@
 namespace Revit2GFCModel
 {
     /// <summary>
-    /// 混凝土强度等级, stored as these ints (the values of 008's ConcGradeDict)
+    /// 混凝土强度等级, stored as these ints (the values of ProjectSetting.ConcGradeDict)
     /// </summary>
     public enum ConcreteStrengthGrade
     {
