@@ -393,7 +393,7 @@ namespace ModelCheck
                         // A curtain wall has no solid layers, so it is given a temporary basic
                         // type with one structural layer 100 mm thick: 100 / 304.8 ≈ 0.328 ft.
                         wt = wt.Duplicate(Guid.NewGuid().ToString()) as WallType;
-                        wt.SetCompoundStructure(CompoundStructure.CreateSingleLayerCompoundStructure(MaterialFunctionAssignment.Structure, 100.0 / 304.8, material.Id));
+                        wt.SetCompoundStructure(CompoundStructure.CreateSingleLayerCompoundStructure(MaterialFunctionAssignment.Structure, 100.0 / MathUtil.LinearScale, material.Id));
 
                         try
                         {
@@ -419,7 +419,7 @@ namespace ModelCheck
                                   where null != e.GetCompoundStructure()
                                   select e).FirstOrDefault();
                         rt = rt.Duplicate(Guid.NewGuid().ToString()) as RoofType;
-                        rt.SetCompoundStructure(CompoundStructure.CreateSingleLayerCompoundStructure(MaterialFunctionAssignment.Structure, 100.0 / 304.8, material.Id));
+                        rt.SetCompoundStructure(CompoundStructure.CreateSingleLayerCompoundStructure(MaterialFunctionAssignment.Structure, 100.0 / MathUtil.LinearScale, material.Id));
 
                         try
                         {

@@ -89,7 +89,7 @@ namespace ModelCheck.GChecker
                         center1 = new XYZ(center1.X, center1.Y, 0);
                         center2 = new XYZ(center2.X, center2.Y, 0);
                         // The tolerance of 1/304.8 ft is 1 mm.
-                        if (center1.IsAlmostEqualTo(center2, 1.0 / 304.8))
+                        if (center1.IsAlmostEqualTo(center2, 1.0 / MathUtil.LinearScale))
                         {
                             result.Add(o);
                         }
