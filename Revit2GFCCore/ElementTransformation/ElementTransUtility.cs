@@ -185,7 +185,7 @@ namespace Revit2GFCCore.ElementTransformation
                 // On success the value is millimetres. The catch returns whatever thickness
                 // already held, which is 0 or an unconverted value in feet, so callers cannot tell
                 // the two apart.
-                return System.Convert.ToInt32(thickness * 304.8);
+                return System.Convert.ToInt32(thickness * MathUtil.LinearScale);
             }
             catch(Exception)
             {
