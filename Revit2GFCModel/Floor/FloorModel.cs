@@ -566,7 +566,7 @@ namespace Revit2GFCModel.Floor
             foreach (RFloor floor in RFloors)
             {
                 // This converts feet to metres: 304.8 mm per ft, divided by 1000.
-                if ((floor.Elevation - lastFloor) * 304.8 / 1000 > 0.5)
+                if ((floor.Elevation - lastFloor) * ProjectSetting.LinearScale / 1000 > 0.5)
                 {
                     floor.Selected = true;
                     lastFloor = floor.Elevation;
@@ -594,7 +594,7 @@ namespace Revit2GFCModel.Floor
                 // When a zero level exists, the highest level below zero is deselected if it lies
                 // within 0.5 m of it.
                 if (floorLessZero != null)
-                    if (floorLessZero.Elevation * 304.8 / 1000 > -0.5)
+                    if (floorLessZero.Elevation * ProjectSetting.LinearScale / 1000 > -0.5)
                         floorLessZero.Selected = false;
             }
         }
