@@ -206,7 +206,7 @@ namespace Revit2GFCOperation
                 item = resultArray[0];
                 // 304.8 converts feet to millimetres, for example 10 ft = 3048 mm. If the first
                 // two grids do not intersect, insertPt keeps the caller's value.
-                insertPt = new UV(item.XYZPoint.X * 304.8, item.XYZPoint.Y * 304.8);
+                insertPt = new UV(item.XYZPoint.X * MathUtil.LinearScale, item.XYZPoint.Y * MathUtil.LinearScale);
             }
 
             //得到插入点在AutoCAD坐标系下的坐标
@@ -411,7 +411,7 @@ namespace Revit2GFCOperation
             }
             // The insert point is the centre of the first arc grid, converted from feet to
             // millimetres.
-            insertPt = new UV(arcCircle.Center.X * 304.8, arcCircle.Center.Y * 304.8);
+            insertPt = new UV(arcCircle.Center.X * MathUtil.LinearScale, arcCircle.Center.Y * MathUtil.LinearScale);
 
             XYZ ptCenter = arcCircle.Center;
             XYZ xDir = new XYZ(1.0, 0.0, 0.0);

@@ -129,7 +129,7 @@ namespace Revit2GFCOperation
             // and of the bottom face, converted to millimetres. This relies on both faces being
             // horizontal.
             int height = Convert.ToInt32((m_TopFace.Triangulate().Vertices.First().Z -
-                                          m_BottomFace.Triangulate().Vertices.First().Z) * 304.8);
+                                          m_BottomFace.Triangulate().Vertices.First().Z) * MathUtil.LinearScale);
 
             // The swap makes the bottom/top naming follow the pedestal's orientation. It changes
             // the shared fields, so GetColumnBaseType afterwards compares the swapped faces, and a
@@ -148,7 +148,7 @@ namespace Revit2GFCOperation
                 Arc arc = MultiVersionFunctions.GetLoopsList(m_BottomFace).First().First() as Arc;
                 if (arc != null)
                 {
-                    sectionHeight1 = Convert.ToInt32(arc.Radius * 304.8);
+                    sectionHeight1 = Convert.ToInt32(arc.Radius * MathUtil.LinearScale);
                     sectionWidth1 = sectionHeight1;
                 }
             }
@@ -158,7 +158,7 @@ namespace Revit2GFCOperation
                 Arc arc = MultiVersionFunctions.GetLoopsList(m_TopFace).First().First() as Arc;
                 if (arc != null)
                 {
-                    sectionHeight2 = Convert.ToInt32(arc.Radius * 304.8);
+                    sectionHeight2 = Convert.ToInt32(arc.Radius * MathUtil.LinearScale);
                     sectionWidth2 = sectionHeight2;
                 }
             }

@@ -34,8 +34,8 @@ namespace Revit2GFCOperation
             XYZ ptClose = curve.Project(pt).XYZPoint;
             // Revit reports lengths in feet, and 304.8 turns them into millimetres. For example, 5
             // ft gives 1524 mm. The width argument is expected in millimetres as well.
-            double dCurrenStLength = curve.GetEndPoint(0).DistanceTo(ptClose) * 304.8;//起点到梁中心点的距离
-            double dCurrentEndLength = curve.GetEndPoint(1).DistanceTo(ptClose) * 304.8;//终点到梁中心点的距离
+            double dCurrenStLength = curve.GetEndPoint(0).DistanceTo(ptClose) * MathUtil.LinearScale;//起点到梁中心点的距离
+            double dCurrentEndLength = curve.GetEndPoint(1).DistanceTo(ptClose) * MathUtil.LinearScale;//终点到梁中心点的距离
             // Worked example: if the projected point sits 1500 mm from both ends and width is 200,
             // each embedded length is 1500 - 100 = 1400.
             dStLength = dCurrenStLength - width / 2; //起点埋置长度为起点到梁中心点的距离 - 梁宽的一半

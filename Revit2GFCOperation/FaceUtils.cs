@@ -297,7 +297,7 @@ namespace Revit2GFCOperation
                 // rounding to a whole number. For example, 0.5 ft becomes 152.4 and then 152. The
                 // catch block below returns the raw value in feet, so callers get different units
                 // on success and on failure.
-                result = Convert.ToInt32(num * 304.8);
+                result = Convert.ToInt32(num * MathUtil.LinearScale);
             }
             catch (Exception ex)
             {
@@ -728,7 +728,7 @@ namespace Revit2GFCOperation
             }
             // Feet are converted to metres: 304.8 mm per foot divided by 1000. For example, 10 ft
             // gives 3.048 before the precision reduction.
-            return MathUtil.GetLessPrecisionValue(minTopZ * 304.8 / 1000.0);
+            return MathUtil.GetLessPrecisionValue(minTopZ * MathUtil.LinearScale / 1000.0);
         }
 
         /// <summary>

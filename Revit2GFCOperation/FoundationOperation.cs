@@ -1157,7 +1157,7 @@ namespace Revit2GFCOperation
                 // Each distance is converted from Revit internal feet to whole millimetres (1 ft =
                 // 304.8 mm), e.g. 0.5 ft becomes 152. A top-inner edge with no matching parallel
                 // edge still adds 0, so the list keeps one entry per inner edge.
-                listOutsides.Add(System.Convert.ToInt32(distance * 304.8));
+                listOutsides.Add(System.Convert.ToInt32(distance * MathUtil.LinearScale));
             }
             // Exactly four values are required, one per side of the rectangular pit opening; any
             // other count is reported as a failure by returning true.

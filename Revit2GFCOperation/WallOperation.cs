@@ -415,7 +415,7 @@ namespace Revit2GFCOperation
 
                     // Lengths are in feet, so 100 / 304.8 is 100 mm. Walls whose axes overlap by
                     // 100 mm or less along their length are not treated as hosts.
-                    if (dOverlayLength <= 100 / 304.8)   //重叠墙厚
+                    if (dOverlayLength <= 100 / MathUtil.LinearScale)   //重叠墙厚
                     {
                         continue;
                     }
@@ -423,7 +423,7 @@ namespace Revit2GFCOperation
                     // The exterior side faces must also overlap vertically by more than 50 mm (50
                     // / 304.8 ft). Walls that only touch end to end or sit at different heights
                     // are dropped.
-                    if (GetWallVerOverlayLenght(elem as Wall, item) <= 50 / 304.8)
+                    if (GetWallVerOverlayLenght(elem as Wall, item) <= 50 / MathUtil.LinearScale)
                     {
                         continue;
                     }
@@ -518,7 +518,7 @@ namespace Revit2GFCOperation
                                 double dOverlayLength = CurveUtils.CalCurveOverlayLength((elem.Location as LocationCurve).Curve.CreateTransformed(elemData.Transform),
                              (pwallElem.Location as LocationCurve).Curve.CreateTransformed(pData.Transform));
 
-                                if (dOverlayLength > 100 / 304.8) //重叠墙厚
+                                if (dOverlayLength > 100 / MathUtil.LinearScale) //重叠墙厚
                                 {
                                     string sType = elemData.GetGLDType(elem);
                                     // The two elem types named here skip the vertical overlap
@@ -530,7 +530,7 @@ namespace Revit2GFCOperation
                                     }
                                     else
                                     {
-                                        if (GetWallVerOverlayLenght(elem as Wall, pwallElem) > 50 / 304.8)
+                                        if (GetWallVerOverlayLenght(elem as Wall, pwallElem) > 50 / MathUtil.LinearScale)
                                         {
                                             parent1.Add(pwallElem);
                                         }
