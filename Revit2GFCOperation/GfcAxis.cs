@@ -458,13 +458,13 @@ namespace Revit2GFCOperation
 
             try
             {
-                var paraAxisGrids = GetAxisByType(1);
+                var paraAxisGrids = GetAxisByType(GridDirectType.eHORIZONTAL);
                 // The reference grid is taken before either list is sorted, so each family is
                 // ordered by where it crosses the first line of the other family as it stood on
                 // entry.
                 var paraAxisGrid = paraAxisGrids[0];//一定要先选出一个古定的参照线来
 
-                var axisGrids = GetAxisByType(0);
+                var axisGrids = GetAxisByType(GridDirectType.eVERTICAL);
                 var axisGrid = axisGrids[0];
 
                 // GetAxisByType returns the stored lists themselves, so these sorts reorder
