@@ -565,8 +565,7 @@ namespace Revit2GFCCore.ElementTransformation
         {
             if(gldType.CompareTo(WallFaceName) == 0)
             {
-                var result = IsFaceSpecialOperate(curEle, gldType, RevitModel.Current().WallRefValue);
-                if (result)
+                if (IsFaceSpecialOperate(curEle, gldType, RevitModel.Current().WallRefValue))
                 {
                     gldType = GetSpecialWallType(curEle, symbolName, familyName);
                     return;
@@ -574,8 +573,7 @@ namespace Revit2GFCCore.ElementTransformation
             }
             else if(gldType.CompareTo(GroundFaceName) == 0)
             {
-                var result = IsFaceSpecialOperate(curEle, gldType, RevitModel.Current().GroundRefValue);
-                if (result)
+                if (IsFaceSpecialOperate(curEle, gldType, RevitModel.Current().GroundRefValue))
                 {
                     gldType = DefaultGroundGldType;
                     return;
