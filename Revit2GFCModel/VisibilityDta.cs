@@ -310,8 +310,7 @@ namespace Revit2GFCModel
             }
             errorset.UnionWith(innerErrorset);
 
-            List<FamilyTag> result = errorset.ToList();
-            return result;
+            return errorset.ToList();
         }
         /// <summary>
         /// Routes each new element by its kind. Link and import instances replace any entry with

@@ -108,8 +108,7 @@ namespace Revit2GFCModel.DataStorager
             ExtensibleStorageFilter filter = new ExtensibleStorageFilter(new Guid(guidDesc));
 
             // Element types are left out, so only instances carrying the schema are returned.
-            IList<Element> result = filteredElementCollector.WherePasses(filter).WhereElementIsNotElementType().ToElements();
-            return result;
+            return filteredElementCollector.WherePasses(filter).WhereElementIsNotElementType().ToElements();
         }
 
         /// <summary>
