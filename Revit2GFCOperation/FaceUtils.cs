@@ -669,8 +669,7 @@ namespace Revit2GFCOperation
                 // Union removes duplicate face references, so a face listed as both top and bottom
                 // is checked once.
                 list.AddRange(topFaces.Union(bottomFaces));
-                bool flag = list.Any((Face face) => face.GetType() != typeof(PlanarFace));
-                if (flag)
+                if (list.Any((Face face) => face.GetType() != typeof(PlanarFace)))
                 {
                     result = false;
                 }
@@ -1004,8 +1003,7 @@ namespace Revit2GFCOperation
             // plus one.
             for (int i = firstCoreLayerIndex; i < lastCoreLayerIndex + 1; i++)
             {
-                CompoundStructureLayer compoundStructureLayer = layers[i];
-                num += compoundStructureLayer.Width;
+                num += layers[i].Width;
             }
             return num;
         }
@@ -1047,8 +1045,7 @@ namespace Revit2GFCOperation
             // Exterior layers are the ones before the first core layer.
             for (int i = 0; i < firstCoreLayerIndex; i++)
             {
-                CompoundStructureLayer compoundStructureLayer = layers[i];
-                num += compoundStructureLayer.Width;
+                num += layers[i].Width;
             }
             return num;
         }
@@ -1075,8 +1072,7 @@ namespace Revit2GFCOperation
             // Interior layers are the ones after the last core layer.
             for (int i = lastCoreLayerIndex + 1; i < layers.Count; i++)
             {
-                CompoundStructureLayer compoundStructureLayer = layers[i];
-                num += compoundStructureLayer.Width;
+                num += layers[i].Width;
             }
             return num;
         }
