@@ -21,23 +21,23 @@ namespace Revit2GFCOperation
         /// </summary>
         public static double GetFaceVerticalOverlayLength(Face left, Face right)
         {
-            double cost_costform = GetFaceMinElev(left);
-            double cost_costform1 = GetFaceMaxElev(left);
-            double cost_costform2 = GetFaceMinElev(right);
-            double cost_costform3 = GetFaceMaxElev(right);
-            double num;
+            double leftMin = GetFaceMinElev(left);
+            double leftMax = GetFaceMaxElev(left);
+            double rightMin = GetFaceMinElev(right);
+            double rightMax = GetFaceMaxElev(right);
+            double overlapFromRightMin;
             double result;
             // When the minimums are equal, this branch is taken and measures from the right face's
             // minimum.
-            if (cost_costform <= cost_costform2)
+            if (leftMin <= rightMin)
             {
                 // The overlap ends at the lower of the two tops, so a right face lying wholly
                 // inside the left face's range gives the right face's own height.
-                num = Math.Min(cost_costform1, cost_costform3) - cost_costform2;
+                overlapFromRightMin = Math.Min(leftMax, rightMax) - rightMin;
               
-                if (!(num < 0))
+                if (!(overlapFromRightMin < 0))
                 {
-                    result = num;
+                    result = overlapFromRightMin;
                 }
                 else
                 {
@@ -46,10 +46,10 @@ namespace Revit2GFCOperation
             }
             else
             {
-                double num2 = Math.Min(cost_costform1, cost_costform3) - cost_costform;
-                if (!(num2 < 0))
+                double overlapFromLeftMin = Math.Min(leftMax, rightMax) - leftMin;
+                if (!(overlapFromLeftMin < 0))
                 {
-                    result = num2;
+                    result = overlapFromLeftMin;
                 }
                 else
                 {
@@ -66,20 +66,20 @@ namespace Revit2GFCOperation
         /// <returns></returns>
         public static List<Solid> GetSolids(Element elem)
         {
-            List<Solid> list = new List<Solid>();
-            List<Mesh> list2 = new List<Mesh>();
+            List<Solid> solids = new List<Solid>();
+            List<Mesh> meshes = new List<Mesh>();
             // The last argument and the mesh list are passed as GeometryUtil expects. Meshes are
             // collected but not returned.
-            GeometryUtil.GetSolidsAndMeshs(elem, ref list, ref list2, false);
+            GeometryUtil.GetSolidsAndMeshs(elem, ref solids, ref meshes, false);
             // 查看是否有实体包含多个物体
-            List<Solid> list3 = new List<Solid>();
-            foreach (var item in list)
+            List<Solid> splitSolids = new List<Solid>();
+            foreach (var item in solids)
             {
                 // SplitVolumes separates a solid made of disjoint lumps into one solid per lump,
                 // so every returned solid is a single volume.
-                list3.AddRange(SolidUtils.SplitVolumes(item));
+                splitSolids.AddRange(SolidUtils.SplitVolumes(item));
             }
-            return list3;
+            return splitSolids;
         }
 
         /// <summary>
@@ -246,7 +246,7 @@ namespace Revit2GFCOperation
         /// </summary>
         public static double GetThickness(Element elem, Transform localTransform = null, bool bFaceSlab = false)
         {
-            double num = 0.0;
+            double thickness = 0.0;
             double result;
             try
             {
@@ -260,11 +260,11 @@ namespace Revit2GFCOperation
                         // The core-only thickness is the total width minus the layers outside the
                         // core on each side. For example, 300 mm total with 20 mm exterior and 30
                         // mm interior layers leaves 250 mm, in feet.
-                        num = parameter.AsDouble() - GetExteriorLayersThickness(elem) - GetInteriorLayersThickness(elem);
+                        thickness = parameter.AsDouble() - GetExteriorLayersThickness(elem) - GetInteriorLayersThickness(elem);
                     }
                     else
                     {
-                        num = parameter.AsDouble();
+                        thickness = parameter.AsDouble();
                     }
                 }
                 else
@@ -275,33 +275,33 @@ namespace Revit2GFCOperation
                     // face. It throws when either list is empty, which lands in the catch and
                     // returns 0.
                     double bottomFaceZ = GetBottomFaces(elem).First<Face>().Triangulate().Vertices.First<XYZ>().Z;
-                    num = topFaceZ - bottomFaceZ;
+                    thickness = topFaceZ - bottomFaceZ;
                 }
-                bool flag = false;
+                bool isSlabShapeEdited = false;
                 Floor floor = elem as Floor;
                 if (floor != null)
                 {
                     if (floor.SlabShapeEditor != null && floor.SlabShapeEditor.IsEnabled)
                     {
-                        flag = true;
+                        isSlabShapeEdited = true;
                     }
                 }
-                if (localTransform != null && flag)//楼板无标高Z轴厚度问题修复
+                if (localTransform != null && isSlabShapeEdited)//楼板无标高Z轴厚度问题修复
                 {
                     // On an edited slab under a tilted local frame, the thickness is scaled by the
                     // cosine of the angle between the local Z axis and world Z. For example, a 1.0
                     // ft slab under a 30 degree tilt gives about 0.866 ft.
-                    num = Math.Cos(localTransform.BasisZ.AngleTo(XYZ.BasisZ)) * num;
+                    thickness = Math.Cos(localTransform.BasisZ.AngleTo(XYZ.BasisZ)) * thickness;
                 }
                 // Revit stores lengths in feet, and 304.8 converts them to millimetres before
                 // rounding to a whole number. For example, 0.5 ft becomes 152.4 and then 152. The
                 // catch block below returns the raw value in feet, so callers get different units
                 // on success and on failure.
-                result = Convert.ToInt32(num * MathUtil.LinearScale);
+                result = Convert.ToInt32(thickness * MathUtil.LinearScale);
             }
             catch (Exception ex)
             {
-                result = num;
+                result = thickness;
             }
             return result;
         }
@@ -314,41 +314,41 @@ namespace Revit2GFCOperation
         {
             // This is the average of tessellated edge points, not an area centroid. Shared loop
             // endpoints and dense curved edges weight the result.
-            List<double> list = new List<double>();
-            List<double> list2 = new List<double>();
-            List<double> list3 = new List<double>();
+            List<double> xs = new List<double>();
+            List<double> ys = new List<double>();
+            List<double> zs = new List<double>();
             foreach (EdgeArray edgeArray in face.EdgeLoops)
             {
                 foreach (Edge edge in edgeArray)
                 {
                     foreach (XYZ xyz in edge.AsCurve().Tessellate())
                     {
-                        list.Add(xyz.X);
-                        list2.Add(xyz.Y);
-                        list3.Add(xyz.Z);
+                        xs.Add(xyz.X);
+                        ys.Add(xyz.Y);
+                        zs.Add(xyz.Z);
                     }
                 }
             }
-            double num = 0.0;
-            foreach (double num2 in list)
+            double centerX = 0.0;
+            foreach (double x in xs)
             {
-                num += num2;
+                centerX += x;
             }
             // A face with no points divides zero by zero here and gives NaN coordinates.
-            num /= list.Count;
-            double num3 = 0.0;
-            foreach (double num4 in list2)
+            centerX /= xs.Count;
+            double centerY = 0.0;
+            foreach (double y in ys)
             {
-                num3 += num4;
+                centerY += y;
             }
-            num3 /= list2.Count;
-            double num5 = 0.0;
-            foreach (double num6 in list3)
+            centerY /= ys.Count;
+            double centerZ = 0.0;
+            foreach (double z in zs)
             {
-                num5 += num6;
+                centerZ += z;
             }
-            num5 /= list3.Count;
-            return new XYZ(num, num3, num5);
+            centerZ /= zs.Count;
+            return new XYZ(centerX, centerY, centerZ);
         }
 
         public static List<Face> GetTopFaces(Element elem, ref Transform trForm, bool bColumnCap = false)
@@ -385,39 +385,39 @@ namespace Revit2GFCOperation
                             return result;
                         }
                     }
-                    List<PlanarFace> list2 = elementFaces.OfType<PlanarFace>().ToList<PlanarFace>();
+                    List<PlanarFace> planarFaces = elementFaces.OfType<PlanarFace>().ToList<PlanarFace>();
                     // Only faces whose normal points straight up within 1e-6 are kept. Sloped tops
                     // are excluded.
-                    list2 = (from face in list2
+                    planarFaces = (from face in planarFaces
                              where MathUtil.IsAlmostEqual(MultiVersionFunctions.GetPlanceFaceNormal(face).Z, 1.0, 1E-06)
                              select face).ToList<PlanarFace>();
                     // With bColumnCap set, upward faces at different elevations are all accepted.
                     if (bColumnCap)
                     {
-                        list.AddRange(list2);
+                        list.AddRange(planarFaces);
                         result = list;
                     }
                     else
                     {
-                        double num = 0.0;
-                        int num2 = 0;
-                        foreach (PlanarFace planarFace in list2)
+                        double firstZ = 0.0;
+                        int index = 0;
+                        foreach (PlanarFace planarFace in planarFaces)
                         {
-                            if (num2 < 1)
+                            if (index < 1)
                             {
-                                num = planarFace.Origin.Z;
+                                firstZ = planarFace.Origin.Z;
                             }
                             // Unless bColumnCap is set, all upward faces must share one elevation
                             // within 0.0001 ft. Stepped tops return an empty list, not a partial
                             // one.
-                            if (Math.Abs(planarFace.Origin.Z - num) > 0.0001)
+                            if (Math.Abs(planarFace.Origin.Z - firstZ) > 0.0001)
                             {
                                 result = list;
                                 return result;
                             }
-                            num2++;
+                            index++;
                         }
-                        list.AddRange(list2);
+                        list.AddRange(planarFaces);
                         result = list;
                     }
                 }
@@ -451,33 +451,33 @@ namespace Revit2GFCOperation
                 {
                     // Unlike the ref overload, non-planar faces are filtered out here rather than
                     // making the result empty.
-                    List<PlanarFace> list2 = GetElementFaces(elem).OfType<PlanarFace>().ToList<PlanarFace>();
-                    list2 = (from face in list2
+                    List<PlanarFace> planarFaces = GetElementFaces(elem).OfType<PlanarFace>().ToList<PlanarFace>();
+                    planarFaces = (from face in planarFaces
                              where MathUtil.IsAlmostEqual(MultiVersionFunctions.GetPlanceFaceNormal(face).Z, 1.0, 1E-06)
                              select face).ToList<PlanarFace>();
                     if (bColumnCap)
                     {
-                        list.AddRange(list2);
+                        list.AddRange(planarFaces);
                         result = list;
                     }
                     else
                     {
-                        double num = 0.0;
-                        int num2 = 0;
-                        foreach (PlanarFace planarFace in list2)
+                        double firstZ = 0.0;
+                        int index = 0;
+                        foreach (PlanarFace planarFace in planarFaces)
                         {
-                            if (num2 < 1)
+                            if (index < 1)
                             {
-                                num = planarFace.Origin.Z;
+                                firstZ = planarFace.Origin.Z;
                             }
-                            if (Math.Abs(planarFace.Origin.Z - num) > 0.0001)
+                            if (Math.Abs(planarFace.Origin.Z - firstZ) > 0.0001)
                             {
                                 result = list;
                                 return result;
                             }
-                            num2++;
+                            index++;
                         }
-                        list.AddRange(list2); 
+                        list.AddRange(planarFaces); 
                         result = list;
                     }
                 }
@@ -521,33 +521,33 @@ namespace Revit2GFCOperation
                             return result;
                         }
                     }
-                    List<PlanarFace> list2 = source.OfType<PlanarFace>().ToList<PlanarFace>();
-                    list2 = (from face in list2
+                    List<PlanarFace> planarFaces = source.OfType<PlanarFace>().ToList<PlanarFace>();
+                    planarFaces = (from face in planarFaces
                              where MathUtil.IsAlmostEqual(MultiVersionFunctions.GetPlanceFaceNormal(face).Z, -1.0, 1E-06)
                              select face).ToList<PlanarFace>();
                     if (bColumnCap)
                     {
-                        list.AddRange(list2);
+                        list.AddRange(planarFaces);
                         result = list;
                     }
                     else
                     {
-                        double num = 0.0;
-                        int num2 = 0;
-                        foreach (PlanarFace planarFace in list2)
+                        double firstZ = 0.0;
+                        int index = 0;
+                        foreach (PlanarFace planarFace in planarFaces)
                         {
-                            if (num2 < 1)
+                            if (index < 1)
                             {
-                                num = planarFace.Origin.Z;
+                                firstZ = planarFace.Origin.Z;
                             }
-                            if (Math.Abs(planarFace.Origin.Z - num) > 0.0001)
+                            if (Math.Abs(planarFace.Origin.Z - firstZ) > 0.0001)
                             {
                                 result = list;
                                 return result;
                             }
-                            num2++;
+                            index++;
                         }
-                        list.AddRange(list2);
+                        list.AddRange(planarFaces);
                         result = list;
                     }
                 }
@@ -565,47 +565,47 @@ namespace Revit2GFCOperation
         /// </summary>
         public static Face GetMaxTopFace(IEnumerable<Face> listFaces)
         {
-            Face face = null;
-            double num = double.MinValue;
-            Face face2 = null;
-            foreach (Face face3 in listFaces)
+            Face bestFace = null;
+            double bestZ = double.MinValue;
+            Face lastFace = null;
+            foreach (Face curFace in listFaces)
             {
                 // Only planar faces whose normals are perpendicular to Z are skipped, so curved
                 // faces and any tilted or horizontal planar face take part.
-                if (!(face3 is PlanarFace) || !GeometryUtil.IsPerpendicular(MultiVersionFunctions.GetPlanceFaceNormal(face3 as PlanarFace), XYZ.BasisZ))
+                if (!(curFace is PlanarFace) || !GeometryUtil.IsPerpendicular(MultiVersionFunctions.GetPlanceFaceNormal(curFace as PlanarFace), XYZ.BasisZ))
                 {
                     // Faces are ranked by their lowest vertex, so the winner is the face whose
                     // bottom edge is highest.
-                    double num2 = (from xyz in face3.Triangulate().Vertices
+                    double curZ = (from xyz in curFace.Triangulate().Vertices
                                    select xyz.Z).Min();
                     // When two faces share the same lowest Z within 1e-6, the tie is settled by
                     // comparing the highest vertex with the most recent non-tied face.
-                    if (MathUtil.IsAlmostEqual(num2, num, 1E-06))
+                    if (MathUtil.IsAlmostEqual(curZ, bestZ, 1E-06))
                     {
-                        if (face2 != null && (from xyz in face3.Triangulate().Vertices
-                                              select xyz.Z).Max() > (from xyz in face2.Triangulate().Vertices
+                        if (lastFace != null && (from xyz in curFace.Triangulate().Vertices
+                                              select xyz.Z).Max() > (from xyz in lastFace.Triangulate().Vertices
                                                                      select xyz.Z).Max())
                         {
-                            num = num2;
-                            face = face3;
+                            bestZ = curZ;
+                            bestFace = curFace;
                         }
                     }
                     else
                     {
-                        if (num2 > num)
+                        if (curZ > bestZ)
                         {
-                            num = num2;
-                            face = face3;
+                            bestZ = curZ;
+                            bestFace = curFace;
                         }
-                        // face2 is updated for every non-tied face, even one that did not win, so
+                        // lastFace is updated for every non-tied face, even one that did not win, so
                         // a tie is compared against the last face seen rather than against the
                         // current best.
-                        face2 = face3;
+                        lastFace = curFace;
                     }
                 }
             }
             // Returns null when no face qualifies or the input is empty.
-            return face;
+            return bestFace;
         }
 
         /// <summary>
@@ -613,39 +613,39 @@ namespace Revit2GFCOperation
         /// </summary>
         public static Face GetMinBottomFace(IEnumerable<Face> listFaces)
         {
-            Face face = null;
-            double num = double.MaxValue;
-            Face face2 = null;
-            foreach (Face face3 in listFaces)
+            Face bestFace = null;
+            double bestZ = double.MaxValue;
+            Face lastFace = null;
+            foreach (Face curFace in listFaces)
             {
                 // This mirrors GetMaxTopFace: faces are ranked by their highest vertex, and ties
                 // are settled by the lowest vertex.
-                if (!(face3 is PlanarFace) || !GeometryUtil.IsPerpendicular(MultiVersionFunctions.GetPlanceFaceNormal(face3 as PlanarFace), XYZ.BasisZ))
+                if (!(curFace is PlanarFace) || !GeometryUtil.IsPerpendicular(MultiVersionFunctions.GetPlanceFaceNormal(curFace as PlanarFace), XYZ.BasisZ))
                 {
-                    double num2 = (from xyz in face3.Triangulate().Vertices
+                    double curZ = (from xyz in curFace.Triangulate().Vertices
                                    select xyz.Z).Max();
-                    if (MathUtil.IsAlmostEqual(num2, num, 1E-06))
+                    if (MathUtil.IsAlmostEqual(curZ, bestZ, 1E-06))
                     {
-                        if (face2 != null && (from xyz in face3.Triangulate().Vertices
-                                              select xyz.Z).Min() < (from xyz in face2.Triangulate().Vertices
+                        if (lastFace != null && (from xyz in curFace.Triangulate().Vertices
+                                              select xyz.Z).Min() < (from xyz in lastFace.Triangulate().Vertices
                                                                      select xyz.Z).Min())
                         {
-                            num = num2;
-                            face = face3;
+                            bestZ = curZ;
+                            bestFace = curFace;
                         }
                     }
                     else
                     {
-                        if (num2 < num)
+                        if (curZ < bestZ)
                         {
-                            num = num2;
-                            face = face3;
+                            bestZ = curZ;
+                            bestFace = curFace;
                         }
-                        face2 = face3;
+                        lastFace = curFace;
                     }
                 }
             }
-            return face;
+            return bestFace;
         }
 
         /// <summary>
@@ -658,7 +658,7 @@ namespace Revit2GFCOperation
             bool result = false;
             try
             {
-                List<Face> list = new List<Face>();
+                List<Face> topAndBottomFaces = new List<Face>();
                 List<Face> topFaces = FaceUtils.GetTopFaces(element);
                 List<Face> bottomFaces = FaceUtils.GetBottomFaces(element);
                 // 某些面无法应用，如单弧形筒梁,注意，当从定制面获取顶面和底面时，因为定制时，可能没有顶面或者底面，结果可能出现差异。bug 577860
@@ -668,8 +668,8 @@ namespace Revit2GFCOperation
                 }
                 // Union removes duplicate face references, so a face listed as both top and bottom
                 // is checked once.
-                list.AddRange(topFaces.Union(bottomFaces));
-                if (list.Any((Face face) => face.GetType() != typeof(PlanarFace)))
+                topAndBottomFaces.AddRange(topFaces.Union(bottomFaces));
+                if (topAndBottomFaces.Any((Face face) => face.GetType() != typeof(PlanarFace)))
                 {
                     result = false;
                 }
@@ -677,8 +677,8 @@ namespace Revit2GFCOperation
                 {
                     // Equal total top and bottom areas within 0.0001 square feet are taken as
                     // uniform thickness.
-                    double num = topFaces.Sum((Face face) => face.Area);
-                    double num2 = bottomFaces.Sum((Face face) => face.Area);
+                    double topArea = topFaces.Sum((Face face) => face.Area);
+                    double bottomArea = bottomFaces.Sum((Face face) => face.Area);
                     if (element is FamilyInstance)
                     {
                         // Family instances must have exactly one top face and one bottom face.
@@ -702,7 +702,7 @@ namespace Revit2GFCOperation
                         }
                         // 因为梁、柱轴向位移与倾斜角度的原因，通过标高无法进一步区分
                     }
-                    result = MathUtil.IsAlmostEqual(num, num2, 0.0001);
+                    result = MathUtil.IsAlmostEqual(topArea, bottomArea, 0.0001);
                 }
             }
             catch (Exception ex)
@@ -780,17 +780,17 @@ namespace Revit2GFCOperation
             // Builds a frame from the first three triangulation vertices in curTransform space.
             // The combined transform below maps the curve into a plane-local system whose Z axis
             // is the face normal.
-            XYZ xyz = curTransform.OfPoint(face.Triangulate().Vertices[0]);
-            XYZ xyz2 = curTransform.OfPoint(face.Triangulate().Vertices[1]);
-            XYZ xyz3 = curTransform.OfPoint(face.Triangulate().Vertices[2]);
-            Transform transform = FaceUtils.CreateTransformByXyzs(xyz, xyz2, xyz3);
+            XYZ pt0 = curTransform.OfPoint(face.Triangulate().Vertices[0]);
+            XYZ pt1 = curTransform.OfPoint(face.Triangulate().Vertices[1]);
+            XYZ pt2 = curTransform.OfPoint(face.Triangulate().Vertices[2]);
+            Transform transform = FaceUtils.CreateTransformByXyzs(pt0, pt1, pt2);
             // 存在点共线情况
             if (transform.BasisX.IsAlmostEqualTo(XYZ.Zero) || transform.BasisY.IsAlmostEqualTo(XYZ.Zero) || transform.BasisZ.IsAlmostEqualTo(XYZ.Zero))
             {
                 if (face.Triangulate().Vertices.Count > 3)
                 {
-                    XYZ xyz4 = curTransform.OfPoint(face.Triangulate().Vertices[3]);
-                    transform = FaceUtils.CreateTransformByXyzs(xyz, xyz2, xyz4);
+                    XYZ pt3 = curTransform.OfPoint(face.Triangulate().Vertices[3]);
+                    transform = FaceUtils.CreateTransformByXyzs(pt0, pt1, pt3);
                 }
             }
 
@@ -907,9 +907,9 @@ namespace Revit2GFCOperation
         {
             // Only the start point of each curve is used, so arcs count as straight chords. Curves
             // are expected in loop order.
-            List<XYZ> list = listCurves.Select((Curve curve) => curve.GetEndPoint(0)).ToList<XYZ>();
-            int count = list.Count;
-            int num = 0;
+            List<XYZ> points = listCurves.Select((Curve curve) => curve.GetEndPoint(0)).ToList<XYZ>();
+            int count = points.Count;
+            int turnBalance = 0;
             for (int i = 0; i < count; i++)
             {
                 // For every triple of consecutive start points, this takes the sign of the 2D
@@ -917,19 +917,19 @@ namespace Revit2GFCOperation
                 // counts up and a negative turn counts down.
                 int index = (i + 1) % count;
                 int index2 = (i + 2) % count;
-                double num2 = (list[index].X - list[i].X) * (list[index2].Y - list[index].Y) - (list[index].Y - list[i].Y) * (list[index2].X - list[index].X);
-                if (num2 < 0.0)
+                double cross = (points[index].X - points[i].X) * (points[index2].Y - points[index].Y) - (points[index].Y - points[i].Y) * (points[index2].X - points[index].X);
+                if (cross < 0.0)
                 {
-                    num--;
+                    turnBalance--;
                 }
-                else if (num2 > 0.0)
+                else if (cross > 0.0)
                 {
-                    num++;
+                    turnBalance++;
                 }
             }
             // A majority of left turns counts as anticlockwise. A tie, including fully collinear
             // points, also returns true.
-            return num >= 0;
+            return turnBalance >= 0;
         }
 
 
@@ -962,10 +962,10 @@ namespace Revit2GFCOperation
         /// </summary>
         public static List<Face> GetElementFaces(Element elem, ref Transform trForm)
         {
-            List<Solid> list = new List<Solid>();
-            List<Mesh> list2 = new List<Mesh>();
-            GeometryUtil.GetSolidsAndMeshs(elem, ref list, ref list2, false);
-            return list.SelectMany((Solid solid) => from face in solid.Faces.Cast<Face>()
+            List<Solid> solids = new List<Solid>();
+            List<Mesh> meshes = new List<Mesh>();
+            GeometryUtil.GetSolidsAndMeshs(elem, ref solids, ref meshes, false);
+            return solids.SelectMany((Solid solid) => from face in solid.Faces.Cast<Face>()
                                                     select face).ToList<Face>();
         }
         /// <summary>
@@ -973,10 +973,10 @@ namespace Revit2GFCOperation
         /// </summary>
         public static List<Face> GetElementFaces(Element elem)
         {
-            List<Solid> list = new List<Solid>();
-            List<Mesh> list2 = new List<Mesh>();
-            GeometryUtil.GetSolidsAndMeshs(elem, ref list, ref list2, false);
-            return list.SelectMany((Solid solid) => from face in solid.Faces.Cast<Face>()
+            List<Solid> solids = new List<Solid>();
+            List<Mesh> meshes = new List<Mesh>();
+            GeometryUtil.GetSolidsAndMeshs(elem, ref solids, ref meshes, false);
+            return solids.SelectMany((Solid solid) => from face in solid.Faces.Cast<Face>()
                                                     select face).ToList<Face>();
         }
         public static double GetCoreLayersThickness(Element elem)
@@ -995,7 +995,7 @@ namespace Revit2GFCOperation
             {
                 return 0.0;
             }
-            double num = 0.0;
+            double thickness = 0.0;
             IList<CompoundStructureLayer> layers = compoundStructure.GetLayers();
             int firstCoreLayerIndex = compoundStructure.GetFirstCoreLayerIndex();
             int lastCoreLayerIndex = compoundStructure.GetLastCoreLayerIndex();
@@ -1003,9 +1003,9 @@ namespace Revit2GFCOperation
             // plus one.
             for (int i = firstCoreLayerIndex; i < lastCoreLayerIndex + 1; i++)
             {
-                num += layers[i].Width;
+                thickness += layers[i].Width;
             }
-            return num;
+            return thickness;
         }
 
         public static double GetComStructureThickness(Element elem)
@@ -1039,15 +1039,15 @@ namespace Revit2GFCOperation
             {
                 return 0.0;
             }
-            double num = 0.0;
+            double thickness = 0.0;
             IList<CompoundStructureLayer> layers = compoundStructure.GetLayers();
             int firstCoreLayerIndex = compoundStructure.GetFirstCoreLayerIndex();
             // Exterior layers are the ones before the first core layer.
             for (int i = 0; i < firstCoreLayerIndex; i++)
             {
-                num += layers[i].Width;
+                thickness += layers[i].Width;
             }
-            return num;
+            return thickness;
         }
 
         public static double GetInteriorLayersThickness(Element elem)
@@ -1066,15 +1066,15 @@ namespace Revit2GFCOperation
             {
                 return 0.0;
             }
-            double num = 0.0;
+            double thickness = 0.0;
             IList<CompoundStructureLayer> layers = compoundStructure.GetLayers();
             int lastCoreLayerIndex = compoundStructure.GetLastCoreLayerIndex();
             // Interior layers are the ones after the last core layer.
             for (int i = lastCoreLayerIndex + 1; i < layers.Count; i++)
             {
-                num += layers[i].Width;
+                thickness += layers[i].Width;
             }
-            return num;
+            return thickness;
         }
         /// <summary>
         /// 判断线的平行面
