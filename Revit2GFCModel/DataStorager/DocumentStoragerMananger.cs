@@ -605,9 +605,7 @@ namespace Revit2GFCModel.DataStorager
 
             // If the stored value is not a string-to-string dictionary, the cast gives null, which
             // callers treat as no data.
-            Dictionary<string, string> result = obj as Dictionary<string, string>;
-
-            return result;
+            return obj as Dictionary<string, string>;
         }
 
         public void SetProjectSetInfo(IDictionary<string, string> setVal)
