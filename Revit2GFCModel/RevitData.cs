@@ -276,13 +276,13 @@ namespace Revit2GFCModel
             for (int i = 0; i < symbolTable.Count; i++)
             {
                 var cSp = symbolTable.ElementAt(i);
-                var list = cSp.Value.Where((Element p) => { return p.IsValidObject; }).ToList();
-                if (list.Count < cSp.Value.Count)
+                var validElements = cSp.Value.Where((Element p) => { return p.IsValidObject; }).ToList();
+                if (validElements.Count < cSp.Value.Count)
                 {
                     cSp.Value.Clear();
-                    cSp.Value.UnionWith(list);
+                    cSp.Value.UnionWith(validElements);
                 }
-                if (list.Count < 1)
+                if (validElements.Count < 1)
                 {
                     for (int j = 0; j < familyTable.Count; j++)
                     {
