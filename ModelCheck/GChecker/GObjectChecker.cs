@@ -123,23 +123,23 @@ namespace ModelCheck.GChecker
             GElementTypeConvertor converter = GElementTypeConvertor.Current();
 
 
-            GDrawObject obj = left;
-            GDrawObject obj2 = right;
+            GDrawObject current = left;
+            GDrawObject related = right;
             // The larger object becomes the current element and the smaller the relation, so the
             // same pair always reports from the same side.
             if (value1 > value0)
             {
-                obj = right;
-                obj2 = left;
+                current = right;
+                related = left;
             }
 
             // Content is still unset here, because it is assigned a few lines below, so the text
             // passed as the suffix is whatever Content holds at this point.
-            result.Descript = ToDescript(obj, result.Content, obj2);
+            result.Descript = ToDescript(current, result.Content, related);
             
-            result.GLDType = converter.ToString(obj.ElementType);
-            result.CurElement = new CheckObject(obj.Origin.RvtEle.Id.IntegerValue, obj.Origin.DocId, result.GLDType);
-            result.Relations.Add(new CheckObject(obj2.Origin.RvtEle.Id.IntegerValue, obj2.Origin.DocId, converter.ToString(obj2.ElementType)));
+            result.GLDType = converter.ToString(current.ElementType);
+            result.CurElement = new CheckObject(current.Origin.RvtEle.Id.IntegerValue, current.Origin.DocId, result.GLDType);
+            result.Relations.Add(new CheckObject(related.Origin.RvtEle.Id.IntegerValue, related.Origin.DocId, converter.ToString(related.ElementType)));
             // Full containment is marked for automatic repair; partial intersection needs manual
             // repair.
             result.State = result.CheckKind == CheckKind.SameKindInside ? RepairState.Auto : RepairState.Manual;
