@@ -775,14 +775,14 @@ namespace Revit2GFCOperation
                         geneTwice.Add(gene);
                     }
                 }
-                int num = geneTwice.Count;
+                int geneCount = geneTwice.Count;
                 // When a key already exists, the pairs are added to its list. A new key stores
                 // this grid's own geneTwice list.
-                if (axisGeneDic.Keys.Contains(num))
+                if (axisGeneDic.Keys.Contains(geneCount))
                 {
                     foreach (AxisGene gene in geneTwice)
                     {
-                        axisGeneDic[num].Add(gene);
+                        axisGeneDic[geneCount].Add(gene);
                     }
                 }
                 else
@@ -847,18 +847,18 @@ namespace Revit2GFCOperation
                     Line lineM2 = gridM2.Curve as Line;
                     if (GeometryUtil.IsParallel(lineM2, firFirstGm.Curve, null, null, null))
                     {
-                        bool flag = true;
+                        bool crossesAll = true;
                         foreach (Grid gridB in lstGb)
                         {
                             IntersectionResultArray result = new IntersectionResultArray();
                             SetComparisonResult compare = gridB.Curve.Intersect(lineM2, out result);
                             if (compare != SetComparisonResult.Overlap)
                             {
-                                flag = false;
+                                crossesAll = false;
                                 break;
                             }
                         }
-                        if (flag)
+                        if (crossesAll)
                         {
                             lstGm.Add(gridM2);
                         }
@@ -875,18 +875,18 @@ namespace Revit2GFCOperation
                     Line lineB = gridB2.Curve as Line;
                     if (GeometryUtil.IsParallel(lineB, firFirstGb.Curve, null, null, null))
                     {
-                        bool flag = true;
+                        bool crossesAll = true;
                         foreach (Grid gridM in lstGm)
                         {
                             IntersectionResultArray result = new IntersectionResultArray();
                             SetComparisonResult compare = gridM.Curve.Intersect(lineB, out result);
                             if (compare != SetComparisonResult.Overlap)
                             {
-                                flag = false;
+                                crossesAll = false;
                                 break;
                             }
                         }
-                        if (flag)
+                        if (crossesAll)
                         {
                             lstGb.Add(gridB);
                         }
@@ -894,16 +894,16 @@ namespace Revit2GFCOperation
                 }
 
                 GfcAxis newAxis = new GfcAxis(lstGm, lstGb, axis.GridType);
-                bool flagg = false;
+                bool isValid = false;
                 if (newAxis.GridType == AxisType.eLineAxis)
                 {
-                    flagg = IsValidateLineAxis(newAxis);
+                    isValid = IsValidateLineAxis(newAxis);
                 }
                 else
                 {
-                    flagg = IsValidatePolarAxis(newAxis);
+                    isValid = IsValidatePolarAxis(newAxis);
                 }
-                if (flagg)      // 轴线封闭匹配
+                if (isValid)      // 轴线封闭匹配
                 {
                     //计算距离，获取
                     XYZ startPo = null;

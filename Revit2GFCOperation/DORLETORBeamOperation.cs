@@ -1205,12 +1205,12 @@ namespace Revit2GFCOperation
             // smallest area becomes the section pair.
             int sectionIndex = 1;
             double currArea = double.MaxValue;
-            foreach (int flag in facesGroup.Keys)
+            foreach (int groupKey in facesGroup.Keys)
             {
-                if (facesGroup[flag].Value.Area < currArea)
+                if (facesGroup[groupKey].Value.Area < currArea)
                 {
-                    currArea = facesGroup[flag].Value.Area;
-                    sectionIndex = flag;
+                    currArea = facesGroup[groupKey].Value.Area;
+                    sectionIndex = groupKey;
                 }
             }
 
