@@ -661,7 +661,7 @@ namespace Revit2GFCOperation
                 List<Face> topAndBottomFaces = new List<Face>();
                 List<Face> topFaces = FaceUtils.GetTopFaces(element);
                 List<Face> bottomFaces = FaceUtils.GetBottomFaces(element);
-                // 某些面无法应用，如单弧形筒梁,注意，当从定制面获取顶面和底面时，因为定制时，可能没有顶面或者底面，结果可能出现差异。bug 577860
+                // 某些面无法应用，如单弧形筒梁,注意，当从定制面获取顶面和底面时，因为定制时，可能没有顶面或者底面，结果可能出现差异。
                 if (topFaces.Count == 0 || bottomFaces.Count == 0)
                 {
                     return false;
