@@ -65,14 +65,14 @@ namespace Revit2GFCOperation
                 // Otherwise the two roles are swapped.
                 if (angle > 0)
                 {
-                    if (type == 0)
+                    if (type == GridDirectType.eVERTICAL)
                         return ParallelGrids;
                     else
                         return IntersectionGrids;
                 }
                 else
                 {
-                    if (type == 0)
+                    if (type == GridDirectType.eVERTICAL)
                         return IntersectionGrids;
                     else
                         return ParallelGrids;
