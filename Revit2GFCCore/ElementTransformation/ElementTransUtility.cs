@@ -357,8 +357,7 @@ namespace Revit2GFCCore.ElementTransformation
             var solids = new List<Solid>();
             var meshs = new List<Mesh>();
             GeometryUtil.GetSolidsAndMeshs(elem, ref solids, ref meshs);
-            var retFaces = solids.SelectMany(solid => solid.Faces.Cast<Face>(), (solid, face) => face).ToList();
-            return retFaces;
+            return solids.SelectMany(solid => solid.Faces.Cast<Face>(), (solid, face) => face).ToList();
         }
 
         /// <summary>
