@@ -521,8 +521,7 @@ namespace Revit2GFCOperation
                 );
             // The AutoCAD matrix maps the face plane onto the XY plane of the origin. Because of
             // that, the X and Y of transformed points are the 2D section coordinates.
-            Transform retTransfrom = GeometryConverter.ToRvtMatrix3d(transMat3d);
-            return retTransfrom;
+            return GeometryConverter.ToRvtMatrix3d(transMat3d);
         }
 
         /// <summary>
@@ -550,8 +549,7 @@ namespace Revit2GFCOperation
                 new Vector3d(0.0f, 1f, 0.0f),    //目标坐标系Y轴。
                 new Vector3d(0.0f, 0.0f, 1f)     //目标坐标系Z轴。
                 );
-            Transform retTransfrom = GeometryConverter.ToRvtMatrix3d(transMat3d);
-            return retTransfrom;
+            return GeometryConverter.ToRvtMatrix3d(transMat3d);
         }
 
         /// <summary>
@@ -590,8 +588,7 @@ namespace Revit2GFCOperation
                 new Vector3d(0.0f, 1f, 0.0f),    //目标坐标系Y轴。
                 new Vector3d(0.0f, 0.0f, 1f)     //目标坐标系Z轴。
                 );
-            Transform retTransfrom = GeometryConverter.ToRvtMatrix3d(transMat3d);
-            return retTransfrom;
+            return GeometryConverter.ToRvtMatrix3d(transMat3d);
         }
 
         /// <summary>
