@@ -14,7 +14,7 @@ namespace RevitGeometryUtil
         public const double FinishFaceOffset = 3.221344090879265e-07;
         public const double UpAndDownFaceCompare = 0.00001;
 
-        public static double InchConvert2Meter(double argu)
+        public static double FeetConvert2Meter(double argu)
         {
             // An input of 1.0 gives 0.3048.
             return argu * MathUtil.LinearScale / 1000;

@@ -12,9 +12,9 @@ namespace RevitExport.FENSALIX
         public const double MSCALE = 0.3048;
         public const double MMSCALE = 304.8;
 
-        public static double InchConvert2Meter(double argu)
+        public static double FeetConvert2Meter(double argu)
         {
-            // Treats the value as feet despite the name: 1 gives 304.8 / 1000 = 0.3048 m.
+            // Feet to metres: 1 gives 304.8 / 1000 = 0.3048 m.
             return argu * MMSCALE / 1000;
         }
 

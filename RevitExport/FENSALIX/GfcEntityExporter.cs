@@ -488,13 +488,13 @@ namespace RevitExport.FENSALIX
             }
             else if (element.Location is LocationPoint)
             {
-                op = MathUtil.InchConvert2Meter((element.Location as LocationPoint).Point.Z);
+                op = MathUtil.FeetConvert2Meter((element.Location as LocationPoint).Point.Z);
             }
             else if (element.Location is LocationCurve)
             {
                 Curve curve = (element.Location as LocationCurve).Curve;
                 // Curve-based elements take their lower end point.
-                op = MathUtil.InchConvert2Meter(Math.Min(curve.GetEndPoint(0).Z, curve.GetEndPoint(1).Z));
+                op = MathUtil.FeetConvert2Meter(Math.Min(curve.GetEndPoint(0).Z, curve.GetEndPoint(1).Z));
             }
             else
             {

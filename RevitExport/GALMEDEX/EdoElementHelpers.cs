@@ -160,8 +160,8 @@ namespace RevitExport.GALMEDEX
                 dblOuterRadius = Convert.ToDouble(strHeight) / 2000;
             }
 
-            double zStart = RevitPublicFun.InchConvert2Meter(start.Z);
-            double zEnd = RevitPublicFun.InchConvert2Meter(end.Z);
+            double zStart = RevitPublicFun.FeetConvert2Meter(start.Z);
+            double zEnd = RevitPublicFun.FeetConvert2Meter(end.Z);
             double dblLow = System.Math.Min(zStart, zEnd);
             double dblHigh = System.Math.Max(zStart, zEnd);
             double angle = RevitPublicFun.GetLineAngleCos(start, end);
@@ -343,7 +343,7 @@ namespace RevitExport.GALMEDEX
             NGfc2Floor floor = NGFCFloorManager.FindFloorObject(element, false);
             // This assumes a point-located element; without a LocationPoint the cast yields null
             // and this line throws.
-            double val = RevitPublicFun.InchConvert2Meter((element.Location as LocationPoint).Point.Z) - floor.getStructuralElevation();
+            double val = RevitPublicFun.FeetConvert2Meter((element.Location as LocationPoint).Point.Z) - floor.getStructuralElevation();
             entity.setDevElev(RevitWriter.WriteElev(val));
 
            
@@ -497,8 +497,8 @@ namespace RevitExport.GALMEDEX
                 dblOuterRadius = Convert.ToDouble(strHeight) / 2000;
             }
 
-            double zStart = RevitPublicFun.InchConvert2Meter(start.Z);
-            double zEnd = RevitPublicFun.InchConvert2Meter(end.Z);
+            double zStart = RevitPublicFun.FeetConvert2Meter(start.Z);
+            double zEnd = RevitPublicFun.FeetConvert2Meter(end.Z);
             double dblLow = System.Math.Min(zStart, zEnd);
             double dblHigh = System.Math.Max(zStart, zEnd);
             double angle = RevitPublicFun.GetLineAngleCos(start, end);

@@ -72,7 +72,7 @@ namespace RevitExport.GALMEDEX
                 if (InsertPt != null)
                 {
                     NGfc2Floor floor = NGFCFloorManager.FindFloorObject(InsertPt.Z * 0.3048, false);
-                    elev = RevitPublicFun.InchConvert2Meter(InsertPt.Z) - floor.getStructuralElevation();
+                    elev = RevitPublicFun.FeetConvert2Meter(InsertPt.Z) - floor.getStructuralElevation();
                 }
                 else
                 {
@@ -81,7 +81,7 @@ namespace RevitExport.GALMEDEX
                     // throw.
                     LocationPoint location = element.Location as LocationPoint;
                     XYZ pt = location.Point;
-                    elev = RevitPublicFun.InchConvert2Meter(pt.Z) - floor.getStructuralElevation();
+                    elev = RevitPublicFun.FeetConvert2Meter(pt.Z) - floor.getStructuralElevation();
                 }
 
                 gfcFireHydrant.setDevElev(RevitWriter.WriteElev(elev));

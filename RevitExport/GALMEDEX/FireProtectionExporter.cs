@@ -65,7 +65,7 @@ namespace RevitExport.GALMEDEX
             if (InsertPt != null)
             {
                 NGfc2Floor floor = NGFCFloorManager.FindFloorObject(InsertPt.Z * 0.3048, false);
-                elev = RevitPublicFun.InchConvert2Meter(InsertPt.Z) - floor.getStructuralElevation();
+                elev = RevitPublicFun.FeetConvert2Meter(InsertPt.Z) - floor.getStructuralElevation();
             }
             else
             {
@@ -74,7 +74,7 @@ namespace RevitExport.GALMEDEX
                 // throws.
                 LocationPoint location = element.Location as LocationPoint;
                 XYZ pt = location.Point;
-                elev = RevitPublicFun.InchConvert2Meter(pt.Z) - floor.getStructuralElevation();
+                elev = RevitPublicFun.FeetConvert2Meter(pt.Z) - floor.getStructuralElevation();
             }
 
             gfcFireProtection.setDevElev(RevitWriter.WriteElev(elev));

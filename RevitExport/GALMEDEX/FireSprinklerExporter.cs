@@ -52,14 +52,14 @@ class FireSprinklerExporter : GfcPointEntityExporter
             // Z is in feet, so multiplying by 0.3048 gives metres for the floor search, e.g. 10 ft
             // is 3.048 m.
             NGfc2Floor gfcFloor = NGFCFloorManager.FindFloorObject(InsertPt.Z * 0.3048 , true);
-            devElev = RevitPublicFun.InchConvert2Meter(InsertPt.Z) - gfcFloor.getStructuralElevation();
+            devElev = RevitPublicFun.FeetConvert2Meter(InsertPt.Z) - gfcFloor.getStructuralElevation();
         }
         else
         {
             // With no insertion point, both the floor and the height come from the element's own
             // location, which must be a LocationPoint.
             NGfc2Floor gfcFloor = NGFCFloorManager.FindFloorObject(element, true );
-            devElev = RevitPublicFun.InchConvert2Meter((element.Location as LocationPoint).Point.Z) -gfcFloor.getStructuralElevation();
+            devElev = RevitPublicFun.FeetConvert2Meter((element.Location as LocationPoint).Point.Z) -gfcFloor.getStructuralElevation();
         }
         fireSprinkler.setDevElev(RevitWriter.WriteElev(devElev));
         return fireSprinkler;

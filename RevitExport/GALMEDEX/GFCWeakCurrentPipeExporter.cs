@@ -89,8 +89,8 @@ namespace RevitExport.GALMEDEX
 			}
 
 			//get level
-			double startZ = RevitPublicFun.InchConvert2Meter(start.Z);
-			double endZ = RevitPublicFun.InchConvert2Meter(end.Z);
+			double startZ = RevitPublicFun.FeetConvert2Meter(start.Z);
+			double endZ = RevitPublicFun.FeetConvert2Meter(end.Z);
 			// The floor is picked from the lower end before any offset, so an offset that crosses
 			// a floor line does not change the floor.
 			double lowZ = Math.Min(startZ, endZ);

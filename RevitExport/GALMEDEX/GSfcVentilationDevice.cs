@@ -110,14 +110,14 @@ namespace RevitExport.GALMEDEX
             if (InsertPt == null)
             {
                 NGfc2Floor structureElevationFloor = NGFCFloorManager.FindFloorObject(element);
-                dDevElev = RevitPublicFun.InchConvert2Meter(((LocationPoint)element.Location).Point.Z) - structureElevationFloor.getStructuralElevation();
+                dDevElev = RevitPublicFun.FeetConvert2Meter(((LocationPoint)element.Location).Point.Z) - structureElevationFloor.getStructuralElevation();
             }
             else
             {
                 // The floor is found from the insert point in metres, using the same conversion
                 // that is applied to the elevation on the next line.
                 NGfc2Floor structureElevationFloor = NGFCFloorManager.FindFloorObject(InsertPt.Z * 0.3048);
-                dDevElev = RevitPublicFun.InchConvert2Meter(InsertPt.Z) - structureElevationFloor.getStructuralElevation();
+                dDevElev = RevitPublicFun.FeetConvert2Meter(InsertPt.Z) - structureElevationFloor.getStructuralElevation();
             }
 
             ventilationDevice.setDevElev(RevitWriter.WriteElev(dDevElev));

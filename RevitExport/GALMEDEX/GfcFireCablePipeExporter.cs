@@ -71,8 +71,8 @@ namespace RevitExport.GALMEDEX
                     size = Convert.ToDouble(diameter) / 2000.0;
                 }
 
-                double startIDPt = RevitPublicFun.InchConvert2Meter(start.Z);
-                double endIDPt = RevitPublicFun.InchConvert2Meter(end.Z);
+                double startIDPt = RevitPublicFun.FeetConvert2Meter(start.Z);
+                double endIDPt = RevitPublicFun.FeetConvert2Meter(end.Z);
                 double minPipeHeight = Math.Min(startIDPt, endIDPt);
                 double maxPipeHeight = Math.Max(startIDPt, endIDPt);
                 double angleCos = RevitPublicFun.GetLineAngleCos(start, end);

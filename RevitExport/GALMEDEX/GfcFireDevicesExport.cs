@@ -122,12 +122,12 @@ namespace RevitExport.GALMEDEX
             if (null != InsertPt)
             {
                 NGfc2Floor pFloor = NGFCFloorManager.FindFloorObject(InsertPt.Z * Revit2GFCModel.ProjectSetting.LinearScale / 1000);
-                devElev = RevitPublicFun.InchConvert2Meter(InsertPt.Z) - pFloor.getStructuralElevation();
+                devElev = RevitPublicFun.FeetConvert2Meter(InsertPt.Z) - pFloor.getStructuralElevation();
             }
             else
             {
                 NGfc2Floor pFloor = NGFCFloorManager.FindFloorObject(element);
-                devElev = RevitPublicFun.InchConvert2Meter((element.Location as LocationPoint).Point.Z) - pFloor.getStructuralElevation();
+                devElev = RevitPublicFun.FeetConvert2Meter((element.Location as LocationPoint).Point.Z) - pFloor.getStructuralElevation();
             }
 
             gfcFireDevices.setDevElev(RevitWriter.WriteElev(devElev));

@@ -75,8 +75,8 @@ namespace RevitExport.GALMEDEX
 
             // Z is converted to metres. The floor is looked up from the lower end so that both end
             // elevations are measured from the same floor.
-            double startIDPt = RevitPublicFun.InchConvert2Meter(start.Z);
-            double endIDPt = RevitPublicFun.InchConvert2Meter(end.Z);
+            double startIDPt = RevitPublicFun.FeetConvert2Meter(start.Z);
+            double endIDPt = RevitPublicFun.FeetConvert2Meter(end.Z);
             double minPipeHeight = Math.Min(startIDPt, endIDPt);
             double maxPipeHeight = Math.Max(startIDPt, endIDPt);
             double angleCos = RevitPublicFun.GetLineAngleCos(start, end);

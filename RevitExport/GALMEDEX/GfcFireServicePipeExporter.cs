@@ -39,8 +39,8 @@ namespace RevitExport.GALMEDEX
 
                 // Both ends are converted to metres. The lower end becomes the start so the floor
                 // lookup is consistent.
-                double startIDPt = RevitPublicFun.InchConvert2Meter(start.Z);
-                double endIDPt = RevitPublicFun.InchConvert2Meter(end.Z);
+                double startIDPt = RevitPublicFun.FeetConvert2Meter(start.Z);
+                double endIDPt = RevitPublicFun.FeetConvert2Meter(end.Z);
                 double minPipeHeight = Math.Min(startIDPt, endIDPt);
                 double maxPipeHeight = Math.Max(startIDPt, endIDPt);
                 NGfc2FireServicePipe gfcVenPipe = new NGfc2FireServicePipe();

@@ -37,7 +37,7 @@ namespace RevitExport.GALMEDEX
             {
                 // Z is in feet; 0.3048 converts to metres for the floor lookup.
                 var floor = NGFCFloorManager.FindFloorObject(InsertPt.Z * 0.3048, false);
-                var setDevElevRev = RevitPublicFun.InchConvert2Meter(InsertPt.Z);
+                var setDevElevRev = RevitPublicFun.FeetConvert2Meter(InsertPt.Z);
                 double floorElev = floor.getStructuralElevation();
                 // Elevation is relative to the floor's structural elevation, e.g. 12.5 m on a 12.0
                 // m floor gives 0.5.
@@ -47,7 +47,7 @@ namespace RevitExport.GALMEDEX
             {
                 var floor = NGFCFloorManager.FindFloorObject(element, false);
                 // Without an insert point the element must have a LocationPoint, or this throws.
-                setDevElev = RevitPublicFun.InchConvert2Meter(((element.Location) as Autodesk.Revit.DB.LocationPoint).Point.Z) - floor.getStructuralElevation();
+                setDevElev = RevitPublicFun.FeetConvert2Meter(((element.Location) as Autodesk.Revit.DB.LocationPoint).Point.Z) - floor.getStructuralElevation();
             }
             FU.setDevElev(RevitWriter.WriteElev(setDevElev));
             FU.setStander(RevitWriter.WriteString(""));

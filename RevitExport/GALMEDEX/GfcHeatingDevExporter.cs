@@ -67,12 +67,12 @@ namespace RevitExport.GALMEDEX
             if (InsertPt != null)
             {
                 NGfc2Floor gfcFloor = NGFCFloorManager.FindFloorObject(InsertPt.Z * 0.3048, false);
-                devElev = RevitPublicFun.InchConvert2Meter(InsertPt.Z) - gfcFloor.getStructuralElevation();
+                devElev = RevitPublicFun.FeetConvert2Meter(InsertPt.Z) - gfcFloor.getStructuralElevation();
             }
             else
             {
                 NGfc2Floor gfcFloor = NGFCFloorManager.FindFloorObject(element, false);
-                devElev = RevitPublicFun.InchConvert2Meter((element.Location as LocationPoint).Point.Z) - gfcFloor.getStructuralElevation();
+                devElev = RevitPublicFun.FeetConvert2Meter((element.Location as LocationPoint).Point.Z) - gfcFloor.getStructuralElevation();
             }
             heatingDevice.setDevElev(RevitWriter.WriteElev(devElev));
             return heatingDevice;

@@ -24,8 +24,8 @@ namespace RevitExport.GALMEDEX
             // Non-pipe elements yield null, which makes Export stop before anything is written.
             if (element is Pipe == false) return null;
             Pipe pipe = element as Pipe;
-            double startHeight = RevitPublicFun.InchConvert2Meter(start.Z);
-            double endHeight = RevitPublicFun.InchConvert2Meter(end.Z);
+            double startHeight = RevitPublicFun.FeetConvert2Meter(start.Z);
+            double endHeight = RevitPublicFun.FeetConvert2Meter(end.Z);
                 //区分管道的高低端
             double pipeHeight1 = Math.Min(startHeight, endHeight);//低端
             // Heights are sorted, so the start elevation written out is always the lower end,

@@ -73,8 +73,8 @@ namespace RevitExport.GALMEDEX
 
             // The lower of the two ends chooses the floor, so a sloping or vertical run belongs to
             // the floor it starts from at the bottom.
-            double bottomZ = RevitPublicFun.InchConvert2Meter(this.start.Z);
-            double topZ = RevitPublicFun.InchConvert2Meter(this.end.Z);
+            double bottomZ = RevitPublicFun.FeetConvert2Meter(this.start.Z);
+            double topZ = RevitPublicFun.FeetConvert2Meter(this.end.Z);
             double tempZ = Math.Min(bottomZ, topZ);
             int floorIndex = NGFCFloorManager.FindFloor(tempZ, false);
 

@@ -103,13 +103,13 @@ namespace RevitExport.GALMEDEX
                 // An explicit insert point takes priority over the element location for both floor
                 // and elevation.
                 NGfc2Floor mFloor = NGFCFloorManager.FindFloorObject(this.InsertPt.Z * 0.3048, false);
-                reElevation = RevitPublicFun.InchConvert2Meter(this.InsertPt.Z) - mFloor.getStructuralElevation();
+                reElevation = RevitPublicFun.FeetConvert2Meter(this.InsertPt.Z) - mFloor.getStructuralElevation();
             }
             else
             {
                 NGfc2Floor mFloor = NGFCFloorManager.FindFloorObject(element, false);
                 // Requires a point location here; an element without one would fail on the cast.
-                reElevation = RevitPublicFun.InchConvert2Meter((element.Location as LocationPoint).Point.Z) - mFloor.getStructuralElevation();
+                reElevation = RevitPublicFun.FeetConvert2Meter((element.Location as LocationPoint).Point.Z) - mFloor.getStructuralElevation();
             }
             pipeDevice.setDevElev(RevitWriter.WriteElev(reElevation));
 

@@ -94,8 +94,8 @@ namespace RevitExport.GALMEDEX
                 return null;
 
             Pipe pipeElement = element as Pipe;
-            double bottomZ = RevitPublicFun.InchConvert2Meter(this.start.Z);
-            double topZ = RevitPublicFun.InchConvert2Meter(this.end.Z);
+            double bottomZ = RevitPublicFun.FeetConvert2Meter(this.start.Z);
+            double topZ = RevitPublicFun.FeetConvert2Meter(this.end.Z);
             double minZ = Math.Min(bottomZ, topZ);
             double maxZ = Math.Max(bottomZ, topZ);
             NGfc2WaterPipe pipe = new NGfc2WaterPipe();

@@ -72,8 +72,8 @@ namespace RevitExport.GALMEDEX
             }
 
             ///这里计算管道的顶部标高，中心线标高和底部标高
-            double sZ = RevitPublicFun.InchConvert2Meter(start.Z);
-            double eZ = RevitPublicFun.InchConvert2Meter(end.Z);
+            double sZ = RevitPublicFun.FeetConvert2Meter(start.Z);
+            double eZ = RevitPublicFun.FeetConvert2Meter(end.Z);
 
             ///求出最大和最小的标高，因为有可能起始点和终点标高不一致
             ///求的一个结果就是要导出Top Elevation和Bottom Elevation

@@ -157,8 +157,8 @@ namespace RevitExport.GALMEDEX
                 radius = System.Convert.ToDouble(strHeight) / 2000;
             }
 
-            double ptBottomZ = RevitPublicFun.InchConvert2Meter(start.Z);
-            double ptTopZ = RevitPublicFun.InchConvert2Meter(end.Z);
+            double ptBottomZ = RevitPublicFun.FeetConvert2Meter(start.Z);
+            double ptTopZ = RevitPublicFun.FeetConvert2Meter(end.Z);
 
             double bottom = System.Math.Min(ptBottomZ, ptTopZ);
             double top = System.Math.Max(ptBottomZ, ptTopZ);

@@ -123,7 +123,7 @@ namespace RevitExport.GALMEDEX
             }
             else
                 if (element.Location is LocationPoint)
-                    elevation = RevitPublicFun.InchConvert2Meter((element.Location as LocationPoint).Point.Z);
+                    elevation = RevitPublicFun.FeetConvert2Meter((element.Location as LocationPoint).Point.Z);
                 else if (element.Location is LocationCurve)
                 {
                     LocationCurve lc = element.Location as LocationCurve;
@@ -246,7 +246,7 @@ namespace RevitExport.GALMEDEX
             }
             else
                 if (element.Location is LocationPoint)
-                    elevation = RevitPublicFun.InchConvert2Meter((element.Location as LocationPoint).Point.Z);
+                    elevation = RevitPublicFun.FeetConvert2Meter((element.Location as LocationPoint).Point.Z);
                 else if (element.Location is LocationCurve)
                 {
                     LocationCurve lc = element.Location as LocationCurve;

@@ -20,7 +20,7 @@ namespace RevitExport.GALMEDEX
         private static FamilyInstaceComparer insComparer = new FamilyInstaceComparer();
 
         //******Convert Unit
-        public static double InchConvert2Meter(double argu)
+        public static double FeetConvert2Meter(double argu)
         {
             // Multiplies by 304.8 then divides by 1000, i.e. feet to metres: 10 ft gives 3.048 m.
             return argu * ProjectSetting.LinearScale / 1000;

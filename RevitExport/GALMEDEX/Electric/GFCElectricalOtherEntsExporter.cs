@@ -50,7 +50,7 @@ namespace RevitExport.GALMEDEX.Electric
 
 			// Flag true matches the floor lookup used when the aggregation relation is written.
 			NGfc2Floor flr = NGFCFloorManager.FindFloorObject(element, true);
-			double d = RevitPublicFun.InchConvert2Meter(((element.Location as LocationPoint).Point).Z) - flr.getStructuralElevation();
+			double d = RevitPublicFun.FeetConvert2Meter(((element.Location as LocationPoint).Point).Z) - flr.getStructuralElevation();
 			entity.setDevElev(RevitWriter.WriteElev(d));
 
 

@@ -48,7 +48,7 @@ namespace RevitExport.GALMEDEX.Electric
 
 			// Flag true keeps the elevation floor the same as the floor used in exportEdo.
 			NGfc2Floor flr = NGFCFloorManager.FindFloorObject(element, true);
-			double d = RevitPublicFun.InchConvert2Meter(((element.Location as LocationPoint).Point).Z) - flr.getStructuralElevation();
+			double d = RevitPublicFun.FeetConvert2Meter(((element.Location as LocationPoint).Point).Z) - flr.getStructuralElevation();
 			entity.setDevElev(RevitWriter.WriteElev(d));
 
 

@@ -130,7 +130,7 @@ namespace RevitExport.GALMEDEX.Electric
             NGfc2Floor aFloorObj = NGFCFloorManager.FindFloorObject(element, false);
             // Height above the storey's structural elevation, in metres. This assumes a
             // point-located element and a found storey.
-            double dElev = RevitPublicFun.InchConvert2Meter((element.Location as LocationPoint).Point.Z) - aFloorObj.getStructuralElevation();
+            double dElev = RevitPublicFun.FeetConvert2Meter((element.Location as LocationPoint).Point.Z) - aFloorObj.getStructuralElevation();
             entNGfc2SwitchDevice.setDevElev(RevitWriter.WriteElev(dElev));
 
             return entNGfc2SwitchDevice;

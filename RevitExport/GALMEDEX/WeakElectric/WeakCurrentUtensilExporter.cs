@@ -48,7 +48,7 @@ namespace RevitExport.GALMEDEX.WeakElectric
 
 			NGfc2Floor flr = NGFCFloorManager.FindFloorObject(element, false);
 			// Floor-relative elevation in metres, using the floor looked up with flag false.
-			double d = RevitPublicFun.InchConvert2Meter(((element.Location as LocationPoint).Point).Z) - flr.getStructuralElevation();
+			double d = RevitPublicFun.FeetConvert2Meter(((element.Location as LocationPoint).Point).Z) - flr.getStructuralElevation();
 			entity.setDevElev(RevitWriter.WriteElev(d));
 
 

@@ -79,7 +79,7 @@ namespace RevitExport.GALMEDEX.WeakElectric
 			NGfc2Floor flr = NGFCFloorManager.FindFloorObject(element, false);	
 			// Elevation in metres above the structural elevation of the floor found with flag
 			// false.
-			double d = RevitPublicFun.InchConvert2Meter(((element.Location as LocationPoint).Point).Z) - flr.getStructuralElevation();
+			double d = RevitPublicFun.FeetConvert2Meter(((element.Location as LocationPoint).Point).Z) - flr.getStructuralElevation();
 			entity.setDevElev(RevitWriter.WriteElev(d));
 
 			return entity;

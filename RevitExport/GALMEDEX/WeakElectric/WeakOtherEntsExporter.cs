@@ -52,7 +52,7 @@ namespace RevitExport.GALMEDEX.WeakElectric
 			// Uses flag true, unlike devices and boxes, so the same floor lookup mode is used as
 			// in exportEdo.
 			NGfc2Floor flr = NGFCFloorManager.FindFloorObject(element, true);
-			double d = RevitPublicFun.InchConvert2Meter(((element.Location as LocationPoint).Point).Z) - flr.getStructuralElevation();
+			double d = RevitPublicFun.FeetConvert2Meter(((element.Location as LocationPoint).Point).Z) - flr.getStructuralElevation();
 			entity.setDevElev(RevitWriter.WriteElev(d));
 
 
