@@ -97,9 +97,9 @@ namespace Revit2GFCOperation
             }
 
             //内/外没有面层也添加到set中
-            if (SurfaceInfoFront.Invalid() || SurfaceInfoBack.Invalid())
+            if (SurfaceInfoFront.HasThickness() || SurfaceInfoBack.HasThickness())
             {
-                if (SurfaceInfoFront.Invalid())
+                if (SurfaceInfoFront.HasThickness())
                 {
                     if (string.IsNullOrEmpty(SurfaceInfoFront.Name))
                     {
@@ -107,7 +107,7 @@ namespace Revit2GFCOperation
                     }
                     listSurfaceInfo.Add(SurfaceInfoFront);
                 }
-                if (SurfaceInfoBack.Invalid())
+                if (SurfaceInfoBack.HasThickness())
                 {
                     if (string.IsNullOrEmpty(SurfaceInfoBack.Name))
                     {

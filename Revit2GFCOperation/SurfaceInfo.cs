@@ -10,10 +10,9 @@ namespace Revit2GFCOperation
         public double Thickness { get; set; }
 
         /// <summary>
-        /// Returns false for a thickness under 0.001 and true otherwise. The name reads the other
-        /// way, so callers must go by this result.
+        /// Returns false for a thickness under 0.001 and true otherwise.
         /// </summary>
-        public bool Invalid()
+        public bool HasThickness()
         {
             if (Thickness < 0.001)
             {

@@ -786,7 +786,7 @@ namespace Revit2GFCOperation
 
             // Both surfaces are placed at half the rounded core thickness from the core axis. A
             // surface that is not invalid is left out of the result.
-            if (info1.Invalid() || info2.Invalid())
+            if (info1.HasThickness() || info2.HasThickness())
             {
                 Curve curve = GetWallCoreLocation(elem, extend);
                 // Core thickness is converted from feet to whole millimetres before halving, so
@@ -794,7 +794,7 @@ namespace Revit2GFCOperation
                 // rounded to 200 mm, giving an offset of 100 mm, which is about 0.3281 ft.
                 double dOffset = Convert.ToInt32(GetCoreLayersThickness(elem) * 12 * 25.4) / 2.0 / (12 * 25.4);  //设计圆整误差补偿
 
-                if (info1.Invalid())
+                if (info1.HasThickness())
                 {
                     if (elem is Wall)
                     {
@@ -813,7 +813,7 @@ namespace Revit2GFCOperation
                     result.Add(info1);
                 }
 
-                if (info2.Invalid())
+                if (info2.HasThickness())
                 {
                     if (elem is Wall)
                     {

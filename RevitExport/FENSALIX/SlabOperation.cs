@@ -575,11 +575,11 @@ namespace RevitExport.FENSALIX
                 }
             }
 
-            // Each entry is added only when Invalid() holds for it. An entry with no name gets a
+            // Each entry is added only when HasThickness() holds for it. An entry with no name gets a
             // fixed placeholder name.
-            if (si0.Invalid() || si1.Invalid())
+            if (si0.HasThickness() || si1.HasThickness())
             {
-                if (si0.Invalid())
+                if (si0.HasThickness())
                 {
                     if (string.IsNullOrEmpty(si0.Name))
                     {
@@ -589,7 +589,7 @@ namespace RevitExport.FENSALIX
                     result.Add(si0);
                 }
 
-                if (si1.Invalid())
+                if (si1.HasThickness())
                 {
                     if (string.IsNullOrEmpty(si1.Name))
                     {
