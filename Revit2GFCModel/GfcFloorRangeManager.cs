@@ -267,8 +267,8 @@ namespace Revit2GFCModel
                     BoundingBoxXYZ boundingBox = element.get_BoundingBox(null);
                     if (null != boundingBox)
                     {
-                        dTop = boundingBox.Max.Z * 0.3048;
-                        dBottom = boundingBox.Min.Z * 0.3048;
+                        dTop = boundingBox.Max.Z * ExportUtils.MSCALE;
+                        dBottom = boundingBox.Min.Z * ExportUtils.MSCALE;
                     }
                 }
                 else
@@ -279,8 +279,8 @@ namespace Revit2GFCModel
                         {
                             // Each face is triangulated twice, once for the minimum and once for
                             // the maximum.
-                            double faceMin = (face.Triangulate().Vertices).Min(v => v.Z) * 0.3048;
-                            double faceMax = (face.Triangulate().Vertices).Max(v => v.Z) * 0.3048;
+                            double faceMin = (face.Triangulate().Vertices).Min(v => v.Z) * ExportUtils.MSCALE;
+                            double faceMax = (face.Triangulate().Vertices).Max(v => v.Z) * ExportUtils.MSCALE;
                             if (faceMin < dBottom)
                                 dBottom = faceMin;
                             if (faceMax > dTop)
