@@ -44,8 +44,8 @@ namespace RevitExport.FENSALIX
                     strParameter = argu.ToString();
                     break;
                 case StorageType.Integer:
-                    // Integers get the same millimetre scale, so 2 becomes 609.6.
-                    strParameter = (para.AsInteger() * MMSCALE).ToString();
+                    // Integers (flags, counts, enumerated values) are written as they are.
+                    strParameter = para.AsInteger().ToString();
                     break;
                 case StorageType.String:
                     strParameter = para.AsString();

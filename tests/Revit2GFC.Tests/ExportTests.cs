@@ -230,6 +230,14 @@ namespace Revit2GFC.Tests
             Assert.Equal(new Dictionary<string, string> { { "砌体内墙 200", ".NGfc2InnerOuterFlag_Inner." }, { "砌体外墙 200", ".NGfc2InnerOuterFlag_Outter." } }, flags);
         }
 
+        /// <summary>An integer parameter, such as the exterior wall type's function (1), is written as it is.</summary>
+        [Fact]
+        public void OutputPara_WritesAnIntegerParameterUnscaled()
+        {
+            Element wallType = TestModels.OpenCopy("SlantedWalls.json").GetElement(new ElementId(11));
+            Assert.Equal("1", ExportUtils.OutputPara(wallType, BuiltInParameter.FUNCTION_PARAM));
+        }
+
         [Fact]
         public void Export_LeavesOutElementsOfACategoryTheConfigurationDoesNotCollect()
         {
