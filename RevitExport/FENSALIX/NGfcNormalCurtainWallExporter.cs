@@ -46,15 +46,15 @@ namespace RevitExport.FENSALIX
             this._gfcElement.setStartPtBtmElev(GfcCommonExporter.ExportString(this._exporter.GfcFileWriter, Convert.ToString(gWall.StartBottomPt.Z * ExportUtils.MSCALE)));
             this._gfcElement.setStartPtTopElev(GfcCommonExporter.ExportString(this._exporter.GfcFileWriter, Convert.ToString(gWall.StartTopPt.Z * ExportUtils.MSCALE)));
 
-            // An interior draw object is written with the outer flag and a non-interior one with
-            // the inner flag.
+            // An interior draw object is written with the inner flag and a non-interior one with
+            // the outer flag.
             if (((RevitAnalyzer.RevitConverter.Entity.GWall)this.DrawObj).Interior)
             {
-                this._gfcElement.setInnerOuterFlag(NGfc2InnerOuterFlag.NGfc2InnerOuterFlag_Outter);
+                this._gfcElement.setInnerOuterFlag(NGfc2InnerOuterFlag.NGfc2InnerOuterFlag_Inner);
             }
             else
             {
-                this._gfcElement.setInnerOuterFlag(NGfc2InnerOuterFlag.NGfc2InnerOuterFlag_Inner);
+                this._gfcElement.setInnerOuterFlag(NGfc2InnerOuterFlag.NGfc2InnerOuterFlag_Outter);
             }
         }
     }

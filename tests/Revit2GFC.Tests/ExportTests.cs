@@ -230,6 +230,18 @@ namespace Revit2GFC.Tests
             Assert.Equal(new Dictionary<string, string> { { "砌体内墙 200", ".NGfc2InnerOuterFlag_Inner." }, { "砌体外墙 200", ".NGfc2InnerOuterFlag_Outter." } }, flags);
         }
 
+        /// <summary>
+        /// Models/CurtainWalls.json holds two straight curtain walls, of interior (0) and exterior
+        /// (1) function; each is written as a line curtain wall with its inner/outer flag.
+        /// </summary>
+        [Fact]
+        public void Export_WritesALineCurtainWallsInnerOuterFlagFromItsFunction()
+        {
+            _entities = Export(SetUpProject("CurtainWalls.json"), true);
+            var flags = Placed().Where(p => p.Type == "NGfc2LineCurtainWall").ToDictionary(w => Text(w.Attrs["Name"]), w => w.Attrs.TryGetValue("InnerOuterFlag", out string f) ? f : null);
+            Assert.Equal(new Dictionary<string, string> { { "幕墙内墙 150", ".NGfc2InnerOuterFlag_Inner." }, { "幕墙外墙 150", ".NGfc2InnerOuterFlag_Outter." } }, flags);
+        }
+
         /// <summary>An integer parameter, such as the exterior wall type's function (1), is written as it is.</summary>
         [Fact]
         public void OutputPara_WritesAnIntegerParameterUnscaled()
