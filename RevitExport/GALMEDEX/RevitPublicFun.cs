@@ -69,9 +69,9 @@ namespace RevitExport.GALMEDEX
                         DisplayUnitType.DUT_MILLIMETERS))).ToString();
                     break;
                 case StorageType.Integer:
-                    // Integer parameters are scaled by the feet-to-millimetre factor as well, so
-                    // flags and counts also come out multiplied.
-                    sValue = (para.AsInteger() * ProjectSetting.LinearScale).ToString();
+                    // Integer parameters are flags, counts and the like, not lengths, so they are
+                    // written as they are.
+                    sValue = para.AsInteger().ToString();
                     break;
                 case StorageType.String:
                     sValue = para.AsString();

@@ -147,6 +147,26 @@ namespace Revit2GFC.Tests
             Assert.Equal("601", box["CalcWidth"]);
         }
 
+        /// <summary>Models/Mep.json with its text changed as given, in a new temporary file.</summary>
+        private static Document OpenChanged(Func<string, string> change)
+        {
+            string text = File.ReadAllText(Path.Combine(TestModels.Root, "tests", "Revit2GFC.Tests", "Models", "Mep.json"));
+            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json");
+            File.WriteAllText(path, change(text));
+            return TestModels.Open(path);
+        }
+
+        [Fact]
+        public void Export_WritesAnIntegerNominalDiameterAsItIs()
+        {
+            // The valve 103 with a nominal diameter stored as a whole number.
+            var file = new ExportedFile(OpenChanged(t => t.Replace("\"point\": [10.0, 15.25, 9.0], \"rotation\": 0.0,",
+                "\"point\": [10.0, 15.25, 9.0], \"rotation\": 0.0, \"parameters\": {\"Nominal Diameter\": 100},")));
+
+            var valve = Assert.Single(file.Entities.Values, e => e["Entity"] == "NGfc2Valve" && e.ContainsKey("Shape"));
+            Assert.Equal("'100'", file.Entities[int.Parse(valve["Stander"])]["Value"]);
+        }
+
         [Fact]
         public void Export_ReportsAnElementOfAnUnmappedTypeAndDoesNotWriteIt()
         {
