@@ -55,7 +55,7 @@ namespace RevitExport.GALMEDEX
         }
         public override void ClearEdoMap()
         {
-            base.ClearEdoMap();
+            GfcVentWaterPipePartsEdo2ElementMap.Clear();
         }
     }
 }

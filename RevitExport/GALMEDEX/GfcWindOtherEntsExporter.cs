@@ -118,7 +118,7 @@ namespace RevitExport.GALMEDEX
         }
         public override void ClearEdoMap()
         {
-            base.ClearEdoMap();
+            GfcWindOtherEntsEdo2ElementMap.Clear();
         }
     }
 }

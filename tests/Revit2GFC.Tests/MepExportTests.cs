@@ -168,6 +168,22 @@ namespace Revit2GFC.Tests
         }
 
         [Fact]
+        public void Export_WritesTheAirConditioningPipePartAgainInASecondExport()
+        {
+            // The pipes mapped to air-conditioning water pipes, so the gate valve on pipe 101 is
+            // written as their part; the same model is exported twice in one session.
+            string q = "\\\\\\\"";
+            Func<string, string> change = t => t.Replace(q + "NormerixType" + q + ":" + q + "Pipe(PS)" + q, q + "NormerixType" + q + ":" + q + "Pipe(ACMV)" + q);
+            new ExportedFile(OpenChanged(change));
+            var file = new ExportedFile(OpenChanged(change));
+
+            var part = Assert.Single(file.Entities, e => e.Value["Entity"] == "NGfc2VentWaterPipeParts" && e.Value.ContainsKey("Shape"));
+            Assert.Equal("103", part.Value["OwnerID"]);
+            var rel = file.Entities.Values.Single(r => r["Entity"] == "NGfc2RelDefinesByElement" && r["RelatedObjects"] == "(" + part.Key + ")");
+            Assert.Equal("NGfc2VentWaterPipeParts", file.Entities[int.Parse(rel["RelatingElement"])]["Entity"]);
+        }
+
+        [Fact]
         public void Export_ReportsAnElementOfAnUnmappedTypeAndDoesNotWriteIt()
         {
             CheckResult result = Assert.Single(_file.Reported, r => r.GLDType == "Unmapped element");
