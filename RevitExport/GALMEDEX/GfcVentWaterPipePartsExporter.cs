@@ -31,9 +31,8 @@ namespace RevitExport.GALMEDEX
             fitting.setClass(RevitWriter.WriteString(normerixType));
             fitting.setDescription(RevitWriter.WriteString(""));
 
-            // Connection type is read from the host run, so parent must already be attached before
-            // this runs.
-            string linkType = RevitPublicFun.GetParameterValueByName(parent.Host, "Connection Type");
+            // Connection type is read from the host run; a part with no host run attached has none.
+            string linkType = RevitPublicFun.GetParameterValueByName(parent == null ? null : parent.Host, "Connection Type");
             fitting.setLinkType(RevitWriter.WriteString(linkType));
 
             string diameter = RevitPublicFun.GetParameterValueByName(element, "Nominal Diameter");
