@@ -88,6 +88,7 @@ namespace RevitGeometryUtil
                     {
                         // obtain triangle
                         MeshTriangle meshTri = mesh.get_Triangle(start);
+                        HashSet<int> visitedBefore = new HashSet<int>(visited);
                         // create the record for vertex indices (and it's index in the list)
                         HashSet<int> vertIndexMap = new HashSet<int>();
                         LinkedList<int> vertIndexList = new LinkedList<int>();
@@ -172,7 +173,7 @@ namespace RevitGeometryUtil
                         else // something went wrong.
                         {
                             // place all triangles separately
-                            foreach (int adjTriIndex in visited)
+                            foreach (int adjTriIndex in visited.Except(visitedBefore))
                             {
                                 meshTri = mesh.get_Triangle(adjTriIndex);
                                 LinkedList<int> vertexIndices = new LinkedList<int>();
@@ -343,6 +344,7 @@ namespace RevitGeometryUtil
                     {
                         // obtain triangle
                         MeshTriangle meshTri = mesh.get_Triangle(start);
+                        HashSet<int> visitedBefore = new HashSet<int>(visited);
                         // create the record for vertex indices (and it's index in the list)
                         HashSet<int> vertIndexMap = new HashSet<int>();
                         LinkedList<int> vertIndexList = new LinkedList<int>();
@@ -413,7 +415,7 @@ namespace RevitGeometryUtil
                         else
                         {
                             // place all triangles separately
-                            foreach (int adjTriIndex in visited)
+                            foreach (int adjTriIndex in visited.Except(visitedBefore))
                             {
                                 meshTri = mesh.get_Triangle(adjTriIndex);
                                 LinkedList<int> vertexIndices = new LinkedList<int>();

@@ -177,6 +177,18 @@ namespace Revit2GFC.Tests
         }
 
         [Fact]
+        public void PlanarFacets_OfATriangleAndAClosedFanOnOnePlane_TakeEachTriangleOnce()
+        {
+            // One plane: a lone triangle merges into a facet; a fan of four triangles closing a
+            // ring around the origin revisits a vertex and falls back to single triangles.
+            var vertices = new List<XYZ> { XYZ.Zero, new XYZ(1, 0, 0), new XYZ(0, 1, 0), new XYZ(-1, 0, 0), new XYZ(0, -1, 0), new XYZ(10, 0, 0), new XYZ(11, 0, 0), new XYZ(10, 1, 0) };
+            var mesh = new Mesh(vertices, new List<int> { 5, 6, 7, 0, 1, 2, 0, 2, 3, 0, 3, 4, 0, 4, 1 });
+
+            Assert.Equal(5, GeometryUtil.GetFacets(mesh).Count);
+            Assert.Equal(5, GeometryUtil.ConvertTrianglesToPlanarFacets(mesh).Count);
+        }
+
+        [Fact]
         public void UnitConverter_TurnsInternalFeetIntoTheDisplayUnitTheCallerNames_AndBack()
         {
             Assert.Equal(304.8, UnitConverter.CovertFromAPI(1.0), 9);
