@@ -122,7 +122,7 @@ namespace ModelCheck
         /// Re-checks a single result against a fresh cache; returns true when the problem is gone
         /// or the result is already marked perfect.
         /// </summary>
-        public virtual bool Update(CheckResult result)
+        public override bool Update(CheckResult result)
         {
             if (result.Perfect)
             {
@@ -130,7 +130,11 @@ namespace ModelCheck
             }
             GDatabase cacheDb = new GDatabase();
             cacheDb.AddDrawObject(Convert(result.CurElement));
-            // Assumes Convert returned at least one object; an empty list makes this index throw.
+            // An element that is gone or yields nothing to draw has nothing left to check.
+            if (cacheDb.DrawObjects.Count == 0)
+            {
+                return true;
+            }
             GDrawObject cacheDrawObj = cacheDb.DrawObjects[0];
 
             GObjectChecker objectChecker = GCheckerExecutor.Current().QueryChecker(cacheDrawObj.ElementType);

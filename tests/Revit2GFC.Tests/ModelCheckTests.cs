@@ -126,6 +126,24 @@ namespace Revit2GFC.Tests
             Assert.False(intersects.Perfect);
         }
 
+        /// <summary>The report pane's refresh of the door beyond its host, before and after the door is deleted.</summary>
+        [Fact]
+        public void Refresh_OfTheOpeningBeyondItsHost_IsDoneOnceTheDoorIsDeleted()
+        {
+            Document doc = Open();
+            CheckResultModel model = Check();
+            CheckResult opening = model.Total.Single(r => r.CheckKind == CheckKind.OpenningAndHost);
+
+            Transaction t = new Transaction(doc, "delete");
+            t.Start();
+            Assert.False(CheckResultController.Update(model, opening));
+            doc.Delete(new ElementId(105));
+            Assert.True(CheckResultController.Update(model, opening));
+            t.Commit();
+
+            Assert.True(opening.Perfect);
+        }
+
         [Fact]
         public void ExcelExport_HoldsOneRowPerResult()
         {
