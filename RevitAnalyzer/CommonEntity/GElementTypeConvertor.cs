@@ -96,6 +96,12 @@ namespace RevitAnalyzer.CommonEntity
         private Dictionary<GElementType, string> _table = new Dictionary<GElementType, string>();
         private GElementTypeConvertor()
         {
+            _table[GElementType.TieColumn] = CSTR_TieColumn;
+            _table[GElementType.MasonryColumn] = CSTR_MasonryColumn;
+            _table[GElementType.KJColumn] = CSTR_KJColumn;
+            _table[GElementType.KZColumn] = CSTR_KZColumn;
+            _table[GElementType.AColumn] = CSTR_AColumn;
+            _table[GElementType.DColumn] = CSTR_DColumn;
             _table[GElementType.ForceWall] = CSTR_ForceWall;
             _table[GElementType.Section_ForceWall] = CSTR_ForceWall;
             _table[GElementType.Normal_ForceWall] = CSTR_ForceWall;
@@ -140,6 +146,8 @@ namespace RevitAnalyzer.CommonEntity
             _table[GElementType.Normal_ArchSlab] = CSTR_ArchSlab;
             _table[GElementType.Normal_CantileverSlab] = CSTR_CantileverSlab;
             _table[GElementType.Normal_AirSlab] = CSTR_AirSlab;
+            _table[GElementType.ColumnCap] = CSTR_ColumnCap;
+            _table[GElementType.Stair] = CSTR_Stair;
             _table[GElementType.FloorFinish] = CSTR_FloorFinish;
             _table[GElementType.Ceiling] = CSTR_Ceiling;
             _table[GElementType.HungCeiling] = CSTR_HungCeiling;
@@ -152,9 +160,13 @@ namespace RevitAnalyzer.CommonEntity
             _table[GElementType.FDBeam] = CSTR_FDBeam;
             _table[GElementType.Bedding] = CSTR_Bedding;
             _table[GElementType.Normal_Bedding] = CSTR_Bedding;
+            _table[GElementType.ColumnBase] = CSTR_ColumnBase;
+            _table[GElementType.IsolatedFD] = CSTR_IsolatedFD;
+            _table[GElementType.Pile] = CSTR_Pile;
             _table[GElementType.PileCap] = CSTR_PileCap;
             _table[GElementType.RaftFD] = CSTR_RaftFD;
             _table[GElementType.Normal_RaftFD] = CSTR_RaftFD;
+            _table[GElementType.StripFD] = CSTR_StripFD;
             _table[GElementType.Sump] = CSTR_Sump;
             _table[GElementType.Normal_Sump] = CSTR_Sump;
             _table[GElementType.Normal_HungCeiling] = CSTR_HungCeiling;
@@ -166,6 +178,17 @@ namespace RevitAnalyzer.CommonEntity
             _table[GElementType.Normal_InsulatingLayer] = CSTR_InsulatingLayer;
             _table[GElementType.Roof] = CSTR_Roof;
             _table[GElementType.Normal_Roof] = CSTR_Roof;
+            _table[GElementType.Coping] = CSTR_Coping;
+            _table[GElementType.Apron] = CSTR_Apron;
+            _table[GElementType.Eave] = CSTR_Eave;
+            _table[GElementType.Canopy] = CSTR_Canopy;
+            _table[GElementType.Ramp] = CSTR_Ramp;
+            _table[GElementType.FootStep] = CSTR_FootStep;
+            _table[GElementType.Parapet] = CSTR_Parapet;
+            _table[GElementType.Railing] = CSTR_Railing;
+            _table[GElementType.CustomFace] = CSTR_CustomFace;
+            _table[GElementType.CustomLine] = CSTR_CustomLine;
+            _table[GElementType.CustomPoint] = CSTR_CustomPoint;
         }
 
         /// <summary>

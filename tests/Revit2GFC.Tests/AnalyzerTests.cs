@@ -16,8 +16,7 @@ namespace Revit2GFC.Tests
     /// The model analysis the export and the model check run after project setup: RevitController
     /// collects the elements, ModelAnalysisEngine.Analysis converts them into GDatabase, and
     /// GDatabaseStorage stores the results in the document. Models/AnalyzerModel.json holds a wall,
-    /// a slab, a beam, a column and a door hosted by the wall. Columns are not analysed (the element
-    /// type convertor maps no column kind; the export writes them from the elements).
+    /// a slab, a beam, a column and a door hosted by the wall.
     /// </summary>
     public class AnalyzerTests
     {
@@ -56,6 +55,7 @@ namespace Revit2GFC.Tests
                 { 100, GElementType.Normal_ForceWall },
                 { 101, GElementType.Normal_FlatSlab },
                 { 102, GElementType.Normal_LCBeam },
+                { 103, GElementType.KJColumn },
                 { 104, GElementType.Normal_Door },
             };
             List<GDrawObject> drawn = GDatabase.Instance().DrawObjects;
@@ -67,7 +67,6 @@ namespace Revit2GFC.Tests
                 AssertSameBox(doc.GetElement(new ElementId(pair.Key)).get_BoundingBox(null), obj.GetOutline());
             }
             Assert.Equal("框架柱", RevitModel.Current().CurRevitData.GetGLDType(doc.GetElement(new ElementId(103))));
-            Assert.DoesNotContain(drawn, o => o.Origin.RvtEle.Id.IntegerValue == 103);
             GDrawObject door = drawn.Single(o => o.ElementType == GElementType.Normal_Door);
             Assert.Equal(drawn.Single(o => o.ElementType == GElementType.Normal_ForceWall).UniqueId, door.Parent);
         }
