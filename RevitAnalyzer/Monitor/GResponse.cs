@@ -106,10 +106,20 @@ namespace RevitAnalyzer.Monitor
                 obj.ElementType == GElementType.CantileverSlab ||
                 obj.ElementType == GElementType.AirSlab)
             {
-                var box = obj.RvtEle.get_BoundingBox(null);
-                // Corners are moved by the object's transform into host coordinates before
-                // building the search box.
-                var outLine = new Outline(obj.Transform.OfPoint(box.Min), obj.Transform.OfPoint(box.Max));
+                Outline outLine;
+                if (obj.RvtEle.IsValidObject)
+                {
+                    var box = obj.RvtEle.get_BoundingBox(null);
+                    // Corners are moved by the object's transform into host coordinates before
+                    // building the search box.
+                    outLine = new Outline(obj.Transform.OfPoint(box.Min), obj.Transform.OfPoint(box.Max));
+                }
+                else
+                {
+                    // A deleted slab can no longer be read; the outline of the geometry kept with
+                    // its record since the analysis, already in host coordinates, stands for it.
+                    outLine = obj.GetOutline();
+                }
                 // Uses a 0.01 tolerance so ceilings touching the slab's box are still found.
                 var filter = new BoundingBoxIntersectsFilter(outLine, 0.01);
                 var eleCol = new FilteredElementCollector(doc);
