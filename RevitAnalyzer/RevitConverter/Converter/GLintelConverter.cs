@@ -218,9 +218,8 @@ namespace RevitAnalyzer.RevitConverter.Converter
                     List<Autodesk.Revit.DB.Curve> actualCurves = new List<Autodesk.Revit.DB.Curve>();
 
 
-                    // These reversals work on the analyser's own lists, and createLintel(true)
-                    // reverses them again, so the two calls cancel out and the rebuild uses the
-                    // original order.
+                    // Both of the analyser's lists are reversed here and each curve flipped, so
+                    // the rebuild is asked for no reversal of its own, which would undo the order.
                     crossSections.Reverse();
                     intelAnalysiser._actualCurves.Reverse();
                     foreach (var item in intelAnalysiser._actualCurves)
@@ -228,8 +227,9 @@ namespace RevitAnalyzer.RevitConverter.Converter
                         var reversedCurve = item.CreateReversed();
                         actualCurves.Add(reversedCurve);
                     }
+                    intelAnalysiser._actualCurves = actualCurves;
 
-                    ret = intelAnalysiser.createLintel(true);
+                    ret = intelAnalysiser.createLintel(false);
 
 
                 }
