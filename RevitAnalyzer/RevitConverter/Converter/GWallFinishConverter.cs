@@ -371,7 +371,7 @@ namespace RevitAnalyzer.RevitConverter.Converter
                     GDatabase.Instance().RemoveDrawObject(c);
                 }
                 gParent.Thickness = (gParent.Origin.RvtEle as Autodesk.Revit.DB.Wall).Width;
-                Curve wallParent = (((gParent.Origin.RvtEle as Autodesk.Revit.DB.Wall).Location as LocationCurve).Curve);
+                Curve wallParent = (((gParent.Origin.RvtEle as Autodesk.Revit.DB.Wall).Location as LocationCurve).Curve).CreateTransformed(gParent.Origin.Transform);
                 Curve childCurve = gParent.Location;
                 IList<XYZ> points = childCurve.Tessellate();
                 XYZ childStart = points.First();
