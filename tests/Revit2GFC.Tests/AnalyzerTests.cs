@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Autodesk.Revit.DB;
 using Revit2GFCCore;
@@ -97,6 +98,48 @@ namespace Revit2GFC.Tests
                 Assert.Equal(pair.Value.Parent, read.Parent);
                 Assert.NotNull(SharedDataOperator.ReadMonitorObject(cacheObj));
             }
+        }
+
+        /// <summary>
+        /// A wall with a finish layer and a wall finish on that face, in a model linked at
+        /// (100, 0, 0) turned a quarter turn: the finish is converted and the wall's axis, put back
+        /// on the wall's curve, lies where the link places it.
+        /// </summary>
+        [Fact]
+        public void WallFinish_OnAWallOfARotatedLink_LeavesTheWallsAxisOnItsCurve()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "Revit2GFC.Tests", System.Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            File.WriteAllText(Path.Combine(folder, "Finish.json"), @"{
+  ""categories"": { ""OST_Walls"": ""墙"", ""OST_Levels"": ""标高"" },
+  ""levels"": [ { ""id"": 1, ""name"": ""1F"", ""elevation"": 0.0,
+    ""parameters"": { ""LEVEL_IS_BUILDING_STORY"": { ""value"": 1, ""display"": ""是"" }, ""LEVEL_IS_STRUCTURAL"": { ""value"": 1, ""display"": ""是"" } } } ],
+  ""types"": [
+    { ""id"": 10, ""class"": ""WallType"", ""name"": ""剪力墙 200"", ""kind"": ""Basic"", ""category"": ""OST_Walls"", ""core"": [1, 1], ""parameters"": { ""FUNCTION_PARAM"": 1 },
+      ""layers"": [ { ""function"": ""Finish1"", ""width"": 0.1 }, { ""function"": ""Structure"", ""width"": 0.5 } ] },
+    { ""id"": 12, ""class"": ""WallType"", ""name"": ""墙面 20"", ""kind"": ""Basic"", ""category"": ""OST_Walls"", ""core"": [0, 0],
+      ""layers"": [ { ""function"": ""Finish1"", ""width"": 0.1 } ] } ],
+  ""elements"": [
+    { ""id"": 100, ""class"": ""Wall"", ""type"": 10, ""level"": 1, ""line"": [[0, 0, 0], [20, 0, 0]],
+      ""extrusion"": { ""loops"": [[[0, -0.3, 0], [20, -0.3, 0], [20, 0.3, 0], [0, 0.3, 0]]], ""direction"": [0, 0, 1], ""depth"": 10 } },
+    { ""id"": 101, ""class"": ""Wall"", ""type"": 12, ""level"": 1, ""line"": [[0, 0.35, 0], [20, 0.35, 0]],
+      ""extrusion"": { ""loops"": [[[0, 0.3, 0], [20, 0.3, 0], [20, 0.4, 0], [0, 0.4, 0]]], ""direction"": [0, 0, 1], ""depth"": 10 } } ]
+}");
+            File.WriteAllText(Path.Combine(folder, "Host.json"), @"{
+  ""levels"": [ { ""id"": 1, ""name"": ""1F"", ""elevation"": 0.0,
+    ""parameters"": { ""LEVEL_IS_BUILDING_STORY"": { ""value"": 1, ""display"": ""是"" }, ""LEVEL_IS_STRUCTURAL"": { ""value"": 1, ""display"": ""是"" } } } ],
+  ""types"": [ { ""id"": 800, ""class"": ""ElementType"", ""category"": ""OST_RvtLinks"", ""name"": ""Finish.json"" } ],
+  ""elements"": [ { ""id"": 900, ""class"": ""RevitLinkInstance"", ""category"": ""OST_RvtLinks"", ""type"": 800, ""link"": ""Finish.json"", ""point"": [100.0, 0.0, 0.0], ""rotation"": 1.5707963267948966 } ]
+}");
+            Document doc = TestModels.Open(Path.Combine(folder, "Host.json"));
+
+            Analyse(doc);
+
+            List<GDrawObject> drawn = GDatabase.Instance().DrawObjects;
+            Assert.IsType<GWallFinish>(Assert.Single(drawn, o => o.Origin.RvtEle.Id.IntegerValue == 101));
+            GWall wall = Assert.IsType<GWall>(Assert.Single(drawn, o => o.Origin.RvtEle.Id.IntegerValue == 100));
+            Assert.True(new XYZ(100, 0, 0).IsAlmostEqualTo(wall.Location.GetEndPoint(0), 1e-6), wall.Location.GetEndPoint(0).ToString());
+            Assert.True(new XYZ(100, 20, 0).IsAlmostEqualTo(wall.Location.GetEndPoint(1), 1e-6), wall.Location.GetEndPoint(1).ToString());
         }
 
         /// <summary>Models/LinkedAnalyzer.json links AnalyzerModel.json at (100, 0, 0); it is opened in place and not saved.</summary>
