@@ -292,11 +292,13 @@ namespace Revit2GFCModel.DataStorager
                 {
                     // A schema with this name already exists in the session but is not on this
                     // element. It is reused only when its field names match the data keys exactly.
-                    // Otherwise a schema is built again from the data.
+                    // Otherwise a schema is built again from the data, under a new GUID, as the
+                    // GUID of the existing one cannot take other fields.
                     bool isKeyChanged = IsKeyChanged(curProSchema, universalData);
                     if (isKeyChanged)
                     {
                         //创建新的Schema
+                        SchemaNameGuidPair[schemaName] = Guid.NewGuid().ToString();
                         curProSchema = CreateSchemaByName(schemaName, universalData);
                     }
                 }

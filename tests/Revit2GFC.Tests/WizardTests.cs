@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Autodesk.Revit.DB;
+using Autodesk.Revit.DB.ExtensibleStorage;
 using Revit2GFCControls.NavigationPage;
 using Revit2GFCControls.Public;
 using Revit2GFCCore;
@@ -67,6 +68,35 @@ namespace Revit2GFC.Tests
             Assert.Equal("教学楼", stored["ProjectName"]);
             Assert.Equal("23.5", stored["EavesHeight"]);
             Assert.False(RevitModel.Current().DocStorager.GetIsFirstOpen());
+        }
+
+        /// <summary>
+        /// A project saved by an earlier version, open in the same session, has loaded the store's
+        /// schema with other fields under the GUID the store uses.
+        /// </summary>
+        [Fact]
+        public void FinishStoresTheProjectDetailsWhileTheStoreSchemaIsLoadedWithOtherFields()
+        {
+            Guid storeGuid = new Guid("BA4B0B0C-3FDB-49D7-A08D-4793E1CC344D");
+            if (Schema.Lookup(storeGuid) != null) Schema.EraseSchemaAndAllEntities(Schema.Lookup(storeGuid), false);
+            SchemaBuilder older = new SchemaBuilder(storeGuid).SetSchemaName("文档数据库");
+            older.AddSimpleField("工程设置", typeof(string));
+            older.Finish();
+            try
+            {
+                Document doc = OpenCopy(out string path);
+                Step0 page = new Step0();
+                page.Step0_Load(page, EventArgs.Empty);
+                Find<TextBox>(page, "txtProjectName").Text = "教学楼";
+                page.ProjectInfoSetting();
+                FinishAndReopen(doc, path);
+
+                Assert.Equal("教学楼", RevitModel.Current().DocStorager.GetProjectSetInfo()?["ProjectName"]);
+            }
+            finally
+            {
+                Schema.EraseSchemaAndAllEntities(Schema.Lookup(storeGuid), false);
+            }
         }
 
         [Fact]
