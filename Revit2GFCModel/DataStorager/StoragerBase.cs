@@ -319,8 +319,10 @@ namespace Revit2GFCModel.DataStorager
                     bool isKeyChanged = IsKeyChanged(preDataStruct, universalData);
                     if (isKeyChanged)
                     {
-                        //删除旧的Schema，重新生成新的Schema
-                        Schema.EraseSchemaAndAllEntities(curProSchema, false);
+                        //重新生成新的Schema
+                        // The old schema is kept for the other elements that store data under
+                        // it; the new one is built under a new GUID.
+                        SchemaNameGuidPair[schemaName] = Guid.NewGuid().ToString();
                         curProSchema = CreateSchemaByName(schemaName, universalData);
                     }
                 }

@@ -1,9 +1,11 @@
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
+using Autodesk.Revit.DB.ExtensibleStorage;
 using Revit2GFCControls.DocumentChanged;
 using Revit2GFCControls.NavigationPage;
 using Revit2GFCModel;
+using Revit2GFCModel.DataStorager;
 using Xunit;
 
 namespace Revit2GFC.Tests
@@ -94,6 +96,35 @@ namespace Revit2GFC.Tests
             Respond(DocumentChangedType.NameChanged, Door);
 
             Assert.Contains(data.FloorBelongTable, x => x.Value.Contains(Door.IntegerValue));
+        }
+
+        /// <summary>
+        /// The monitor records the responses read, as an earlier version stored them on the wall
+        /// 100 and the door: under the same schema name, with another field.
+        /// </summary>
+        [Fact]
+        public void RewritingOneElementsMonitorRecordKeepsTheOtherElementsRecords()
+        {
+            Document doc = WizardTests.OpenCopy(out string path);
+            SchemaBuilder older = new SchemaBuilder(System.Guid.NewGuid()).SetSchemaName("模型监控数据");
+            older.AddMapField("获取的监控数据", typeof(string), typeof(string));
+            Schema schema = older.Finish();
+            Transaction t = new Transaction(doc, "older");
+            t.Start();
+            foreach (Element element in new[] { doc.GetElement(new ElementId(100)), doc.GetElement(Door) })
+            {
+                Entity record = new Entity(schema);
+                record.Set<IDictionary<string, string>>("获取的监控数据", new Dictionary<string, string> { { "0", "{\"Version\":\"0.9\"}" } });
+                element.SetEntity(record);
+            }
+            t.Commit();
+
+            var wall = new ElementStoragerManager(doc, doc.GetElement(new ElementId(100)), StoreDataType.MonitorAnalysisData);
+            wall.WriteModelAnalysisData(new Dictionary<string, Dictionary<string, string>> { { "0", new Dictionary<string, string> { { "Version", "1.0.0" } } } }, true);
+
+            Assert.Equal("1.0.0", wall.ReadModelAnalysisData()["0"]["Version"]);
+            var door = new ElementStoragerManager(doc, doc.GetElement(Door), StoreDataType.MonitorAnalysisData);
+            Assert.Equal("0.9", door.ReadModelAnalysisData()?["0"]["Version"]);
         }
     }
 }
