@@ -521,6 +521,9 @@ namespace Revit2GFCModel
                             if (isChanged)
                             {
                                 //重新生成guid并更新schema
+                                // The host keeps one layout per GUID, so the old schema is erased
+                                // before it is built again with the new fields.
+                                Schema.EraseSchemaAndAllEntities(schema, false);
                                 Guid guid;
                                 // The rebuilt schema uses the same fixed GUID as the existing one
                                 // for the four edition names.
