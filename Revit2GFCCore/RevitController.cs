@@ -960,17 +960,24 @@ namespace Revit2GFCCore
                 Dictionary<RevitData, BoundingBoxIsInsideFilter> insideFilters = new Dictionary<RevitData, BoundingBoxIsInsideFilter>();
                 Dictionary<RevitData, BoundingBoxIntersectsFilter> intersectFilters = new Dictionary<RevitData, BoundingBoxIntersectsFilter>();
                 // The element's box is moved into host coordinates, then back into each model's
-                // local coordinates to build that model's filter.
+                // local coordinates to build that model's filter. All four plan corners are
+                // moved, so a model turned in plan still gets the whole box.
                 Outline outline = new Outline(
                     revitData.Transform.OfPoint(boundingBox.Min),
-                    revitData.Transform.OfPoint(boundingBox.Max));
+                    revitData.Transform.OfPoint(boundingBox.Min));
+                outline.AddPoint(revitData.Transform.OfPoint(boundingBox.Max));
+                outline.AddPoint(revitData.Transform.OfPoint(new XYZ(boundingBox.Min.X, boundingBox.Max.Y, boundingBox.Min.Z)));
+                outline.AddPoint(revitData.Transform.OfPoint(new XYZ(boundingBox.Max.X, boundingBox.Min.Y, boundingBox.Min.Z)));
 
                 foreach (var itemA in listData)
                 {
                     Outline subOutline =
                         new Outline(
                             itemA.Transform.Inverse.OfPoint(outline.MinimumPoint),
-                            itemA.Transform.Inverse.OfPoint(outline.MaximumPoint));
+                            itemA.Transform.Inverse.OfPoint(outline.MinimumPoint));
+                    subOutline.AddPoint(itemA.Transform.Inverse.OfPoint(outline.MaximumPoint));
+                    subOutline.AddPoint(itemA.Transform.Inverse.OfPoint(new XYZ(outline.MinimumPoint.X, outline.MaximumPoint.Y, outline.MinimumPoint.Z)));
+                    subOutline.AddPoint(itemA.Transform.Inverse.OfPoint(new XYZ(outline.MaximumPoint.X, outline.MinimumPoint.Y, outline.MinimumPoint.Z)));
 
                     if (!subOutline.IsEmpty)
                     {

@@ -823,16 +823,23 @@ namespace Revit2GFCCore
                 Dictionary<RevitData, BoundingBoxIsInsideFilter> filterIn = new Dictionary<RevitData, BoundingBoxIsInsideFilter>();
                 Dictionary<RevitData, BoundingBoxIntersectsFilter> filterIntersect = new Dictionary<RevitData, BoundingBoxIntersectsFilter>();
                 // The element box is put into world coordinates using its own document's
-                // transform.
+                // transform. All four plan corners are moved, so a document turned in plan still
+                // gets the whole box.
                 var boxInWorld = new Outline(
                     curData.Transform.OfPoint(box.Min),
-                    curData.Transform.OfPoint(box.Max));
+                    curData.Transform.OfPoint(box.Min));
+                boxInWorld.AddPoint(curData.Transform.OfPoint(box.Max));
+                boxInWorld.AddPoint(curData.Transform.OfPoint(new XYZ(box.Min.X, box.Max.Y, box.Min.Z)));
+                boxInWorld.AddPoint(curData.Transform.OfPoint(new XYZ(box.Max.X, box.Min.Y, box.Min.Z)));
 
                 foreach (var itemData in listData)
                 {
                     // The world-space box is mapped back into each document's own coordinates,
                     // because the collectors below query that document in its local space.
-                    var BoundingBox = new Outline(itemData.Transform.Inverse.OfPoint(boxInWorld.MinimumPoint), itemData.Transform.Inverse.OfPoint(boxInWorld.MaximumPoint));
+                    var BoundingBox = new Outline(itemData.Transform.Inverse.OfPoint(boxInWorld.MinimumPoint), itemData.Transform.Inverse.OfPoint(boxInWorld.MinimumPoint));
+                    BoundingBox.AddPoint(itemData.Transform.Inverse.OfPoint(boxInWorld.MaximumPoint));
+                    BoundingBox.AddPoint(itemData.Transform.Inverse.OfPoint(new XYZ(boxInWorld.MinimumPoint.X, boxInWorld.MaximumPoint.Y, boxInWorld.MinimumPoint.Z)));
+                    BoundingBox.AddPoint(itemData.Transform.Inverse.OfPoint(new XYZ(boxInWorld.MaximumPoint.X, boxInWorld.MinimumPoint.Y, boxInWorld.MinimumPoint.Z)));
                     if (!BoundingBox.IsEmpty)
                     {
                         // The tolerances are in Revit internal units (feet). The intersect test is

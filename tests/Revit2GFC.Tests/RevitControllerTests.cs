@@ -101,5 +101,24 @@ namespace Revit2GFC.Tests
 
             Assert.Equal(new[] { 301 }, parents.Select(e => e.Id.IntegerValue));
         }
+
+        [Fact]
+        public void ParentRelation_FindsParentsInARotatedLink()
+        {
+            // Linked.json with its link turned a quarter turn about the column, so the linked wall
+            // 301 runs from the column along Y.
+            string models = Path.Combine(TestModels.Root, "tests", "Revit2GFC.Tests", "Models");
+            string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "Revit2GFC.Tests", Guid.NewGuid().ToString("N"))).FullName;
+            File.Copy(Path.Combine(models, "LinkedWall.json"), Path.Combine(folder, "LinkedWall.json"));
+            string path = Path.Combine(folder, "Linked.json");
+            File.WriteAllText(path, File.ReadAllText(Path.Combine(models, "Linked.json")).Replace("\"point\": [100, 0, 0] }", "\"point\": [100, 0, 0], \"rotation\": 1.5707963267948966 }"));
+            Document doc = TestModels.Open(path);
+            TestModels.InitWorkPath();
+            RevitController.Start(doc, true);
+
+            var parents = RevitController.GetParentRelation(doc.GetElement(new ElementId(104)), RevitModel.Current().RevitDataCollection, new[] { "剪力墙" });
+
+            Assert.Equal(new[] { 301 }, parents.Select(e => e.Id.IntegerValue));
+        }
     }
 }
