@@ -292,11 +292,13 @@ namespace Revit2GFCModel.DataStorager
                 {
                     // A schema with this name already exists in the session but is not on this
                     // element. It is reused only when its field names match the data keys exactly.
-                    // Otherwise a schema is built again from the data.
+                    // Otherwise a schema is built again from the data, under a new GUID, as the
+                    // GUID of the existing one cannot take other fields.
                     bool isKeyChanged = IsKeyChanged(curProSchema, universalData);
                     if (isKeyChanged)
                     {
                         //创建新的Schema
+                        SchemaNameGuidPair[schemaName] = Guid.NewGuid().ToString();
                         curProSchema = CreateSchemaByName(schemaName, universalData);
                     }
                 }
@@ -317,8 +319,10 @@ namespace Revit2GFCModel.DataStorager
                     bool isKeyChanged = IsKeyChanged(preDataStruct, universalData);
                     if (isKeyChanged)
                     {
-                        //删除旧的Schema，重新生成新的Schema
-                        Schema.EraseSchemaAndAllEntities(curProSchema, false);
+                        //重新生成新的Schema
+                        // The old schema is kept for the other elements that store data under
+                        // it; the new one is built under a new GUID.
+                        SchemaNameGuidPair[schemaName] = Guid.NewGuid().ToString();
                         curProSchema = CreateSchemaByName(schemaName, universalData);
                     }
                 }
