@@ -417,6 +417,15 @@ namespace Revit2GFCControls
 
         private bool GetCheckedLevels()
         {
+            // With the current level chosen, only the floor built from that level is exported.
+            if (rbCurrentLevel.Checked && curLevel != null)
+            {
+                foreach (Floor.GFloor f in allFloors)
+                {
+                    f.ExportElement = f.RevitId == curLevel.Id.IntegerValue;
+                }
+                return true;
+            }
             // An unchecked root first clears every floor; each floor node then sets its own flag
             // from its state, so any state other than Unchecked exports that floor.
             foreach (TreeNode node in this.treeViewLevel.Nodes)
