@@ -297,7 +297,7 @@ namespace Revit2GFCControls.ElementTransRule.ViewModels
                     // Only values missing from the snapshot's split list are recorded, so keywords
                     // that were removed or unchanged never reach KeywordTable. For example,
                     // original "A、B" edited to "B、C" records only C as false.
-                    if (originalKeywordConfig.Keywords.ContainsKey(pair.Key))
+                    if (originalKeywordConfig != null && originalKeywordConfig.Keywords.ContainsKey(pair.Key))
                     {
                         string[] originalValues = originalKeywordConfig.Keywords[pair.Key].Split('、');
                         string[] newValues = pair.Value.Split('、');
@@ -322,7 +322,8 @@ namespace Revit2GFCControls.ElementTransRule.ViewModels
                         }
                         if (temp.Count > 0)
                         {
-                            // A GQI name missing from the snapshot is marked editable, so WriteXML
+                            // A GQI name missing from the snapshot, or whose GLD type is missing
+                            // from it, is marked editable, so WriteXML
                             // writes IsEditable for it and ReadData unlocks its name cell again.
                             item.EditWords.Add(pair.Key);
                             pairsDic[item.GLDType] = temp;
