@@ -519,6 +519,11 @@ namespace Revit2GFCControls.ElementTransRule.ViewModels
                     filePath = Global.Current().UserPath + "\\Keywords.xml";
                 }
             }
+            // Nothing is written when the dialog is cancelled.
+            if (string.IsNullOrEmpty(filePath))
+            {
+                return;
+            }
             WriteXML(filePath);
         }
 
