@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using Revit2GFCControls.ElementTransRule.ViewModels;
 using Revit2GFCCore;
 using Revit2GFCModel;
 using Xunit;
@@ -24,6 +25,28 @@ namespace Revit2GFC.Tests
             Assert.True(ConfigUtil.ReadKeywords(userFolder));
             Assert.Contains("墙", RevitModel.Current().KeywordTableGTJ.Keys);
             Assert.True(File.Exists(Path.Combine(TestModels.WorkPath, "Keywords.xml")));
+        }
+
+        /// <summary>
+        /// Saving the keyword rules with no Keywords.xml in the user folder yet: every type counts
+        /// as new, and the file is written.
+        /// </summary>
+        [Fact]
+        public void KeywordRulesAreSavedWhenTheUserFolderHasNoKeywordsYet()
+        {
+            TestModels.InitWorkPath();
+            Assert.True(ConfigUtil.ReadConfig());
+            string userFolder = Path.Combine(Path.GetTempPath(), "Revit2GFC.Tests", Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(userFolder);
+            Assert.True(ConfigUtil.ReadKeywords(userFolder));
+            Global.Current().UserPath = userFolder;
+            TransRuleViewModel viewModel = new TransRuleViewModel();
+
+            viewModel.Updata();
+            string saved = Path.Combine(userFolder, "Saved.xml");
+            viewModel.WriteXML(saved);
+
+            Assert.Contains("KeyNode", File.ReadAllText(saved));
         }
     }
 }
