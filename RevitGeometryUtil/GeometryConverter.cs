@@ -198,7 +198,7 @@ namespace RevitGeometryUtil
                 // without weights is used.
                 if (rational)
 
-                    cadCurve = new NurbCurve3d(degree, kncol, cadCtrPoints, cadWeights, rational);
+                    cadCurve = new NurbCurve3d(degree, kncol, cadCtrPoints, cadWeights, false);
                 else
                     cadCurve = new NurbCurve3d(degree, kncol, cadCtrPoints, rational);
 
