@@ -879,9 +879,11 @@ namespace RevitGeometryUtil
                     int height2 = 0;
                     GetProfilefromFamSym(familySymbol, ref width2, ref height2);
                     // True means an X-direction line and a Y-direction line were both found with a
-                    // nonzero rounded length.
+                    // nonzero rounded length; then the caller's width and height get the sizes.
                     if (width2 != 0 && height2 != 0)
                     {
+                        width = width2;
+                        height = height2;
                         return true;
                     }
                 }

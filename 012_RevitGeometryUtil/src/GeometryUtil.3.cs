@@ -615,9 +615,11 @@ namespace RevitGeometryUtil
 					GetProfilefromFamSym(ps, ref iw, ref ih);
 
 					// True only when both an X line and a Y line were found with a length that
-					// rounds to at least 1 mm. The ref width and height are never written.
+					// rounds to at least 1 mm; then the ref width and height get the sizes.
 					if (iw != 0 && ih != 0)
 					{
+						width = iw;
+						height = ih;
 						return true;
 					}
 				}

@@ -189,6 +189,17 @@ namespace Revit2GFC.Tests
         }
 
         [Fact]
+        public void IsRectProfileFamily_GivesTheCallerTheWidthAndHeightInMillimetres()
+        {
+            // A profile family's type drawn as a rectangle 0.5 ft along X and 1 ft along Y.
+            Element profile = TestModels.OpenCopy("Profile.json").GetElement(new ElementId(601));
+            int width = 0, height = 0;
+
+            Assert.True(GeometryUtil.IsRectProfileFamily(profile, ref width, ref height));
+            Assert.Equal(new[] { 152, 305 }, new[] { width, height });
+        }
+
+        [Fact]
         public void UnitConverter_TurnsInternalFeetIntoTheDisplayUnitTheCallerNames_AndBack()
         {
             Assert.Equal(304.8, UnitConverter.CovertFromAPI(1.0), 9);

@@ -21,7 +21,8 @@
 //   "connectedTo": [[elementId, connectorId], ...]}] (kept both ways).
 // Keys of some classes: Level "elevation"; Wall "members" (of a stacked wall); WallType "kind";
 //   wall, floor and roof types "layers": [{"function": "Structure", "width": w, "material": id}]
-//   (exterior first) and "core": [first, last]; FamilySymbol "family" (id); Family "inPlace",
+//   (exterior first) and "core": [first, last]; FamilySymbol "family" (id), "profile": [p, ...]
+//   (a closed polygon of lines, its geometry, as a profile family's type has); Family "inPlace",
 //   "document" (the family document: a model of its own, plus "familyTypes": [names]);
 //   FamilyInstance "mirrored", "handFlipped", "canFlipHand", "structuralType" ("Beam"|"Column"),
 //   "structuralMaterial", "subComponents"; MultiSegmentGrid "grids"; Opening "rect": [min, max] or
@@ -216,6 +217,7 @@ namespace Autodesk.Revit.DB
                     break;
                 case FamilySymbol symbol:
                     symbol.familyId = Id(r, "family");
+                    if (r.ContainsKey("profile")) symbol.profile = List(r, "profile").Cast<object>().Select(Point).ToList();
                     break;
                 case Family family:
                     family.isInPlace = Bool(r, "inPlace");
