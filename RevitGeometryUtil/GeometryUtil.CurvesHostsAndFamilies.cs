@@ -846,11 +846,12 @@ namespace RevitGeometryUtil
                     Family f = fs.Family;
                     if (f != null)
                     {
+                        Document famDoc = null;
                         try
                         {
                             // Any GeomCombination in the family document gives true. An exception
                             // while opening or querying it gives false.
-                            Document famDoc = f.Document.EditFamily(f);
+                            famDoc = f.Document.EditFamily(f);
                             if (famDoc != null)
                             {
                                 FilteredElementCollector fec = new FilteredElementCollector(famDoc);
@@ -865,6 +866,13 @@ namespace RevitGeometryUtil
                         catch
                         {
                             return false;
+                        }
+                        finally
+                        {
+                            if (famDoc != null)
+                            {
+                                famDoc.Close(false);
+                            }
                         }
                     }
                 }

@@ -454,11 +454,12 @@ namespace RevitGeometryUtil
                     Family tFamily = pSymbol.Family;
                     if (tFamily != null)
                     {
+                        Document famDoc = null;
                         try
                         {
                             // Any exception while opening or searching the family is reported as
                             // false rather than passed on.
-                            Document famDoc = tFamily.Document.EditFamily(tFamily);
+                            famDoc = tFamily.Document.EditFamily(tFamily);
                             if (famDoc != null)
                             {
                                 FilteredElementCollector fec = new FilteredElementCollector(famDoc);
@@ -472,6 +473,13 @@ namespace RevitGeometryUtil
                         catch
                         {
                             return false;
+                        }
+                        finally
+                        {
+                            if (famDoc != null)
+                            {
+                                famDoc.Close(false);
+                            }
                         }
                     }
                 }

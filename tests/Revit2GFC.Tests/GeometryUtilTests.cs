@@ -200,6 +200,26 @@ namespace Revit2GFC.Tests
         }
 
         [Fact]
+        public void IsFamilyGeomCombination_ClosesTheFamilyDocumentItOpens()
+        {
+            Document doc = TestModels.OpenCopy("Simple.json");
+            FamilyInstance column = new FilteredElementCollector(doc).OfClass(typeof(FamilyInstance)).Cast<FamilyInstance>().First();
+            int closed = 0;
+            EventHandler<Autodesk.Revit.DB.Events.DocumentClosedEventArgs> count = (s, e) => closed++;
+            var app = new Autodesk.Revit.UI.UIControlledApplication().ControlledApplication;
+            app.DocumentClosed += count;
+            try
+            {
+                Assert.False(GeometryUtil.IsFamilyGeomCombination(column));
+            }
+            finally
+            {
+                app.DocumentClosed -= count;
+            }
+            Assert.Equal(1, closed);
+        }
+
+        [Fact]
         public void UnitConverter_TurnsInternalFeetIntoTheDisplayUnitTheCallerNames_AndBack()
         {
             Assert.Equal(304.8, UnitConverter.CovertFromAPI(1.0), 9);
