@@ -676,7 +676,7 @@ namespace RevitGeometryUtil
         }
 
         /// <summary>
-        /// 1：顺时针钝角，2：顺时针锐角，3：逆时针钝角，4：逆时针锐角
+        /// 1：逆时针锐角，2：顺时针锐角，3：逆时针钝角，4：顺时针钝角
         /// </summary>
         /// <param name="arc"></param>
         /// <returns></returns>
@@ -730,7 +730,7 @@ namespace RevitGeometryUtil
         }
 
         /// <summary>
-        /// 1：顺时针钝角，2：顺时针锐角，3：逆时针钝角，4：逆时针锐角
+        /// 1：逆时针锐角，2：顺时针锐角，3：逆时针钝角，4：顺时针钝角
         /// </summary>
         /// <param name="pSrc"></param>
         /// <returns></returns>
