@@ -844,8 +844,8 @@ namespace Revit2GFCCore
         #region Write Config
         /// <summary>
         /// Rewrites the keyword file, by default in the user folder, which is created if needed.
-        /// Only element and profession keywords are written: sub-keywords, Type groups and
-        /// IsEditable flags are not saved, so a later ReadKeywords of this file will not see them.
+        /// The Type groups, element keywords with their IsEditable flags, sub-keywords and
+        /// profession keywords are written in the layout ReadKeywords reads back.
         /// </summary>
         public static bool WriteKeywords(string path="")
         {
@@ -873,6 +873,30 @@ namespace Revit2GFCCore
             #region 构件关键字
 
             XmlNode keyStructure = xmldoc.CreateElement("ElementKeyword");
+            foreach (var typeKeyword in Revit2GFCModel.RevitModel.Current().KeywordTableGTJ)
+            {
+                XmlNode typeNode = xmldoc.CreateElement("Type");
+                XmlAttribute typeAttr = xmldoc.CreateAttribute("value");
+                typeAttr.Value = typeKeyword.Key;
+                typeNode.Attributes.Append(typeAttr);
+                keyStructure.AppendChild(typeNode);
+                foreach (var keyword in typeKeyword.Value)
+                {
+                    XmlNode keyNode = xmldoc.CreateElement("KeyNode");
+                    XmlAttribute catAttr = xmldoc.CreateAttribute("value");
+                    catAttr.Value = keyword.GLDType;
+                    keyNode.Attributes.Append(catAttr);
+                    typeNode.AppendChild(keyNode);
+                    foreach (string key in keyword.Keywords)
+                    {
+                        XmlNode valueNode = xmldoc.CreateElement("ValueNode");
+                        XmlAttribute nameAttr = xmldoc.CreateAttribute("value");
+                        nameAttr.Value = key;
+                        valueNode.Attributes.Append(nameAttr);
+                        keyNode.AppendChild(valueNode);
+                    }
+                }
+            }
             foreach (var keyword in Revit2GFCModel.RevitModel.Current().KeywordTable)
             {
                 XmlNode keyNode = xmldoc.CreateElement("KeyNode");
@@ -886,10 +910,50 @@ namespace Revit2GFCCore
                     XmlAttribute nameAttr = xmldoc.CreateAttribute("value");
                     nameAttr.Value = key;
                     valueNode.Attributes.Append(nameAttr);
+                    if (keyword.EditWords.Contains(key))
+                    {
+                        XmlAttribute editAttr = xmldoc.CreateAttribute("IsEditable");
+                        editAttr.Value = "true";
+                        valueNode.Attributes.Append(editAttr);
+                    }
                     keyNode.AppendChild(valueNode);
                 }
             }
             keyRoot.AppendChild(keyStructure);
+            #endregion
+
+            #region 构件子类关键字
+
+            if (Revit2GFCModel.RevitModel.Current().SubKeywordTable.Count > 0)
+            {
+                XmlNode subKey = xmldoc.CreateElement("SubKeyword");
+                foreach (var subKeyword in Revit2GFCModel.RevitModel.Current().SubKeywordTable)
+                {
+                    XmlNode keyNode = xmldoc.CreateElement("KeyNode");
+                    XmlAttribute catAttr = xmldoc.CreateAttribute("value");
+                    catAttr.Value = subKeyword.GLDType;
+                    keyNode.Attributes.Append(catAttr);
+                    subKey.AppendChild(keyNode);
+                    foreach (var key in subKeyword.Keywords)
+                    {
+                        XmlNode valueNode = xmldoc.CreateElement("ValueNode");
+                        XmlAttribute nameAttr = xmldoc.CreateAttribute("value");
+                        nameAttr.Value = key.Key;
+                        valueNode.Attributes.Append(nameAttr);
+                        XmlAttribute keyAttr = xmldoc.CreateAttribute("key");
+                        keyAttr.Value = key.Value;
+                        valueNode.Attributes.Append(keyAttr);
+                        if (subKeyword.EditWords.Contains(key.Key))
+                        {
+                            XmlAttribute editAttr = xmldoc.CreateAttribute("IsEditable");
+                            editAttr.Value = "true";
+                            valueNode.Attributes.Append(editAttr);
+                        }
+                        keyNode.AppendChild(valueNode);
+                    }
+                }
+                keyRoot.AppendChild(subKey);
+            }
             #endregion
 
             #region 专业关键词

@@ -837,7 +837,8 @@ namespace Revit2GFCCore
 
         /// <summary>
         /// Writes the user copy of Keywords.xml, creating the folder only when the default path is
-        /// used. EditWords and the GTJ and sub keyword tables are not written.
+        /// used. The GTJ type groups, EditWords and sub keywords are written too, as ReadKeywords
+        /// reads them.
         /// </summary>
         public static bool WriteKeywords(string path = "")
         {
@@ -861,6 +862,30 @@ namespace Revit2GFCCore
             XmlNode rootNode = doc.CreateElement("KeywordConfig");
 
             XmlNode keyNodesNode = doc.CreateElement("ElementKeyword");
+            foreach (var typeGroup in RevitModel.Current().KeywordTableGTJ)
+            {
+                XmlNode typeNode = doc.CreateElement("Type");
+                XmlAttribute typeAttribute = doc.CreateAttribute("value");
+                typeAttribute.Value = typeGroup.Key;
+                typeNode.Attributes.Append(typeAttribute);
+                keyNodesNode.AppendChild(typeNode);
+                foreach (KeywordConfig item in typeGroup.Value)
+                {
+                    XmlNode keyNode = doc.CreateElement("KeyNode");
+                    XmlAttribute attribute = doc.CreateAttribute("value");
+                    attribute.Value = item.NORMERIXType;
+                    keyNode.Attributes.Append(attribute);
+                    typeNode.AppendChild(keyNode);
+                    foreach (var keyword in item.Keywords)
+                    {
+                        XmlNode valueNode = doc.CreateElement("ValueNode");
+                        XmlAttribute valueAttribute = doc.CreateAttribute("value");
+                        valueAttribute.Value = keyword;
+                        valueNode.Attributes.Append(valueAttribute);
+                        keyNode.AppendChild(valueNode);
+                    }
+                }
+            }
             foreach (KeywordConfig item in RevitModel.Current().KeywordTable)
             {
                 XmlNode keyNode = doc.CreateElement("KeyNode");
@@ -874,10 +899,47 @@ namespace Revit2GFCCore
                     XmlAttribute valueAttribute = doc.CreateAttribute("value");
                     valueAttribute.Value = keyword;
                     valueNode.Attributes.Append(valueAttribute);
+                    if (item.EditWords.Contains(keyword))
+                    {
+                        XmlAttribute editAttribute = doc.CreateAttribute("IsEditable");
+                        editAttribute.Value = "true";
+                        valueNode.Attributes.Append(editAttribute);
+                    }
                     keyNode.AppendChild(valueNode);
                 }
             }
             rootNode.AppendChild(keyNodesNode);
+
+            if (RevitModel.Current().SubKeywordTable.Count > 0)
+            {
+                XmlNode subNodesNode = doc.CreateElement("SubKeyword");
+                foreach (SubKeywordConfig item in RevitModel.Current().SubKeywordTable)
+                {
+                    XmlNode keyNode = doc.CreateElement("KeyNode");
+                    XmlAttribute attribute = doc.CreateAttribute("value");
+                    attribute.Value = item.NORMERIXType;
+                    keyNode.Attributes.Append(attribute);
+                    subNodesNode.AppendChild(keyNode);
+                    foreach (var keyword in item.Keywords)
+                    {
+                        XmlNode valueNode = doc.CreateElement("ValueNode");
+                        XmlAttribute valueAttribute = doc.CreateAttribute("value");
+                        valueAttribute.Value = keyword.Key;
+                        valueNode.Attributes.Append(valueAttribute);
+                        XmlAttribute keyAttribute = doc.CreateAttribute("key");
+                        keyAttribute.Value = keyword.Value;
+                        valueNode.Attributes.Append(keyAttribute);
+                        if (item.EditWords.Contains(keyword.Key))
+                        {
+                            XmlAttribute editAttribute = doc.CreateAttribute("IsEditable");
+                            editAttribute.Value = "true";
+                            valueNode.Attributes.Append(editAttribute);
+                        }
+                        keyNode.AppendChild(valueNode);
+                    }
+                }
+                rootNode.AppendChild(subNodesNode);
+            }
 
             // The ProfessionKeyword section is left out when the table is empty. ReadKeywords then
             // leaves that table empty.
