@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using Revit2GFCControls.ElementTransRule.ViewModels;
 using Revit2GFCCore;
 using Revit2GFCModel;
@@ -67,6 +68,31 @@ namespace Revit2GFC.Tests
             viewModel.WriteXML(saved);
 
             Assert.Contains("KeyNode", File.ReadAllText(saved));
+        }
+
+        /// <summary>
+        /// A user file saved earlier, with an editable keyword 排风 from the added row 排风管 (and a
+        /// Type group, so that the GMP read keeps the file); then another row of the type is edited.
+        /// </summary>
+        [Fact]
+        public void EditingARowKeepsTheEditableKeywordsOfRowsSavedEarlier()
+        {
+            TestModels.InitWorkPath();
+            Assert.True(ConfigUtil.ReadConfig());
+            string userFolder = Path.Combine(Path.GetTempPath(), "Revit2GFC.Tests", Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(userFolder);
+            File.WriteAllText(Path.Combine(userFolder, "Keywords.xml"),
+                "<KeywordConfig><ElementKeyword><Type value=\"墙\" /><KeyNode value=\"风管\"><ValueNode value=\"排风\" IsEditable=\"true\" /><ValueNode value=\"送风\" /></KeyNode></ElementKeyword>" +
+                "<SubKeyword><KeyNode value=\"风管\"><ValueNode value=\"排风管\" key=\"排风\" IsEditable=\"true\" /><ValueNode value=\"送风管\" key=\"送风\" /></KeyNode></SubKeyword></KeywordConfig>");
+            RevitModel.Current().SubKeywordTable.Clear();
+            Assert.True(ConfigUtil.ReadKeywords(userFolder));
+            Global.Current().UserPath = userFolder;
+            TransRuleViewModel viewModel = new TransRuleViewModel();
+
+            viewModel.ProfessionItems[0].GldItems[0].Pairs[1].Keyword = "送风、进风";
+            viewModel.Updata();
+
+            Assert.Contains("排风", RevitModel.Current().KeywordTable.Single(k => k.GLDType == "风管").Keywords);
         }
     }
 }

@@ -337,15 +337,14 @@ namespace Revit2GFCControls.ElementTransRule.ViewModels
             foreach (var pairs in pairsDic)
             {
                 string tartGldName = ElementTransformator.GetSimpleGldTypeName(pairs.Key);
-                // Each pass strips every current EditWords keyword out of Keywords before
-                // re-adding this type's new ones. Keywords that were editable and are no longer in
-                // pairsDic therefore drop out. This runs once per pairsDic entry, so an entry
-                // handled earlier can lose editable words that a later pass strips.
+                // Each pass strips the EditWords keywords that no sub-keyword row carries any more
+                // out of Keywords before re-adding this type's new ones, so editable keywords of
+                // rows that were removed or changed drop out and those of kept rows stay.
                 foreach (var allPair in RevitModel.Current().KeywordTable)
                 {
                     foreach (var editWord in allPair.EditWords)
                     {
-                        if (allPair.Keywords.Contains(editWord))
+                        if (allPair.Keywords.Contains(editWord) && !subKeywordConfigs.Any(c => c.Keywords.Values.Any(v => v.Split('、').Contains(editWord))))
                         {
                             allPair.Keywords.Remove(editWord);
                         }
