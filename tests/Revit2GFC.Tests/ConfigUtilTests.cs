@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Windows.Input;
 using Revit2GFCControls.ElementTransRule.ViewModels;
 using Revit2GFCCore;
 using Revit2GFCModel;
@@ -93,6 +94,24 @@ namespace Revit2GFC.Tests
             viewModel.Updata();
 
             Assert.Contains("排风", RevitModel.Current().KeywordTable.Single(k => k.GLDType == "风管").Keywords);
+        }
+
+        [Fact]
+        public void ResetWithNoKeywordsFileKeepsTheKeywordRules()
+        {
+            TestModels.InitWorkPath();
+            Assert.True(ConfigUtil.ReadConfig());
+            string emptyFolder = Path.Combine(Path.GetTempPath(), "Revit2GFC.Tests", Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(emptyFolder);
+            Assert.True(ConfigUtil.ReadKeywords(emptyFolder));
+            Global.Current().UserPath = emptyFolder;
+            TransRuleViewModel viewModel = new TransRuleViewModel();
+            Global.Current().WorkPath = emptyFolder;
+
+            Assert.ThrowsAny<Exception>(() => ((ICommand)viewModel.ResetCommand).Execute(null));
+            TestModels.InitWorkPath();
+
+            Assert.NotEmpty(RevitModel.Current().KeywordTable);
         }
     }
 }

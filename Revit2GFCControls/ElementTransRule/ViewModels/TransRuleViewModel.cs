@@ -615,18 +615,18 @@ namespace Revit2GFCControls.ElementTransRule.ViewModels
         }
 
         /// <summary>
-        /// Replaces all three model tables with the file's contents. The tables are cleared before
-        /// Load, so a file that fails to parse leaves them empty.
+        /// Replaces all three model tables with the file's contents. The tables are cleared after
+        /// Load, so a file that fails to parse leaves them as they were.
         /// </summary>
         private void ReadXml(string filePath)
         {
-            RevitModel.Current().ProfessionKeywordTable.Clear();
-            RevitModel.Current().SubKeywordTable.Clear();
-            RevitModel.Current().KeywordTable.Clear();
             XmlDocument doc = new XmlDocument();
             // With the resolver null, external DTDs and entities are not fetched while loading.
             doc.XmlResolver = null;
             doc.Load(filePath);
+            RevitModel.Current().ProfessionKeywordTable.Clear();
+            RevitModel.Current().SubKeywordTable.Clear();
+            RevitModel.Current().KeywordTable.Clear();
             XmlNodeList keyNodes = doc.SelectNodes("KeywordConfig/ElementKeyword/KeyNode");
             if (keyNodes != null && keyNodes.Count > 0)
             {
@@ -765,7 +765,7 @@ namespace Revit2GFCControls.ElementTransRule.ViewModels
         /// <summary>
         /// Reset reads Keywords.xml from WorkPath, or from UserPath when WorkPath is empty. If that
         /// file does not exist it tries UserPath. When neither exists the Load in ReadXml
-        /// throws after the tables were cleared.
+        /// throws before the tables are cleared.
         /// </summary>
         private void ResetCommandExecute()
         {

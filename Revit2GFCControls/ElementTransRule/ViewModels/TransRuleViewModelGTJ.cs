@@ -234,13 +234,13 @@ namespace Revit2GFCControls.ElementTransRule.ViewModels
 	    {
 	        try
 	        {
-                // The table is cleared before loading, so a file that does not parse leaves it
-                // empty. The list still shows the old rows until Updata writes them back.
-                RevitModel.Current().KeywordTableGTJ.Clear();
                 XmlDocument xDoc = new XmlDocument();
                 // A null resolver stops external DTD or entity references from being fetched.
                 xDoc.XmlResolver = null;
                 xDoc.Load(filePath);
+                // The table is cleared after loading, so a file that does not parse leaves it as
+                // it was.
+                RevitModel.Current().KeywordTableGTJ.Clear();
                 var xNodeList = xDoc.SelectNodes("KeywordConfig/ElementKeyword/Type");
                 if (xNodeList != null && xNodeList.Count > 0)
                 {
