@@ -337,15 +337,14 @@ namespace Revit2GFCControls.ElementTransRule.ViewModels
             foreach (var pairs in pairsDic)
             {
                 string tartGldName = ElementTransformator.GetSimpleGldTypeName(pairs.Key);
-                // Each pass strips every current EditWords keyword out of Keywords before
-                // re-adding this type's new ones. Keywords that were editable and are no longer in
-                // pairsDic therefore drop out. This runs once per pairsDic entry, so an entry
-                // handled earlier can lose editable words that a later pass strips.
+                // Each pass strips the EditWords keywords that no sub-keyword row carries any more
+                // out of Keywords before re-adding this type's new ones, so editable keywords of
+                // rows that were removed or changed drop out and those of kept rows stay.
                 foreach (var allPair in RevitModel.Current().KeywordTable)
                 {
                     foreach (var editWord in allPair.EditWords)
                     {
-                        if (allPair.Keywords.Contains(editWord))
+                        if (allPair.Keywords.Contains(editWord) && !subKeywordConfigs.Any(c => c.Keywords.Values.Any(v => v.Split('、').Contains(editWord))))
                         {
                             allPair.Keywords.Remove(editWord);
                         }
@@ -616,18 +615,18 @@ namespace Revit2GFCControls.ElementTransRule.ViewModels
         }
 
         /// <summary>
-        /// Replaces all three model tables with the file's contents. The tables are cleared before
-        /// Load, so a file that fails to parse leaves them empty.
+        /// Replaces all three model tables with the file's contents. The tables are cleared after
+        /// Load, so a file that fails to parse leaves them as they were.
         /// </summary>
         private void ReadXml(string filePath)
         {
-            RevitModel.Current().ProfessionKeywordTable.Clear();
-            RevitModel.Current().SubKeywordTable.Clear();
-            RevitModel.Current().KeywordTable.Clear();
             XmlDocument doc = new XmlDocument();
             // With the resolver null, external DTDs and entities are not fetched while loading.
             doc.XmlResolver = null;
             doc.Load(filePath);
+            RevitModel.Current().ProfessionKeywordTable.Clear();
+            RevitModel.Current().SubKeywordTable.Clear();
+            RevitModel.Current().KeywordTable.Clear();
             XmlNodeList keyNodes = doc.SelectNodes("KeywordConfig/ElementKeyword/KeyNode");
             if (keyNodes != null && keyNodes.Count > 0)
             {
@@ -766,7 +765,7 @@ namespace Revit2GFCControls.ElementTransRule.ViewModels
         /// <summary>
         /// Reset reads Keywords.xml from WorkPath, or from UserPath when WorkPath is empty. If that
         /// file does not exist it tries UserPath. When neither exists the Load in ReadXml
-        /// throws after the tables were cleared.
+        /// throws before the tables are cleared.
         /// </summary>
         private void ResetCommandExecute()
         {
