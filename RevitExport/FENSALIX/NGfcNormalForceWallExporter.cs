@@ -31,14 +31,14 @@ namespace RevitExport.FENSALIX
             this._gfcElement.setStartPtBtmElev(GfcCommonExporter.ExportString(this._exporter.GfcFileWriter, Convert.ToString(gWall.StartBottomPt.Z * ExportUtils.MSCALE)));
             this._gfcElement.setStartPtTopElev(GfcCommonExporter.ExportString(this._exporter.GfcFileWriter, Convert.ToString(gWall.StartTopPt.Z * ExportUtils.MSCALE)));
 
-            // Interior maps to the outer flag and non-interior to inner.
+            // Interior maps to the inner flag and non-interior to outer.
             if (((RevitAnalyzer.RevitConverter.Entity.GWall)this.DrawObj).Interior)
             {
-                this._gfcElement.setInnerOuterFlag(NGfc2InnerOuterFlag.NGfc2InnerOuterFlag_Outter);
+                this._gfcElement.setInnerOuterFlag(NGfc2InnerOuterFlag.NGfc2InnerOuterFlag_Inner);
             }
             else
             {
-                this._gfcElement.setInnerOuterFlag(NGfc2InnerOuterFlag.NGfc2InnerOuterFlag_Inner);
+                this._gfcElement.setInnerOuterFlag(NGfc2InnerOuterFlag.NGfc2InnerOuterFlag_Outter);
             }
         }
     }

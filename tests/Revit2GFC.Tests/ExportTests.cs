@@ -242,6 +242,18 @@ namespace Revit2GFC.Tests
             Assert.Equal(new Dictionary<string, string> { { "幕墙内墙 150", ".NGfc2InnerOuterFlag_Inner." }, { "幕墙外墙 150", ".NGfc2InnerOuterFlag_Outter." } }, flags);
         }
 
+        /// <summary>
+        /// Models/ShearWalls.json holds two straight shear walls, of interior (0) and exterior (1)
+        /// function; each is written as a line shear wall with its inner/outer flag.
+        /// </summary>
+        [Fact]
+        public void Export_WritesALineShearWallsInnerOuterFlagFromItsFunction()
+        {
+            _entities = Export(SetUpProject("ShearWalls.json"), true);
+            var flags = Placed().Where(p => p.Type == "NGfc2ForceNormalWall").ToDictionary(w => Text(w.Attrs["Name"]), w => w.Attrs.TryGetValue("InnerOuterFlag", out string f) ? f : null);
+            Assert.Equal(new Dictionary<string, string> { { "剪力墙内墙 150", ".NGfc2InnerOuterFlag_Inner." }, { "剪力墙外墙 150", ".NGfc2InnerOuterFlag_Outter." } }, flags);
+        }
+
         /// <summary>An integer parameter, such as the exterior wall type's function (1), is written as it is.</summary>
         [Fact]
         public void OutputPara_WritesAnIntegerParameterUnscaled()
