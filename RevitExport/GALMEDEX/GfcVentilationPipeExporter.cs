@@ -72,8 +72,8 @@ namespace RevitExport.GALMEDEX
 
             //中心线标高
             para = currDuct.get_Parameter(BuiltInParameter.RBS_MEP_OFFSET_PARAM);
-            // If the offset parameter exists, dOffset is replaced by half of that offset, so the
-            // half-height value from above has no effect.
+            // The offset is written as the mounting height; dOffset keeps the half height from
+            // above.
             if (para == null)
             {
                 ventilationPipe.setEntHeight(0.0);
@@ -81,7 +81,6 @@ namespace RevitExport.GALMEDEX
             else
             {
                 strValue = RevitPublicFun.OutputPara(para);
-                dOffset = Convert.ToDouble(strValue) / 2000.0;
                 ventilationPipe.setEntHeight(Math.Round(Convert.ToDouble(strValue)));
             }
 

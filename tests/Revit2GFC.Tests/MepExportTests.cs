@@ -168,6 +168,17 @@ namespace Revit2GFC.Tests
         }
 
         [Fact]
+        public void Export_WritesADuctsBottomElevationHalfItsHeightBelowItsCentreLine()
+        {
+            // The duct 110, 250 high, its centre line at 9 ft (2.743 m), its offset 9 ft measured to its bottom.
+            var file = new ExportedFile(OpenChanged(t => t.Replace("\"RBS_CURVE_HEIGHT_PARAM\": 0.820210, \"RBS_OFFSET_REFERENCE_TYPE\": {\"value\": 1, \"display\": \"Middle\"}",
+                "\"RBS_CURVE_HEIGHT_PARAM\": 0.820210, \"RBS_MEP_OFFSET_PARAM\": 9.0, \"RBS_OFFSET_REFERENCE_TYPE\": {\"value\": 2, \"display\": \"Bottom\"}")));
+
+            var duct = Assert.Single(file.Entities.Values, e => e["Entity"] == "NGfc2VentilationPipe" && e.ContainsKey("Shape"));
+            Assert.Equal("'Floor_Bottom_Elevation+2.618'", file.Entities[int.Parse(duct["StartPtTopElev"])]["Value"]);
+        }
+
+        [Fact]
         public void Export_WritesTheAirConditioningPipePartAgainInASecondExport()
         {
             // The pipes mapped to air-conditioning water pipes, so the gate valve on pipe 101 is
